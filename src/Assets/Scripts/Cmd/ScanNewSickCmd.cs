@@ -1,0 +1,35 @@
+using PureMVC.Interfaces;
+using PureMVC.Patterns;
+
+public class ScanNewSickCmd : SimpleCommand {
+    public override void Execute(INotification notification)
+    {
+        var mapRegionProxy = (MapRegionProxy)Facade.RetrieveProxy(MapRegionProxy.NAME);
+        var profileProxy = (ProfileProxy)Facade.RetrieveProxy(ProfileProxy.NAME);
+        var saveDataProxy = (SaveDataProxy)Facade.RetrieveProxy(SaveDataProxy.NAME);
+        var eventProxy = (EventProxy)Facade.RetrieveProxy(EventProxy.NAME);
+
+        var nextLeafVO = mapRegionProxy.GetNextScanableSick();
+        var fee = new Price(nextLeafVO.m_rpCount, Price.BUTTER);
+
+        if (nextLeafVO.m_rpCount > profileProxy.PROFILE_VO.m_researchPoint)
+        {
+            SendNotification(CmdEvents.SHOW_MSGBOX, 
+                new MsgBoxInfo(Localization.Get("text_192"), 
+                string.Format(Localization.Get("text_208"),GameDefines.BUTTER_NAME,fee.ToString())
+                )
+            );
+        }
+        else
+        {
+            mapRegionProxy.ScanNewSick(nextLeafVO.m_id);
+            profileProxy.UpdateButter(-nextLeafVO.m_rpCount);
+
+            SendNotification(CmdEvents.UPDATE_INVENTORY, nextLeafVO.m_unlockRewards,"ScanNewSick");
+
+            saveDataProxy.Save();
+            SendNotification(CmdEvents.BUBBLE_NOTIFICATION);
+            eventProxy.TriggerEvent(EventCondition.ConditionCategory.ScanSick, nextLeafVO.m_id);
+        }
+    }
+}

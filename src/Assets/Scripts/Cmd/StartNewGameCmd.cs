@@ -1,0 +1,16 @@
+using PureMVC.Interfaces;
+using PureMVC.Patterns;
+using UnityEngine;
+
+public class StartNewGameCmd : SimpleCommand {
+    public override void Execute(INotification notification)
+    {
+        SendNotification(CmdEvents.RECORD_EVENT, new EventsInfo(EventsType.START_NEW_GAME,string.Empty));
+
+        var saveDataProxy = Facade.RetrieveProxy(SaveDataProxy.NAME) as SaveDataProxy;
+        saveDataProxy.Save();
+        saveDataProxy.SAVE_DISABLE = true;
+        GameUtils.SetCutsceneFlag(false);
+        SendNotification(CmdEvents.QUIT_UPLOADPANEL_DIRECTLY);
+    }
+}

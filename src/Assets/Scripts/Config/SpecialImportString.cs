@@ -1,0 +1,5 @@
+public class SpecialImportString
+{ 
+    public LabelString m_string;
+
+}

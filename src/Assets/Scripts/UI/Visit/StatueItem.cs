@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class StatueItem : MonoBehaviour
+{
+	public UISprite m_icon;
+	public UISprite m_back;
+	public UILabel m_labelWarning;
+	public UILabel m_labelNum;
+
+	public void setIcon(int iconIndex, string sName, int puzzleCount, bool bCollectAll, bool bHasNewPiece, bool bHasGift, bool bDone)
+	{
+		m_icon.spriteName = iconIndex.ToString();
+		m_labelWarning.text = sName;
+		m_labelNum.text = puzzleCount.ToString();
+		m_labelNum.gameObject.SetActive(puzzleCount > 0 && !bDone);
+
+		m_icon.color = puzzleCount > 0 ? new Color(1f, 1f, 1f) : new Color(0.5f, 0.5f, 0.5f);
+	}
+}

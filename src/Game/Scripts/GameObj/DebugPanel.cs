@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class DebugPanel : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}

@@ -1,0 +1,393 @@
+#region
+
+using System.Collections.Generic;
+
+#endregion
+
+using UnityEngine;
+
+public class BaseAutoPanel : BaseContainer
+{
+	protected bool m_init;
+
+	public bool m_resetPositon;
+
+	public List<string> m_widgetNames = new List<string>();
+
+	public List<BaseAutoWidget> m_widgets = new List<BaseAutoWidget>();
+
+	public List<BaseAutoWidget> m_extraWidgets = new List<BaseAutoWidget>();
+
+	protected Dictionary<string, BaseAutoWidget> m_widgetDic = new Dictionary<string, BaseAutoWidget>();
+
+	public Vector2 m_position;
+
+	public void ConnectWidgets()
+	{
+		m_widgetNames.Clear();
+		m_widgets.Clear();
+		checkWidgets(transform);
+		init(true);
+	}
+
+	public override IAutoWidget GetWidget(string name)
+	{
+		if (m_widgetDic.ContainsKey(name))
+		{
+			return m_widgetDic[name];
+		}
+		int num = m_widgetNames.IndexOf(name);
+		if (num >= 0)
+		{
+			return m_widgets[num];
+		}
+		foreach (BaseAutoWidget extraWidget in m_extraWidgets)
+		{
+			if (extraWidget.gameObject.name == name)
+			{
+				return extraWidget;
+			}
+		}
+		return FakeAutoWidget.Instance;
+	}
+
+	public override T GetWidget<T>(string name)
+	{
+		if (m_widgetDic.ContainsKey(name))
+		{
+			return m_widgetDic[name].GetComponent<T>();
+		}
+		int num = m_widgetNames.IndexOf(name);
+		if (num >= 0)
+		{
+			return m_widgets[num].GetComponent<T>();
+		}
+		foreach (BaseAutoWidget extraWidget in m_extraWidgets)
+		{
+			if (extraWidget.gameObject.name == name)
+			{
+				return extraWidget.GetComponent<T>();
+			}
+		}
+		return default(T);
+	}
+
+	public void SetAllWidgetsEnable(bool enable)
+	{
+		foreach (BaseAutoWidget widget in m_widgets)
+		{
+			widget.SetEnable(enable);
+		}
+		foreach (BaseAutoWidget extraWidget in m_extraWidgets)
+		{
+			extraWidget.SetEnable(enable);
+		}
+	}
+
+	public override void SetUiEventEnable(bool enable)
+	{
+		foreach (BaseAutoWidget widget in m_widgets)
+		{
+			widget.SetEventEnable(enable);
+		}
+		foreach (BaseAutoWidget extraWidget in m_extraWidgets)
+		{
+			extraWidget.SetEnable(enable);
+		}
+	}
+
+	protected void init(bool force = false)
+	{
+		if (m_init && !force)
+		{
+			return;
+		}
+		m_widgetDic.Clear();
+		for (int i = 0; i < m_widgetNames.Count; i++)
+		{
+			m_widgetDic.Add(m_widgetNames[i], m_widgets[i]);
+		}
+		foreach (BaseAutoWidget extraWidget in m_extraWidgets)
+		{
+			m_widgetDic.Add(extraWidget.gameObject.name, extraWidget);
+		}
+		if (m_resetPositon)
+		{
+			transform.localPosition = m_position;
+		}
+		m_init = true;
+	}
+
+	protected void checkWidgets(Transform node)
+	{
+		BaseAutoWidget component = node.GetComponent<BaseAutoWidget>();
+		if (component != null)
+		{
+			m_widgetNames.Add(component.gameObject.name);
+			m_widgets.Add(component);
+		}
+		for (int i = 0; i < node.childCount; i++)
+		{
+			Transform child = node.GetChild(i);
+			checkWidgets(child);
+		}
+	}
+
+	private void Awake()
+	{
+		init();
+	}
+}
+
+public class BaseAutoWidget : MonoBehaviour, IAutoWidget
+{
+	protected EventDelegate.Callback m_buttonCallback;
+
+	protected EventDelegate.Callback m_triggerCallback;
+
+	protected bool m_eventEnable = true;
+
+	public bool IsFakeWidget()
+	{
+		return false;
+	}
+
+	public void SetEventEnable(bool enable)
+	{
+		m_eventEnable = enable;
+	}
+
+	public void SetEnable(bool enable)
+	{
+		if (gameObject.activeSelf != enable)
+		{
+			gameObject.SetActive(enable);
+		}
+	}
+
+	public void SetValue(string str)
+	{
+		UILabel component = GetComponent<UILabel>();
+		component.text = str;
+	}
+
+	public string GetText()
+	{
+		UILabel component = GetComponent<UILabel>();
+		return component.text;
+	}
+
+	public void SetValue(DoctorVO doctorVO)
+	{
+		Doctor component = GetComponent<Doctor>();
+		if (doctorVO == null)
+		{
+			gameObject.SetActive(false);
+		}
+		else
+		{
+			gameObject.SetActive(true);
+			component.SetAvatar(doctorVO);
+		}
+	}
+
+	public void SetValue(bool enable)
+	{
+		UIToggle component = GetComponent<UIToggle>();
+		component.value = enable;
+	}
+
+	public bool GetToggleValue()
+	{
+		UIToggle component = GetComponent<UIToggle>();
+		return component.value;
+	}
+
+	public void SetSpriteColor(Color color)
+	{
+		UISprite component = GetComponent<UISprite>();
+		component.color = color;
+	}
+
+	public void SetTextColor(Color color)
+	{
+		UILabel component = GetComponent<UILabel>();
+		component.color = color;
+	}
+
+	public void SetButtonEnable(bool enable)
+	{
+		UIButton component = GetComponent<UIButton>();
+		component.isEnabled = enable;
+	}
+
+	public void SetButtonCallback(EventDelegate.Callback callback)
+	{
+		m_buttonCallback = callback;
+		UIButton component = GetComponent<UIButton>();
+		component.onClick.Clear();
+		component.onClick.Add(new EventDelegate(onButtonCallback));
+	}
+
+	protected void onButtonCallback()
+	{
+		if (!m_eventEnable)
+		{
+			return;
+		}
+		if (m_buttonCallback != null)
+		{
+			m_buttonCallback();
+		}
+		playButtonSE();
+	}
+
+	public void SetTriggerCallback(EventDelegate.Callback callback)
+	{
+		m_triggerCallback = callback;
+		UIEventTrigger component = GetComponent<UIEventTrigger>();
+		component.onClick.Clear();
+		component.onClick.Add(new EventDelegate(onTriggerCallback));
+	}
+
+	protected void onTriggerCallback()
+	{
+		if (!m_eventEnable)
+		{
+			return;
+		}
+		if (m_triggerCallback != null)
+		{
+			m_triggerCallback();
+		}
+		playButtonSE();
+	}
+
+	public void PlayAnimation(string animation)
+	{
+		Animator component = GetComponent<Animator>();
+		component.Play(animation);
+	}
+
+	public void SetProgress(float val)
+	{
+		UIProgressBar component = GetComponent<UIProgressBar>();
+		component.value = val;
+	}
+
+	public void RepositionTable()
+	{
+		UITable component = GetComponent<UITable>();
+		component.repositionNow = true;
+	}
+
+	public void TweenText(string text, float duration)
+	{
+		UILabel component = GetComponent<UILabel>();
+		TweenTextLabel tweenTextLabel = TweenTextLabel.Begin(gameObject, duration, text);
+		tweenTextLabel.from = component.text;
+		tweenTextLabel.tweenGroup = 0;
+	}
+
+	public void SetAlpha(float alpha)
+	{
+		UIWidget component = GetComponent<UIWidget>();
+		if (component != null)
+		{
+			component.alpha = alpha;
+		}
+	}
+
+	protected void playButtonSE()
+	{
+		AudioMgr.SharedInstance.PlayButtonClickSE();
+	}
+}
+
+public class FakeAutoWidget : IAutoWidget
+{
+	protected static FakeAutoWidget m_instance;
+
+	public static FakeAutoWidget Instance
+	{
+		get
+		{
+			if (m_instance == null)
+			{
+				m_instance = new FakeAutoWidget();
+			}
+			return m_instance;
+		}
+	}
+
+	public bool IsFakeWidget()
+	{
+		return true;
+	}
+
+	public void SetEnable(bool enable)
+	{
+	}
+
+	public void SetValue(string str)
+	{
+	}
+
+	public string GetText()
+	{
+		return null;
+	}
+
+	public void SetValue(DoctorVO doctorVO)
+	{
+	}
+
+	public void SetValue(bool enable)
+	{
+	}
+
+	public bool GetToggleValue()
+	{
+		return false;
+	}
+
+	public void SetSpriteColor(Color color)
+	{
+	}
+
+	public void SetTextColor(Color color)
+	{
+	}
+
+	public void SetButtonEnable(bool enable)
+	{
+	}
+
+	public void SetButtonCallback(EventDelegate.Callback callback)
+	{
+	}
+
+	public void SetTriggerCallback(EventDelegate.Callback callback)
+	{
+	}
+
+	public void PlayAnimation(string animation)
+	{
+	}
+
+	public void SetProgress(float val)
+	{
+	}
+
+	public void RepositionTable()
+	{
+	}
+
+	public void TweenText(string text, float duration)
+	{
+	}
+
+	public void SetAlpha(float alpha)
+	{
+	}
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+
+
+public class AnimationTransTool : MonoBehaviour
+{
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+        
+    }
+
+    [ContextMenu("Execute")]
+    public void Execute()
+    {
+        Vector3 cur = transform.position;
+        SpriteRenderer[] renderCom = gameObject.GetComponentsInChildren<SpriteRenderer>();
+        for (int i = 0; i < renderCom.Length; i++)
+        {
+            SpriteRenderer r = renderCom[i];
+            Vector3 target = new Vector3(0, 0, -0.2f * r.sortingOrder) + cur;
+            Vector3 localTarget = r.gameObject.transform.InverseTransformPoint(target);
+            r.gameObject.transform.localPosition = localTarget;
+            renderCom[i].sortingOrder = 0;
+        }
+
+        DestroyImmediate(this);
+    }
+}
