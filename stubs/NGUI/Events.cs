@@ -1,0 +1,51 @@
+// Stand-in for NGUI's EventDelegate (a callback, or a target script and method name) and UIButton,
+// whose onClick delegates fire on a tap.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+[Serializable]
+public class EventDelegate
+{
+	public delegate void Callback();
+
+	[SerializeField] MonoBehaviour mTarget;
+	[SerializeField] string mMethodName;
+	Callback mCallback;
+	public bool oneShot;
+
+	public EventDelegate(Callback call) { mCallback = call; }
+	public EventDelegate(MonoBehaviour target, string methodName) { mTarget = target; mMethodName = methodName; }
+
+	public bool Execute() {
+		if (mCallback != null) { mCallback(); return true; }
+		if (mTarget != null && !string.IsNullOrEmpty(mMethodName)) {
+			mTarget.SendMessage(mMethodName, null, SendMessageOptions.DontRequireReceiver);
+			return true;
+		}
+		return false;
+	}
+
+	public static void Execute(List<EventDelegate> list) {
+		if (list == null) return;
+		foreach (EventDelegate del in list.ToArray()) {
+			if (del == null) continue;
+			del.Execute();
+			if (del.oneShot) list.Remove(del);
+		}
+	}
+}
+
+public class UIButton : MonoBehaviour
+{
+	public static UIButton current;
+	public List<EventDelegate> onClick = new List<EventDelegate>();
+
+	public bool isEnabled { get { return enabled; } set { enabled = value; } }
+
+	protected void OnClick() {
+		if (current != null || !isEnabled) return;
+		current = this;
+		try { EventDelegate.Execute(onClick); } finally { current = null; }
+	}
+}

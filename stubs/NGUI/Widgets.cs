@@ -1,0 +1,71 @@
+// Stand-in for NGUI's widgets (UIRect, UIWidget, UILabel, UISprite, UITexture) and layout (UIGrid).
+// Nothing is drawn: each widget keeps the state that the scripts set (text, colour, alpha, sprite, size).
+using System.Collections.Generic;
+using UnityEngine;
+
+public abstract class UIRect : MonoBehaviour
+{
+	public abstract float alpha { get; set; }
+}
+
+public class UIWidget : UIRect
+{
+	[SerializeField] protected Color mColor = Color.white;
+	[SerializeField] protected int mWidth = 100;
+	[SerializeField] protected int mHeight = 100;
+	[SerializeField] protected int mDepth;
+
+	public Color color { get { return mColor; } set { mColor = value; } }
+	public override float alpha { get { return mColor.a; } set { mColor.a = value; } }
+	public int width { get { return mWidth; } set { mWidth = value; } }
+	public int height { get { return mHeight; } set { mHeight = value; } }
+	public int depth { get { return mDepth; } set { mDepth = value; } }
+	public virtual Material material { get; set; }
+	public virtual void MakePixelPerfect() { }
+	public virtual void MarkAsChanged() { }
+}
+
+public class UILabel : UIWidget
+{
+	[SerializeField] string mText = "";
+	public string text { get { return mText; } set { mText = value ?? ""; } }
+}
+
+public class UISprite : UIWidget
+{
+	[SerializeField] string mSpriteName;
+	public string spriteName { get { return mSpriteName; } set { mSpriteName = value; } }
+}
+
+public class UITexture : UIWidget
+{
+	[SerializeField] Rect mRect = new Rect(0f, 0f, 1f, 1f);
+	public Texture mainTexture { get; set; }
+	public Rect uvRect { get { return mRect; } set { mRect = value; } }
+}
+
+public class UIGrid : MonoBehaviour
+{
+	public int maxPerLine;
+	public float cellWidth = 200f;
+	public float cellHeight = 200f;
+	public bool repositionNow;
+
+	void Update() { if (repositionNow) { repositionNow = false; Reposition(); } }
+
+	/// <summary>Places the active children in rows of maxPerLine cells.</summary>
+	public void Reposition() {
+		int i = 0;
+		foreach (Transform t in GetChildList()) {
+			int x = maxPerLine > 0 ? i % maxPerLine : i, y = maxPerLine > 0 ? i / maxPerLine : 0;
+			t.localPosition = new Vector3(cellWidth * x, -cellHeight * y, t.localPosition.z);
+			i++;
+		}
+	}
+
+	public List<Transform> GetChildList() {
+		List<Transform> list = new List<Transform>();
+		foreach (Transform t in transform) if (t.gameObject.activeSelf) list.Add(t);
+		return list;
+	}
+}

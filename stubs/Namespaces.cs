@@ -1,0 +1,7 @@
+// Namespaces that the game's files name only in a `using` line and use nothing from: declared empty.
+// Compiled into the game itself (an empty namespace does not cross an assembly).
+namespace UnityEngine.Profiling { }
+namespace CodeStage.AntiCheat.Storage { }
+namespace CodeStage.AntiCheat.Common { }
+namespace RobinTheilade { }
+namespace RobinTheilade.UnityFramework { }

@@ -1,0 +1,94 @@
+// Stand-in for Unity's Debug, Time, Application, Screen, SystemInfo and PlayerPrefs, and the script attributes.
+// The device is an offline Android phone; its data folder (persistentDataPath) is set by the frame driver.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Newtonsoft.Json;
+
+namespace UnityEngine
+{
+	public static class Debug
+	{
+		public static void Log(object message) { Console.WriteLine(message); }
+		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
+		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
+		public static void LogException(Exception exception) { Console.Error.WriteLine(exception); }
+	}
+
+	public static class Time
+	{
+		public static float deltaTime { get { return Player.deltaTime; } }
+		public static float time { get { return Player.time; } }
+		public static float realtimeSinceStartup { get { return Player.time; } }
+	}
+
+	public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
+	public enum SystemLanguage { Chinese = 6, English = 10, Japanese = 22, Korean = 23, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42 }
+	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+
+	public static class Application
+	{
+		static string s_dataPath;
+
+		internal static void SetDataPath(string path) {
+			s_dataPath = Path.GetFullPath(path);
+			Directory.CreateDirectory(s_dataPath);
+			PlayerPrefs.Load();
+		}
+		static string DataFolder { get { if (s_dataPath == null) SetDataPath("data"); return s_dataPath; } }
+
+		public static string persistentDataPath { get { return DataFolder; } }
+		public static string temporaryCachePath { get { string p = Path.Combine(DataFolder, "cache"); Directory.CreateDirectory(p); return p; } }
+		public static string dataPath { get { return AppContext.BaseDirectory; } }
+		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
+		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+		public static void Quit() { Player.QuitRequested = true; }
+	}
+
+	public static class Screen
+	{
+		public static int width { get; set; } = 1280;
+		public static int height { get; set; } = 720;
+	}
+
+	/// <summary>PlayerPrefs, kept in PlayerPrefs.json in the data folder.</summary>
+	public static class PlayerPrefs
+	{
+		static Dictionary<string, object> s_values = new Dictionary<string, object>();
+		static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"); } }
+
+		internal static void Load() {
+			s_values = File.Exists(FilePath)
+				? JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(FilePath))
+				: new Dictionary<string, object>();
+		}
+		public static void Save() { File.WriteAllText(FilePath, JsonConvert.SerializeObject(s_values)); }
+
+		public static bool HasKey(string key) { return s_values.ContainsKey(key); }
+		public static void DeleteKey(string key) { s_values.Remove(key); }
+		public static void DeleteAll() { s_values.Clear(); }
+		public static void SetInt(string key, int value) { s_values[key] = (long)value; }
+		public static void SetFloat(string key, float value) { s_values[key] = (double)value; }
+		public static void SetString(string key, string value) { s_values[key] = value; }
+		public static int GetInt(string key, int defaultValue = 0) { return s_values.TryGetValue(key, out object v) && v is long l ? (int)l : defaultValue; }
+		public static float GetFloat(string key, float defaultValue = 0f) { return s_values.TryGetValue(key, out object v) && v is double d ? (float)d : defaultValue; }
+		public static string GetString(string key, string defaultValue = "") { return s_values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
+	}
+
+	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
+	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
+	[AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
+	public sealed class ContextMenu : Attribute { public ContextMenu(string itemName) { } }
+	[AttributeUsage(AttributeTargets.Class)]
+	public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
+
+	public enum RuntimeInitializeLoadType { AfterSceneLoad, BeforeSceneLoad }
+	/// <summary>host/ runs these methods at start, BeforeSceneLoad ones first.</summary>
+	[AttributeUsage(AttributeTargets.Method)]
+	public sealed class RuntimeInitializeOnLoadMethod : Attribute
+	{
+		public RuntimeInitializeLoadType loadType { get; }
+		public RuntimeInitializeOnLoadMethod() : this(RuntimeInitializeLoadType.AfterSceneLoad) { }
+		public RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType loadType) { this.loadType = loadType; }
+	}
+}
