@@ -24,10 +24,10 @@ public class QRScanMediator : BaseMediator
     {
         return new List<string>()
         {
-            Notifications.UI_OPEN_QRSCAN,
-            Notifications.UI_OPEN_CAMERA,
-            Notifications.UI_UPDATE,
-            Notifications.UI_CLICK_RETURN,
+            MsgEnums.MSG_ON_QR_SCAN,
+            MsgEnums.MSG_RESUME_GAME,
+            MsgEnums.MSG_TIME_TICK,
+            MsgEnums.MSG_TURN_BACK,
         };
     }
 
@@ -37,7 +37,7 @@ public class QRScanMediator : BaseMediator
         {
             switch(notification.Name)
             {
-                case Notifications.UI_OPEN_QRSCAN:
+                case MsgEnums.MSG_ON_QR_SCAN:
                 {
                     showUI(true,true);
 
@@ -68,7 +68,7 @@ public class QRScanMediator : BaseMediator
                 }
                 break;
 
-                case Notifications.UI_UPDATE:
+                case MsgEnums.MSG_TIME_TICK:
                 {
                     if(m_isShow && m_camAvailable)
                     {
@@ -84,7 +84,7 @@ public class QRScanMediator : BaseMediator
                 }
                 break;
 
-                case Notifications.UI_OPEN_CAMERA:
+                case MsgEnums.MSG_RESUME_GAME:
                 {
                     if(m_isShow && m_camAvailable)
                     {
@@ -94,7 +94,7 @@ public class QRScanMediator : BaseMediator
                 }
                 break;
 
-                case Notifications.UI_CLICK_RETURN:
+                case MsgEnums.MSG_TURN_BACK:
                 {
                     if(m_isShow)
                     {
@@ -125,7 +125,7 @@ public class QRScanMediator : BaseMediator
         destroyCamera();
 
         m_pxBridge.LAST_QR_TEXT = m_qrResult;
-        returnUI(Notifications.UI_CLOSE_QRSCAN,true);
+        returnUI(MsgEnums.MSG_OFF_QR_SCAN,true);
     }
 
     protected bool openCamera()

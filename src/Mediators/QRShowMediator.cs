@@ -23,9 +23,9 @@ public class QRShowMediator : BaseMediator
     {
         return new List<string>()
         {
-            Notifications.UI_OPEN_QRSHOW,
-            Notifications.UI_CLICK_RETURN,
-            Notifications.NEWS_SCREENSHORT_BACK,
+            MsgEnums.MSG_ON_QR_SHOW,
+            MsgEnums.MSG_TURN_BACK,
+            MsgEnums.MSG_OFF_SHARE_BAR_UI,
             "18-13",
         };
     }
@@ -34,7 +34,7 @@ public class QRShowMediator : BaseMediator
     {
         switch(notification.Name)
         {
-            case Notifications.UI_OPEN_QRSHOW:
+            case MsgEnums.MSG_ON_QR_SHOW:
             {
                 showUI(true,true);
 
@@ -84,7 +84,7 @@ public class QRShowMediator : BaseMediator
             }
             break;
 
-            case Notifications.UI_CLICK_RETURN:
+            case MsgEnums.MSG_TURN_BACK:
             {
                 if(m_isShow && !m_freeze)
                 {
@@ -93,7 +93,7 @@ public class QRShowMediator : BaseMediator
             }
             break;
 
-            case Notifications.NEWS_SCREENSHORT_BACK:
+            case MsgEnums.MSG_OFF_SHARE_BAR_UI:
             {
                 if(m_ui.gameObject.activeSelf)
                 {
@@ -108,7 +108,7 @@ public class QRShowMediator : BaseMediator
                 onReturn();
                 m_freeze = false;
 
-                returnUI(Notifications.UI_CLOSE_QRSHOW,true);
+                returnUI(MsgEnums.MSG_OFF_QR_SHOW,true);
             }
             break;
         }
@@ -128,7 +128,7 @@ public class QRShowMediator : BaseMediator
         GameObject.Destroy(m_qrTex);
         m_qrTex = null;
         
-        returnUI(Notifications.UI_CLOSE_QRSHOW,true);
+        returnUI(MsgEnums.MSG_OFF_QR_SHOW,true);
     }
 
     protected void showQRCode(string info)
@@ -170,7 +170,7 @@ public class QRShowMediator : BaseMediator
         }
 
         freezeUI();
-        SendNotification(Notifications.QR_SHOT_COMPLETE, fromTy, filename);
+        SendNotification(MsgEnums.MSG_ON_SHARE_BAR_UI, fromTy, filename);
 
         GameObject.Destroy(m_screenShot);
         m_shotting = false;

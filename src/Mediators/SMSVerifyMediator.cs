@@ -33,12 +33,12 @@ public class SMSVerifyMediator : BaseMediator, ILoginCustomUI
     {
         return new List<string>()
         {
-            Notifications.UI_OPEN_GETCODE_VERIFYCODE,
-            Notifications.UI_CLICK_RETURN,
-            Notifications.UI_UPDATE,
-            Notifications.SYNC_GET_DYNAMIC_CODE,
-            Notifications.SYNC_GET_COUNTRY_CODE,
-            Notifications.NOTI_RESUME
+            MsgEnums.MSG_ON_SMS_VERIFY_UI,
+            MsgEnums.MSG_TURN_BACK,
+            MsgEnums.MSG_TIME_TICK,
+            MsgEnums.MSG_VERIFY_CODE_SEND_DONE,
+            MsgEnums.MSG_UPDATE_SUPPORTED_ZONE,
+            MsgEnums.MSG_RESUME_GAME
         };
     }
 
@@ -46,28 +46,28 @@ public class SMSVerifyMediator : BaseMediator, ILoginCustomUI
     {
         switch (notification.Name)
         {
-            case Notifications.NOTI_RESUME:
+            case MsgEnums.MSG_RESUME_GAME:
                 m_pxSaverSync.InitLogin();
                 break;
-            case Notifications.UI_OPEN_GETCODE_VERIFYCODE:
+            case MsgEnums.MSG_ON_SMS_VERIFY_UI:
                 {
-                    SendNotification(Notifications.UI_CHANGE_PASS_PHONENUMBER, null, SettingsMediator.NAME);
+                    SendNotification(MsgEnums.MSG_HIDE_UI, null, SettingsMediator.NAME);
                     showUI(true, true);
                     refreshUI();
                 }
                 break;
-            case Notifications.UI_CLICK_RETURN:
+            case MsgEnums.MSG_TURN_BACK:
                 {
                     if (m_getCodeCooldown == 0)
                     {
-                        returnUI(Notifications.UI_CLOSE_GETCODE_VERIFYCODE, true);
+                        returnUI(MsgEnums.MSG_OFF_SMS_VERIFY_UI, true);
                         Close.Invoke();
-                        SendNotification(Notifications.UI_CHANGE_PASS_BACK, null, SettingsMediator.NAME);
+                        SendNotification(MsgEnums.MSG_RESUME_UI, null, SettingsMediator.NAME);
                         m_ui.GetWidget<UIScrollablePopupList>("CountryCodeList").Close();
                     }
                 }
                 break;
-            case Notifications.UI_UPDATE:
+            case MsgEnums.MSG_TIME_TICK:
                 {
                     if (m_isShow && m_getCodeCooldown > 0)
                     {
@@ -76,7 +76,7 @@ public class SMSVerifyMediator : BaseMediator, ILoginCustomUI
                     }
                 }
                 break;
-            case Notifications.SYNC_GET_COUNTRY_CODE:
+            case MsgEnums.MSG_UPDATE_SUPPORTED_ZONE:
                 {
                     if (m_isShow)
                     {
@@ -84,7 +84,7 @@ public class SMSVerifyMediator : BaseMediator, ILoginCustomUI
                     }
                 }
                 break;
-            case Notifications.SYNC_GET_DYNAMIC_CODE:
+            case MsgEnums.MSG_VERIFY_CODE_SEND_DONE:
                 {
                     if (m_isShow)
                     {
@@ -115,11 +115,11 @@ public class SMSVerifyMediator : BaseMediator, ILoginCustomUI
 
         m_ui.GetWidget("InputPhoneNumber").SetTriggerCallback(() =>
         {
-            SendNotification(Notifications.UI_SET_FOCUS, m_ui.GetWidget<UIInput>("txtPhoneNumber"));
+            SendNotification(MsgEnums.MSG_ON_MOBILE_INPUT_UI, m_ui.GetWidget<UIInput>("txtPhoneNumber"));
         });
         m_ui.GetWidget("InputVerifyNumber").SetTriggerCallback(() =>
         {
-            SendNotification(Notifications.UI_SET_FOCUS, m_ui.GetWidget<UIInput>("txtVerifyNumber"));
+            SendNotification(MsgEnums.MSG_ON_MOBILE_INPUT_UI, m_ui.GetWidget<UIInput>("txtVerifyNumber"));
         });
 
         m_ui.GetWidget("btnVerify").SetButtonEnable(false);
@@ -250,7 +250,7 @@ public class SMSVerifyMediator : BaseMediator, ILoginCustomUI
 
         if (string.IsNullOrEmpty(m_phoneNumber))
         {
-            SendNotification(Notifications.UI_OPEN_MSGBOX, new MsgBoxInfo(Localization.Get("text_192"), Localization.Get("text_710")));
+            SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_192"), Localization.Get("text_710")));
         }
         else
         {
@@ -271,12 +271,12 @@ public class SMSVerifyMediator : BaseMediator, ILoginCustomUI
             Debug.Log("[SMSVerifyMediator]: onVerify, " + m_zoneCode + " + " + m_phoneNumber);
             Verify.Invoke(m_zoneCode, m_phoneNumber, token);
 
-            returnUI(Notifications.UI_CLOSE_GETCODE_VERIFYCODE, true);
-            SendNotification(Notifications.UI_LOGIN_SUCCEEDED);
+            returnUI(MsgEnums.MSG_OFF_SMS_VERIFY_UI, true);
+            SendNotification(MsgEnums.MSG_BIND_ACCOUNT_DONE);
         }
         else
         {
-            SendNotification(Notifications.UI_OPEN_MSGBOX, new MsgBoxInfo(Localization.Get("text_192"), Localization.Get("text_711")));
+            SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_192"), Localization.Get("text_711")));
             Close.Invoke();
         }
     }
@@ -286,8 +286,8 @@ public class SMSVerifyMediator : BaseMediator, ILoginCustomUI
         if (m_isShow)
         {
             Close.Invoke();
-            returnUI(Notifications.UI_CLOSE_GETCODE_VERIFYCODE, true);
-            SendNotification(Notifications.UI_CHANGE_PASS_BACK, null, SettingsMediator.NAME);
+            returnUI(MsgEnums.MSG_OFF_SMS_VERIFY_UI, true);
+            SendNotification(MsgEnums.MSG_RESUME_UI, null, SettingsMediator.NAME);
             m_ui.GetWidget<UIScrollablePopupList>("CountryCodeList").Close();
         }
     }
@@ -361,7 +361,7 @@ public class SMSVerifyMediator : BaseMediator, ILoginCustomUI
 
     void ILoginCustomUI.Open()
     {        
-        GameFacade.Instance.SendNotification(Notifications.UI_OPEN_GETCODE_VERIFYCODE);
+        GameFacade.Instance.SendNotification(MsgEnums.MSG_ON_SMS_VERIFY_UI);
     }
     #endregion
 }

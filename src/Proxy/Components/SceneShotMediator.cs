@@ -21,9 +21,9 @@ public class SceneShotMediator : BaseMediator
     {
         return new List<string>()
         {
-            NotificationDefines.OPEN_CAM_SCENESHOT,
-            NotificationDefines.UI_BACK_EVENT,
-            NotificationDefines.CLOSE_CAM_SCENESHOT
+            MsgEnums.MSG_ON_SCENE_SHOT_UI,
+            MsgEnums.MSG_TURN_BACK,
+            MsgEnums.MSG_OFF_SHARE_BAR_UI
         };
     }
 
@@ -31,7 +31,7 @@ public class SceneShotMediator : BaseMediator
     {
         switch (notification.Name)
         {
-            case NotificationDefines.OPEN_CAM_SCENESHOT:
+            case MsgEnums.MSG_ON_SCENE_SHOT_UI:
                 {
                     showUI(true, true);
                     setTxt();
@@ -58,7 +58,7 @@ public class SceneShotMediator : BaseMediator
                     m_ui.GetWidget<UITexture>("ScreenShot").mainTexture = notification.Body as Texture2D;
                     break;
                 }
-            case NotificationDefines.UI_BACK_EVENT:
+            case MsgEnums.MSG_TURN_BACK:
                 {
                     if (m_isShow && !m_freeze)
                     {
@@ -66,7 +66,7 @@ public class SceneShotMediator : BaseMediator
                     }
                     break;
                 }
-            case NotificationDefines.CLOSE_CAM_SCENESHOT:
+            case MsgEnums.MSG_OFF_SHARE_BAR_UI:
                 {
                     unfreezeUI();
                     break;
@@ -78,7 +78,7 @@ public class SceneShotMediator : BaseMediator
     {
         if (shotting)
             return;
-        returnUI(NotificationDefines.OEPN_SETTING_CAM, true);
+        returnUI(MsgEnums.MSG_OFF_SCENE_SHOT_UI, true);
     }
 
     public void setTxt()
@@ -97,7 +97,7 @@ public class SceneShotMediator : BaseMediator
     public override void OnRegister()
     {
         this.initUI(false, true);
-        initProxy(ProxyDefines.PROXY_PROFILE);
+        initProxy(ProxyName.PROFILE_PROXY);
     }
 
     /// <summary>
@@ -125,7 +125,7 @@ public class SceneShotMediator : BaseMediator
 
         }
         freezeUI();
-        SendNotification(NotificationDefines.APP_GET_SNS_WEIBO, "ST", filename);
+        SendNotification(MsgEnums.MSG_ON_SHARE_BAR_UI, "ST", filename);
         UnityEngine.Object.Destroy(m_screenShot);
         shotting = false;
     }

@@ -44,11 +44,11 @@ public class ResetAvatarCmd : SimpleCommand
 
         if(useTicket)
         {
-            SendNotification(CmdEvents.RECORD_EVENT, new EventsInfo(EventsType.USE_TICKET_RESET_MY_DOCTOR,string.Empty));
+            SendNotification(MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo(EventsType.USE_TICKET_RESET_MY_DOCTOR,string.Empty));
         }
         else
         {
-            SendNotification(CmdEvents.RECORD_EVENT, new EventsInfo(EventsType.USE_GEM_RESET_MY_DOCTOR, string.Empty, (int)cost._value));
+            SendNotification(MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo(EventsType.USE_GEM_RESET_MY_DOCTOR, string.Empty, (int)cost._value));
         }
     }
 

@@ -28,7 +28,7 @@ public class SatisfactionAdjustCmd : SimpleCommand
         if (status.m_musicOn) status.m_perPatientMaintenanceCost += 0.5f;
         if (status.m_airconditionOn) status.m_perPatientMaintenanceCost += 0.5f;
 
-        SendNotification(CmdEvents.SHOW_OUTGAME_MSGBOX, null, notification.Type);
-        SendNotification(CmdEvents.REFRESH_UI_EVENT);
+        SendNotification(MsgEnums.MSG_SICKROOM_INFO_CHANGED, null, notification.Type);
+        SendNotification(MsgEnums.MSG_UPDATE_SATISFACTION);
     }
 }

@@ -14,7 +14,7 @@ public class ScanNewSickCmd : SimpleCommand {
 
         if (nextLeafVO.m_rpCount > profileProxy.PROFILE_VO.m_researchPoint)
         {
-            SendNotification(CmdEvents.SHOW_MSGBOX, 
+            SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, 
                 new MsgBoxInfo(Localization.Get("text_192"), 
                 string.Format(Localization.Get("text_208"),GameDefines.BUTTER_NAME,fee.ToString())
                 )
@@ -25,10 +25,10 @@ public class ScanNewSickCmd : SimpleCommand {
             mapRegionProxy.ScanNewSick(nextLeafVO.m_id);
             profileProxy.UpdateButter(-nextLeafVO.m_rpCount);
 
-            SendNotification(CmdEvents.UPDATE_INVENTORY, nextLeafVO.m_unlockRewards,"ScanNewSick");
+            SendNotification(MsgEnums.MSG_GET_REWARDS, nextLeafVO.m_unlockRewards,"ScanNewSick");
 
             saveDataProxy.Save();
-            SendNotification(CmdEvents.BUBBLE_NOTIFICATION);
+            SendNotification(MsgEnums.MSG_UPDATE_NEW_FLAG);
             eventProxy.TriggerEvent(EventCondition.ConditionCategory.ScanSick, nextLeafVO.m_id);
         }
     }

@@ -5,12 +5,12 @@ using UnityEngine;
 public class StartNewGameCmd : SimpleCommand {
     public override void Execute(INotification notification)
     {
-        SendNotification(CmdEvents.RECORD_EVENT, new EventsInfo(EventsType.START_NEW_GAME,string.Empty));
+        SendNotification(MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo(EventsType.START_NEW_GAME,string.Empty));
 
         var saveDataProxy = Facade.RetrieveProxy(SaveDataProxy.NAME) as SaveDataProxy;
         saveDataProxy.Save();
         saveDataProxy.SAVE_DISABLE = true;
         GameUtils.SetCutsceneFlag(false);
-        SendNotification(CmdEvents.QUIT_UPLOADPANEL_DIRECTLY);
+        SendNotification(MsgEnums.MSG_RELOAD_GAME);
     }
 }

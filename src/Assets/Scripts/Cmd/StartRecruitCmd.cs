@@ -76,17 +76,17 @@ public class StartRecruitCmd : SimpleCommand
 
         recruitProxy.StartRecruit(type.m_id, profileProxy.PROFILE_VO.m_time, candidate);
 
-        SendNotification(CmdEvents.TRIGGER_MISSION, new MissionTriggerVO(MissionConditions.MissionCategory.StartRecruit, 1));
-        SendNotification(CmdEvents.RECORD_EVENT, new EventsInfo(EventsType.REQUEST_RECRUIT, type.m_id));
+        SendNotification(MsgEnums.MSG_MISSION_TRIGGER, new MissionTriggerVO(MissionConditions.MissionCategory.StartRecruit, 1));
+        SendNotification(MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo(EventsType.REQUEST_RECRUIT, type.m_id));
         if (useTicket)
         {
-            SendNotification(CmdEvents.RECORD_EVENT, new EventsInfo(EventsType.USE_TICKET_RECRUIT, type.m_hireGemCost.ToString(),type.m_hireGemCost));
+            SendNotification(MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo(EventsType.USE_TICKET_RECRUIT, type.m_hireGemCost.ToString(),type.m_hireGemCost));
         }
         else
         {
             if(type.m_hireMoneyType == 1)
             {
-                SendNotification(CmdEvents.RECORD_EVENT, new EventsInfo(EventsType.USE_GEM_RECRUIT, type.m_hireGemCost.ToString(), type.m_hireGemCost));
+                SendNotification(MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo(EventsType.USE_GEM_RECRUIT, type.m_hireGemCost.ToString(), type.m_hireGemCost));
             }
             
         }

@@ -41,7 +41,7 @@ public class TrainingDoctorCmd : SimpleCommand
 
         if (dontIntellectBoost && dontPopularBoost && dontStrengthBoost)
         {
-            SendNotification(CmdEvents.SHOW_MSGBOX,
+            SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX,
             new MsgBoxInfo(Localization.Get("text_192"), Localization.Get("text_206")));
             return;
         }
@@ -152,11 +152,11 @@ public class TrainingDoctorCmd : SimpleCommand
 
         saveDataProxy.Save();
 
-        SendNotification(CmdEvents.RECORD_EVENT, new EventsInfo(EventsType.REQUEST_TRAINING, trainingVO.m_id));
-        SendNotification(CmdEvents.TRIGGER_MISSION, new MissionTriggerVO(MissionConditions.MissionCategory.TrainingDoctor, doctorVO.m_id));
+        SendNotification(MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo(EventsType.REQUEST_TRAINING, trainingVO.m_id));
+        SendNotification(MsgEnums.MSG_MISSION_TRIGGER, new MissionTriggerVO(MissionConditions.MissionCategory.TrainingDoctor, doctorVO.m_id));
         if(cost._unit == 1)
         {
-            SendNotification(CmdEvents.RECORD_EVENT, new EventsInfo(EventsType.USE_GEM_TRAINING, cost._value.ToString(), (int)cost._value));
+            SendNotification(MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo(EventsType.USE_GEM_TRAINING, cost._value.ToString(), (int)cost._value));
         }
         SendNotification("10-05", doctorVO);
 

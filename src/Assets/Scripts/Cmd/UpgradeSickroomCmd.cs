@@ -12,18 +12,18 @@ public class UpgradeSickroomCmd : SimpleCommand
         var status = sickroomProxy.GetSickroomStatusById(sickroomId);
 		if (status.m_status == SickroomStatusVO.BUILD)
 		{
-			SendNotification(CmdEvents.SHOW_MSGBOX, new MsgBoxInfo(Localization.Get("text_192"), Localization.Get("text_209")));
+			SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_192"), Localization.Get("text_209")));
 			return;
 		}
 		else if (status.m_status != SickroomStatusVO.ON)
 		{
-			SendNotification(CmdEvents.SHOW_MSGBOX, new MsgBoxInfo(Localization.Get("text_192"), Localization.Get("text_210")));
+			SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_192"), Localization.Get("text_210")));
 			return;
 		}
 
 		if (status.m_level >= 4)
 		{
-			SendNotification(CmdEvents.SHOW_MSGBOX, new MsgBoxInfo(Localization.Get("text_192"), Localization.Get("text_211")));
+			SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_192"), Localization.Get("text_211")));
 			return;
 		}
         var cost = sickroomProxy.GetLevelUpCost(sickroomId);
@@ -37,7 +37,7 @@ public class UpgradeSickroomCmd : SimpleCommand
 
 		if (cost._unit == Price.GEM && cost._value >= 50)
 		{
-            SendNotification(CmdEvents.SHOW_MSGBOX,new MsgBoxInfo(Localization.Get("text_225"), string.Format(Localization.Get("leo_263"),cost.ToString()),()=> {
+            SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX,new MsgBoxInfo(Localization.Get("text_225"), string.Format(Localization.Get("leo_263"),cost.ToString()),()=> {
                 UpgradeDone(sickroomId,cost);
             }, () => {  }).SetButtonsText(Localization.Get("text_63"), Localization.Get("text_62")));
         }
@@ -56,14 +56,14 @@ public class UpgradeSickroomCmd : SimpleCommand
         if(status.m_unharvestSickman > 0)
             sickroomProxy.HarvestSickroom(sickroomId);
         sickroomProxy.ChangeSickroomStatus(status.m_id, SickroomStatusVO.BUILD);
-        SendNotification(CmdEvents.RECORD_EVENT, new EventsInfo(EventsType.UPGRADE_SICKROOM,sickroomId+"=>"+(status.m_level+1).ToString()));
+        SendNotification(MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo(EventsType.UPGRADE_SICKROOM,sickroomId+"=>"+(status.m_level+1).ToString()));
 
-        SendNotification(CmdEvents.TRIGGER_MISSION, new MissionTriggerVO(MissionConditions.MissionCategory.LevelUpRoom, status.m_id));
+        SendNotification(MsgEnums.MSG_MISSION_TRIGGER, new MissionTriggerVO(MissionConditions.MissionCategory.LevelUpRoom, status.m_id));
         profileProxy.SpendMoney(cost);
-        SendNotification(CmdEvents.COUNT_IDLE_ROOM);
+        SendNotification(MsgEnums.MSG_UPDATE_SICKROOM_STATUS);
         if(cost._unit == 1)
         {
-            SendNotification(CmdEvents.RECORD_EVENT, new EventsInfo(EventsType.USE_GEM_UPGRADE_SICKROOM, status.m_id, (int)cost._value));
+            SendNotification(MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo(EventsType.USE_GEM_UPGRADE_SICKROOM, status.m_id, (int)cost._value));
         }
     }
 }

@@ -72,7 +72,7 @@ public class UploadSaverCmd : SimpleCommand
         catch(Exception)
         {
 			UniParse.Instance.curConfig = 0;
-            SendNotification(CmdEvents.UPLOAD_SAVEDATA_DONE);
+            SendNotification(MsgEnums.MSG_UPLOAD_SAVER_DONE);
         }
     }
 
@@ -80,7 +80,7 @@ public class UploadSaverCmd : SimpleCommand
     {
         if (m_saveInstance == null || m_saveInstance.uri == null)
         {
-            SendNotification(CmdEvents.UPLOAD_SAVEDATA_DONE);
+            SendNotification(MsgEnums.MSG_UPLOAD_SAVER_DONE);
             return;
         }
 
@@ -104,7 +104,7 @@ public class UploadSaverCmd : SimpleCommand
         catch(Exception )
         {
             UniParse.Instance.curConfig = 0;
-            SendNotification(CmdEvents.UPLOAD_SAVEDATA_DONE);
+            SendNotification(MsgEnums.MSG_UPLOAD_SAVER_DONE);
         }
     }
 
@@ -117,8 +117,8 @@ public class UploadSaverCmd : SimpleCommand
         UniParse.Instance.curConfig = 0;
         if (SaveDataProxy.UPLOAD_SAVER)
             Login.Instance.SetSaverUploadCode(m_code);
-        SendNotification(CmdEvents.UPLOAD_SAVEDATA_DONE, null, m_code);
-        SendNotification(CmdEvents.RECORD_EVENT, new EventsInfo(EventsType.UPLOAD_SAVE, m_code));
+        SendNotification(MsgEnums.MSG_UPLOAD_SAVER_DONE, null, m_code);
+        SendNotification(MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo(EventsType.UPLOAD_SAVE, m_code));
     }
 
 }

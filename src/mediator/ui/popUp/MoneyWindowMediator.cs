@@ -297,7 +297,7 @@ public class MoneyWindowMediator : BaseMediator
 
             switch (reward.m_rewardType)
             {
-                case RewardDataConstant.REWARDTYPE_MONEY:
+                case RewardType.REWARDTYPE_MONEY:
                     spriteArray[iCanNow].transform.parent.gameObject.SetActive(true);
                     spriteArray[iCanNow].spriteName = "icon_money";
                     spriteArray[iCanNow].MakePixelPerfect();
@@ -305,7 +305,7 @@ public class MoneyWindowMediator : BaseMediator
                     m_hintString[iCanNow] = string.Format(Localization.Get("leo_082"), reward.m_count);
                     iCanNow++;
                     break;
-                case RewardDataConstant.REWARDTYPE_BUTTER:
+                case RewardType.REWARDTYPE_BUTTER:
                     spriteArray[iCanNow].transform.parent.gameObject.SetActive(true);
                     spriteArray[iCanNow].spriteName = "icon_butter";
                     spriteArray[iCanNow].MakePixelPerfect();
@@ -323,7 +323,7 @@ public class MoneyWindowMediator : BaseMediator
                     break;
 
 
-                case RewardDataConstant.REWARDTYPE_TICKET_ZHONGPINGQI:
+                case RewardType.REWARDTYPE_TICKET_ZHONGPINGQI:
                     spriteArray[iCanNow].transform.parent.gameObject.SetActive(true);
                     spriteArray[iCanNow].spriteName = "ticket_zpq";
                     spriteArray[iCanNow].MakePixelPerfect();
@@ -331,7 +331,7 @@ public class MoneyWindowMediator : BaseMediator
                     m_hintString[iCanNow] = Localization.Get("leo_085");
                     iCanNow++;
                     break;
-                case RewardDataConstant.REWARDTYPE_XIAOSHOUQI:
+                case RewardType.REWARDTYPE_XIAOSHOUQI:
                     spriteArray[iCanNow].transform.parent.gameObject.SetActive(true);
                     spriteArray[iCanNow].spriteName = "ticket_xsq";
                     spriteArray[iCanNow].MakePixelPerfect();
@@ -339,7 +339,7 @@ public class MoneyWindowMediator : BaseMediator
                     m_hintString[iCanNow] = Localization.Get("leo_086");
                     iCanNow++;
                     break;
-                case RewardDataConstant.REWARDTYPE_TICKET_DASHOUQI:
+                case RewardType.REWARDTYPE_TICKET_DASHOUQI:
                     spriteArray[iCanNow].transform.parent.gameObject.SetActive(true);
                     spriteArray[iCanNow].spriteName = "ticket_dsq";
                     spriteArray[iCanNow].MakePixelPerfect();
@@ -347,7 +347,7 @@ public class MoneyWindowMediator : BaseMediator
                     m_hintString[iCanNow] = Localization.Get("leo_087");
                     iCanNow++;
                     break;
-                case RewardDataConstant.REWARDTYPE_TICKET_SHOUHU:
+                case RewardType.REWARDTYPE_TICKET_SHOUHU:
                     spriteArray[iCanNow].transform.parent.gameObject.SetActive(true);
                     spriteArray[iCanNow].spriteName = "ticket_shq";
                     spriteArray[iCanNow].MakePixelPerfect();
@@ -355,7 +355,7 @@ public class MoneyWindowMediator : BaseMediator
                     m_hintString[iCanNow] = Localization.Get("leo_088");
                     iCanNow++;
                     break;
-                case RewardDataConstant.REWARDTYPE_TICKET_YAOXIU:
+                case RewardType.REWARDTYPE_TICKET_YAOXIU:
                     spriteArray[iCanNow].transform.parent.gameObject.SetActive(true);
                     spriteArray[iCanNow].spriteName = "ticket_xsq";
                     spriteArray[iCanNow].MakePixelPerfect();
@@ -363,7 +363,7 @@ public class MoneyWindowMediator : BaseMediator
                     m_hintString[iCanNow] = Localization.Get("leo_089");
                     iCanNow++;
                     break;
-                case RewardDataConstant.REWARDTYPE_TICKET_MEIRONG:
+                case RewardType.REWARDTYPE_TICKET_MEIRONG:
                     spriteArray[iCanNow].transform.parent.gameObject.SetActive(true);
                     spriteArray[iCanNow].spriteName = "ticket_meq";
                     spriteArray[iCanNow].MakePixelPerfect();
@@ -371,7 +371,7 @@ public class MoneyWindowMediator : BaseMediator
                     m_hintString[iCanNow] = Localization.Get("leo_091");
                     iCanNow++;
                     break;
-                case RewardDataConstant.REWARDTYPE_TICKET_QIGUAN:
+                case RewardType.REWARDTYPE_TICKET_QIGUAN:
                     spriteArray[iCanNow].transform.parent.gameObject.SetActive(true);
                     spriteArray[iCanNow].spriteName = "ticket_qgq";
                     spriteArray[iCanNow].MakePixelPerfect();
@@ -379,7 +379,7 @@ public class MoneyWindowMediator : BaseMediator
                     m_hintString[iCanNow] = Localization.Get("leo_090");
                     iCanNow++;
                     break;
-                case RewardDataConstant.REWARDTYPE_TICKET_CAISE:
+                case RewardType.REWARDTYPE_TICKET_CAISE:
                     spriteArray[iCanNow].transform.parent.gameObject.SetActive(true);
                     spriteArray[iCanNow].spriteName = "ticket_csq";
                     spriteArray[iCanNow].MakePixelPerfect();
@@ -387,7 +387,7 @@ public class MoneyWindowMediator : BaseMediator
                     m_hintString[iCanNow] = Localization.Get("leo_275");
                     iCanNow++;
                     break;
-                case RewardDataConstant.REWARDTYPE_TICKET_GUANMU:
+                case RewardType.REWARDTYPE_TICKET_GUANMU:
                     spriteArray[iCanNow].transform.parent.gameObject.SetActive(true);
                     spriteArray[iCanNow].spriteName = "ticket_gmq";
                     spriteArray[iCanNow].MakePixelPerfect();
@@ -395,7 +395,7 @@ public class MoneyWindowMediator : BaseMediator
                     m_hintString[iCanNow] = Localization.Get("leo_276");
                     iCanNow++;
                     break;
-                case RewardDataConstant.REWARDTYPE_REMOVEAD:
+                case RewardType.REWARDTYPE_REMOVEAD:
                     spriteArray[iCanNow].transform.parent.gameObject.SetActive(true);
                     spriteArray[iCanNow].spriteName = "icon_removeAD";
                     spriteArray[iCanNow].MakePixelPerfect();
@@ -403,7 +403,7 @@ public class MoneyWindowMediator : BaseMediator
                     m_hintString[iCanNow] = Localization.Get("leo_092");
                     iCanNow++;
                     break;
-                case RewardDataConstant.REWARDTYPE_ADUP:
+                case RewardType.REWARDTYPE_ADUP:
                     spriteArray[iCanNow].transform.parent.gameObject.SetActive(true);
                     spriteArray[iCanNow].spriteName = "icon_adUp";
                     spriteArray[iCanNow].MakePixelPerfect();
@@ -411,7 +411,7 @@ public class MoneyWindowMediator : BaseMediator
                     m_hintString[iCanNow] = Localization.Get("leo_094");
                     iCanNow++;
                     break;
-                case RewardDataConstant.REWARDTYPE_DOCTORLIMT:
+                case RewardType.REWARDTYPE_DOCTORLIMT:
                     spriteArray[iCanNow].transform.parent.gameObject.SetActive(true);
                     spriteArray[iCanNow].spriteName = "icon_doctor_limit";
                     spriteArray[iCanNow].MakePixelPerfect();
@@ -419,7 +419,7 @@ public class MoneyWindowMediator : BaseMediator
                     m_hintString[iCanNow] = string.Format(Localization.Get("leo_093"), reward.m_count);
                     iCanNow++;
                     break;
-                case RewardDataConstant.REWARDTYPE_DOCTOR:
+                case RewardType.REWARDTYPE_DOCTOR:
                     if (doctorDicSpecial.ContainsKey(((string)reward.m_target)))
                     {
                         DoctorVO doctorVO = doctorDicSpecial[((string)reward.m_target)];

@@ -21,7 +21,7 @@ public class EastShopMediator : BaseMediator
 
     public override IList<string> ListNotificationInterests()
     {
-        return new List<string>() { SysNotify.ENTER_EAST_SHOP, SysNotify.RETURN_TO_DR_OFFICE, SysNotify.PROXIEL_SECOND_PASSED, SysNotify.APP_FOREGROUND };
+        return new List<string>() { MsgEnums.MSG_ON_EAST_SHOP_UI, MsgEnums.MSG_TURN_BACK, MsgEnums.MSG_TIME_TICK, MsgEnums.MSG_ORIENTATION_CHANGE };
     }
 
 
@@ -29,11 +29,11 @@ public class EastShopMediator : BaseMediator
     {
         switch (notification.Name)
         {
-            case SysNotify.ENTER_EAST_SHOP:
+            case MsgEnums.MSG_ON_EAST_SHOP_UI:
                 showUI();
                 refreshShopList();
                 break;
-            case SysNotify.PROXIEL_SECOND_PASSED:
+            case MsgEnums.MSG_TIME_TICK:
                 if (m_isShow && 0 < m_talkDelay)
                 {
                     m_talkDelay -= 1f;
@@ -45,15 +45,15 @@ public class EastShopMediator : BaseMediator
                 }
 
                 break;
-            case SysNotify.APP_FOREGROUND:
+            case MsgEnums.MSG_ORIENTATION_CHANGE:
                 if (m_isShow)
                 {
                     refreshSickJoke();
                 }
                 break;
-            case SysNotify.RETURN_TO_DR_OFFICE:
+            case MsgEnums.MSG_TURN_BACK:
                 DestoryRewardItem();
-                returnUI(SysNotify.RETURN_MAIN_CITY);
+                returnUI(MsgEnums.MSG_OFF_EAST_SHOP_UI);
                 break;
             default:
                 break;
@@ -66,7 +66,7 @@ public class EastShopMediator : BaseMediator
 
         initProxy(
             "proxy_profile"
-            , EastworldMissionProxy.NAME
+            , ProxyName.EASTWORLD_MISSION_PROXY
             );
     }
 
@@ -139,17 +139,17 @@ public class EastShopMediator : BaseMediator
 
             if (isGemNotEnough)
             {
-                SendNotification(SysNotify.SHOW_MSG_BUY_GEM_BOX, msgBoxInf, ((float)shopItem.m_costCount).ToString());
+                SendNotification(MsgEnums.MSG_NO_ENOUGH_CAN, msgBoxInf, ((float)shopItem.m_costCount).ToString());
                 return false;
             }
             if (isCoinNotEnough)
             {
-                SendNotification(SysNotify.SHOW_NO_COIN_MSGBOX, msgBoxInf);
+                SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, msgBoxInf);
                 return false;
             }
         }
         RewardVO reward = new RewardVO(shopItem.m_itemType, shopItem.m_itemCount);
-        SendNotification(SysNotify.REPORT_MONEY, new RewardVO[] { reward }, "EastShop");
+        SendNotification(MsgEnums.MSG_GET_REWARDS, new RewardVO[] { reward }, "EastShop");
         return true;
     }
 
@@ -164,7 +164,7 @@ public class EastShopMediator : BaseMediator
     {
         if (tabName == TAB_SHOP)
         {
-            SendNotification(SysNotify.SEND_ANALYTICS_DATA, new EventsInfo("ShowShop", string.Empty));
+            SendNotification(MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo("ShowShop", string.Empty));
             m_pxProfile.AddPayDesire(PayDesire.SHOP_BUTTER_VIEWED);
         }
     }
@@ -203,8 +203,8 @@ public class EastShopMediator : BaseMediator
             string sku = item.m_sku;
             m_ui.GetWidget("btnBuyItem_" + key).SetButtonCallback(delegate ()
             {
-                SendNotification(SysNotify.BUY_IAP_ITEM, null, sku);
-                SendNotification(SysNotify.SEND_ANALYTICS_DATA, new EventsInfo("ClickItem", sku));
+                SendNotification(MsgEnums.MSG_PURCHASE_ITEM, null, sku);
+                SendNotification(MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo("ClickItem", sku));
             });
             ++index;
         }
@@ -500,7 +500,7 @@ public class EastShopMediator : BaseMediator
     protected void fetchGift()
     {
         DestoryRewardItem();
-        returnUI(SysNotify.RETURN_MAIN_CITY);
+        returnUI(MsgEnums.MSG_OFF_EAST_SHOP_UI);
 
         m_pxDailyBonus.FetchBonus();
     }
@@ -544,7 +544,7 @@ public class EastShopMediator : BaseMediator
             || hasFreshJokeMission(m_pxMission.CUR_URGENCY_MISSION))
         {
 
-            SendNotification(SysNotify.ON_MISSION_TRIGGED, new MissionTriggerVO(MissionTriggerType.SICK_JOKE, 1));
+            SendNotification(MsgEnums.MSG_MISSION_TRIGGER, new MissionTriggerVO(MissionTriggerType.SICK_JOKE, 1));
             isFreshSickJoke = true;
         }
 
@@ -574,7 +574,7 @@ public class EastShopMediator : BaseMediator
             m_pxProfile.PROFILE_VO.m_lastShowSickJokeTalk = lctxTalks[Random.Range(0, lctxTalks.Length)];
             if (!isFreshSickJoke)
             {
-                SendNotification(SysNotify.ON_MISSION_TRIGGED, new MissionTriggerVO(MissionTriggerType.SICK_JOKE, 1));
+                SendNotification(MsgEnums.MSG_MISSION_TRIGGER, new MissionTriggerVO(MissionTriggerType.SICK_JOKE, 1));
             }
         }
 

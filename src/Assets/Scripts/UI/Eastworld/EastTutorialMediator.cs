@@ -23,8 +23,8 @@ public class EastTutorialMediator : BaseMediator
     {
         return new List<string>()
         {
-            SysNotify.RETURN_EAST_TUTORIAL_UI
-            ,SysNotify.RETURN_EAST_CLOSE_TUTORIAL_UI
+            MsgEnums.MSG_ON_EAST_TUTORIAL_UI
+            ,MsgEnums.MSG_CHECK_EAST_TUTORAIL
         };
     }
 
@@ -33,7 +33,7 @@ public class EastTutorialMediator : BaseMediator
     {
         initUI(false);
         initProxy(
-            EastworldMissionProxy.NAME,
+            ProxyName.EASTWORLD_MISSION_PROXY,
             SaveDataProxy.NAME);
     }
 
@@ -41,14 +41,14 @@ public class EastTutorialMediator : BaseMediator
     {
         switch (notification.Name)
         {
-            case SysNotify.RETURN_EAST_TUTORIAL_UI:
+            case MsgEnums.MSG_ON_EAST_TUTORIAL_UI:
                 Init();
                 showUI();
                 break;
-            case SysNotify.RETURN_EAST_CLOSE_TUTORIAL_UI:
+            case MsgEnums.MSG_CHECK_EAST_TUTORAIL:
                 if (notification.Type == m_pxEastWorldMissionProxy.EASTWORLDSAVE.m_tutorailStep)
                 {
-                    SendNotification(SysNotify.RETURN_EAST_TUTORIAL_UI);
+                    SendNotification(MsgEnums.MSG_ON_EAST_TUTORIAL_UI);
                 }
                 break;
             default:
@@ -59,7 +59,7 @@ public class EastTutorialMediator : BaseMediator
     protected void OnReturn()
     {
         m_pxSave.Save();
-        returnUI(SysNotify.RETURN_EAST_WORLD_UI);
+        returnUI(MsgEnums.MSG_OFF_EAST_TUTORIAL_UI);
     }
 
     protected void Init()

@@ -17,12 +17,12 @@ public class GiftPackMediator : BaseMediator
     public override IList<string> ListNotificationInterests()
     {
         return new List<string> {
-			NotificationList.SCENE_INIT_COMPLETE_GIFT_PACK,
-            NotificationList.E_PLATFORM_INIT_SUCCESS,
-            NotificationList.E_PLATFORM_TICKET_STUB_UP,
-            NotificationList.BTN_BACK_KEY_CLICK,
-            NotificationList.COMBINE_RESTORE_END,
-            NotificationList.COMBINE_RESTORE_RESUME
+			MsgEnums.MSG_ON_GIFT_PACK_UI,
+            MsgEnums.MSG_UPDATE_GIFT_PACK,
+            MsgEnums.MSG_UPDATE_TICKET_STUB,
+            MsgEnums.MSG_TURN_BACK,
+            MsgEnums.MSG_ON_PURCHASE_CHOOSE_UI,
+            MsgEnums.MSG_OFF_PURCHASE_CHOOSE_UI
         };
     }
 
@@ -30,7 +30,7 @@ public class GiftPackMediator : BaseMediator
     {
         switch (notification.Name)
         {
-            case NotificationList.SCENE_INIT_COMPLETE_GIFT_PACK:
+            case MsgEnums.MSG_ON_GIFT_PACK_UI:
                 showUI();
                 SendNotification("25-02", "activekfc");
                 m_ui.GetWidget("btnRestorePurchase").SetButtonCallback(new EventDelegate.Callback(onRestorePurchase));
@@ -49,7 +49,7 @@ public class GiftPackMediator : BaseMediator
                     GameFacade.Instance.StartCoroutine(resetScrollView());
                 }
                 break;
-            case NotificationList.E_PLATFORM_INIT_SUCCESS:
+            case MsgEnums.MSG_UPDATE_GIFT_PACK:
                 if (m_isShow)
                 {
                     if (m_pxGiftPack.HasUnclaimedGiftPack())
@@ -66,22 +66,22 @@ public class GiftPackMediator : BaseMediator
 					SendNotification("18-10",null,_proudctIdx);
 				}
                 break;
-            case NotificationList.BTN_BACK_KEY_CLICK:
+            case MsgEnums.MSG_TURN_BACK:
                 returnUI("11-55");
                 break;
-            case NotificationList.E_PLATFORM_TICKET_STUB_UP:
+            case MsgEnums.MSG_UPDATE_TICKET_STUB:
                 refreshTicketStub();
                 break;
 
-			case NotificationList.E_PLATFORM_SPECIAL_STUB_UP:
+			case MsgEnums.MSG_UPDATE_CHRISTMAS_SOCK:
 				refreshSpecialStub();
 				break;
-            case NotificationList.COMBINE_RESTORE_END:
+            case MsgEnums.MSG_ON_PURCHASE_CHOOSE_UI:
                 if(m_isShow){
                     hideUI();
                 }
                 break;
-            case NotificationList.COMBINE_RESTORE_RESUME:
+            case MsgEnums.MSG_OFF_PURCHASE_CHOOSE_UI:
                 if(m_isHide){
                     resumeUI();
                 }
@@ -95,9 +95,9 @@ public class GiftPackMediator : BaseMediator
     {
         initUI(false, true);
         initProxy(
-            Constant.PROXY_LIST.PROFILE,
-            Constant.PROXY_LIST.GIFTPACK,
-            Constant.PROXY_LIST.IAP);
+            ProxyName.PROFILE_PROXY,
+            ProxyName.GIFT_PACK_PROXY,
+            ProxyName.IAP_PROXY);
     }
 
     protected void sortPackItems()
@@ -149,7 +149,7 @@ public class GiftPackMediator : BaseMediator
 
 	protected void refreshSpecialStub()
 	{
-		RemoteConfigProxy rcfg = Facade.RetrieveProxy(Constant.PROXY_LIST.REMOTE_CONFIG) as RemoteConfigProxy;
+		RemoteConfigProxy rcfg = Facade.RetrieveProxy(ProxyName.REMOTE_CONFIG_PROXY) as RemoteConfigProxy;
 		Debug.Log ("refresh special stub");
 		if(m_pxProfile.PROFILE_VO.m_christmasSock > 0)
 		{

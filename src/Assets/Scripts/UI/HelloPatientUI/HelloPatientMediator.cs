@@ -16,8 +16,8 @@ public class HelloPatientMediator : BaseMediator
     public override IList<string> ListNotificationInterests()
     {
         return new List<string> {
-			NotificationList.SCENE_INIT_COMPLETE_HELLO_PATIENT,
-            NotificationList.BTN_BACK_KEY_CLICK
+			MsgEnums.MSG_ON_HELLO_PATIENT,
+            MsgEnums.MSG_TURN_BACK
         };
     }
 
@@ -25,13 +25,13 @@ public class HelloPatientMediator : BaseMediator
     {
         switch (notification.Name)
         {
-            case NotificationList.SCENE_INIT_COMPLETE_HELLO_PATIENT:
+            case MsgEnums.MSG_ON_HELLO_PATIENT:
                 showUI();
                 m_patientVO = notification.Body as PatientVO;
                 m_sickroomId = notification.Type;
                 refreshUI();
                 break;
-            case NotificationList.BTN_BACK_KEY_CLICK:
+            case MsgEnums.MSG_TURN_BACK:
                 if (m_isShow)
                 {
                     onBack();
@@ -46,9 +46,9 @@ public class HelloPatientMediator : BaseMediator
     {
         initUI(false, true);
         initProxy(
-            Constant.PROXY_LIST.PATIENT,
-            Constant.PROXY_LIST.SICK,
-            Constant.PROXY_LIST.SICKROOM
+            PatientProxy.NAME,
+            ProxyName.SICK_PROXY,
+            ProxyName.SICKROOM_PROXY
         );
     }
 
@@ -72,7 +72,7 @@ public class HelloPatientMediator : BaseMediator
         typeWriter.charsPerSecond = isEastAsiaLanguage ? 35 : 105;
         typeWriter.fadeInTime = 0.15f;
 
-        SendNotification(NotificationList.PATIENT_CREATE, "GameUI", m_sickroomId);
+        SendNotification(MsgEnums.MSG_CREATE_PATIENT, "GameUI", m_sickroomId);
         m_patient = m_pxBridge.CREATED_PATIENT;
         m_patient.transform.parent = m_ui.GetWidget<Transform>("AvatarContainer");
         m_patient.transform.localScale = new Vector3(m_patientVO.m_defaultFace, 1, 1);
@@ -88,7 +88,7 @@ public class HelloPatientMediator : BaseMediator
             {
                 SickroomStatusVO sickroomStatusVO = m_pxSickroom.GetSickroomStatusById(m_sickroomId);
                 sickroomStatusVO.m_checkFirstPatient = true;
-                SendNotification(NotificationList.SICKROOM_UNLOCK_BUILD, null, m_sickroomId);
+                SendNotification(MsgEnums.MSG_BUILDING_SICKROOM, null, m_sickroomId);
                 onBack();
             }
         );

@@ -23,7 +23,7 @@ public class BossRoomMediator : BaseMediator
     #endregion
 
     public BossRoomMediator(GameObject viewComponent) :
-        base(MediatorNameDefine.BOSSROOM_UI, viewComponent)
+        base(Constants.BOSSROOM_UI, viewComponent)
     {
         m_viewObject = viewComponent;
     }
@@ -35,18 +35,18 @@ public class BossRoomMediator : BaseMediator
     {
         return new List<string>
         {
-            NotifyDefines.MouseEnterBossroom,
-			NotifyDefines.MsgBoxClickFinish,
-            NotifyDefines.ScanQrCode,
-            NotifyDefines.UIHideFinish,
-            NotifyDefines.BossRoomAvatarHintIconRefresh,
-            NotifyDefines.DBCreateDoctorDone,
-            NotifyDefines.DBRenameDoctorDone,
-            NotifyDefines.InputBoxClosed,
-            NotifyDefines.TotalInfoPanelJumpFromNewbieGuide,
-            NotifyDefines.ServerTimeFetched,
-            NotifyDefines.Escape,
-            NotifyDefines.ChangeClothCameraCall
+            MsgEnums.MSG_ON_BOSS_ROOM,
+			MsgEnums.MSG_OFF_QR_SCAN,
+            MsgEnums.MSG_OFF_MESSAGE_BOX,
+            MsgEnums.MSG_RECOGNIZE_QR_DONE,
+            MsgEnums.MSG_CREATE_PLAYER_AVATAR,
+            MsgEnums.MSG_RESET_DOCTOR_DONE,
+            MsgEnums.MSG_RENAME_AVATAR_DOCTOR_DONE,
+            MsgEnums.MSG_OFF_MOBILE_INPUT_UI,
+            MsgEnums.MSG_END_TUTORIAL,
+            MsgEnums.MSG_RECEIVE_NETWORK_TIME,
+            MsgEnums.MSG_TURN_BACK,
+            MsgEnums.MSG_OFF_CLOTHES_UI
         };
     }
 
@@ -60,8 +60,8 @@ public class BossRoomMediator : BaseMediator
     {
         switch (notification.Name)
         {
-            case NotifyDefines.MouseEnterBossroom:
-                SendNotification(NotifyDefines.BaichuanAnalysisEvent, BaichuanDefine.BOSSROOM_TAG);
+            case MsgEnums.MSG_ON_BOSS_ROOM:
+                SendNotification(MsgEnums.MSG_NOTIFICATION_KTPLAY, BaichuanDefine.BOSSROOM_TAG);
                 showUI(true, true);
                 m_ui.m_switchCallback = onTabChanged;
                 TabPanel windowTab = m_ui.GetWidget<TabPanel>(TAB_TOTAL_INFO);
@@ -82,7 +82,7 @@ public class BossRoomMediator : BaseMediator
                                 new EventDelegate.Callback(delegate()
                                 {
                                     freezeUI();
-                                    SendNotification(NotifyDefines.RemoteNativeInput, nameInputer, "false");
+                                    SendNotification(MsgEnums.MSG_ON_MOBILE_INPUT_UI, nameInputer, "false");
                                 })));
 
                 m_ui.GetWidget<TabPanel>(TAB_TOTAL_INFO).GetPanel("AvatarInfo")
@@ -119,7 +119,7 @@ public class BossRoomMediator : BaseMediator
                 }
                 break;
 
-            case NotifyDefines.MsgBoxClickFinish:
+            case MsgEnums.MSG_OFF_QR_SCAN:
                 if (m_isShow && m_isHide)
                 {
                     if (!string.IsNullOrEmpty(m_pxBridge.LAST_QR_TEXT))
@@ -134,7 +134,7 @@ public class BossRoomMediator : BaseMediator
                 }
                 break;
 
-            case NotifyDefines.UIHideFinish:
+            case MsgEnums.MSG_RECOGNIZE_QR_DONE:
                 if (m_isShow && m_isHide)
                 {
                     string strParam = (string)notification.Type;
@@ -146,16 +146,16 @@ public class BossRoomMediator : BaseMediator
                     else
                     {
                         m_inScan = true;
-                        SendNotification(NotifyDefines.OpenQrScaner);
+                        SendNotification(MsgEnums.MSG_ON_QR_SCAN);
                     }
                 }
                 break;
 
-            case NotifyDefines.ScanQrCode:
+            case MsgEnums.MSG_OFF_MESSAGE_BOX:
                 if (m_isHide && !m_inScan && !m_inPreScan && !m_inGenAvatarQr)
                 {
                     MessageBoxMediator msgBox =
-                        Facade.RetrieveMediator(MediatorNameDefine.MESSAGEBOX_UI) as MessageBoxMediator;
+                        Facade.RetrieveMediator(Constants.MESSAGEBOX_UI) as MessageBoxMediator;
                     if (msgBox.PENDING_MSGBOX_COUNT == 0)
                     {
                         resumeUI();
@@ -163,22 +163,22 @@ public class BossRoomMediator : BaseMediator
                 }
                 break;
 
-            case NotifyDefines.DBCreateDoctorDone:
-            case NotifyDefines.DBRenameDoctorDone:
+            case MsgEnums.MSG_RESET_DOCTOR_DONE:
+            case MsgEnums.MSG_RENAME_AVATAR_DOCTOR_DONE:
                 if (m_isShow)
                 {
                     refreshAvatarInfo();
                 }
                 break;
 
-            case NotifyDefines.BossRoomAvatarHintIconRefresh:
+            case MsgEnums.MSG_CREATE_PLAYER_AVATAR:
                 if (m_isShow)
                 {
                     m_ui.GetWidget("iconHintCreateAvatar").SetEnable(string.IsNullOrEmpty(m_pxProfile.PROFILE_VO.m_avatarDoctor));
                 }
                 break;
 
-            case NotifyDefines.InputBoxClosed:
+            case MsgEnums.MSG_OFF_MOBILE_INPUT_UI:
                 unfreezeUI();
                 if (m_inRename)
                 {
@@ -186,7 +186,7 @@ public class BossRoomMediator : BaseMediator
                 }
                 break;
 
-            case NotifyDefines.ServerTimeFetched:
+            case MsgEnums.MSG_RECEIVE_NETWORK_TIME:
                 if (m_isShow)
                 {
                     SendNotification("11-45");
@@ -200,13 +200,13 @@ public class BossRoomMediator : BaseMediator
                         if (fetchedTimeSuccess)
                         {
                             resumeUI();
-                            returnUI(NotifyDefines.DropMediator, true);
-                            SendNotification(NotifyDefines.MouseClickFriends, m_netTime);
+                            returnUI(MsgEnums.MSG_OFF_BOSS_ROOM, true);
+                            SendNotification(MsgEnums.MSG_SHOW_AVATAR_QR, m_netTime);
                         }
                         else
                         {
                             hideUI();
-                            SendNotification(NotifyDefines.CommonMsgBoxPopup, new MsgBoxInfo(Localization.Get(StringTableDefine.StringTable1CommonTips),
+                            SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get(StringTableDefine.StringTable1CommonTips),
                                 Localization.Get(StringTableDefine.StringTable1NoNetForQRCode)));
                         }
                     }
@@ -218,44 +218,44 @@ public class BossRoomMediator : BaseMediator
                         {
                             m_inScan = true;
                             hideUI();
-                            SendNotification(NotifyDefines.OpenQrScaner);
+                            SendNotification(MsgEnums.MSG_ON_QR_SCAN);
                         }
                         else
                         {
                             hideUI();
-                            SendNotification(NotifyDefines.CommonMsgBoxPopup, new MsgBoxInfo(Localization.Get(StringTableDefine.StringTable1CommonTips),
+                            SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get(StringTableDefine.StringTable1CommonTips),
                                 Localization.Get(StringTableDefine.StringTable1NoNet4ScanFriend)));
                         }
                     }
                 }
                 break;
-            case NotifyDefines.TotalInfoPanelJumpFromNewbieGuide:
+            case MsgEnums.MSG_END_TUTORIAL:
                 if (m_isShow)
                 {
                     if (!m_isHide)
                     {
-                        returnUI(NotifyDefines.DropMediator, true);
+                        returnUI(MsgEnums.MSG_OFF_BOSS_ROOM, true);
                     }
                     else
                     {
                         resumeUI();
-                        returnUI(NotifyDefines.DropMediator, true);
+                        returnUI(MsgEnums.MSG_OFF_BOSS_ROOM, true);
                     }
                 }
                 break;
 
-            case NotifyDefines.Escape:
+            case MsgEnums.MSG_TURN_BACK:
                 if (m_isShow && !m_isHide && !m_freeze)
                 {
-                    returnUI(NotifyDefines.DropMediator, true);
+                    returnUI(MsgEnums.MSG_OFF_BOSS_ROOM, true);
                     if (!m_pxBridge.IN_TUTORIAL)
                     {
-                        SendNotification(NotifyDefines.ShowFunctionModule, null, "sp");
+                        SendNotification(MsgEnums.MSG_CHECK_MISSION, null, "sp");
                     }
                 }
                 break;
 
-            case NotifyDefines.ChangeClothCameraCall:
+            case MsgEnums.MSG_OFF_CLOTHES_UI:
                 if (m_isShow)
                 {
                     resumeUI();
@@ -275,17 +275,17 @@ public class BossRoomMediator : BaseMediator
         initUI(false, true);
         initProxy(new string[]
         {
-            ProxyNameDefine.PROFILE,
-            ProxyNameDefine.SECRETARY,
-			ProxyNameDefine.HOSPITAL,
-			ProxyNameDefine.MAPREGION,
-            ProxyNameDefine.SICKROOM,
-            ProxyNameDefine.SICK,
-            ProxyNameDefine.DOCTOR,
-            ProxyNameDefine.SAVEDATA,
-            ProxyNameDefine.TIMELINE,
-            ProxyNameDefine.RC,
-            ProxyNameDefine.NAME
+            ProxyName.PROFILE_PROXY,
+            ProxyName.SECRETARY_PROXY,
+			ProxyName.HOSPITAL_PROXY,
+			ProxyName.MAP_REGION_PROXY,
+            ProxyName.SICKROOM_PROXY,
+            ProxyName.SICK_PROXY,
+            ProxyName.DOCTOR_PROXY,
+            ProxyName.SAVE_DATA_PROXY,
+            ProxyName.TIMELINE_PROXY,
+            ProxyName.REMOTE_CONFIG_PROXY,
+            NameProxy.NAME
         });
 
         //变量初始化
@@ -309,7 +309,7 @@ public class BossRoomMediator : BaseMediator
     {
         if (tabName == TAB_OFFICE)
         {
-            SendNotification(NotifyDefines.ShowOfficeDecoration);
+            SendNotification(MsgEnums.MSG_TRIGGER_TUTORIAL_CLK_AVATAR_TAB);
         }
     }
 
@@ -368,21 +368,21 @@ public class BossRoomMediator : BaseMediator
                 //午睡时间判断
                 if (sv.m_affair == PrizeVO.TYPE_LUNCH && !m_pxProfile.CanSleep())
                 {
-                    SendNotification(NotifyDefines.CommonMsgBoxPopup, new MsgBoxInfo(Localization.Get(StringTableDefine.StringTable1CommonTips),
+                    SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get(StringTableDefine.StringTable1CommonTips),
                             Localization.Get(StringTableDefine.StringTable1NapNotAvailable)));
                     return;
                 }
 
                 if (ticketCount > 0)
                 {
-                    SendNotification(NotifyDefines.ShowSecretaryConfirm, sv);
-                    returnUI(NotifyDefines.DropMediator, true);
+                    SendNotification(MsgEnums.MSG_DO_SECRETARY_AFFAIR, sv);
+                    returnUI(MsgEnums.MSG_OFF_BOSS_ROOM, true);
                     return;
                 }
 
                 if (sv.m_price._unit == PrizeVO.TYPE_GEM && sv.m_price._value >= SecretaryVO.COST_TOOLTIP_SECRETARY)
                 {
-                    SendNotification(NotifyDefines.CommonMsgBoxPopup, new MsgBoxInfo(Localization.Get(StringTableDefine.StringTable1CommonTips),
+                    SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get(StringTableDefine.StringTable1CommonTips),
                         string.Format(Localization.Get(StringTableDefine.StringTable1SecretaryPriceTooltip), sv.m_price.ToString()),
                         () =>
                         {
@@ -392,8 +392,8 @@ public class BossRoomMediator : BaseMediator
                             {
                                 return;
                             }
-                            SendNotification(NotifyDefines.ShowSecretaryConfirm, sv);
-                            returnUI(NotifyDefines.DropMediator, true);
+                            SendNotification(MsgEnums.MSG_DO_SECRETARY_AFFAIR, sv);
+                            returnUI(MsgEnums.MSG_OFF_BOSS_ROOM, true);
                         },
                         () =>
                         {
@@ -410,8 +410,8 @@ public class BossRoomMediator : BaseMediator
                     }
                     else
                     {
-                        SendNotification(NotifyDefines.ShowSecretaryConfirm, sv);
-                        returnUI(NotifyDefines.DropMediator, true);
+                        SendNotification(MsgEnums.MSG_DO_SECRETARY_AFFAIR, sv);
+                        returnUI(MsgEnums.MSG_OFF_BOSS_ROOM, true);
                     }
                 }
             }));
@@ -429,7 +429,7 @@ public class BossRoomMediator : BaseMediator
             return;
         }
 
-        SendNotification(NotifyDefines.CreateAvatarDoctor, null, docName);
+        SendNotification(MsgEnums.MSG_CREATE_PLAYER_AVATAR, null, docName);
         m_ui.GetWidget<TabPanel>(TAB_TOTAL_INFO).ShowTab("AvatarInfo");
         refreshAvatarInfo();
         m_pxDoctor.SyncSelfAvatarDoctor(true);
@@ -484,21 +484,21 @@ public class BossRoomMediator : BaseMediator
         {
             hideUI();
             int number = Mathf.CeilToInt(m_pxSickroom.UNLOCKED_SICKROOMS.Count / 4f);
-            SendNotification(NotifyDefines.CommonMsgBoxPopup, new MsgBoxInfo(Localization.Get(StringTableDefine.StringTable1CommonTips),
+            SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get(StringTableDefine.StringTable1CommonTips),
                 string.Format(Localization.Get(StringTableDefine.StringTable1Radar2), number)));
             return;
         }
         else if (result == 2)
         {
             hideUI();
-            SendNotification(NotifyDefines.CommonMsgBoxPopup, new MsgBoxInfo(Localization.Get(StringTableDefine.StringTable1CommonTips),
+            SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get(StringTableDefine.StringTable1CommonTips),
                 Localization.Get(StringTableDefine.StringTable1DailyFriendDoctorLimit)));
             return;
         }
         else if (result == 3)
         {
             hideUI();
-            SendNotification(NotifyDefines.CommonMsgBoxPopup, new MsgBoxInfo(Localization.Get(StringTableDefine.StringTable1CommonTips),
+            SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get(StringTableDefine.StringTable1CommonTips),
                 Localization.Get(StringTableDefine.StringTable1SelfDocScanLmit)));
             return;
         }
@@ -514,7 +514,7 @@ public class BossRoomMediator : BaseMediator
     protected void onResetAvatar()
     {
         hideUI();
-        RemoteConfigProxy pxRC = Facade.RetrieveProxy(ProxyNameDefine.RC) as RemoteConfigProxy;
+        RemoteConfigProxy pxRC = Facade.RetrieveProxy(ProxyName.REMOTE_CONFIG_PROXY) as RemoteConfigProxy;
         Price cost = new Price(pxRC.GetNumParam1(RCHandler.RC_NAME_DOCTOR_RESET_COST, RCHandler.RC_DOCTOR_RESET_COST_DEFAULT), PrizeVO.TYPE_GEM);
 
         string content = "";
@@ -527,9 +527,9 @@ public class BossRoomMediator : BaseMediator
             content = string.Format(Localization.Get(StringTableDefine.StringTable1DocResetConfirmCost), cost.ToString());
         }
 
-        SendNotification(NotifyDefines.CommonMsgBoxPopup, new MsgBoxInfo(Localization.Get(StringTableDefine.StringTable1CommonTips), content, () =>
+        SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get(StringTableDefine.StringTable1CommonTips), content, () =>
         {
-            SendNotification(NotifyDefines.ExcuteAvatarReset);
+            SendNotification(MsgEnums.MSG_RESET_AVATAR);
         },
         () =>
         {
@@ -543,7 +543,7 @@ public class BossRoomMediator : BaseMediator
     protected void onRenameAvatar()
     {
         hideUI();
-        RemoteConfigProxy pxRC = Facade.RetrieveProxy(ProxyNameDefine.RC) as RemoteConfigProxy;
+        RemoteConfigProxy pxRC = Facade.RetrieveProxy(ProxyName.REMOTE_CONFIG_PROXY) as RemoteConfigProxy;
         Price cost = new Price(pxRC.GetNumParam1(RCHandler.RC_NAME_DOCTOR_RENAME_COST, RCHandler.RC_DOCTOR_RENAME_COST_DEFAULT), PrizeVO.TYPE_GEM);
 
         string content = "";
@@ -556,11 +556,11 @@ public class BossRoomMediator : BaseMediator
             content = string.Format(Localization.Get(StringTableDefine.StringTable1DocRenameConfirmCost), cost.ToString());
         }
 
-        SendNotification(NotifyDefines.CommonMsgBoxPopup, new MsgBoxInfo(Localization.Get(StringTableDefine.StringTable1CommonTips), content, () =>
+        SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get(StringTableDefine.StringTable1CommonTips), content, () =>
         {
             if (m_pxProfile.PROFILE_VO.m_renameDoctorTicket <= 0 && m_pxProfile.PROFILE_VO.getGemNum() < cost._value)
             {
-                SendNotification(NotifyDefines.CommonMsgBoxPopup, new MsgBoxInfo(Localization.Get(StringTableDefine.StringTable1Prompt),
+                SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get(StringTableDefine.StringTable1Prompt),
                             string.Format(Localization.Get(StringTableDefine.StringTable1Insufficient), cost.ToString())
                             ));
                 return;
@@ -571,7 +571,7 @@ public class BossRoomMediator : BaseMediator
             UIInput nameInput = m_ui.GetWidget<TabPanel>(TAB_TOTAL_INFO)
                 .GetPanel("AvatarInfo").GetWidget<UIInput>("txtRenameInput");
 
-            SendNotification(NotifyDefines.RemoteNativeInput, nameInput);
+            SendNotification(MsgEnums.MSG_ON_MOBILE_INPUT_UI, nameInput);
         },
         () =>
         {
@@ -586,7 +586,7 @@ public class BossRoomMediator : BaseMediator
                 .GetWidget<UIInput>("txtRenameInput");
         string newName = widget.label.text;
         newName = m_pxName.FilterString(newName);
-        SendNotification(NotifyDefines.ExcuteAvatarRename, null, newName);
+        SendNotification(MsgEnums.MSG_RENAME_AVATAR_DOCTOR, null, newName);
     }
 
     /// <summary>
@@ -594,7 +594,7 @@ public class BossRoomMediator : BaseMediator
     /// </summary>
     protected void onChangeCloth()
     {
-        SendNotification(NotifyDefines.ChangeClothCameraMove, m_pxProfile.PROFILE_VO.m_avatarDoctor);
+        SendNotification(MsgEnums.MSG_ON_CLOTHES_UI, m_pxProfile.PROFILE_VO.m_avatarDoctor);
         hideUI();
     }
 
@@ -617,7 +617,7 @@ public class BossRoomMediator : BaseMediator
         }
         if (code == "ERR")
         {
-            SendNotification(NotifyDefines.CommonMsgBoxPopup, new MsgBoxInfo(Localization.Get(StringTableDefine.StringTable1CommonTips),
+            SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get(StringTableDefine.StringTable1CommonTips),
                 Localization.Get(StringTableDefine.StringTable1ScanErr),
                 () =>
                 {
@@ -632,37 +632,37 @@ public class BossRoomMediator : BaseMediator
             {
                 if (GameUtils.IsToday(m_pxProfile.PROFILE_VO.m_lastScanStoryNodeTime))
                 {
-                    SendNotification(NotifyDefines.CommonMsgBoxPopup, new MsgBoxInfo(Localization.Get(StringTableDefine.StringTable1CommonTips),
+                    SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get(StringTableDefine.StringTable1CommonTips),
                         Localization.Get(StringTableDefine.StringTable1ScanStoryNodeTodayCap)));
                 }
                 else
                 {
-                    SendNotification(NotifyDefines.ScanStoryNodeTrans, m_netTime, code);
+                    SendNotification(MsgEnums.MSG_RECOGNIZE_STORY_NODE_QR, m_netTime, code);
                 }
             }
             else if (GameUtils.IsDoctorCode(code))
             {
-                SendNotification(NotifyDefines.ScanDoctor, m_netTime, m_pxBridge.LAST_QR_TEXT);
+                SendNotification(MsgEnums.MSG_RECOGNIZE_AVATAR_QR, m_netTime, m_pxBridge.LAST_QR_TEXT);
             }
             else
             {
-                SendNotification(NotifyDefines.ScanNewProp, null, code);
+                SendNotification(MsgEnums.MSG_RECOGNIZE_REDEEM_QR, null, code);
             }
         }
         else
         {
             if (GameUtils.IsStoryNodeCode(code))
             {
-                SendNotification(NotifyDefines.CommonMsgBoxPopup, new MsgBoxInfo(Localization.Get(StringTableDefine.StringTable1CommonTips),
+                SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get(StringTableDefine.StringTable1CommonTips),
                     Localization.Get(StringTableDefine.StringTable1ScanStoryNodeOffline)));
             }
             else if (GameUtils.IsDoctorCode(code))
             {
-                SendNotification(NotifyDefines.ScanDoctor, m_netTime, m_pxBridge.LAST_QR_TEXT);
+                SendNotification(MsgEnums.MSG_RECOGNIZE_AVATAR_QR, m_netTime, m_pxBridge.LAST_QR_TEXT);
             }
             else
             {
-                SendNotification(NotifyDefines.ScanNewProp, null, code);
+                SendNotification(MsgEnums.MSG_RECOGNIZE_REDEEM_QR, null, code);
             }
         }
     }

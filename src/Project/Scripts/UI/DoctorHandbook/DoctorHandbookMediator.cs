@@ -13,8 +13,8 @@ public class DoctorHandbookMediator : BaseMediator
     {
         return new List<string>()
         {
-            NotificationDefine.UI_DOCTOR_HANDBOOK_SHOW,
-            NotificationDefine.UI_SCORELIST_HANDBOOK,
+            MsgEnums.MSG_ON_DOCTOR_HANDBOOK_UI,
+            MsgEnums.MSG_OFF_DOCTOR_HANDBOOK_DETAIL_UI,
             "01-08",
         };
     }
@@ -23,10 +23,10 @@ public class DoctorHandbookMediator : BaseMediator
     {
         switch (notification.Name)
         {
-            case NotificationDefine.UI_DOCTOR_HANDBOOK_SHOW:
-                SendNotification(NotificationDefine.SCREEN_BACK_PUSH, "doctorhandbook");
+            case MsgEnums.MSG_ON_DOCTOR_HANDBOOK_UI:
+                SendNotification(MsgEnums.MSG_NOTIFICATION_KTPLAY, "doctorhandbook");
                 showUI(true, true);
-                SendNotification(NotificationDefine.SAVE_PROGRESS);
+                SendNotification(MsgEnums.MSG_SAVE_HANDBOOK_PROGRESS);
 
                 foreach (DoctorVO iDoctor in m_pxDoctor.DOCTOR_LIST)
                 {
@@ -70,7 +70,7 @@ public class DoctorHandbookMediator : BaseMediator
 
                 break;
 
-            case NotificationDefine.UI_SCORELIST_HANDBOOK:
+            case MsgEnums.MSG_OFF_DOCTOR_HANDBOOK_DETAIL_UI:
                 resumeUI();
                 m_ui.GetWidget<Loader>("Container").Load(
                     m_pxDoctor.ALL_HIRED_UNHIRED_ORANGE_DOCTORS.Count + m_pxDoctor.ALL_HIRED_UNHIRED_PURPLE_DOCTORS.Count,
@@ -86,7 +86,7 @@ public class DoctorHandbookMediator : BaseMediator
     public override void OnRegister()
     {
         initUI();
-        initProxy(new string[] { EnumCore.ProxyName.Recruit, EnumCore.ProxyName.Doctor , EnumCore.ProxyName.Ad });
+        initProxy(new string[] { ProxyName.RECRUIT_PROXY, ProxyName.DOCTOR_PROXY , ProxyName.AD_PROXY });
     }
 
     protected List<DoctorVO> doctor4add5;
@@ -136,9 +136,9 @@ public class DoctorHandbookMediator : BaseMediator
             }
             m_pxDoctor.HANDBOOK_NEWDOCTORS.RemoveAll(CheckNull);
         }
-        SendNotification(NotificationDefine.SCORELIST_UI_HANDBOOK_UPDATE);
+        SendNotification(MsgEnums.MSG_UPDATE_NEW_FLAG);
 
-        returnUI(NotificationDefine.UI_SHOW_MAIN_UI,true);
+        returnUI(MsgEnums.MSG_OFF_DOCTOR_HANDBOOK_UI,true);
     }
 
     public void SetHandbookUI()
@@ -213,7 +213,7 @@ public class DoctorHandbookMediator : BaseMediator
         if (m_pxDoctor.DOCTOR_HAVE_SEE.Contains(_doctorVO.m_uniqueID))
         {
             hideUI();
-            SendNotification(NotificationDefine.UI_DOCTOR_DETAIL_SHOW, _doctorVO);
+            SendNotification(MsgEnums.MSG_ON_DOCTOR_HANDBOOK_DETAIL_UI, _doctorVO);
             if (m_pxDoctor.HANDBOOK_NEWDOCTORS.Contains(_doctorVO.m_uniqueID))
             {
                 m_pxDoctor.HANDBOOK_NEWDOCTORS.Remove(_doctorVO.m_uniqueID);
@@ -223,7 +223,7 @@ public class DoctorHandbookMediator : BaseMediator
                 m_pxDoctor.HANDBOOK_DISDOCTORS.Add(_doctorVO.m_uniqueID);
             }
 
-            SendNotification(NotificationDefine.SCORELIST_UI_HANDBOOK_UPDATE);
+            SendNotification(MsgEnums.MSG_UPDATE_NEW_FLAG);
             m_pxDoctor.HANDBOOK_NEWDOCTORS.RemoveAll(CheckNull);
 		}
 		else
@@ -234,7 +234,7 @@ public class DoctorHandbookMediator : BaseMediator
 			}
 
 			hideUI();
-			SendNotification(NotificationDefine.UI_DOCTOR_DETAIL_SHOW, _doctorVO);
+			SendNotification(MsgEnums.MSG_ON_DOCTOR_HANDBOOK_DETAIL_UI, _doctorVO);
 			if (m_pxDoctor.HANDBOOK_NEWDOCTORS.Contains(_doctorVO.m_uniqueID))
 			{
 				m_pxDoctor.HANDBOOK_NEWDOCTORS.Remove(_doctorVO.m_uniqueID);
@@ -245,7 +245,7 @@ public class DoctorHandbookMediator : BaseMediator
 				m_pxDoctor.HANDBOOK_DISDOCTORS.Add(_doctorVO.m_uniqueID);
 			}
 
-			SendNotification(NotificationDefine.SCORELIST_UI_HANDBOOK_UPDATE);
+			SendNotification(MsgEnums.MSG_UPDATE_NEW_FLAG);
             m_pxDoctor.HANDBOOK_NEWDOCTORS.RemoveAll(CheckNull);
         }
 

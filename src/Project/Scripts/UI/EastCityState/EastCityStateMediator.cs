@@ -13,7 +13,7 @@ public class EastCityStateMediator : BaseMediator
     {
         return new List<string>()
         {
-		    NotificationDefine.UI_EAST_AREA_CITY_SHOW,
+		    MsgEnums.MSG_ON_EAST_CITY_STATE_UI,
             "01-08",
         };
     }
@@ -21,7 +21,7 @@ public class EastCityStateMediator : BaseMediator
     public override void OnRegister()
     {
         initUI();
-        initProxy(new string[] { EnumCore.ProxyName.SaveData, EnumCore.ProxyName.EastWorldMission });
+        initProxy(new string[] { ProxyName.SAVE_DATA_PROXY, ProxyName.EASTWORLD_MISSION_PROXY });
     }
 
     public override void HandleNotification(INotification notification)
@@ -29,7 +29,7 @@ public class EastCityStateMediator : BaseMediator
         switch (notification.Name)
         {
 
-            case NotificationDefine.UI_EAST_AREA_CITY_SHOW:
+            case MsgEnums.MSG_ON_EAST_CITY_STATE_UI:
                 Init(notification.Type);
                 showUI();
                 break;
@@ -45,7 +45,7 @@ public class EastCityStateMediator : BaseMediator
 
     protected void OnReturn()
     {
-        returnUI(NotificationDefine.UI_EAST_CITY_INFO_SHOW);
+        returnUI(MsgEnums.MSG_OFF_EAST_CITY_STATE_UI);
     }
 
     protected void Init(string _cityName)

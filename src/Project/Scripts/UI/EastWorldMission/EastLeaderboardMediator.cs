@@ -16,13 +16,13 @@ public class EastLeaderboardMediator : BaseMediator
     {
         return new List<string>()
         {
-            NotificationDefine.UPDATE_TIME,
-            NotificationDefine.UI_EAST_LEADERBOARD_SHOW,
+            MsgEnums.MSG_GAME_TIME_ELAPSED,
+            MsgEnums.MSG_ON_EAST_LEADERBOARD_UI,
             "01-08",
             "06-01",
             "10-12",
-            NotificationDefine.UI_EAST_LEADERBOARD_RESUME,
-            NotificationDefine.EVENT_UI_KEYBOARD_DONE,
+            MsgEnums.MSG_OFF_EASTWORLD_PICWALL_UI,
+            MsgEnums.MSG_OFF_MOBILE_INPUT_UI,
         };
     }
 
@@ -30,11 +30,11 @@ public class EastLeaderboardMediator : BaseMediator
     {
         switch (notification.Name)
         {
-            case NotificationDefine.UPDATE_TIME:
+            case MsgEnums.MSG_GAME_TIME_ELAPSED:
                 m_pxEastWorldMissionProxy.UpdateRankTime -= (float)notification.Body;
                 break;
 
-            case NotificationDefine.UI_EAST_LEADERBOARD_SHOW:
+            case MsgEnums.MSG_ON_EAST_LEADERBOARD_UI:
                 showUI();
                 m_ui.ShowTab(TAB_LEADERBOARD);
                 refreshLeaderboard();
@@ -42,10 +42,10 @@ public class EastLeaderboardMediator : BaseMediator
                 break;
 
             case "01-08":
-                if (m_isShow) returnUI(NotificationDefine.UI_EAST_WORLD_SHOW);
+                if (m_isShow) returnUI(MsgEnums.MSG_OFF_EAST_LEADERBOARD_UI);
                 break;
 
-            case NotificationDefine.UI_EAST_LEADERBOARD_RESUME:
+            case MsgEnums.MSG_OFF_EASTWORLD_PICWALL_UI:
                 if (m_isHide)
                 {
                     resumeUI();
@@ -53,7 +53,7 @@ public class EastLeaderboardMediator : BaseMediator
                 }
                 break;
 
-            case NotificationDefine.EVENT_UI_KEYBOARD_DONE:
+            case MsgEnums.MSG_OFF_MOBILE_INPUT_UI:
                 if (m_onRename)
                 {
                     onCheckRename();
@@ -68,7 +68,7 @@ public class EastLeaderboardMediator : BaseMediator
     public override void OnRegister()
     {
         initUI();
-        initProxy(new string[] { EnumCore.ProxyName.Profile, EnumCore.ProxyName.EastWorldMission });
+        initProxy(new string[] { ProxyName.PROFILE_PROXY, ProxyName.EASTWORLD_MISSION_PROXY });
     }
 
     protected void refreshLeaderboard()
@@ -186,7 +186,7 @@ public class EastLeaderboardMediator : BaseMediator
 
     protected void onGetReward()
     {
-        returnUI(NotificationDefine.UI_EAST_WORLD_SHOW);
+        returnUI(MsgEnums.MSG_OFF_EAST_LEADERBOARD_UI);
         m_pxEastWorldMissionProxy.GetLeaderboardReward();
     }
 
@@ -334,7 +334,7 @@ public class EastLeaderboardMediator : BaseMediator
             if (count == 0) return;// 任务未完成时，点击无反应
             m_pxEastWorldMissionProxy.PhotoWallChecked(iIndex);
             hideUI();
-            SendNotification(NotificationDefine.EAST_RESULT_SHOW, resultVO);
+            SendNotification(MsgEnums.MSG_ON_EASTWORLD_PICWALL_UI, resultVO);
         }));
     }
 

@@ -18,10 +18,10 @@ public class DiscountMediator : BaseMediator {
 
     public override IList<string> ListNotificationInterests() {
         return new List<string> {
-            NotificationName.NOTI_UI_SHOW_DISCOUNT,
-            NotificationName.NOTI_DISCOUNT_CHANGED,
-            NotificationName.NOTI_REMOTECFG_LOADED,
-            NotificationName.NOTI_UI_RETURN,
+            MsgEnums.MSG_ON_DISCOUNT_UI,
+            MsgEnums.MSG_UPDATE_DISCOUNT_INFO,
+            MsgEnums.MSG_UPDATE_REMOTE_CONFIG,
+            MsgEnums.MSG_TURN_BACK,
             "11-122",
             "11-123"
         };
@@ -29,17 +29,17 @@ public class DiscountMediator : BaseMediator {
 
     public override void HandleNotification(INotification notification) {
         switch (notification.Name) {
-            case NotificationName.NOTI_UI_SHOW_DISCOUNT:
+            case MsgEnums.MSG_ON_DISCOUNT_UI:
                 showUI();
                 m_ui.GetWidget("btnPurchase").SetButtonCallback(onPurchase);
                 refreshUI();
                 this.SendNotification(
-                    NotificationName.NOTI_ACHIEVEMENT_EVENTS_TRIGGER,
+                    MsgEnums.MSG_EVENT_STATISTIC,
                     new EventsInfo(EventsInfo.EVENT_SHOW_DISCOUNT_UI, string.Empty)
                 );
                 m_pxProfile.AddPayDesire(5);
                 break;
-            case NotificationName.NOTI_REMOTECFG_LOADED:
+            case MsgEnums.MSG_UPDATE_REMOTE_CONFIG:
                 m_pxDiscount.RefreshDiscountInfo(1f);
                 if (m_isShow) {
                     refreshUI();
@@ -47,12 +47,12 @@ public class DiscountMediator : BaseMediator {
                 }
                 else if (GameChannelMgr.SharedInstance.AllowPopUp && !m_pxBridge.IN_TUTORIAL && !m_pxBridge.HAS_POPUP_UI &&
                          m_pxDiscount.HasDiscountItem() && m_pxDiscount.IS_NEW_INFO && m_pxHospital.MAP_MODE == 0) {
-                    SendNotification(NotificationName.NOTI_UI_SHOW_DISCOUNT);
+                    SendNotification(MsgEnums.MSG_ON_DISCOUNT_UI);
                     m_pxDiscount.IS_NEW_INFO = false;
                 }
 
                 break;
-            case NotificationName.NOTI_DISCOUNT_CHANGED:
+            case MsgEnums.MSG_UPDATE_DISCOUNT_INFO:
                 if (m_isShow) {
                     if (m_pxDiscount.HasDiscountItem())
                         refreshUI();
@@ -61,7 +61,7 @@ public class DiscountMediator : BaseMediator {
                 }
 
                 break;
-            case NotificationName.NOTI_UI_RETURN:
+            case MsgEnums.MSG_TURN_BACK:
                 returnUI("11-59", true);
                 break;
             case "11-122":
@@ -77,8 +77,8 @@ public class DiscountMediator : BaseMediator {
 
     public override void OnRegister() {
         initUI();
-        initProxy(ProxyName.DiscountProxy, ProxyName.RemoteConfigProxy, ProxyName.IAPProxy, ProxyName.ProfileProxy,
-            ProxyName.HospitalProxy);
+        initProxy(ProxyName.DISCOUNT_PROXY, ProxyName.REMOTE_CONFIG_PROXY, ProxyName.IAP_PROXY, ProxyName.PROFILE_PROXY,
+            ProxyName.HOSPITAL_PROXY);
     }
 
     protected void refreshUI() {
@@ -153,9 +153,9 @@ public class DiscountMediator : BaseMediator {
     }
 
     protected void onPurchase() {
-        var iapProxy = (IAPProxy)Facade.RetrieveProxy(ProxyName.IAPProxy);
+        var iapProxy = (IAPProxy)Facade.RetrieveProxy(ProxyName.IAP_PROXY);
         if (!iapProxy.IsIAPAvailable()) {
-            SendNotification(NotificationName.NOTI_SHOW_MSGBOX,
+            SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX,
                 new MsgBoxInfo(Localization.Get("text_183"), Localization.Get("text_184")));
         }
         else {

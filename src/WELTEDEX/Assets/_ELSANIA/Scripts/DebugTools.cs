@@ -245,7 +245,7 @@ public class DebugTools : MonoBehaviour
 		for (int i = 0; i < 5; ++i)
 		{
 			RewardVO reward = new RewardVO();
-			reward.m_rewardType = RewardTypeEnum.KIT_PACK;
+			reward.m_rewardType = RewardType.KIT_PACK;
 			reward.m_target = "Test reward " + i;
 			GameFacade.Instance.SendNotification("07-02", new RewardVO[] { reward }, "manyGift");
 		}
@@ -597,13 +597,13 @@ public class DebugTools : MonoBehaviour
 	{
 		RewardVO[] reward = new RewardVO[3];
 		reward[0] = new RewardVO();
-		reward[0].m_rewardType = RewardTypeEnum.BOOKS;
+		reward[0].m_rewardType = RewardType.BOOKS;
 		reward[0].m_count = 111;
 		reward[1] = new RewardVO();
-		reward[1].m_rewardType = RewardTypeEnum.COIN;
+		reward[1].m_rewardType = RewardType.COIN;
 		reward[1].m_count = 123;
 		reward[2] = new RewardVO();
-		reward[2].m_rewardType = RewardTypeEnum.DIAMOND;
+		reward[2].m_rewardType = RewardType.DIAMOND;
 		reward[2].m_count = 199;
 
 		GameFacade.Instance.SendNotification("07-02", reward, "giveSomeReward");
@@ -697,7 +697,7 @@ public class DebugTools : MonoBehaviour
 		if (!string.IsNullOrEmpty(giftName))
 		{
 			RewardVO reward = new RewardVO();
-			reward.m_rewardType = RewardTypeEnum.GIFT_PACK;
+			reward.m_rewardType = RewardType.GIFT_PACK;
 			reward.m_count = 1;
 			reward.m_target = giftName;
 			GameFacade.Instance.SendNotification("07-02", new RewardVO[] { reward });

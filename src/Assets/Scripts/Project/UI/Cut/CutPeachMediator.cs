@@ -20,15 +20,15 @@ public class CutPeachMediator : BaseMediator {
 
     public override IList<string> ListNotificationInterests() {
         return new List<string> {
-            NotificationName.NOTI_OLDMAN_START_CUTPEACH,
-            NotificationName.NOTI_UI_RETURN,
-            NotificationName.NOTI_INPUT_TOUCH_SWIPE
+            MsgEnums.MSG_ON_CUT_PEACH_UI,
+            MsgEnums.MSG_TURN_BACK,
+            MsgEnums.MSG_GESTURE_SWIPE
         };
     }
 
     public override void HandleNotification(INotification notification) {
         switch (notification.Name) {
-            case NotificationName.NOTI_OLDMAN_START_CUTPEACH:
+            case MsgEnums.MSG_ON_CUT_PEACH_UI:
                 showUI();
                 step = 0;
                 m_ui.GetWidget<UIEventTrigger>("peach_notCut").onDragOver.Clear();
@@ -43,9 +43,9 @@ public class CutPeachMediator : BaseMediator {
 
                 GameFacade.Instance.StartCoroutine(CutPeachAni());
                 break;
-            case NotificationName.NOTI_UI_RETURN:
+            case MsgEnums.MSG_TURN_BACK:
                 break;
-            case NotificationName.NOTI_INPUT_TOUCH_SWIPE:
+            case MsgEnums.MSG_GESTURE_SWIPE:
                 if (m_isShow && !m_isHide) {
                     onSwipe(notification.Body as SwipeGesture);
                 }
@@ -57,21 +57,21 @@ public class CutPeachMediator : BaseMediator {
     protected void onReturn() {
         if (step != 5)
             return;
-        returnUI(NotificationName.NOTI_OLDMAN_MOVE_AWAY, true);
+        returnUI(MsgEnums.MSG_OFF_CUT_PEACH_UI, true);
         SendNotification("01-07", new DelayActionInfo(AfterCut, 2));
     }
 
     public void AfterCut() {
-        var proxy = GameFacade.Instance.RetrieveProxy(ProxyName.EastWorldMissionProxy) as EastWorldMissionProxy;
+        var proxy = GameFacade.Instance.RetrieveProxy(ProxyName.EASTWORLD_MISSION_PROXY) as EastWorldMissionProxy;
         var result = proxy.GetMissionResultByID(32);
         if (proxy.IsResultNeedToShowed(result)) {
-            SendNotification(NotificationName.NOTI_QUEST_SHOW_RESULT, result);
+            SendNotification(MsgEnums.MSG_ON_EAST_MISSION_COMPLETE_UI, result);
         }
     }
 
     public override void OnRegister() {
         initUI();
-        initProxy(ProxyName.WuKongProxy);
+        initProxy(ProxyName.WUKONG_PROXY);
     }
 
     protected void onSwipe(SwipeGesture gesture) {
@@ -133,6 +133,6 @@ public class CutPeachMediator : BaseMediator {
     protected void getReward() {
         var reward = m_pxWuKong.GetRandomRedpack();
 
-        SendNotification(NotificationName.NOTI_REWARD_GOT, new[] { reward }, "CutPeach");
+        SendNotification(MsgEnums.MSG_GET_REWARDS, new[] { reward }, "CutPeach");
     }
 }

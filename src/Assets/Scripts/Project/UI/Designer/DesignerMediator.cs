@@ -20,24 +20,24 @@ public class DesignerMediator : BaseMediator {
 
     public override IList<string> ListNotificationInterests() {
         return new List<string> {
-            NotificationName.NOTI_PANEL_GAMEDESIGNER_SHOWN,
-            NotificationName.NOTI_UI_RETURN,
-            NotificationName.NOTI_SWITCH_LANGUAGE
+            MsgEnums.MSG_ON_DESIGNER_UI,
+            MsgEnums.MSG_TURN_BACK,
+            MsgEnums.MSG_CHANGE_LANGUAGE
         };
     }
 
     public override void HandleNotification(INotification notification) {
         switch (notification.Name) {
-            case NotificationName.NOTI_PANEL_GAMEDESIGNER_SHOWN:
+            case MsgEnums.MSG_ON_DESIGNER_UI:
                 showUI();
                 refreshUI();
                 Init();
                 break;
-            case NotificationName.NOTI_UI_RETURN:
+            case MsgEnums.MSG_TURN_BACK:
                 if (m_isShow)
                     onReturn();
                 break;
-            case NotificationName.NOTI_SWITCH_LANGUAGE:
+            case MsgEnums.MSG_CHANGE_LANGUAGE:
                 refreshUI();
                 break;
         }
@@ -51,13 +51,13 @@ public class DesignerMediator : BaseMediator {
             ispop = false;
         }
         else {
-            returnUI(NotificationName.NOTI_PANEL_GAMEDESIGNER_HIDE, true);
+            returnUI(MsgEnums.MSG_OFF_DESIGNER_UI, true);
         }
     }
 
     public override void OnRegister() {
         initUI();
-        initProxy(ProxyName.DoctorProxy);
+        initProxy(ProxyName.DOCTOR_PROXY);
     }
 
     protected void Init() {

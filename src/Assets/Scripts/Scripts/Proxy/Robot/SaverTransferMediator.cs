@@ -17,10 +17,10 @@ public class SaverTransferMediator : BaseMediator
     {
         return new List<string>()
         {
-            NotificationDefines.OPEN_SAVER_TRANSFER,
-            NotificationDefines.ROBOT_SAVER_UPLOAD_RESPONSE,
-            NotificationDefines.ROBOT_SAVER_DOWNLOAD_RESPONSE,
-            NotificationDefines.UI_BACK_EVENT
+            MsgEnums.MSG_ON_SAVE_TRANSFER_UI,
+            MsgEnums.MSG_UPLOAD_SAVER_DONE,
+            MsgEnums.MSG_DOWNLOAD_SAVER_DONE,
+            MsgEnums.MSG_TURN_BACK
 
         };
     }
@@ -29,7 +29,7 @@ public class SaverTransferMediator : BaseMediator
     {
         switch (notification.Name)
         {
-            case NotificationDefines.OPEN_SAVER_TRANSFER:
+            case MsgEnums.MSG_ON_SAVE_TRANSFER_UI:
                 {
                     showUI(true, true);
                     m_ui.GetWidget("btnUploadSaver").SetButtonCallback(onUploadSaver);
@@ -40,10 +40,10 @@ public class SaverTransferMediator : BaseMediator
                     m_ui.GetWidget("btnWantUpload").SetButtonCallback(() =>
                     {
                         //如果开启验证码版本了就弹出对话框
-                        RemoteConfigProxy _proxy = Facade.RetrieveProxy(ProxyDefines.PROXY_REMOTE_CONFIG) as RemoteConfigProxy;
+                        RemoteConfigProxy _proxy = Facade.RetrieveProxy(ProxyName.REMOTE_CONFIG_PROXY) as RemoteConfigProxy;
                         if (_proxy.IsEnable("AllowSMSLogin5", true))
                         {
-                            SendNotification(NotificationDefines.NET_CALLBACK_FATAL_ERROR_MSG_BOX, new MsgBoxInfo(
+                            SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(
                                 Localization.Get("text_225"),
                                 Localization.Get("brarevel_337"),
                                 () => { }
@@ -67,13 +67,13 @@ public class SaverTransferMediator : BaseMediator
                     RefreshInfo();
                 }
                 break;
-            case NotificationDefines.ROBOT_SAVER_UPLOAD_RESPONSE:
+            case MsgEnums.MSG_UPLOAD_SAVER_DONE:
                 {
                     string strCode = notification.Type;
                     if (string.IsNullOrEmpty(strCode))
                     {
                         this.hideUI();
-                        SendNotification(NotificationDefines.NET_CALLBACK_FATAL_ERROR_MSG_BOX, new MsgBoxInfo(
+                        SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(
                             Localization.Get("text_225"),
                             Localization.Get("text_505"), () => { resumeUI(); }));
                     }
@@ -81,25 +81,25 @@ public class SaverTransferMediator : BaseMediator
                     {
                         m_pxSaverTransfer.LockGame(strCode);
                         this.hideUI();
-                        SendNotification(NotificationDefines.OPEN_SAVE_DATA_POPUP);
+                        SendNotification(MsgEnums.MSG_ON_LOCKED_GAME_UI);
                     }
-                    SendNotification(NotificationDefines.CLOSE_NET_CACHE_UI);
+                    SendNotification(MsgEnums.MSG_OFF_CONNECTING_UI);
                 }
                 break;
-            case NotificationDefines.ROBOT_SAVER_DOWNLOAD_RESPONSE:
+            case MsgEnums.MSG_DOWNLOAD_SAVER_DONE:
                 {
                     if (m_isShow)
                     {
                         hideUI();
-                        SendNotification(NotificationDefines.NET_CALLBACK_FATAL_ERROR_MSG_BOX, new MsgBoxInfo(
+                        SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(
                             Localization.Get("text_225"),
                             notification.Type, () => { resumeUI(); }));
                     }
                 }
                 break;
-            case NotificationDefines.UI_BACK_EVENT:
+            case MsgEnums.MSG_TURN_BACK:
                 {
-                    returnUI(NotificationDefines.OPEN_SETTING_POPUP, true);
+                    returnUI(MsgEnums.MSG_OFF_SAVE_TRANSFER_UI, true);
                 }
                 break;
         }
@@ -119,7 +119,7 @@ public class SaverTransferMediator : BaseMediator
     {
         
             this.initUI(false, true);
-            initProxy(ProxyDefines.PROXY_SAVER_TRANSFER, ProxyDefines.PROXY_PROFILE, ProxyDefines.PROXY_SAVE_DATA);
+            initProxy(ProxyName.SAVER_TRANSFER_PROXY, ProxyName.PROFILE_PROXY, ProxyName.SAVE_DATA_PROXY);
         
     }
 
@@ -130,20 +130,20 @@ public class SaverTransferMediator : BaseMediator
     {
         if (LocalizeMgr.SharedInstance.IsChinese)
         {
-            SendNotification(NotificationDefines.NET_CALLBACK_FATAL_ERROR_MSG_BOX, new MsgBoxInfo(
+            SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(
                 Localization.Get("text_188"),
             Localization.Get("master_001"),
             () =>
             {
                 SendNotification("11-44");
-                SendNotification(NotificationDefines.ROBOT_SAVER_UPLOAD_REQUEST);
+                SendNotification(MsgEnums.MSG_UPLOAD_SAVER);
             }, () => { })
             .SetButtonsText(Localization.Get("text_63"), Localization.Get("text_62")));
         }
         else
         {
             SendNotification("11-44");
-            SendNotification(NotificationDefines.ROBOT_SAVER_UPLOAD_REQUEST);
+            SendNotification(MsgEnums.MSG_UPLOAD_SAVER);
         }
 
     }
@@ -153,12 +153,12 @@ public class SaverTransferMediator : BaseMediator
         string strCode = m_ui.GetWidget<UILabel>("txtDownloadedSaverCode").text;
         if (string.IsNullOrEmpty(strCode) || strCode == Localization.Get("brarevel_058"))
         {
-            SendNotification(NotificationDefines.ROBOT_SAVER_DOWNLOAD_RESPONSE, null, Localization.Get("text_660"));
+            SendNotification(MsgEnums.MSG_DOWNLOAD_SAVER_DONE, null, Localization.Get("text_660"));
             return;
         }
 
         SendNotification("11-44");
-        SendNotification(NotificationDefines.ROBOT_SAVER_DOWNLOAD_REQUEST, null, strCode);
+        SendNotification(MsgEnums.MSG_DOWNLOAD_SAVER, null, strCode);
     }
 
 }

@@ -19,9 +19,9 @@ public class ScanerMediator : BaseMediator
     {
         return new List<string>()
         {
-            NotificationDefines.OPEN_SCANER,
-            NotificationDefines.UI_BACK_EVENT,
-            NotificationDefines.NET_CALLBACK_FATAL_ERROR_MSG_BOX,  
+            MsgEnums.MSG_ON_SCANNER,
+            MsgEnums.MSG_TURN_BACK,
+            MsgEnums.MSG_ON_MESSAGE_BOX,  
         };
     }
 
@@ -29,16 +29,16 @@ public class ScanerMediator : BaseMediator
     {
         switch (notification.Name)
         {
-            case NotificationDefines.OPEN_SCANER:
+            case MsgEnums.MSG_ON_SCANNER:
                 {
-                    SendNotification(NotificationDefines.ENABLE_3D_PART, "scanner");
+                    SendNotification(MsgEnums.MSG_NOTIFICATION_KTPLAY, "scanner");
 
                     showUI(true, true);
                     this.loadScaner();
                 }
                 break;
-            case NotificationDefines.UI_BACK_EVENT:
-            case NotificationDefines.NET_CALLBACK_FATAL_ERROR_MSG_BOX:
+            case MsgEnums.MSG_TURN_BACK:
+            case MsgEnums.MSG_ON_MESSAGE_BOX:
                 {
                     if (m_isShow)
                     {
@@ -52,14 +52,14 @@ public class ScanerMediator : BaseMediator
     public override void OnRegister()
     {
         this.initUI(false, true);
-        initProxy(ProxyDefines.PROXY_MAP_REGION, ProxyDefines.PROXY_SICKROOM, ProxyDefines.PROXY_PROFILE, ProxyDefines.PROXY_REMOTE_CONFIG);
+        initProxy(ProxyName.MAP_REGION_PROXY, ProxyName.SICKROOM_PROXY, ProxyName.PROFILE_PROXY, ProxyName.REMOTE_CONFIG_PROXY);
     }
 
     #region control
     protected void onBack()
     {
-        this.returnUI(NotificationDefines.OPEN_SICK_ROOM, true);
-        SendNotification(NotificationDefines.SHOW_SICKROOM);
+        this.returnUI(MsgEnums.MSG_OFF_SCANNER, true);
+        SendNotification(MsgEnums.MSG_SHOW_SICKROOM);
     }
     #endregion
 
@@ -100,11 +100,11 @@ public class ScanerMediator : BaseMediator
         {
             if (m_pxMapRegion.CUR_MAX_REGION + 1 >= GameDefines.TOTAL_USER_AREA)
             {
-                SendNotification(NotificationDefines.NET_CALLBACK_FATAL_ERROR_MSG_BOX, new MsgBoxInfo(Localization.Get("text_117"), Localization.Get("text_118"), null));
+                SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_117"), Localization.Get("text_118"), null));
             }
             else
             {
-                SendNotification(NotificationDefines.NET_CALLBACK_FATAL_ERROR_MSG_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("text_598"), null));
+                SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("text_598"), null));
             }
 
             return;
@@ -112,20 +112,20 @@ public class ScanerMediator : BaseMediator
 
         if (!m_pxMapRegion.IsNextScannableSickOpen())
         {
-            SendNotification(NotificationDefines.NET_CALLBACK_FATAL_ERROR_MSG_BOX, new MsgBoxInfo(Localization.Get("text_117"), Localization.Get("text_655"), null));
+            SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_117"), Localization.Get("text_655"), null));
             return;
         }
 
         m_ui.GetWidget("btnScan").SetButtonEnable(false);
         m_ui.GetWidget<Transform>("AnimationBg").GetComponent<PlayScaningAnim>().Play();
-        SendNotification(NotificationDefines.DO_RESEARCH_REQUEST);
+        SendNotification(MsgEnums.MSG_SCAN_NEW_SICK);
         SendNotification("13-06");
     }
 
     protected void onScanDone()
     {
         onBack();
-        SendNotification(NotificationDefines.PLAY_SCENE_ANI);
+        SendNotification(MsgEnums.MSG_PLAY_SCENE_ANIMATION);
     }
     #endregion
 }

@@ -44,7 +44,7 @@ public class ProfileProxy : Proxy
 
 	protected void onFetchFreeCan(int count) {
 		var reward = new RewardVO (3, count);
-		SendNotification (NotiCmd.REWARD, new []{ reward });
+		SendNotification (MsgEnums.MSG_GET_REWARDS, new []{ reward });
 	}
 
 	public ProfileVO PROFILE_VO {
@@ -71,13 +71,13 @@ public class ProfileProxy : Proxy
 		if (this.PROFILE_VO.m_coin < 0.0) {
 			this.PROFILE_VO.m_coin = 0.0;
 		}
-		this.SendNotification (NotiCmd.UPDATE_PROFILE_UI);
+		this.SendNotification (MsgEnums.MSG_UPDATE_MONEY);
 	}
 
 	public void UpdateButter (float researchPoint)
 	{
 		this.PROFILE_VO.m_researchPoint += researchPoint;
-		this.SendNotification (NotiCmd.UPDATE_RP_UI);
+		this.SendNotification (MsgEnums.MSG_UPDATE_RESEARCH_POINT);
 	}
 
 	public void AddGem (float gem, string tag="")
@@ -90,12 +90,12 @@ public class ProfileProxy : Proxy
 			if (gem >= cheatGem) {
 				var info = new EventsInfo ("CheatAddGem", gem.ToString (), (int)gem);
 				info.m_param ["Tag"] = tag;
-				SendNotification (NotiCmd.EVENT, info);	// 非常规渠道加金币
+				SendNotification (MsgEnums.MSG_EVENT_STATISTIC, info);	// 非常规渠道加金币
 				return;
 			} else {
 				var info = new EventsInfo ("BigGemEvent", gem.ToString (), (int)gem);
 				info.m_param ["Tag"] = tag;
-				SendNotification (NotiCmd.EVENT, info);
+				SendNotification (MsgEnums.MSG_EVENT_STATISTIC, info);
 			}
 		}
 
@@ -106,7 +106,7 @@ public class ProfileProxy : Proxy
 
 		this.PROFILE_VO.m_gem += gem;
 		this.PROFILE_VO.m_safetyBelt = this.PROFILE_VO.m_gem * 1.375642f;
-		this.SendNotification (NotiCmd.UPDATE_PROFILE_UI);
+		this.SendNotification (MsgEnums.MSG_UPDATE_MONEY);
 
 		if (GameChannelMgr.SharedInstance.AllowContinueIAPCheatTest) {
 			var lastTime = this.PROFILE_VO.m_lastAddGemTime;
@@ -145,7 +145,7 @@ public class ProfileProxy : Proxy
 			this.PROFILE_VO.m_gem = 0f;
 		}
 		this.PROFILE_VO.m_safetyBelt = this.PROFILE_VO.m_gem * 1.375642f;
-		this.SendNotification (NotiCmd.UPDATE_PROFILE_UI);
+		this.SendNotification (MsgEnums.MSG_UPDATE_MONEY);
 
 	}
 
@@ -171,14 +171,14 @@ public class ProfileProxy : Proxy
 			if (this.m_timeHackAlert) {
 				this.m_timeHackAlert = false;
 
-				this.SendNotification (NotiCmd.SceneCombo);
+				this.SendNotification (MsgEnums.MSG_OFF_LOCK_GAME_INFO_UI);
 				var saverDataProxy = this.Facade.RetrieveProxy (ProxyName.SAVE_DATA_PROXY) as SaveDataProxy;
 				saverDataProxy.SAVE_DISABLE = false;
-				this.SendNotification (NotiCmd.EVENT, new EventsInfo ("TimeCheatUnlock", string.Empty));
+				this.SendNotification (MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo ("TimeCheatUnlock", string.Empty));
 
 				// 弹窗
-				SendNotification (NotiCmd.MSG_BOX, new MsgBoxInfo (Localization.Get ("text_225"), Localization.Get ("text_624"), () => {
-					this.SendNotification (NotiCmd.SceneMain);
+				SendNotification (MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo (Localization.Get ("text_225"), Localization.Get ("text_624"), () => {
+					this.SendNotification (MsgEnums.MSG_UNLOCK_GAME_FREEZE);
 				}, null, false));
 			}
 		} else {
@@ -186,12 +186,12 @@ public class ProfileProxy : Proxy
 			saverDataProxy.SAVE_DISABLE = true;
 			var time = GameDefines.STANDARD_TIME.AddSeconds (this.PROFILE_VO.m_time).ToString ();
 			if (!this.m_timeHackAlert) {
-				this.SendNotification (NotiCmd.SHOW_TIP, null, string.Format (Localization.Get ("text_302"), time));
+				this.SendNotification (MsgEnums.MSG_ON_LOCK_GAME_INFO_UI, null, string.Format (Localization.Get ("text_302"), time));
 				this.m_timeHackAlert = true;
-				this.SendNotification (NotiCmd.EVENT, new EventsInfo ("TimeCheatLock", string.Empty));
+				this.SendNotification (MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo ("TimeCheatLock", string.Empty));
 			}
 		}
-		this.SendNotification (NotiCmd.ADD_OBJ_TIME, deltaTime);
+		this.SendNotification (MsgEnums.MSG_GAME_TIME_ELAPSED, deltaTime);
 
 		return deltaTime;
 	}
@@ -199,14 +199,14 @@ public class ProfileProxy : Proxy
 	public void UpdateDoctorLimitation (int incCnt)
 	{
 		this.m_profileVO.m_maxDoctor += incCnt;
-		this.SendNotification (NotiCmd.UPDATE_DOCTOR_COUNT_UI);
+		this.SendNotification (MsgEnums.MSG_UPDATE_MAX_DOCTOR_COUNT);
 	}
 
 	public void RenameHospital (string newname)
 	{	
 		Debug.Log (newname);
 		if (!string.IsNullOrEmpty (newname) && newname != (this.PROFILE_VO.m_hospitalName)) {
-			var nameProxy = this.Facade.RetrieveProxy (ProxyName.NAME_PROXY) as NameProxy;
+			var nameProxy = this.Facade.RetrieveProxy (NameProxy.NAME) as NameProxy;
 
 			newname = nameProxy.FilterString (newname);
 
@@ -258,7 +258,7 @@ public class ProfileProxy : Proxy
 			this.ReduceGem (price._value);
 			this.PROFILE_VO.m_useGemCount += price._value;
 		}
-		this.SendNotification (NotiCmd.UPDATE_PROFILE_UI);
+		this.SendNotification (MsgEnums.MSG_UPDATE_MONEY);
 		var giftPackProxy = this.Facade.RetrieveProxy (ProxyName.GIFT_PACK_PROXY) as GiftPackProxy;
 		giftPackProxy.RefreshGiftPack ();
 	}
@@ -282,19 +282,19 @@ public class ProfileProxy : Proxy
 	public void PurchaseDone(IapItemVO item) {
 		if (item.m_type == IapItemRewardType.GEM) {
 			var reward = new RewardVO[]{ new RewardVO(3, item.m_paramInt)};
-			this.SendNotification (NotiCmd.REWARD, reward, "Purchase");
+			this.SendNotification (MsgEnums.MSG_GET_REWARDS, reward, "Purchase");
 
 			this.m_profileVO.m_purchaseGemCount += reward [0].m_count;
 
 			// 购买砖石任务触发
-			this.SendNotification(NotiCmd.MISSION_TRIGGER, new MissionTriggerVO(15, item.m_paramInt));
+			this.SendNotification(MsgEnums.MSG_MISSION_TRIGGER, new MissionTriggerVO(15, item.m_paramInt));
 
 			// 刷新礼包
 			var giftPackProxy = this.Facade.RetrieveProxy (ProxyName.GIFT_PACK_PROXY) as GiftPackProxy;
 			giftPackProxy.RefreshGiftPack ();
 
 			// 添加 Event
-			SendNotification(NotiCmd.EVENT, new EventsInfo("AddGem", item.m_paramInt.ToString(), item.m_paramInt));
+			SendNotification(MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo("AddGem", item.m_paramInt.ToString(), item.m_paramInt));
 		}
 	}
 
@@ -303,7 +303,7 @@ public class ProfileProxy : Proxy
 		if (this.PROFILE_VO.m_payDesire < 0) {
 			this.PROFILE_VO.m_payDesire = 0;
 		}
-		SendNotification (NotiCmd.PAY_DETECT);
+		SendNotification (MsgEnums.MSG_UPDATE_PAY_DESIRE);
 	}
 
 	public bool AddTransactionId(string transactionId) {
@@ -413,7 +413,7 @@ public class ProfileProxy : Proxy
 
 	public void useBookById (string _id, DoctorVO _doctorVO)
 	{
-		SendNotification (NotiCmd.EVENT, new EventsInfo ("EnhanceDoctorEXP", _id));
+		SendNotification (MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo ("EnhanceDoctorEXP", _id));
 		switch (_id)
 		{
 		case "30101":
@@ -424,7 +424,7 @@ public class ProfileProxy : Proxy
 				_doctorVO.m_popularAdd += UnityEngine.Random.Range (1, 6);
 				if (_doctorVO.m_popularAdd > (int)(_doctorVO.m_popularSlationary * 0.15f)) {
 					_doctorVO.m_popularAdd = (int)(_doctorVO.m_popularSlationary * 0.15f);
-					this.SendNotification (NotiCmd.EVENT, new EventsInfo ("DoctorLimitUpgrade", _id));
+					this.SendNotification (MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo ("DoctorLimitUpgrade", _id));
 				}
 			}
 			break;
@@ -436,7 +436,7 @@ public class ProfileProxy : Proxy
 				_doctorVO.m_popularAdd += UnityEngine.Random.Range (1, 6);
 				if (_doctorVO.m_popularAdd > (int)(_doctorVO.m_popularSlationary * 0.15f)) {
 					_doctorVO.m_popularAdd = (int)(_doctorVO.m_popularSlationary * 0.15f);
-					this.SendNotification (NotiCmd.EVENT, new EventsInfo ("DoctorLimitUpgrade", _id));
+					this.SendNotification (MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo ("DoctorLimitUpgrade", _id));
 				}
 			}
 			break;
@@ -448,7 +448,7 @@ public class ProfileProxy : Proxy
 				_doctorVO.m_popularAdd += UnityEngine.Random.Range (1, 6);
 				if (_doctorVO.m_popularAdd > (int)(_doctorVO.m_popularSlationary * 0.15f)) {
 					_doctorVO.m_popularAdd = (int)(_doctorVO.m_popularSlationary * 0.15f);
-					this.SendNotification (NotiCmd.EVENT, new EventsInfo ("DoctorLimitUpgrade", _id));
+					this.SendNotification (MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo ("DoctorLimitUpgrade", _id));
 				}
 			}
 			break;
@@ -460,7 +460,7 @@ public class ProfileProxy : Proxy
 				_doctorVO.m_intellectAdd += UnityEngine.Random.Range (1, 6);
 				if (_doctorVO.m_intellectAdd > (int)(_doctorVO.m_intellectSlationary * 0.15f)) {
 					_doctorVO.m_intellectAdd = (int)(_doctorVO.m_intellectSlationary * 0.15f);
-					this.SendNotification (NotiCmd.EVENT, new EventsInfo ("DoctorLimitUpgrade", _id));
+					this.SendNotification (MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo ("DoctorLimitUpgrade", _id));
 				}
 			}
 			break;
@@ -472,7 +472,7 @@ public class ProfileProxy : Proxy
 				_doctorVO.m_intellectAdd += UnityEngine.Random.Range (1, 6);
 				if (_doctorVO.m_intellectAdd > (int)(_doctorVO.m_intellectSlationary * 0.15f)) {
 					_doctorVO.m_intellectAdd = (int)(_doctorVO.m_intellectSlationary * 0.15f);
-					this.SendNotification (NotiCmd.EVENT, new EventsInfo ("DoctorLimitUpgrade", _id));
+					this.SendNotification (MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo ("DoctorLimitUpgrade", _id));
 				}
 			}
 			break;
@@ -484,7 +484,7 @@ public class ProfileProxy : Proxy
 				_doctorVO.m_intellectAdd += UnityEngine.Random.Range (1, 6);
 				if (_doctorVO.m_intellectAdd > (int)(_doctorVO.m_intellectSlationary * 0.15f)) {
 					_doctorVO.m_intellectAdd = (int)(_doctorVO.m_intellectSlationary * 0.15f);
-					this.SendNotification (NotiCmd.EVENT, new EventsInfo ("DoctorLimitUpgrade", _id));
+					this.SendNotification (MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo ("DoctorLimitUpgrade", _id));
 				}
 			}
 			break;
@@ -496,7 +496,7 @@ public class ProfileProxy : Proxy
 				_doctorVO.m_strengthAdd += UnityEngine.Random.Range (1, 6);
 				if (_doctorVO.m_strengthAdd > (int)(_doctorVO.m_strengthSlationary * 0.15f)) {
 					_doctorVO.m_strengthAdd = (int)(_doctorVO.m_strengthSlationary * 0.15f);
-					this.SendNotification (NotiCmd.EVENT, new EventsInfo ("DoctorLimitUpgrade", _id));
+					this.SendNotification (MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo ("DoctorLimitUpgrade", _id));
 				}
 			}
 			break;
@@ -508,7 +508,7 @@ public class ProfileProxy : Proxy
 				_doctorVO.m_strengthAdd += UnityEngine.Random.Range (1, 6);
 				if (_doctorVO.m_strengthAdd > (int)(_doctorVO.m_strengthSlationary * 0.15f)) {
 					_doctorVO.m_strengthAdd = (int)(_doctorVO.m_strengthSlationary * 0.15f);
-					this.SendNotification (NotiCmd.EVENT, new EventsInfo ("DoctorLimitUpgrade", _id));
+					this.SendNotification (MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo ("DoctorLimitUpgrade", _id));
 				}
 			}
 			break;
@@ -520,7 +520,7 @@ public class ProfileProxy : Proxy
 				_doctorVO.m_strengthAdd += UnityEngine.Random.Range (1, 6);
 				if (_doctorVO.m_strengthAdd > (int)(_doctorVO.m_strengthSlationary * 0.15f)) {
 					_doctorVO.m_strengthAdd = (int)(_doctorVO.m_strengthSlationary * 0.15f);
-					this.SendNotification (NotiCmd.EVENT, new EventsInfo ("DoctorLimitUpgrade", _id));
+					this.SendNotification (MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo ("DoctorLimitUpgrade", _id));
 				}
 			}
 			break;
@@ -532,7 +532,7 @@ public class ProfileProxy : Proxy
 				_doctorVO.m_popularAdd += UnityEngine.Random.Range (1, 6);
 				if (_doctorVO.m_popularAdd > (int)(_doctorVO.m_popularSlationary * 0.15f)) {
 					_doctorVO.m_popularAdd = (int)(_doctorVO.m_popularSlationary * 0.15f);
-					this.SendNotification (NotiCmd.EVENT, new EventsInfo ("DoctorLimitUpgrade", _id));
+					this.SendNotification (MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo ("DoctorLimitUpgrade", _id));
 				}
 			}
 			break;
@@ -544,7 +544,7 @@ public class ProfileProxy : Proxy
 				_doctorVO.m_intellectAdd += UnityEngine.Random.Range (1, 6);
 				if (_doctorVO.m_intellectAdd > (int)(_doctorVO.m_intellectSlationary * 0.15f)) {
 					_doctorVO.m_intellectAdd = (int)(_doctorVO.m_intellectSlationary * 0.15f);
-					this.SendNotification (NotiCmd.EVENT, new EventsInfo ("DoctorLimitUpgrade", _id));
+					this.SendNotification (MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo ("DoctorLimitUpgrade", _id));
 				}
 			}
 			break;
@@ -556,7 +556,7 @@ public class ProfileProxy : Proxy
 				_doctorVO.m_strengthAdd += UnityEngine.Random.Range (1, 6);
 				if (_doctorVO.m_strengthAdd > (int)(_doctorVO.m_strengthSlationary * 0.15f)) {
 					_doctorVO.m_strengthAdd = (int)(_doctorVO.m_strengthSlationary * 0.15f);
-					this.SendNotification (NotiCmd.EVENT, new EventsInfo ("DoctorLimitUpgrade", _id));
+					this.SendNotification (MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo ("DoctorLimitUpgrade", _id));
 				}
 			}
 			break;
@@ -568,7 +568,7 @@ public class ProfileProxy : Proxy
 				_doctorVO.m_popularAdd += UnityEngine.Random.Range (2, 7);
 				if (_doctorVO.m_popularAdd > (int)(_doctorVO.m_popularSlationary * 0.15f)) {
 					_doctorVO.m_popularAdd = (int)(_doctorVO.m_popularSlationary * 0.15f);
-					this.SendNotification (NotiCmd.EVENT, new EventsInfo ("DoctorLimitUpgrade", _id));
+					this.SendNotification (MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo ("DoctorLimitUpgrade", _id));
 				}
 			}
 			break;
@@ -580,7 +580,7 @@ public class ProfileProxy : Proxy
 				_doctorVO.m_intellectAdd += UnityEngine.Random.Range (2, 7);
 				if (_doctorVO.m_intellectAdd > (int)(_doctorVO.m_intellectSlationary * 0.15f)) {
 					_doctorVO.m_intellectAdd = (int)(_doctorVO.m_intellectSlationary * 0.15f);
-					this.SendNotification (NotiCmd.EVENT, new EventsInfo ("DoctorLimitUpgrade", _id));
+					this.SendNotification (MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo ("DoctorLimitUpgrade", _id));
 				}
 			}
 			break;
@@ -592,7 +592,7 @@ public class ProfileProxy : Proxy
 				_doctorVO.m_strengthAdd += UnityEngine.Random.Range (2, 7);
 				if (_doctorVO.m_strengthAdd > (int)(_doctorVO.m_strengthSlationary * 0.15f)) {
 					_doctorVO.m_strengthAdd = (int)(_doctorVO.m_strengthSlationary * 0.15f);
-					this.SendNotification (NotiCmd.EVENT, new EventsInfo ("DoctorLimitUpgrade", _id));
+					this.SendNotification (MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo ("DoctorLimitUpgrade", _id));
 				}
 			}
 			break;
@@ -604,7 +604,7 @@ public class ProfileProxy : Proxy
 				_doctorVO.m_popularAdd += UnityEngine.Random.Range (2, 7);
 				if (_doctorVO.m_popularAdd > (int)(_doctorVO.m_popularSlationary * 0.15f)) {
 					_doctorVO.m_popularAdd = (int)(_doctorVO.m_popularSlationary * 0.15f);
-					this.SendNotification (NotiCmd.EVENT, new EventsInfo ("DoctorLimitUpgrade", _id));
+					this.SendNotification (MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo ("DoctorLimitUpgrade", _id));
 				}
 			}
 			break;
@@ -616,7 +616,7 @@ public class ProfileProxy : Proxy
 				_doctorVO.m_intellectAdd += UnityEngine.Random.Range (2, 7);
 				if (_doctorVO.m_intellectAdd > (int)(_doctorVO.m_intellectSlationary * 0.15f)) {
 					_doctorVO.m_intellectAdd = (int)(_doctorVO.m_intellectSlationary * 0.15f);
-					this.SendNotification (NotiCmd.EVENT, new EventsInfo ("DoctorLimitUpgrade", _id));
+					this.SendNotification (MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo ("DoctorLimitUpgrade", _id));
 				}
 			}
 			break;
@@ -628,7 +628,7 @@ public class ProfileProxy : Proxy
 				_doctorVO.m_strengthAdd += UnityEngine.Random.Range (2, 7);
 				if (_doctorVO.m_strengthAdd > (int)(_doctorVO.m_strengthSlationary * 0.15f)) {
 					_doctorVO.m_strengthAdd = (int)(_doctorVO.m_strengthSlationary * 0.15f);
-					this.SendNotification (NotiCmd.EVENT, new EventsInfo ("DoctorLimitUpgrade", _id));
+					this.SendNotification (MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo ("DoctorLimitUpgrade", _id));
 				}
 			}
 			break;
@@ -640,7 +640,7 @@ public class ProfileProxy : Proxy
 				_doctorVO.m_popularAdd += 3;
 				if (_doctorVO.m_popularAdd > (int)(_doctorVO.m_popularSlationary * 0.15f)) {
 					_doctorVO.m_popularAdd = (int)(_doctorVO.m_popularSlationary * 0.15f);
-					this.SendNotification (NotiCmd.EVENT, new EventsInfo ("DoctorLimitUpgrade", _id));
+					this.SendNotification (MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo ("DoctorLimitUpgrade", _id));
 				}
 			}
 			break;

@@ -82,7 +82,7 @@ public class SaverSyncProxy : Proxy
 		}
 		LoginMgr.instance.SDKexit += onSDKExit;
 		LoginMgr.instance.SDKswitchAccount += onSDKSwitchAccount;
-		LoginMgr.instance.SetReloadGameAction(() => { SendNotification(BootStrapCmd.RELOAD_START_GAME); });
+		LoginMgr.instance.SetReloadGameAction(() => { SendNotification(MsgEnums.MSG_RELOAD_GAME); });
 		LoginMgr.instance.SDKquery -= onSDKquery;
 		LoginMgr.instance.SDKquery += onSDKquery;
 		LoginMgr.instance.SDKtip -= onSDKtip;
@@ -90,17 +90,17 @@ public class SaverSyncProxy : Proxy
 	}
 
     private void onSDKExit() {
-		SendNotification(ModalCmd.SHOW_MSG_BOX,new MsgBoxInfo(Localization.Get("text_225"), "当前账号已注销", () => {
+		SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX,new MsgBoxInfo(Localization.Get("text_225"), "当前账号已注销", () => {
 			LoginMgr.instance.SDKexit -= onSDKExit;
 			Debug.Log("账号注销,重新加载游戏");
 			LoginMgr.instance.Logout(true);
-			SendNotification(BootStrapCmd.RELOAD_START_GAME);
+			SendNotification(MsgEnums.MSG_RELOAD_GAME);
 		}));
 	}
 
     private void onSDKtip(LoginSDKInfo sdkinfo, string info, Action callback)
     {
-		SendNotification(ModalCmd.SHOW_MSG_BOX, new MsgBoxInfo(Localization.Get("text_225"), info, action: () =>
+		SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), info, action: () =>
 		{
 			Debug.Log("Display sdktip:" + info);
 			Debug.Log("callback +" + callback);
@@ -110,11 +110,11 @@ public class SaverSyncProxy : Proxy
 
     private void onSDKSwitchAccount()
     {
-		SendNotification(ModalCmd.SHOW_MSG_BOX, new MsgBoxInfo(Localization.Get("text_225"), "当前账号发生更改，重新加载游戏", () => {
+		SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), "当前账号发生更改，重新加载游戏", () => {
 			LoginMgr.instance.SDKswitchAccount -= onSDKSwitchAccount;
 			Debug.Log("账号切换,重新加载游戏");
 			LoginMgr.instance.Logout(true);
-			SendNotification(BootStrapCmd.RELOAD_START_GAME);
+			SendNotification(MsgEnums.MSG_RELOAD_GAME);
 		}));
 	}
 
@@ -123,7 +123,7 @@ public class SaverSyncProxy : Proxy
     private void onSDKquery(string info,Action<bool>callback)
     {
 		Debug.Log("SDK Query");
-		SendNotification(ModalCmd.SHOW_MSG_BOX, new MsgBoxInfo(Localization.Get("text_225"), info, () =>
+		SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), info, () =>
 		{
 			callback.Invoke(true);
 		}, ()=>
@@ -205,7 +205,7 @@ public class SaverSyncProxy : Proxy
 					{
 						m_checkProfileFlag = false;
 						Log("存档第一次上传成功");
-						GameFacade.Instance.SendNotification(ModalCmd.HIDE_UPLOADING_SAVE);
+						GameFacade.Instance.SendNotification(MsgEnums.MSG_OFF_CONNECTING_UI);
 						SetUploadTime();
 						Save();
 						m_checkProfileFlag = false;
@@ -267,19 +267,19 @@ public class SaverSyncProxy : Proxy
 						{
 							m_checkProfileFlag = false;
 							Log("存档第一次上传成功");
-							GameFacade.Instance.SendNotification(ModalCmd.HIDE_UPLOADING_SAVE);
+							GameFacade.Instance.SendNotification(MsgEnums.MSG_OFF_CONNECTING_UI);
 							SetUploadTime();
 							Save();
-							SendNotification(ModalCmd.SHOW_MSG_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("login_07")));
+							SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("login_07")));
 
-							SendNotification(ModalCmd.UPDATE_SAVER_SYNC_INFO);
+							SendNotification(MsgEnums.MSG_UPDATE_ACCOUNT_INFO);
 						}
 						else
 						{
 							Log("存档第一次上传失败");
-							SendNotification(ModalCmd.HIDE_UPLOADING_SAVE);
-							SendNotification(ModalCmd.SHOW_MSG_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("login_07")));
-							SendNotification(ModalCmd.UPDATE_SAVER_SYNC_INFO);
+							SendNotification(MsgEnums.MSG_OFF_CONNECTING_UI);
+							SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("login_07")));
+							SendNotification(MsgEnums.MSG_UPDATE_ACCOUNT_INFO);
 						}
 					});
 				}
@@ -295,7 +295,7 @@ public class SaverSyncProxy : Proxy
 					{
 						m_saver.m_processLock = true;
 						Save();
-						GameFacade.Instance.SendNotification(ModalCmd.SHOW_MSG_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("text_672"), () =>
+						GameFacade.Instance.SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("text_672"), () =>
 						{
 							m_checkProfileFlag = false;
 							AccountMgr.Inst.GetProfile(LoginMgr.instance.AccountID, ApplyProfile);
@@ -304,8 +304,8 @@ public class SaverSyncProxy : Proxy
 							m_saver.m_processLock = false;
 							Save();
 							BindFailedAndClear();
-							SendNotification(ModalCmd.UPDATE_SAVER_SYNC_INFO);
-							SendNotification(ModalCmd.HIDE_UPLOADING_SAVE);
+							SendNotification(MsgEnums.MSG_UPDATE_ACCOUNT_INFO);
+							SendNotification(MsgEnums.MSG_OFF_CONNECTING_UI);
 							m_inSignup = false;
 						}));
 					}
@@ -317,10 +317,10 @@ public class SaverSyncProxy : Proxy
 				string smsInfo = null;
 				if (getErrorInfo(info, errordetail, out smsInfo))
 				{
-					SendNotification(ModalCmd.SHOW_MSG_BOX, new MsgBoxInfo(Localization.Get("text_225"), smsInfo));
+					SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), smsInfo));
 				}
 				freezeAndRelogin();
-				SendNotification(ModalCmd.HIDE_UPLOADING_SAVE);
+				SendNotification(MsgEnums.MSG_OFF_CONNECTING_UI);
 			}
 		});
 	}
@@ -329,7 +329,7 @@ public class SaverSyncProxy : Proxy
     {
 		Clean();
 		Save();
-        SendNotification(ModalCmd.SHOW_MSG_BOX, new MsgBoxInfo(Localization.Get("text_192"), Localization.Get("login_01")));
+        SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_192"), Localization.Get("login_01")));
 		LoginMgr.instance.Logout();
 	}
 
@@ -347,7 +347,7 @@ public class SaverSyncProxy : Proxy
 						Save();
 						AccountMgr.Inst.SetSaveAccountId(LoginMgr.instance.AccountID);
 						AccountMgr.Inst.SetProfileToken(string.Empty);
-						SendNotification(BootStrapCmd.START_NEW_GAME);
+						SendNotification(MsgEnums.MSG_START_NEW_GAME);
 					}
 					else
 					{
@@ -358,20 +358,20 @@ public class SaverSyncProxy : Proxy
 							AccountMgr.Inst.SetProfileToken(string.Empty);
 							m_saver.m_processLock = false;
 							Save();
-							SendNotification(BootStrapCmd.RELOAD_START_GAME, null, "false");
+							SendNotification(MsgEnums.MSG_RELOAD_GAME, null, "false");
 							Log("下载存档成功 重开游戏");
 						}
 						else
 						{
 							if (!string.IsNullOrEmpty(smsInfo))
 							{
-								SendNotification(ModalCmd.SHOW_MSG_BOX, new MsgBoxInfo(Localization.Get("text_183"), smsInfo));
+								SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_183"), smsInfo));
 							}
 							BindFailedAndClear();
 							m_saver.m_processLock = false;
 							Save();
-							SendNotification(ModalCmd.HIDE_UPLOADING_SAVE);
-							SendNotification(ModalCmd.UPDATE_SAVER_SYNC_INFO);
+							SendNotification(MsgEnums.MSG_OFF_CONNECTING_UI);
+							SendNotification(MsgEnums.MSG_UPDATE_ACCOUNT_INFO);
 							m_inSignup = false;
 						}
 
@@ -380,10 +380,10 @@ public class SaverSyncProxy : Proxy
 				else
 				{
 					Debug.Log("存档下载失败");
-					SendNotification(ModalCmd.SHOW_MSG_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("text_621")));
+					SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("text_621")));
 					BindFailedAndClear();
-					SendNotification(ModalCmd.HIDE_UPLOADING_SAVE);
-					SendNotification(ModalCmd.UPDATE_SAVER_SYNC_INFO);
+					SendNotification(MsgEnums.MSG_OFF_CONNECTING_UI);
+					SendNotification(MsgEnums.MSG_UPDATE_ACCOUNT_INFO);
 					m_saver.m_processLock = false;
 					Save();
 					m_inSignup = false;
@@ -393,10 +393,10 @@ public class SaverSyncProxy : Proxy
 		else
 		{
 			Log("获取存档失败 " + info);
-			SendNotification(ModalCmd.SHOW_MSG_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("text_621")));
+			SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("text_621")));
 			BindFailedAndClear();
-			SendNotification(ModalCmd.HIDE_UPLOADING_SAVE);
-			SendNotification(ModalCmd.UPDATE_SAVER_SYNC_INFO);
+			SendNotification(MsgEnums.MSG_OFF_CONNECTING_UI);
+			SendNotification(MsgEnums.MSG_UPDATE_ACCOUNT_INFO);
 			m_saver.m_processLock = false;
 			Save();
 			m_inSignup = false;
@@ -466,7 +466,7 @@ public class SaverSyncProxy : Proxy
 	{
 		if (!LoginMgr.instance.IsLogin())
 		{
-			SendNotification(ModalCmd.UPDATE_SYNC_UI);
+			SendNotification(MsgEnums.MSG_UPLOADING_SAVER_FAIL);
 			return false;
 		}
 		if (m_saver.m_freeze)
@@ -522,13 +522,13 @@ public class SaverSyncProxy : Proxy
 						Log("存档同步时被踢出");
 						freezeAndRelogin("[5]");
 						Log("同步存档失败");
-						SendNotification(ModalCmd.UPDATE_SYNC_UI);
+						SendNotification(MsgEnums.MSG_UPLOADING_SAVER_FAIL);
 					}
 					else
 					{
 						Log("存档同步:" + returnInfo);
 						Log("同步存档失败");
-						SendNotification(ModalCmd.UPDATE_SYNC_UI);
+						SendNotification(MsgEnums.MSG_UPLOADING_SAVER_FAIL);
 					}
 				}
 			});
@@ -551,9 +551,9 @@ public class SaverSyncProxy : Proxy
 			//强登平台
 			if (sdk == LoginMgr.instance.loginSDK)
 			{
-				SendNotification(ModalCmd.SHOW_MSG_BOX,new MsgBoxInfo(Localization.Get("text_225"), "确定要注销当前的账号登录吗？", ()=> {
+				SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX,new MsgBoxInfo(Localization.Get("text_225"), "确定要注销当前的账号登录吗？", ()=> {
 					LoginMgr.instance.Logout();
-					SendNotification(BootStrapCmd.RELOAD_START_GAME); 
+					SendNotification(MsgEnums.MSG_RELOAD_GAME); 
 					Log("强登平台 退出登陆");
 				},()=> {
 					
@@ -588,7 +588,7 @@ public class SaverSyncProxy : Proxy
 				{
 					//切换账号
 					Log("非强登平台切换账号");
-					GameFacade.Instance.SendNotification(ModalCmd.SHOW_MSG_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("text_672"), () =>
+					GameFacade.Instance.SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("text_672"), () =>
 					 {
 						 m_inSignup = true;
 						 LoginMgr.instance.OnSwitch += onLoginSwitchCallback;
@@ -625,7 +625,7 @@ public class SaverSyncProxy : Proxy
 	public void UnbindClick(LoginSDKEnum sdk)
 	{
 		Debug.Log("Unbind all");
-		SendNotification(ModalCmd.SHOW_MSG_BOX, new MsgBoxInfo(Localization.Get("text_225"), "解绑手机号会解除该手机号与其[所有关联账号]的绑定，是否继续?", () =>
+		SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), "解绑手机号会解除该手机号与其[所有关联账号]的绑定，是否继续?", () =>
 		{
 			List<string> sdkTypeList = new List<string>();
 			foreach (var item in LoginMgr.instance.GetLoginData().AccountData.ProviderData)
@@ -665,7 +665,7 @@ public class SaverSyncProxy : Proxy
 				sdkTypeList.Remove(LoginPlatformType.SMS);
 			}
 			Debug.Log("All unbind SDK:" + string.Join("|", sdkTypeList.ToArray()));
-			SendNotification(ModalCmd.SHOW_UPLOADING_SAVE);
+			SendNotification(MsgEnums.MSG_ON_CONNECTING_UI);
 			GameFacade.Instance.StartCoroutine(unbindAll(sdkTypeList, LoginSDKEnum.SMSLoginSDKInfo));
 
 		}, () =>
@@ -688,14 +688,14 @@ public class SaverSyncProxy : Proxy
 				getAccountSucceed = false;
 				if (!ProcessRelogin(info))
 				{
-					SendNotification(ModalCmd.SHOW_MSG_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("text_671")));
+					SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("text_671")));
 					Log("解绑时GetAccount失败");
 				}
 				else
 				{
 					Log("解绑时GetAccount被踢出");
 				}
-				SendNotification(ModalCmd.HIDE_UPLOADING_SAVE);
+				SendNotification(MsgEnums.MSG_OFF_CONNECTING_UI);
 			}
 			getAccountDone = true;
 		};
@@ -732,14 +732,14 @@ public class SaverSyncProxy : Proxy
 			Debug.Log("解绑其他sdk失败!:" + unbindInfo);
 			if (!ProcessRelogin(unbindInfo))
 			{
-				SendNotification(ModalCmd.SHOW_MSG_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("text_671")));
+				SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("text_671")));
 				Log("解绑时GetAccount失败");
 			}
 			else
 			{
 				Log("解绑时GetAccount被踢出");
 			}
-			SendNotification(ModalCmd.HIDE_UPLOADING_SAVE);
+			SendNotification(MsgEnums.MSG_OFF_CONNECTING_UI);
 			yield break;
 		}
 
@@ -750,7 +750,7 @@ public class SaverSyncProxy : Proxy
 			if (info == LoginInfoCode.SUCCESS)
 			{
 				Log("unbind all succeed");
-				SendNotification(ModalCmd.SHOW_MSG_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("login_04")));
+				SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("login_04")));
 				if (!LoginMgr.isForceLoginPlatform)
 				{
 					LoginMgr.instance.Logout();
@@ -763,11 +763,11 @@ public class SaverSyncProxy : Proxy
 				if (!ProcessRelogin(info))
 				{
 					Log("unbind all failed");
-					SendNotification(ModalCmd.SHOW_MSG_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("text_671")));
+					SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("text_671")));
 				}
 			}
-			SendNotification(ModalCmd.HIDE_UPLOADING_SAVE);
-			SendNotification(ModalCmd.UPDATE_SAVER_SYNC_INFO);
+			SendNotification(MsgEnums.MSG_OFF_CONNECTING_UI);
+			SendNotification(MsgEnums.MSG_UPDATE_ACCOUNT_INFO);
 		};
 		LoginMgr.instance.UnBind(lastEnum);
 		yield return null;
@@ -788,14 +788,14 @@ public class SaverSyncProxy : Proxy
 				getAccountSucceed = false;
 				if (!ProcessRelogin(info))
 				{
-					SendNotification(ModalCmd.SHOW_MSG_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("text_671")));
+					SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("text_671")));
 					Log("解绑时GetAccount失败");
 				}
 				else
 				{
 					Log("解绑时GetAccount被踢出");
 				}
-				SendNotification(ModalCmd.HIDE_UPLOADING_SAVE);
+				SendNotification(MsgEnums.MSG_OFF_CONNECTING_UI);
 			}
 			getAccountDone = true;
 		};
@@ -810,9 +810,9 @@ public class SaverSyncProxy : Proxy
 		{
 			yield break;
 		}
-		SendNotification(ModalCmd.SHOW_MSG_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("login_03"), () =>
+		SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("login_03"), () =>
 		{
-			SendNotification(ModalCmd.SHOW_UPLOADING_SAVE);
+			SendNotification(MsgEnums.MSG_ON_CONNECTING_UI);
 			List<string> otherSDK = ldata.GetAllAuthedSDKType();
 			string sdkType = LoginMgr.instance.GetSDKInfo(sdk).PTYPE.ToLower();
 			if (otherSDK.Contains(sdkType))
@@ -834,21 +834,21 @@ public class SaverSyncProxy : Proxy
 						if (info == LoginInfoCode.SUCCESS)
 						{
 							Log("unbind all succeed");
-							SendNotification(ModalCmd.SHOW_MSG_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("login_04")));
+							SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("login_04")));
 							LoginMgr.instance.Logout();
 							AccountMgr.Inst.SetSaveAccountId(string.Empty);
-							SendNotification(ModalCmd.HIDE_UPLOADING_SAVE);
-							SendNotification(ModalCmd.UPDATE_SAVER_SYNC_INFO);
+							SendNotification(MsgEnums.MSG_OFF_CONNECTING_UI);
+							SendNotification(MsgEnums.MSG_UPDATE_ACCOUNT_INFO);
 						}
 						else
 						{
 							if (!ProcessRelogin(info))
 							{
 								Log("unbind all failed");
-								SendNotification(ModalCmd.SHOW_MSG_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("text_671")));
+								SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("text_671")));
 							}
-							SendNotification(ModalCmd.HIDE_UPLOADING_SAVE);
-							SendNotification(ModalCmd.UPDATE_SAVER_SYNC_INFO);
+							SendNotification(MsgEnums.MSG_OFF_CONNECTING_UI);
+							SendNotification(MsgEnums.MSG_UPDATE_ACCOUNT_INFO);
 						}
 					};
 					LoginMgr.instance.UnBind(sdk);
@@ -859,14 +859,14 @@ public class SaverSyncProxy : Proxy
 					if (!ProcessRelogin(otherSDKunbindInfo))
 					{
 						Log("解绑第三方sdk 失败");
-						SendNotification(ModalCmd.SHOW_MSG_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("text_671")));
+						SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("text_671")));
 					}
 					else
 					{
 						Log("解绑第三方sdk:relogin");
 					}
-					SendNotification(ModalCmd.HIDE_UPLOADING_SAVE);
-					SendNotification(ModalCmd.UPDATE_SAVER_SYNC_INFO);
+					SendNotification(MsgEnums.MSG_OFF_CONNECTING_UI);
+					SendNotification(MsgEnums.MSG_UPDATE_ACCOUNT_INFO);
 				}
 			}));
 
@@ -890,7 +890,7 @@ public class SaverSyncProxy : Proxy
 			Debug.Log("clear saverSync");
 			AccountMgr.Inst.ClearSaverSyncData();
 			AccountMgr.Inst.SetProfileToken(string.Empty);
-			SendNotification(BootStrapCmd.RELOAD_START_GAME);
+			SendNotification(MsgEnums.MSG_RELOAD_GAME);
 			Log("强登平台 退出登陆");
 		}
 		else
@@ -914,7 +914,7 @@ public class SaverSyncProxy : Proxy
 		LoginMgr.instance.Logout();
 		AccountMgr.Inst.SetSaveAccountId(string.Empty);
 		AccountMgr.Inst.SetProfileToken(string.Empty);
-		SendNotification(BootStrapCmd.START_NEW_GAME);
+		SendNotification(MsgEnums.MSG_START_NEW_GAME);
 	}
 
 	#region 绑定 本地账号转登陆绑定账号
@@ -928,7 +928,7 @@ public class SaverSyncProxy : Proxy
 			if (data != null && data.ContainsKey("token"))
 			{
 				string transferToken = (string)data["token"];
-				SendNotification(ModalCmd.SHOW_MSG_BOX, new MsgBoxInfo(Localization.Get("text_225"), "该手机号已绑定过存档，是否切换存档?(本地存档会丢失)", () =>
+				SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), "该手机号已绑定过存档，是否切换存档?(本地存档会丢失)", () =>
 				 {
 					 string tokenTemp = transferToken;
 					 Log("开始Transfer:" + tokenTemp);
@@ -938,22 +938,22 @@ public class SaverSyncProxy : Proxy
 				 }, () =>
 				 {
 					 Log("绑定失败");
-					 SendNotification(ModalCmd.HIDE_UPLOADING_SAVE);
+					 SendNotification(MsgEnums.MSG_OFF_CONNECTING_UI);
 				 }));
 			}
 			else
 			{
 				Log("绑定成功");
-				SendNotification(ModalCmd.SHOW_MSG_BOX, new MsgBoxInfo(Localization.Get("text_225"), "绑定成功,你可以通过手机号获取该存档。"));
-				SendNotification(ModalCmd.HIDE_UPLOADING_SAVE);
-				SendNotification(ModalCmd.UPDATE_SAVER_SYNC_INFO);
+				SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), "绑定成功,你可以通过手机号获取该存档。"));
+				SendNotification(MsgEnums.MSG_OFF_CONNECTING_UI);
+				SendNotification(MsgEnums.MSG_UPDATE_ACCOUNT_INFO);
 			}
 
 		}
 		else if (info == LoginInfoCode.ERR_RELOGIN.ToString())
 		{
 			freezeAndRelogin("[6]");
-			SendNotification(ModalCmd.HIDE_UPLOADING_SAVE);
+			SendNotification(MsgEnums.MSG_OFF_CONNECTING_UI);
 		}
 		else
 		{
@@ -961,14 +961,14 @@ public class SaverSyncProxy : Proxy
 			if (info == LoginInfoCode.errAccountTransferConflict)
 			{
 				string sdk = LoginMgr.instance.loginSDKInfo.PNAME;
-				SendNotification(ModalCmd.SHOW_MSG_BOX, new MsgBoxInfo(Localization.Get("text_225"), string.Format("绑定失败，该手机号已绑定另一个{0}。", sdk)));
+				SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), string.Format("绑定失败，该手机号已绑定另一个{0}。", sdk)));
 			}
 			else
 			{
-				SendNotification(ModalCmd.SHOW_MSG_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("text_701")));
+				SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("text_701")));
 			}
 
-			SendNotification(ModalCmd.HIDE_UPLOADING_SAVE);
+			SendNotification(MsgEnums.MSG_OFF_CONNECTING_UI);
 		}
 	}
 	#endregion
@@ -988,31 +988,31 @@ public class SaverSyncProxy : Proxy
 				AccountMgr.Inst.SetSaveAccountId(LoginMgr.instance.AccountID);
 				AccountMgr.Inst.SetProfileToken(string.Empty);
 				FirstUpload();
-				SendNotification(ModalCmd.UPDATE_SAVER_SYNC_INFO);
+				SendNotification(MsgEnums.MSG_UPDATE_ACCOUNT_INFO);
 			}
 			else
 			{
 				Debug.LogError("内部错误");
-				SendNotification(ModalCmd.HIDE_UPLOADING_SAVE);
-				SendNotification(ModalCmd.SHOW_MSG_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("text_701")));
+				SendNotification(MsgEnums.MSG_OFF_CONNECTING_UI);
+				SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("text_701")));
 			}
 		}
 		else
 		{
 			if (info == LoginInfoCode.ERR_RELOGIN)
 			{
-				SendNotification(ModalCmd.HIDE_UPLOADING_SAVE);
+				SendNotification(MsgEnums.MSG_OFF_CONNECTING_UI);
 				freezeAndRelogin();
 			}
 			else if (info == LoginInfoCode.ERR_CANCEL)
 			{
-				SendNotification(ModalCmd.HIDE_UPLOADING_SAVE);
+				SendNotification(MsgEnums.MSG_OFF_CONNECTING_UI);
 			}
 			else
 			{
 				Log("登陆失败");
-				SendNotification(ModalCmd.HIDE_UPLOADING_SAVE);
-				SendNotification(ModalCmd.SHOW_MSG_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("text_701")));
+				SendNotification(MsgEnums.MSG_OFF_CONNECTING_UI);
+				SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("text_701")));
 			}
 			m_inSignup = false;
 		}
@@ -1038,12 +1038,12 @@ public class SaverSyncProxy : Proxy
 			{
 				if (info == LoginInfoCode.ERR_CANCEL)
 				{
-					SendNotification(ModalCmd.HIDE_UPLOADING_SAVE);
+					SendNotification(MsgEnums.MSG_OFF_CONNECTING_UI);
 				}
 				else
 				{
-					SendNotification(ModalCmd.SHOW_MSG_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("text_703")));
-					SendNotification(ModalCmd.HIDE_UPLOADING_SAVE);
+					SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("text_703")));
+					SendNotification(MsgEnums.MSG_OFF_CONNECTING_UI);
 				}
 			}
 		}
@@ -1060,7 +1060,7 @@ public class SaverSyncProxy : Proxy
 				AccountMgr.Inst.SetSaveAccountId(LoginMgr.instance.AccountID);
 				AccountMgr.Inst.SetProfileToken(string.Empty);
 				Log("远程无存档 开始新游戏");
-				SendNotification(BootStrapCmd.START_NEW_GAME);
+				SendNotification(MsgEnums.MSG_START_NEW_GAME);
 			}
 			else
 			{
@@ -1076,16 +1076,16 @@ public class SaverSyncProxy : Proxy
 				string smsInfo = null;
 				if (getErrorInfo(info,errorDetail,out smsInfo))
                 {
-					SendNotification(ModalCmd.SHOW_MSG_BOX, new MsgBoxInfo(Localization.Get("text_225"), smsInfo));
+					SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), smsInfo));
 				}
 				if (info == LoginInfoCode.errValidateTimeError)
 				{
 					freezeAndRelogin("[7]");
-					SendNotification(ModalCmd.HIDE_UPLOADING_SAVE);
+					SendNotification(MsgEnums.MSG_OFF_CONNECTING_UI);
 				}
 				else
 				{
-					SendNotification(ModalCmd.SHOW_MSG_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("login_09"), () =>
+					SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("login_09"), () =>
 					 {
 						 AccountMgr.Inst.GetProfile(LoginMgr.instance.AccountID, GetProfileForceCallback);
 					 }));
@@ -1104,7 +1104,7 @@ public class SaverSyncProxy : Proxy
 				Save();
 				AccountMgr.Inst.SetSaveAccountId(LoginMgr.instance.AccountID);
 				AccountMgr.Inst.SetProfileToken(string.Empty);
-				SendNotification(BootStrapCmd.START_NEW_GAME);
+				SendNotification(MsgEnums.MSG_START_NEW_GAME);
 			}
 			else
 			{
@@ -1115,16 +1115,16 @@ public class SaverSyncProxy : Proxy
 				{
 					AccountMgr.Inst.ApplySave(save, LoginMgr.instance.AccountID);
 					AccountMgr.Inst.SetProfileToken(string.Empty);
-					SendNotification(BootStrapCmd.RELOAD_START_GAME, null, "false");
+					SendNotification(MsgEnums.MSG_RELOAD_GAME, null, "false");
 					Log("下载存档成功 重开游戏");
 				}
 				else
 				{
 					if (!string.IsNullOrEmpty(smsInfo))
 					{
-						SendNotification(ModalCmd.SHOW_MSG_BOX, new MsgBoxInfo(Localization.Get("text_183"), smsInfo));
+						SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_183"), smsInfo));
 					}
-					SendNotification(ModalCmd.HIDE_UPLOADING_SAVE);
+					SendNotification(MsgEnums.MSG_OFF_CONNECTING_UI);
 					Log("存档出错");
 					freezeAndRelogin("[8]");
 				}
@@ -1133,7 +1133,7 @@ public class SaverSyncProxy : Proxy
 		else
 		{
 			Log("无限重试下载");
-			SendNotification(ModalCmd.SHOW_MSG_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("login_10"), () =>
+			SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("login_10"), () =>
 			{
 				AccountMgr.Inst.DownloadSave(url, ForceDownloadCallback);
 			}));
@@ -1154,26 +1154,26 @@ public class SaverSyncProxy : Proxy
 		if (info == LoginInfoCode.SUCCESS)
 		{
 			Log("绑定成功");
-			SendNotification(ModalCmd.SHOW_MSG_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("login_07")));
-			SendNotification(ModalCmd.HIDE_UPLOADING_SAVE);
-			SendNotification(ModalCmd.UPDATE_SAVER_SYNC_INFO);
+			SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("login_07")));
+			SendNotification(MsgEnums.MSG_OFF_CONNECTING_UI);
+			SendNotification(MsgEnums.MSG_UPDATE_ACCOUNT_INFO);
 		}
 		else if (info == LoginInfoCode.ERR_BINDNOTAVAILABLE)
 		{
 			Log("绑定失败:该平台已绑定其他存档");
-			SendNotification(ModalCmd.SHOW_MSG_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("login_6")));
-			SendNotification(ModalCmd.HIDE_UPLOADING_SAVE);
+			SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("login_6")));
+			SendNotification(MsgEnums.MSG_OFF_CONNECTING_UI);
 		}
 		else if (info == LoginInfoCode.ERR_RELOGIN)
 		{
 			freezeAndRelogin("[9]");
-			SendNotification(ModalCmd.HIDE_UPLOADING_SAVE);
+			SendNotification(MsgEnums.MSG_OFF_CONNECTING_UI);
 		}
 		else
 		{
 			Log("绑定失败:" + info);
-			SendNotification(ModalCmd.SHOW_MSG_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("text_701")));
-			SendNotification(ModalCmd.HIDE_UPLOADING_SAVE);
+			SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("text_701")));
+			SendNotification(MsgEnums.MSG_OFF_CONNECTING_UI);
 		}
 	}
 
@@ -1186,26 +1186,26 @@ public class SaverSyncProxy : Proxy
 			Debug.Log("unbind " + LoginMgr.instance.IsLogin());
 			if(LoginMgr.instance.IsLogin())
             {
-				SendNotification(ModalCmd.SHOW_MSG_BOX, new MsgBoxInfo(Localization.Get("text_225"), "解绑成功！"));
+				SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), "解绑成功！"));
 			}
 			else
 			{
-				SendNotification(ModalCmd.SHOW_MSG_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("login_04")));
+				SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("login_04")));
 			}
 			
-			SendNotification(ModalCmd.HIDE_UPLOADING_SAVE);
-			SendNotification(ModalCmd.UPDATE_SAVER_SYNC_INFO);
+			SendNotification(MsgEnums.MSG_OFF_CONNECTING_UI);
+			SendNotification(MsgEnums.MSG_UPDATE_ACCOUNT_INFO);
 		}
 		else if (info == LoginInfoCode.ERR_RELOGIN)
 		{
-			SendNotification(ModalCmd.SHOW_MSG_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("text_702")));
-			SendNotification(ModalCmd.HIDE_UPLOADING_SAVE);
+			SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("text_702")));
+			SendNotification(MsgEnums.MSG_OFF_CONNECTING_UI);
 			freezeAndRelogin("[10]");
 		}
 		else if (info == LoginInfoCode.ERR_SDKERR)
 		{
-			SendNotification(ModalCmd.SHOW_MSG_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("text_671")));
-			SendNotification(ModalCmd.HIDE_UPLOADING_SAVE);
+			SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("text_671")));
+			SendNotification(MsgEnums.MSG_OFF_CONNECTING_UI);
 		}
 
 	}
@@ -1257,22 +1257,22 @@ public class SaverSyncProxy : Proxy
 		if (info == LoginInfoCode.SUCCESS)
 		{
 			Log("Transfer成功,重新载入游戏");
-			SendNotification(ModalCmd.SHOW_MSG_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("login_07")));
+			SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("login_07")));
 			LoginMgr.instance.Logout(false);
 			AccountMgr.Inst.ClearSave();
 			AccountMgr.Inst.SetProfileToken(string.Empty);
-			SendNotification(BootStrapCmd.RELOAD_START_GAME);
+			SendNotification(MsgEnums.MSG_RELOAD_GAME);
 		}
 		else if (info == LoginInfoCode.ERR_RELOGIN)
 		{
-			SendNotification(ModalCmd.HIDE_UPLOADING_SAVE);
+			SendNotification(MsgEnums.MSG_OFF_CONNECTING_UI);
 			freezeAndRelogin("[11]");
 		}
 		else
 		{
 			Log("Transfer失败");
-			SendNotification(ModalCmd.SHOW_MSG_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("text_701")));
-			SendNotification(ModalCmd.HIDE_UPLOADING_SAVE);
+			SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("text_701")));
+			SendNotification(MsgEnums.MSG_OFF_CONNECTING_UI);
 		}
 	}
 
@@ -1297,7 +1297,7 @@ public class SaverSyncProxy : Proxy
 						AccountMgr.Inst.SetProfileToken(string.Empty);
 						AccountMgr.Inst.SetSaveAccountId(LoginMgr.instance.AccountID);
 						AccountMgr.Inst.ClearSave();
-						SendNotification(BootStrapCmd.RELOAD_START_GAME);
+						SendNotification(MsgEnums.MSG_RELOAD_GAME);
 					}
 					else
 					{
@@ -1305,7 +1305,7 @@ public class SaverSyncProxy : Proxy
 						Save();
 						AccountMgr.Inst.SetProfileToken(string.Empty);
 						AccountMgr.Inst.SetSaveAccountId(LoginMgr.instance.AccountID);
-						SendNotification(BootStrapCmd.RELOAD_SAVE, null, profile.S3_Uni_URL);
+						SendNotification(MsgEnums.MSG_APPLY_DOWNLOAD_SAVE, null, profile.S3_Uni_URL);
 					}
 				}
 				else
@@ -1315,10 +1315,10 @@ public class SaverSyncProxy : Proxy
 					string smsInfo = null;
 					if (getErrorInfo(getprofileInfo, errorDetail, out smsInfo))
 					{
-						SendNotification(ModalCmd.SHOW_MSG_BOX, new MsgBoxInfo(Localization.Get("text_225"), smsInfo));
+						SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), smsInfo));
 					}
-					SendNotification(ModalCmd.SHOW_MSG_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("text_192")));
-					SendNotification(ModalCmd.HIDE_UPLOADING_SAVE);
+					SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("text_192")));
+					SendNotification(MsgEnums.MSG_OFF_CONNECTING_UI);
 				}
 			});
 		}
@@ -1328,7 +1328,7 @@ public class SaverSyncProxy : Proxy
 			{
 				return;
 			}
-			SendNotification(ModalCmd.SHOW_MSG_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("text_192")));
+			SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("text_192")));
 		}
 	}
 

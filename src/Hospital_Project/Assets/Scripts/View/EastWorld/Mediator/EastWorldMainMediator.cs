@@ -67,25 +67,25 @@ public class EastWorldMainMediator : BaseMediator
     public override IList<string> ListNotificationInterests()
     {
         List<string> NotificationList = new List<string>();
-        NotificationList.Add(NotificationDefine.NOTI_32_01);
-        NotificationList.Add(NotificationDefine.NOTI_33_01);
-        NotificationList.Add(NotificationDefine.NOTI_33_02);
-        NotificationList.Add(NotificationDefine.NOTI_33_03);
-        NotificationList.Add(NotificationDefine.NOTI_33_08);
-        NotificationList.Add(NotificationDefine.NOTI_33_12);
-        NotificationList.Add(NotificationDefine.NOTI_21_02);
-        NotificationList.Add(NotificationDefine.NOTI_21_03);
-        NotificationList.Add(NotificationDefine.NOTI_01_09);
-        NotificationList.Add(NotificationDefine.NOTI_01_04);
-        NotificationList.Add(NotificationDefine.NOTI_21_01);
-        NotificationList.Add(NotificationDefine.NOTI_01_05);
-        NotificationList.Add(NotificationDefine.NOTI_01_18);
-        NotificationList.Add(NotificationDefine.NOTI_33_20);
-        NotificationList.Add(NotificationDefine.NOTI_33_21);
-        NotificationList.Add(NotificationDefine.NOTI_33_22);
-        NotificationList.Add(NotificationDefine.NOTI_33_23);
-        NotificationList.Add(NotificationDefine.NOTI_33_14);
-        NotificationList.Add(NotificationDefine.NOTI_33_18);
+        NotificationList.Add(MsgEnums.MSG_ON_EASTWORLD_MAIN_UI);
+        NotificationList.Add(MsgEnums.MSG_RETURN_HOSPITAL);
+        NotificationList.Add(MsgEnums.MSG_MOVE_CAR);
+        NotificationList.Add(MsgEnums.MSG_CREATE_CAR);
+        NotificationList.Add(MsgEnums.MSG_EASTMISSION_FINISH_CURE);
+        NotificationList.Add(MsgEnums.MSG_EAST_REFRESH_MAP);
+        NotificationList.Add(MsgEnums.MSG_GESTURE_PINCH);
+        NotificationList.Add(MsgEnums.MSG_GESTURE_DRAG);
+        NotificationList.Add(MsgEnums.MSG_ORIENTATION_CHANGE);
+        NotificationList.Add(MsgEnums.MSG_ON_FRAME);
+        NotificationList.Add(MsgEnums.MSG_GESTURE_TAP);
+        NotificationList.Add(MsgEnums.MSG_TIME_TICK);
+        NotificationList.Add(MsgEnums.MSG_CHANGE_LANGUAGE);
+        NotificationList.Add(MsgEnums.MSG_CLUSU_CREATE);
+        NotificationList.Add(MsgEnums.MSG_CLUSU_DEAD);
+        NotificationList.Add(MsgEnums.MSG_SHIO_CREATE);
+        NotificationList.Add(MsgEnums.MSG_SHIO_COMPLETE);
+        NotificationList.Add(MsgEnums.MSG_SOMETHING_IN);
+        NotificationList.Add(MsgEnums.MSG_RESET_EAST_TUTORAIL);
         return NotificationList;
     }
 
@@ -93,12 +93,12 @@ public class EastWorldMainMediator : BaseMediator
     {
         switch (notification.Name)
         {
-            case NotificationDefine.NOTI_32_01:
+            case MsgEnums.MSG_ON_EASTWORLD_MAIN_UI:
                 Init();
                 showUI(true);
-                SendNotification(NotificationDefine.NOTI_33_17, null, "0");
+                SendNotification(MsgEnums.MSG_CHECK_EAST_TUTORAIL, null, "0");
                 break;
-            case NotificationDefine.NOTI_33_01:
+            case MsgEnums.MSG_RETURN_HOSPITAL:
                 if (m_newCityEffects != null)
                 {
                     foreach (var o in m_newCityEffects)
@@ -107,26 +107,26 @@ public class EastWorldMainMediator : BaseMediator
                     }
                     m_newCityEffects.Clear();
                 }
-                returnUI(NotificationDefine.NOTI_32_02);
+                returnUI(MsgEnums.MSG_OFF_EASTWORLD_MAIN_UI);
                 break;
-            case NotificationDefine.NOTI_21_02:
+            case MsgEnums.MSG_GESTURE_PINCH:
                 if (m_isShow)
                     onPinch(notification.Body as PinchGesture);
                 break;
-            case NotificationDefine.NOTI_21_03:
+            case MsgEnums.MSG_GESTURE_DRAG:
                 if (m_isShow)
                     onDrag(notification.Body as GestureVO);
                 break;
-            case NotificationDefine.NOTI_01_09:
+            case MsgEnums.MSG_ORIENTATION_CHANGE:
                 if (m_isShow)
                 {
-                    SendNotification(NotificationDefine.NOTI_01_07, new DelayActionInfo(delegate
+                    SendNotification(MsgEnums.MSG_DELAY_ACTION, new DelayActionInfo(delegate
                     {
                         moveEcamera(m_eCamera.transform.localPosition);
                     }, 0.1f));
                 }
                 break;
-            case NotificationDefine.NOTI_01_04:
+            case MsgEnums.MSG_ON_FRAME:
                 if (m_isShow)
                 {
                     onProcessInertia();
@@ -138,13 +138,13 @@ public class EastWorldMainMediator : BaseMediator
                     moveBoat();
                 }
                 break;
-            case NotificationDefine.NOTI_21_01:
+            case MsgEnums.MSG_GESTURE_TAP:
                 if (m_isShow)
                     onDoubleTap();
                 break;
-            case NotificationDefine.NOTI_33_02:
+            case MsgEnums.MSG_MOVE_CAR:
                 break;
-            case NotificationDefine.NOTI_01_05:
+            case MsgEnums.MSG_TIME_TICK:
                 if (m_pxEastWorldMissionProxy.isOpen())
                 {
                     moveCarPath();
@@ -153,34 +153,34 @@ public class EastWorldMainMediator : BaseMediator
                     ShioMove();
                 }
                 break;
-            case NotificationDefine.NOTI_33_03:
+            case MsgEnums.MSG_CREATE_CAR:
                 createCar(notification.Body as EastWorldMissionStatusVO);
                 AudioMgr.SharedInstance.PlaySound(ResourceCache.Load<AudioClip>("Sounds/VehicleStart"), 0.5f, 1);
                 refreshEastWorldStatus();
                 break;
-            case NotificationDefine.NOTI_33_12:
-            case NotificationDefine.NOTI_33_08:
+            case MsgEnums.MSG_EAST_REFRESH_MAP:
+            case MsgEnums.MSG_EASTMISSION_FINISH_CURE:
                 refreshEastWorldStatus();
                 break;
-            case NotificationDefine.NOTI_33_14:
+            case MsgEnums.MSG_SOMETHING_IN:
                 CheckPresent();
                 break;
-            case NotificationDefine.NOTI_33_20:
+            case MsgEnums.MSG_CLUSU_CREATE:
                 CreateClusu();
                 break;
-            case NotificationDefine.NOTI_33_21:
+            case MsgEnums.MSG_CLUSU_DEAD:
                 ClusuDead();
                 break;
-            case NotificationDefine.NOTI_33_22:
+            case MsgEnums.MSG_SHIO_CREATE:
                 CreateShio();
                 break;
-            case NotificationDefine.NOTI_33_23:
+            case MsgEnums.MSG_SHIO_COMPLETE:
                 ShioComplete(true);
                 break;
-            case NotificationDefine.NOTI_33_18:
+            case MsgEnums.MSG_RESET_EAST_TUTORAIL:
                 m_pxEastWorldMissionProxy.EASTWORLDSAVE.m_tutorailStep = "0";
                 break;
-            case NotificationDefine.NOTI_01_18:
+            case MsgEnums.MSG_CHANGE_LANGUAGE:
                 if (m_isShow)
                 {
                     refreshName();
@@ -193,10 +193,10 @@ public class EastWorldMainMediator : BaseMediator
     {
         initUI(false);
         initProxy(
-            ProxyDefine.SAVE_DATA,
-            ProxyDefine.EASTWORLDMISSION,
-            ProxyDefine.PROFILE,
-            ProxyDefine.DOCTOR
+            ProxyName.SAVE_DATA_PROXY,
+            ProxyName.EASTWORLD_MISSION_PROXY,
+            ProxyName.PROFILE_PROXY,
+            ProxyName.DOCTOR_PROXY
             );
     }
 
@@ -219,7 +219,7 @@ public class EastWorldMainMediator : BaseMediator
         m_pxEastWorldMissionProxy.RefreshMissionPoint();
         refreshEastWorldStatus();
         refreshName();
-        SendNotification(NotificationDefine.NOTI_33_05);
+        SendNotification(MsgEnums.MSG_CLOSE_CARINFO);
     }
 
     protected void initEastWorldMgr()
@@ -232,10 +232,10 @@ public class EastWorldMainMediator : BaseMediator
             mgr.m_Builds[tempi].GetComponent<UIEventTrigger>().onClick.Add(new EventDelegate(delegate()
             {
                 AudioMgr.SharedInstance.PlayButtonClickSE();
-                SendNotification(NotificationDefine.NOTI_33_05);
+                SendNotification(MsgEnums.MSG_CLOSE_CARINFO);
                 if (!m_pxEastWorldMissionProxy.IsShowCity(mgr.m_Builds[tempi].name))
                 {
-                    SendNotification(NotificationDefine.NOTI_32_13, null, mgr.m_Builds[tempi].name);
+                    SendNotification(MsgEnums.MSG_ON_EAST_CITY_STATE_UI, null, mgr.m_Builds[tempi].name);
                 }
                 else
                 {
@@ -259,28 +259,28 @@ public class EastWorldMainMediator : BaseMediator
                     {
                         if (m_pxEastWorldMissionProxy.GetMissionByCityName(mgr.m_Builds[tempi].name) == null)
                         {
-                            SendNotification(NotificationDefine.NOTI_32_13, null, mgr.m_Builds[tempi].name);
+                            SendNotification(MsgEnums.MSG_ON_EAST_CITY_STATE_UI, null, mgr.m_Builds[tempi].name);
                         }
                         else if (m_pxEastWorldMissionProxy.IsMissionByCityName(mgr.m_Builds[tempi].name))
                         {
-                            SendNotification(NotificationDefine.NOTI_32_03, null, mgr.m_Builds[tempi].name);
+                            SendNotification(MsgEnums.MSG_ON_EASTWORLD_MISSION_UI, null, mgr.m_Builds[tempi].name);
                         }
                         else if (m_pxEastWorldMissionProxy.GetMissionByCityName(mgr.m_Builds[tempi].name).m_status != 2)
                         {
-                            SendNotification(NotificationDefine.NOTI_32_07, m_pxEastWorldMissionProxy.GetMissionByCityName(mgr.m_Builds[tempi].name));
+                            SendNotification(MsgEnums.MSG_ON_EAST_MISSION_STATE_UI, m_pxEastWorldMissionProxy.GetMissionByCityName(mgr.m_Builds[tempi].name));
                         }
                         else
                         {
-                            SendNotification(NotificationDefine.NOTI_32_13, null, mgr.m_Builds[tempi].name);
+                            SendNotification(MsgEnums.MSG_ON_EAST_CITY_STATE_UI, null, mgr.m_Builds[tempi].name);
                         }
                     }
                     else
                     {
                         string city = m_pxEastWorldMissionProxy.GetOtherBridgeById(m_pxEastWorldMissionProxy.GetCityByName(mgr.m_Builds[tempi].name).m_ID);
                         if (city == string.Empty)
-                            SendNotification(NotificationDefine.NOTI_32_17, m_pxEastWorldMissionProxy.GetCityByName(mgr.m_Builds[tempi].name));
+                            SendNotification(MsgEnums.MSG_ON_EASTWORLD_BUILD_UI, m_pxEastWorldMissionProxy.GetCityByName(mgr.m_Builds[tempi].name));
                         else
-                            SendNotification(NotificationDefine.NOTI_32_17, m_pxEastWorldMissionProxy.GetCityById(city));
+                            SendNotification(MsgEnums.MSG_ON_EASTWORLD_BUILD_UI, m_pxEastWorldMissionProxy.GetCityById(city));
                     }
                 }
             }));
@@ -658,7 +658,7 @@ public class EastWorldMainMediator : BaseMediator
         {
             refreshEastWorldStatus();
             // 发通知
-            SendNotification(NotificationDefine.NOTI_17_05, null, Localization.Get("ew_36"));
+            SendNotification(MsgEnums.MSG_BROADCAST_IMPORTANT_MESSAGE, null, Localization.Get("ew_36"));
         }
         // 建造进度
         if (m_pxEastWorldMissionProxy.EASTWORLDSAVE.m_buildStatus == null)
@@ -681,7 +681,7 @@ public class EastWorldMainMediator : BaseMediator
                         m_pxEastWorldMissionProxy.EASTWORLDSAVE.m_roadStatus.Add(cityvo.m_Construction[y]);
                         remove.Add(vo);
                         //发通知
-                        SendNotification(NotificationDefine.NOTI_17_05, null, Localization.Get("ew_37"));
+                        SendNotification(MsgEnums.MSG_BROADCAST_IMPORTANT_MESSAGE, null, Localization.Get("ew_37"));
                     }
                     break;
                 }
@@ -690,7 +690,7 @@ public class EastWorldMainMediator : BaseMediator
         foreach (var vo in remove)
         {
             m_pxEastWorldMissionProxy.EASTWORLDSAVE.m_buildStatus.Remove(vo);
-            SendNotification(NotificationDefine.NOTI_33_13, vo, "buildStatus");
+            SendNotification(MsgEnums.MSG_CLOSE_EAST_WINDOW, vo, "buildStatus");
         }
 
         // 完成建造公路
@@ -701,9 +701,9 @@ public class EastWorldMainMediator : BaseMediator
             if (cdTime <= (int)passTime)
             {
                 m_pxEastWorldMissionProxy.EASTWORLDSAVE.m_buildWaitCD = null;
-                SendNotification(NotificationDefine.NOTI_33_13, null, "buildCD");
+                SendNotification(MsgEnums.MSG_CLOSE_EAST_WINDOW, null, "buildCD");
                 // 发通知
-                SendNotification(NotificationDefine.NOTI_17_05, null, Localization.Get("ew_38"));
+                SendNotification(MsgEnums.MSG_BROADCAST_IMPORTANT_MESSAGE, null, Localization.Get("ew_38"));
             }
         }
 
@@ -836,7 +836,7 @@ public class EastWorldMainMediator : BaseMediator
             isMoving = false;
             n_facousCar = car.transform;
             MoveCarmera();
-            SendNotification(NotificationDefine.NOTI_33_04, tempMissionSave[cars.IndexOf(n_facousCar)]);
+            SendNotification(MsgEnums.MSG_SHOW_CARINFO, tempMissionSave[cars.IndexOf(n_facousCar)]);
         }));
     }
 
@@ -923,7 +923,7 @@ public class EastWorldMainMediator : BaseMediator
                                 Debug.Log(b.name);
                                 n_facousCar = boatCar2.transform;
                                 MoveCarmera();
-                                SendNotification(NotificationDefine.NOTI_33_04, tempMissionSave[cars.IndexOf(n_facousCar)]);
+                                SendNotification(MsgEnums.MSG_SHOW_CARINFO, tempMissionSave[cars.IndexOf(n_facousCar)]);
                             }));
                         }
                     }
@@ -953,7 +953,7 @@ public class EastWorldMainMediator : BaseMediator
                                 Debug.Log(b.name);
                                 n_facousCar = boatCar1.transform;
                                 MoveCarmera();
-                                SendNotification(NotificationDefine.NOTI_33_04, tempMissionSave[cars.IndexOf(n_facousCar)]);
+                                SendNotification(MsgEnums.MSG_SHOW_CARINFO, tempMissionSave[cars.IndexOf(n_facousCar)]);
                             }));
                         }
                     }
@@ -1086,7 +1086,7 @@ public class EastWorldMainMediator : BaseMediator
     protected void onPinch(PinchGesture gesture)
     {
         n_facousCar = null;
-        SendNotification(NotificationDefine.NOTI_33_05);
+        SendNotification(MsgEnums.MSG_CLOSE_CARINFO);
         float scaleInc = gesture.Delta / 700;
         this.scaleMap(scaleInc);
     }
@@ -1094,7 +1094,7 @@ public class EastWorldMainMediator : BaseMediator
     protected void onDrag(GestureVO gesture)
     {
         n_facousCar = null;
-        SendNotification(NotificationDefine.NOTI_33_05);
+        SendNotification(MsgEnums.MSG_CLOSE_CARINFO);
         if (m_dragSpeed.sqrMagnitude < 0.1f)
         {
             m_dragSpeed = gesture.m_deltaMove;
@@ -1211,7 +1211,7 @@ public class EastWorldMainMediator : BaseMediator
         {
             partent = partent.parent;
         }
-        SendNotification(NotificationDefine.NOTI_32_17, m_pxEastWorldMissionProxy.GetCityByName(partent.name));
+        SendNotification(MsgEnums.MSG_ON_EASTWORLD_BUILD_UI, m_pxEastWorldMissionProxy.GetCityByName(partent.name));
     }
 
     #region 缩放
@@ -1336,7 +1336,7 @@ public class EastWorldMainMediator : BaseMediator
         xClusuBlodd.RandomHp(); 
 
         //发通知
-        SendNotification(NotificationDefine.NOTI_17_05, null, Localization.Get("ew_120"));
+        SendNotification(MsgEnums.MSG_BROADCAST_IMPORTANT_MESSAGE, null, Localization.Get("ew_120"));
     }
 
     protected void ClusuDead()
@@ -1348,7 +1348,7 @@ public class EastWorldMainMediator : BaseMediator
 
         GameObject.Destroy(m_clusu);
         m_clusu = null;
-        SendNotification(NotificationDefine.NOTI_32_11);
+        SendNotification(MsgEnums.MSG_ON_EAST_MISSION_COMPLETE_UI);
         m_pxEastWorldMissionProxy.OnClusuDead(m_pxProfile.PROFILE_VO.m_time);
     }
     
@@ -1369,7 +1369,7 @@ public class EastWorldMainMediator : BaseMediator
         trg.onClick.Clear();
         trg.onClick.Add(new EventDelegate(delegate()
         {
-            SendNotification(NotificationDefine.NOTI_32_25);
+            SendNotification(MsgEnums.MSG_ON_SHIO_UI);
         }));
     }
     protected void ShioComplete(bool bComplete)

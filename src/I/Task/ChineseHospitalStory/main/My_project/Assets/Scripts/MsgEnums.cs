@@ -134,6 +134,7 @@ public class MsgEnums
     public const string MSG_ENTER_MAP_EDIT_MODE = "02-13";
     public const string MSG_EXIT_MAP_EDIT_MODE = "02-14";
     public const string MSG_CLICK_EDITABLE_GRID = "02-15"; //在空地点击
+    public const string MSG_SHOW_SICKROOM = "02-16"; //back from the scanner to the sickrooms
 
 
     #endregion
@@ -261,6 +262,7 @@ public class MsgEnums
     public const string MSG_UPLOAD_AVATAR_APPEARANCE = "09-24"; //上次玩家形象到服务器
     public const string MSG_DOWNLOAD_PLAYERS_AVATAR = "09-25"; //获取其他玩家的形象
     public const string MSG_BUILD = "09-26"; //建造
+    public const string MSG_SAVE_HANDBOOK_PROGRESS = "09-27"; //doctor handbook opened
     #endregion
 
     #region 前端视图消息（"10"开头）
@@ -624,6 +626,7 @@ public class MsgEnums
     public const string MSG_PLAY_COLLECT_ANIMATION = "12-02"; // 金币，点数收取动画
     public const string MSG_PLAY_POP_FADE_TEXT_ANIMATION = "12-03"; // 浮动字样动画
     public const string MSG_PLAY_POSITION_BOOM_ANIMATION = "12-04"; // 指定位置浮动字样动画
+    public const string MSG_PLAY_SCENE_ANIMATION = "12-05"; // scan done
 
     #endregion
 
