@@ -1,4 +1,4 @@
-// Stand-in for NGUI's EventDelegate (a callback, or a target script and method name) and UIButton,
+// Stand-in for NGUI's EventDelegate (a callback, or a target script and method name) and UIButton and UIEventTrigger,
 // whose onClick delegates fire on a tap.
 using System;
 using System.Collections.Generic;
@@ -47,5 +47,29 @@ public class UIButton : MonoBehaviour
 		if (current != null || !isEnabled) return;
 		current = this;
 		try { EventDelegate.Execute(onClick); } finally { current = null; }
+	}
+}
+
+public class UIEventTrigger : MonoBehaviour
+{
+	public static UIEventTrigger current;
+	public List<EventDelegate> onClick = new List<EventDelegate>();
+
+	void OnClick() {
+		if (current != null || !isActiveAndEnabled) return;
+		current = this;
+		try { EventDelegate.Execute(onClick); } finally { current = null; }
+	}
+}
+
+/// <summary>NGUI's event camera. Tap (not an NGUI API: the touch screen of host/ and tests) sends OnClick to an object,
+/// unless the UICamera above it is disabled (the game blocks input that way).</summary>
+public class UICamera : MonoBehaviour
+{
+	public static void Tap(GameObject go) {
+		if (go == null || !go.activeInHierarchy) return;
+		UICamera cam = go.GetComponentInParent<UICamera>();
+		if (cam != null && !cam.enabled) return;
+		go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
 	}
 }

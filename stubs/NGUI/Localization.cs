@@ -18,11 +18,12 @@ public static class Localization
 		if (asset != null) LoadCSV(asset.bytes);
 	}
 
-	public static bool LoadCSV(byte[] bytes) {
+	/// <summary>Reads a CSV; with merge, its keys are added to the ones already loaded (same language columns).</summary>
+	public static bool LoadCSV(byte[] bytes, bool merge = false) {
 		ByteReader reader = new ByteReader(bytes);
 		BetterList<string> header = reader.ReadCSV();
 		if (header == null || header.size < 2) return false;
-		mDictionary = new Dictionary<string, string[]>();
+		if (!merge || mDictionary == null) mDictionary = new Dictionary<string, string[]>();
 		mLanguages = new string[header.size - 1];
 		for (int i = 1; i < header.size; i++) mLanguages[i - 1] = header[i];
 		for (BetterList<string> row = reader.ReadCSV(); row != null; row = reader.ReadCSV()) {
@@ -52,11 +53,14 @@ public static class Localization
 	public static bool Exists(string key) { Ensure(); return mDictionary.ContainsKey(key); }
 
 	/// <summary>The text of the key in the current language, or the key itself when it has none.</summary>
-	public static string Get(string key) {
+	public static string Get(string key) { return Get(key, key); }
+
+	/// <summary>The text of the key in the current language, or fallback when it has none.</summary>
+	public static string Get(string key, string fallback) {
 		Ensure();
 		if (key != null && mDictionary.TryGetValue(key, out string[] values) && mIndex < values.Length && !string.IsNullOrEmpty(values[mIndex]))
 			return values[mIndex];
-		return key;
+		return fallback ?? key;
 	}
 }
 

@@ -1,4 +1,5 @@
-// Stand-in for NGUI's widgets (UIRect, UIWidget, UILabel, UISprite, UITexture) and layout (UIGrid).
+// Stand-in for NGUI's widgets (UIRect, UIWidget, UILabel, UISprite, UI2DSprite, UITexture, UIToggle, UIProgressBar),
+// fonts (UIFont, NGUIText), UIRoot and layout (UIGrid, UITable).
 // Nothing is drawn: each widget keeps the state that the scripts set (text, colour, alpha, sprite, size).
 using System.Collections.Generic;
 using UnityEngine;
@@ -29,6 +30,47 @@ public class UILabel : UIWidget
 {
 	[SerializeField] string mText = "";
 	public string text { get { return mText; } set { mText = value ?? ""; } }
+	public UIFont bitmapFont { get; set; }
+}
+
+public class UIToggle : MonoBehaviour
+{
+	public bool value { get; set; }
+}
+
+public class UIProgressBar : MonoBehaviour
+{
+	float mValue = 1f;
+	public float value { get { return mValue; } set { mValue = Mathf.Clamp01(value); } }
+}
+
+public static class NGUIText
+{
+	/// <summary>The colour written as 6 hex digits (RRGGBB) at offset.</summary>
+	public static Color ParseColor(string text, int offset) {
+		int rgb = System.Convert.ToInt32(text.Substring(offset, 6), 16);
+		return new Color((rgb >> 16 & 0xFF) / 255f, (rgb >> 8 & 0xFF) / 255f, (rgb & 0xFF) / 255f);
+	}
+}
+
+/// <summary>A font asset; its dynamic font is a blank placeholder unless the view sets one.</summary>
+public class UIFont : MonoBehaviour
+{
+	public Font dynamicFont { get; set; } = new Font();
+}
+
+/// <summary>The root of a UI tree; Broadcast sends a message to every object under every root.</summary>
+public class UIRoot : MonoBehaviour
+{
+	static readonly List<UIRoot> list = new List<UIRoot>();
+	void OnEnable() { list.Add(this); }
+	void OnDisable() { list.Remove(this); }
+
+	public static void Broadcast(string funcName, object param) {
+		foreach (UIRoot root in list.ToArray())
+			foreach (Transform t in root.GetComponentsInChildren<Transform>(true))
+				t.gameObject.SendMessage(funcName, param, SendMessageOptions.DontRequireReceiver);
+	}
 }
 
 public class UISprite : UIWidget
@@ -36,6 +78,8 @@ public class UISprite : UIWidget
 	[SerializeField] string mSpriteName;
 	public string spriteName { get { return mSpriteName; } set { mSpriteName = value; } }
 }
+
+public class UI2DSprite : UIWidget { }
 
 public class UITexture : UIWidget
 {
@@ -68,4 +112,10 @@ public class UIGrid : MonoBehaviour
 		foreach (Transform t in transform) if (t.gameObject.activeSelf) list.Add(t);
 		return list;
 	}
+}
+
+/// <summary>Nothing is drawn, so a table has no layout to redo: repositionNow is only kept.</summary>
+public class UITable : MonoBehaviour
+{
+	public bool repositionNow;
 }

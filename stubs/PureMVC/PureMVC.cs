@@ -264,7 +264,8 @@ namespace PureMVC.Patterns
 		public Proxy() : this(NAME, null) { }
 		public Proxy(string proxyName) : this(proxyName, null) { }
 		public Proxy(string proxyName, object data) { m_proxyName = proxyName ?? NAME; m_data = data; }
-		public string ProxyName { get { return m_proxyName; } }
+		// explicit: inside a proxy, `ProxyName.X` names the game's ProxyName constants
+		string IProxy.ProxyName { get { return m_proxyName; } }
 		public object Data { get { return m_data; } set { m_data = value; } }
 		public virtual void OnRegister() { }
 		public virtual void OnRemove() { }

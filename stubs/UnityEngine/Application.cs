@@ -7,12 +7,14 @@ using Newtonsoft.Json;
 
 namespace UnityEngine
 {
+	public enum LogType { Error, Assert, Warning, Log, Exception }
+
 	public static class Debug
 	{
-		public static void Log(object message) { Console.WriteLine(message); }
-		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
-		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
-		public static void LogException(Exception exception) { Console.Error.WriteLine(exception); }
+		public static void Log(object message) { Console.WriteLine(message); Application.Logged(message, LogType.Log); }
+		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); Application.Logged(message, LogType.Warning); }
+		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); Application.Logged(message, LogType.Error); }
+		public static void LogException(Exception exception) { Console.Error.WriteLine(exception); Application.Logged(exception, LogType.Exception); }
 	}
 
 	public static class Time
@@ -25,6 +27,8 @@ namespace UnityEngine
 	public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
 	public enum SystemLanguage { Chinese = 6, English = 10, Japanese = 22, Korean = 23, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42 }
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum ApplicationSandboxType { Unknown, NotSandboxed, Sandboxed, SandboxBroken }
+	public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, Landscape = 3, LandscapeRight = 4, AutoRotation = 5 }
 
 	public static class Application
 	{
@@ -42,13 +46,44 @@ namespace UnityEngine
 		public static string dataPath { get { return AppContext.BaseDirectory; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+		/// <summary>The app's version as built.</summary>
+		public static string version { get; set; } = "1.0";
+		public static ApplicationSandboxType sandboxType { get { return ApplicationSandboxType.Unknown; } }
+		/// <summary>The device is offline unless a test says otherwise.</summary>
+		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.NotReachable;
 		public static void Quit() { Player.QuitRequested = true; }
+		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
+
+		public delegate void LogCallback(string condition, string stackTrace, LogType type);
+		public static event LogCallback logMessageReceived;
+		internal static void Logged(object message, LogType type) { logMessageReceived?.Invoke(message?.ToString(), "", type); }
 	}
 
 	public static class Screen
 	{
 		public static int width { get; set; } = 1280;
 		public static int height { get; set; } = 720;
+		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
+		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
+		public static bool autorotateToPortrait { get; set; } = true;
+		public static bool autorotateToPortraitUpsideDown { get; set; } = true;
+		public static bool autorotateToLandscapeLeft { get; set; } = true;
+		public static bool autorotateToLandscapeRight { get; set; } = true;
+	}
+
+	public static class SleepTimeout { public const int NeverSleep = -1, SystemSetting = -2; }
+
+	public static class SystemInfo
+	{
+		public static string deviceModel { get { return "Stand-in device"; } }
+		/// <summary>This device's id: made once and kept in the data folder.</summary>
+		public static string deviceUniqueIdentifier {
+			get {
+				string file = Path.Combine(Application.persistentDataPath, "DeviceId.txt");
+				if (!File.Exists(file)) File.WriteAllText(file, Guid.NewGuid().ToString("N"));
+				return File.ReadAllText(file);
+			}
+		}
 	}
 
 	/// <summary>PlayerPrefs, kept in PlayerPrefs.json in the data folder.</summary>

@@ -1,4 +1,4 @@
-// Stand-in for Unity's math value types (Vector2, Vector3, Quaternion, Color, Color32, Rect) and Mathf, Random.
+// Stand-in for Unity's math value types (Vector2, Vector3, Quaternion, Plane, Color, Color32, Rect) and Mathf, Random.
 using System;
 
 namespace UnityEngine
@@ -12,6 +12,7 @@ namespace UnityEngine
 		public static Vector2 one { get { return new Vector2(1f, 1f); } }
 		public float sqrMagnitude { get { return x * x + y * y; } }
 		public float magnitude { get { return (float)Math.Sqrt(sqrMagnitude); } }
+		public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
 		public void Set(float newX, float newY) { x = newX; y = newY; }
 		public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
 		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
@@ -37,6 +38,8 @@ namespace UnityEngine
 		public static Vector3 back { get { return new Vector3(0f, 0f, -1f); } }
 		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
 		public float magnitude { get { return (float)Math.Sqrt(sqrMagnitude); } }
+		public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
+		public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
 		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
 		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
@@ -102,6 +105,16 @@ namespace UnityEngine
 		static float Wrap(float a) { return a < 0f ? a + 360f : a; }
 	}
 
+	/// <summary>A plane through a point: normal and distance from the origin.</summary>
+	public struct Plane
+	{
+		public Vector3 normal { get; set; }
+		public float distance { get; set; }
+		public Plane(Vector3 inNormal, Vector3 inPoint) { normal = inNormal.normalized; distance = -Vector3.Dot(normal, inPoint); }
+		public float GetDistanceToPoint(Vector3 point) { return Vector3.Dot(normal, point) + distance; }
+		public bool GetSide(Vector3 point) { return GetDistanceToPoint(point) > 0f; }
+	}
+
 	[Serializable]
 	public struct Color
 	{
@@ -117,6 +130,7 @@ namespace UnityEngine
 		public static Color cyan { get { return new Color(0f, 1f, 1f); } }
 		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f); } }
 		public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
+		public static Color operator -(Color x, Color y) { return new Color(x.r - y.r, x.g - y.g, x.b - y.b, x.a - y.a); }
 		public static bool operator ==(Color x, Color y) { return x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a; }
 		public static bool operator !=(Color x, Color y) { return !(x == y); }
 		public override bool Equals(object o) { return o is Color c && c == this; }

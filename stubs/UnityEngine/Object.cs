@@ -217,6 +217,8 @@ namespace UnityEngine
 		public static void print(object message) { Debug.Log(message); }
 	}
 
+	public class ScriptableObject : Object { }
+
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public class RequireComponent : Attribute
 	{

@@ -17,6 +17,7 @@ namespace UnityEngine
 		static readonly List<InvokeEntry> s_invokes = new List<InvokeEntry>();
 		static readonly List<KeyValuePair<float, Object>> s_destroyQueue = new List<KeyValuePair<float, Object>>();
 		static readonly Dictionary<(Type, string), MethodInfo> s_methods = new Dictionary<(Type, string), MethodInfo>();
+		static readonly List<(string name, bool additive, AsyncOperation op)> s_sceneLoads = new List<(string, bool, AsyncOperation)>();
 
 		class InvokeEntry { public MonoBehaviour owner; public string method; public float due; public float repeat; }
 
@@ -31,7 +32,7 @@ namespace UnityEngine
 		/// <summary>Forgets every object and timer: a fresh device with its data folder at dataPath.</summary>
 		public static void Reset(string dataPath) {
 			foreach (GameObject go in s_roots.ToArray()) DestroyNow(go);
-			s_roots.Clear(); s_coroutines.Clear(); s_invokes.Clear(); s_destroyQueue.Clear();
+			s_roots.Clear(); s_coroutines.Clear(); s_invokes.Clear(); s_destroyQueue.Clear(); s_sceneLoads.Clear();
 			time = 0f; deltaTime = 0f; frameCount = 0; QuitRequested = false;
 			Application.SetDataPath(dataPath);
 		}
@@ -55,6 +56,19 @@ namespace UnityEngine
 			foreach (var kv in s_destroyQueue.ToArray()) {
 				if (kv.Key <= time) { s_destroyQueue.Remove(kv); DestroyNow(kv.Value); }
 			}
+			foreach (var load in s_sceneLoads.ToArray()) {
+				s_sceneLoads.Remove(load);
+				if (!load.additive) UnloadScene();
+				if (SceneBuilders.TryGetValue(load.name, out Action build)) build();
+				else Debug.LogError("Scene '" + load.name + "' couldn't be loaded: no builder");
+				load.op.isDone = true;
+			}
+		}
+
+		internal static AsyncOperation LoadScene(string name, bool additive) {
+			AsyncOperation op = new AsyncOperation { isDone = false };
+			s_sceneLoads.Add((name, additive, op));
+			return op;
 		}
 
 		/// <summary>Runs frames until seconds of game time have passed.</summary>
@@ -95,13 +109,13 @@ namespace UnityEngine
 			try {
 				result = m.Invoke(target, m.GetParameters().Length == 0 ? null : new[] { arg });
 			} catch (TargetInvocationException e) {
-				ExceptionDispatchInfoThrow(e.InnerException);
-				throw;
+				// as Unity does: the script's exception is logged and the frame goes on
+				Debug.LogException(e.InnerException);
+				return true;
 			}
 			if (result is IEnumerator routine && target is MonoBehaviour mb) StartCoroutine(mb, routine);
 			return true;
 		}
-		static void ExceptionDispatchInfoThrow(Exception e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e).Throw(); }
 
 		internal static void Wake(Component c) {
 			if (!(c is MonoBehaviour b) || b.m_destroyed) return;
@@ -152,9 +166,10 @@ namespace UnityEngine
 				bool more;
 				try {
 					more = top.MoveNext();
-				} catch {
+				} catch (Exception e) {
 					Finish(c);
-					throw;
+					Debug.LogException(e);
+					return;
 				}
 				if (!more) {
 					c.m_stack.Pop();

@@ -7,7 +7,7 @@ namespace UnityEngine
 {
 	static class Placeholder
 	{
-		internal static bool IsArt(Type t) { return typeof(Texture).IsAssignableFrom(t) || t == typeof(Sprite) || t == typeof(Material); }
+		internal static bool IsArt(Type t) { return typeof(Texture).IsAssignableFrom(t) || t == typeof(Sprite) || t == typeof(Material) || t == typeof(AudioClip); }
 		internal static Object Make(Type t, string path) {
 			Object o = (Object)Activator.CreateInstance(t, true);
 			o.name = System.IO.Path.GetFileName(path);
@@ -67,9 +67,15 @@ namespace UnityEngine
 		public Color color { get; set; } = Color.white;
 	}
 
+	public enum AnimatorCullingMode { AlwaysAnimate, CullUpdateTransforms, CullCompletely }
+	public class RuntimeAnimatorController : Object { }
+
 	public class Animator : Behaviour
 	{
 		readonly Dictionary<string, object> m_params = new Dictionary<string, object>();
+		public AnimatorCullingMode cullingMode { get; set; }
+		/// <summary>The animator's controller: art, so a blank placeholder.</summary>
+		public RuntimeAnimatorController runtimeAnimatorController { get; set; } = new RuntimeAnimatorController();
 		/// <summary>The state last played.</summary>
 		public string CurrentState { get; private set; }
 		public void Play(string stateName) { CurrentState = stateName; }

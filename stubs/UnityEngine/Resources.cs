@@ -1,5 +1,5 @@
 // Stand-in for Unity's Resources: reads src/Assets/Resources as copied beside the build output.
-// A TextAsset is the file's content; art (textures, sprites, sounds, materials, fonts, atlases) is a blank placeholder.
+// A TextAsset is the file's content; a GameObject is built from a view file (Views.cs); art (textures, sprites, sounds, materials, fonts, atlases) is a blank placeholder.
 using System;
 using System.IO;
 using System.Linq;
@@ -31,6 +31,10 @@ namespace UnityEngine
 			if (type == typeof(TextAsset) || type == typeof(Object)) {
 				string file = Find(path);
 				if (file != null && !file.EndsWith(".prefab")) return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(path) };
+			}
+			if (type == typeof(GameObject) || type == typeof(Object) || typeof(Component).IsAssignableFrom(type)) {
+				GameObject view = Views.Load(path);
+				if (view != null) return type == typeof(GameObject) || type == typeof(Object) ? view : view.GetComponent(type);
 			}
 			if (Placeholder.IsArt(type)) return Placeholder.Make(type, path);
 			return null;

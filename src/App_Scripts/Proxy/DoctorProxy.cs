@@ -57,6 +57,7 @@ public class DoctorProxy : Proxy
     protected HashSet<string>                      m_newTrainingSet;
     private DateTime m_staticDataUpdateTime = new DateTime(1,1,2);
 
+    public new const string NAME = "proxy_doctor";
     public DoctorProxy() : base("proxy_doctor")
     { }
 

@@ -203,6 +203,7 @@ public class GameDefines
 	public const float PATIENT_STOP_TIME = 2;
 
 	public const float AD_SPEEDUP_TIME = 2 * 60 * 60; // 广告减少2小时
+	public const int SECONDS_PER_HOUR = 60 * 60;
 	public const string EVENT_CATEGORY_ACCOUNT = "Account";
 	public const string EVENT_CATEGORY_BEGGAR_DEAL = "BeggarDeal";
 	public const string EVENT_CATEGORY_CURRENCY = "Currency";
@@ -478,6 +479,7 @@ public class Price
 
 	public float _value;
 	public int _unit;
+	public static class PriceType { public const int NONE = 0, GEM = 1, BUTTER = 2; }	// _unit；NONE 也是 IsMoneyInsufficient 的“够用”
 
 	public Price(float value, int unit = 0)
 	{

@@ -124,7 +124,7 @@ public class GameUtils : MonoBehaviour
 		}
 	}
 
-	public static int GetScreenOrientation(int defaultOrientation)
+	public static int GetScreenOrientation(int defaultOrientation = 1)
 	{
 		int result = 1;
 		if (Screen.orientation == ScreenOrientation.LandscapeLeft || Screen.orientation == ScreenOrientation.Landscape || Screen.orientation == ScreenOrientation.LandscapeRight)

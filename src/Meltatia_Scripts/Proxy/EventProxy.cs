@@ -10,6 +10,7 @@ public class EventProxy : PureMVC.Patterns.Proxy {
     protected Dictionary<int, List<string>> m_eventCondictionDic;
     protected Dictionary<string, GameEventVO> m_eventDic;
 
+    public new const string NAME = "proxy_event";
     public EventProxy() : base("proxy_event")
     { }
 

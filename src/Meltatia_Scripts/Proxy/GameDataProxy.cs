@@ -12,6 +12,7 @@ public class GameDataProxy : PureMVC.Patterns.Proxy
     protected List<string> m_preReadBytesList;
     protected List<string> m_preReadTextList;
 
+    public new const string NAME = "proxy_game_data";
     public GameDataProxy() : base("proxy_game_data")
     {
         m_assetBuffer = new Dictionary<string, byte[]>();

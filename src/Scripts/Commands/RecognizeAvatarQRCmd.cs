@@ -37,7 +37,7 @@ public class RecognizeAvatarQRCmd : SimpleCommand
             else
             {
                 sa.m_doctor.m_device = sa.m_deviceId;
-                sa.m_doctor.m_comeFrom = CameFrom.FromFriBoss;
+                sa.m_doctor.m_comeFrom = (int)DoctorVO.COMEFROM.FRIEND;
                 sa.m_doctor.m_comeFromID = string.Empty;
                 pxDoctor.CheckAndFixDoctorInfo(sa.m_doctor);
 
@@ -118,7 +118,7 @@ public class RecognizeAvatarQRCmd : SimpleCommand
         DoctorProxy pxDoctor = Facade.RetrieveProxy("proxy_doctor") as DoctorProxy;
         foreach(var doc in pxDoctor.DOCTOR_LIST)
         {
-            if(doc.m_comeFrom == CameFrom.FromFriBoss && doc.m_device == deviceId)
+            if(doc.m_comeFrom == (int)DoctorVO.COMEFROM.FRIEND && doc.m_device == deviceId)
             {
                 return true;
             }

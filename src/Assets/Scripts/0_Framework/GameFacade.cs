@@ -40,6 +40,7 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 	protected void Awake() {
 		            // 全局实例变量
 		            m_instance = this;
+		            PureMVC.Patterns.Facade.Instance = this;
 		            m_inited = false;
 		            m_running = true;
 		            Screen.sleepTimeout = SleepTimeout.NeverSleep;
@@ -169,83 +170,83 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            RegisterCommand("05-10", typeof( MakePillCmd ));
 		            RegisterCommand("05-15", typeof( InstantPillResearchCmd));
 		            
-		            RegisterMediator(new HospitalMediator(m_hospitalScene));
-		            RegisterMediator(new TimeManagerMediator());
-		            RegisterMediator(new GameEventMediator());
-		            RegisterMediator(new DropItemMediator());
-		            RegisterMediator(new WatchMediator());
-		            RegisterMediator(new KTPlayMediator());
+		            // RegisterMediator(new HospitalMediator(m_hospitalScene)); // joined by [hospital-scene]
+		            // RegisterMediator(new TimeManagerMediator()); // joined by [hospital-scene]
+		            // RegisterMediator(new GameEventMediator()); // joined by [hospital-scene]
+		            // RegisterMediator(new DropItemMediator()); // joined by [hospital-scene]
+		            // RegisterMediator(new WatchMediator()); // joined by [hospital-scene]
+		            // RegisterMediator(new KTPlayMediator()); // joined by [hospital-scene]
 		            
-		            RegisterMediator(new MaskMediator(GetUI("MaskUI")));
-		            RegisterMediator(new MapPlaceHolderMediator(GetUI("ScreenShotMask")));
-		            RegisterMediator(new ScanerMediator(GetUI("ScanerUI")));
-		            RegisterMediator(new HudUIMediator(GetUI("HudUI")));
-		            RegisterMediator(new MessageBoxMediator(GetUI("MessageBoxUI")));
-		            RegisterMediator(new SickroomOptionMediator(GetUI("SickroomOptionUI")));
-		            RegisterMediator(new DispatchDoctorMediator(GetUI("DispatchDoctorUI")));
-		            RegisterMediator(new JobFairMediator(GetUI("JobFairUI")));
-		            RegisterMediator(new BossRoomMediator(GetUI("BossRoomUI")));
-		            RegisterMediator(new AnimationMediator(GetUI("AnimationPanel")));
-		            RegisterMediator(new SettingsMediator(GetUI("SettingsUI")));
-		            RegisterMediator(new TrainingMediator(GetUI("TrainingUI")));
-		            RegisterMediator(new TutorialMediator(GetUI("TutorialUI")));
-		            RegisterMediator(new TimelineMediator(GetUI("TimelineUI")));
-		            RegisterMediator(new StoryNodeDetailMediator(GetUI("StoryNodeDetailUI")));
-		            RegisterMediator(new HelloPatientMediator(GetUI("HelloPatientUI")));
-		            RegisterMediator(new OperateSickroomMediator(GetUI("OperateSickroomUI")));
-		            RegisterMediator(new GameMenuMediator(GetUI("GameMenu")));
-		            RegisterMediator(new SickHistoryMediator(GetUI("SickHistory")));
-		            RegisterMediator(new GiftMsgBoxMediator(GetUI("GiftMessageBoxUI")));
-		            RegisterMediator(new ShopMediator(GetUI("ShopUI")));
-		            RegisterMediator(new LeaderboardMediator(GetUI("LeaderboardUI")));
-		            RegisterMediator(new BeggarDealMediator(GetUI("BeggarDealUI")));
-		            RegisterMediator(new QRScanMediator(GetUI("QRScan")));
-		            RegisterMediator(new QRShowMediator(GetUI("QRShow")));
-		            RegisterMediator(new SickroomListMediator(GetUI("SickroomListUI")));
-		            RegisterMediator(new SaverTransferMediator(GetUI("SaverTransferUI")));
-		            RegisterMediator(new LockedGameMediator(GetUI("LockedGameUI")));
-		            RegisterMediator(new FindBeggarMediator(GetUI("FindBeggarUI")));
-		            RegisterMediator(new GiftPackMediator(GetUI("GiftPackUI")));
-		            RegisterMediator(new DoctorDetailMediator(GetUI("DoctorDetailUI")));
-		            RegisterMediator(new DiscountMediator(GetUI("DiscountUI")));
-		            RegisterMediator(new BillboardMediator(GetUI("BillboardUI")));
-		            RegisterMediator(new DoctorHandbookMediator(GetUI("DoctorHandbookUI")));
-		            RegisterMediator(new DoctorHandBookDetailMediator(GetUI("DoctorHandbookDetailUI")));
-		            RegisterMediator(new MissionBoardMediator(GetUI("MissionBoardUI")));
-		            RegisterMediator(new ShareAdMediator(GetUI("ShareAdUI")));
-		            RegisterMediator(new ShowAdMediator(GetUI("ShowAdUI")));
-		            RegisterMediator(new AchievementMediator(GetUI("AchievementUI")));
-		            RegisterMediator(new TodayStarMediator(GetUI("TodayStarUI")));
-		            RegisterMediator(new ScreenEffectMediator(GetUI("mediator_screen_effect")));
-		            RegisterMediator(new ShareBarMediator(GetUI("ShareBarUI")));
-		            RegisterMediator(new SceneShotMediator(GetUI("SceneShotUI")));
-		            RegisterMediator(new ForceUpdateMediator(GetUI("mediator_force_update")));
-		            RegisterMediator(new CutPeachMediator(GetUI("CutPeachUI")));
-		            RegisterMediator(new MobileInputMediator(GetUI("MobileInputUI")));
-		            RegisterMediator(new LockGameInfoMediator(GetUI("mediator_lock_game_info")));
-		            RegisterMediator(new HugeInfoMediator(GetUI("mediator_huge_info")));
-		            RegisterMediator(new MoneyWindowMediator(GetUI("MoneyWindowUI")));
-		            RegisterMediator(new BuildUncleMediator(GetUI("BuildUncleUI")));
-		            RegisterMediator(new MissionBarMediator(GetUI("MissionBarUI")));
-		            RegisterMediator(new DesignerMediator(GetUI("DesignerUI")));
-		            RegisterMediator(new GiftBoxMediator(GetUI("GiftBoxUI")));
-		            RegisterMediator(new LotteryMediator(GetUI("LotteryUI")));
-		            RegisterMediator(new ClothesMediator(GetUI("ClothesUI")));
-		            RegisterMediator(new StudyBookMediator(GetUI("StudyBookUI")));
-		            RegisterMediator(new EastWorldMainMediator(GetUI("EastWorldMainUI")));
-		            RegisterMediator(new PuzzleMediator(GetUI("PuzzleUI")));
-		            RegisterMediator(new EastWorldMissionMediator(GetUI("EastWorldMissionUI")));
-		            RegisterMediator(new EastLeaderboardMediator(GetUI("EastLeaderboardUI")));
-		            RegisterMediator(new EastMissionStateMediator(GetUI("EastMissionStateUI")));
-		            RegisterMediator(new EastCityStateMediator(GetUI("EastCityStateUI")));
-		            RegisterMediator(new EastWorldBuildMediator(GetUI("EastWorldBuildUI")));
-		            RegisterMediator(new SMSVerifyMediator(GetUI("mediator_sms_verify")));
-		            RegisterMediator(new FreezeGameMediator(GetUI("mediator_freeze_game")));
-		            RegisterMediator(new EastTutorialMediator(GetUI("EastTutorialUI")));
-		            RegisterMediator(new ShioMediator(GetUI("ShioUI")));
-		            RegisterMediator(new EastShopMediator(GetUI("EastShopUI")));
-		            RegisterMediator(new PillBoxMediator(GetUI("PillBoxUI")));
-		            RegisterMediator(new PurchaseChooseMediator(GetUI("PurchaseChooseUI")));
+		            // RegisterMediator(new MaskMediator(GetUI("MaskUI"))); // joined by [ui-core]
+		            // RegisterMediator(new MapPlaceHolderMediator(GetUI("ScreenShotMask"))); // joined by [ui-core]
+		            // RegisterMediator(new ScanerMediator(GetUI("ScanerUI"))); // joined by [ui-sickroom-doctor]
+		            // RegisterMediator(new HudUIMediator(GetUI("HudUI"))); // joined by [hospital-scene]
+		            // RegisterMediator(new MessageBoxMediator(GetUI("MessageBoxUI"))); // joined by [ui-core]
+		            // RegisterMediator(new SickroomOptionMediator(GetUI("SickroomOptionUI"))); // joined by [ui-sickroom-doctor]
+		            // RegisterMediator(new DispatchDoctorMediator(GetUI("DispatchDoctorUI"))); // joined by [ui-sickroom-doctor]
+		            // RegisterMediator(new JobFairMediator(GetUI("JobFairUI"))); // joined by [ui-sickroom-doctor]
+		            // RegisterMediator(new BossRoomMediator(GetUI("BossRoomUI"))); // joined by [ui-sickroom-doctor]
+		            // RegisterMediator(new AnimationMediator(GetUI("AnimationPanel"))); // joined by [hospital-scene]
+		            // RegisterMediator(new SettingsMediator(GetUI("SettingsUI"))); // joined by [ui-core]
+		            // RegisterMediator(new TrainingMediator(GetUI("TrainingUI"))); // joined by [ui-sickroom-doctor]
+		            // RegisterMediator(new TutorialMediator(GetUI("TutorialUI"))); // joined by [ui-core]
+		            // RegisterMediator(new TimelineMediator(GetUI("TimelineUI"))); // joined by [ui-shop-story-share]
+		            // RegisterMediator(new StoryNodeDetailMediator(GetUI("StoryNodeDetailUI"))); // joined by [ui-shop-story-share]
+		            // RegisterMediator(new HelloPatientMediator(GetUI("HelloPatientUI"))); // joined by [ui-sickroom-doctor]
+		            // RegisterMediator(new OperateSickroomMediator(GetUI("OperateSickroomUI"))); // joined by [ui-sickroom-doctor]
+		            // RegisterMediator(new GameMenuMediator(GetUI("GameMenu"))); // joined by [ui-core]
+		            // RegisterMediator(new SickHistoryMediator(GetUI("SickHistory"))); // joined by [ui-sickroom-doctor]
+		            // RegisterMediator(new GiftMsgBoxMediator(GetUI("GiftMessageBoxUI"))); // joined by [ui-core]
+		            // RegisterMediator(new ShopMediator(GetUI("ShopUI"))); // joined by [ui-shop-story-share]
+		            // RegisterMediator(new LeaderboardMediator(GetUI("LeaderboardUI"))); // joined by [ui-shop-story-share]
+		            // RegisterMediator(new BeggarDealMediator(GetUI("BeggarDealUI"))); // joined by [ui-shop-story-share]
+		            // RegisterMediator(new QRScanMediator(GetUI("QRScan"))); // joined by [ui-shop-story-share]
+		            // RegisterMediator(new QRShowMediator(GetUI("QRShow"))); // joined by [ui-shop-story-share]
+		            // RegisterMediator(new SickroomListMediator(GetUI("SickroomListUI"))); // joined by [ui-sickroom-doctor]
+		            // RegisterMediator(new SaverTransferMediator(GetUI("SaverTransferUI"))); // joined by [ui-core]
+		            // RegisterMediator(new LockedGameMediator(GetUI("LockedGameUI"))); // joined by [ui-core]
+		            // RegisterMediator(new FindBeggarMediator(GetUI("FindBeggarUI"))); // joined by [ui-shop-story-share]
+		            // RegisterMediator(new GiftPackMediator(GetUI("GiftPackUI"))); // joined by [ui-shop-story-share]
+		            // RegisterMediator(new DoctorDetailMediator(GetUI("DoctorDetailUI"))); // joined by [ui-sickroom-doctor]
+		            // RegisterMediator(new DiscountMediator(GetUI("DiscountUI"))); // joined by [ui-shop-story-share]
+		            // RegisterMediator(new BillboardMediator(GetUI("BillboardUI"))); // joined by [ui-shop-story-share]
+		            // RegisterMediator(new DoctorHandbookMediator(GetUI("DoctorHandbookUI"))); // joined by [ui-sickroom-doctor]
+		            // RegisterMediator(new DoctorHandBookDetailMediator(GetUI("DoctorHandbookDetailUI"))); // joined by [ui-sickroom-doctor]
+		            // RegisterMediator(new MissionBoardMediator(GetUI("MissionBoardUI"))); // joined by [ui-shop-story-share]
+		            // RegisterMediator(new ShareAdMediator(GetUI("ShareAdUI"))); // joined by [ui-shop-story-share]
+		            // RegisterMediator(new ShowAdMediator(GetUI("ShowAdUI"))); // joined by [ui-shop-story-share]
+		            // RegisterMediator(new AchievementMediator(GetUI("AchievementUI"))); // joined by [ui-shop-story-share]
+		            // RegisterMediator(new TodayStarMediator(GetUI("TodayStarUI"))); // joined by [ui-shop-story-share]
+		            // RegisterMediator(new ScreenEffectMediator(GetUI("mediator_screen_effect"))); // joined by [hospital-scene]
+		            // RegisterMediator(new ShareBarMediator(GetUI("ShareBarUI"))); // joined by [ui-shop-story-share]
+		            // RegisterMediator(new SceneShotMediator(GetUI("SceneShotUI"))); // joined by [ui-shop-story-share]
+		            // RegisterMediator(new ForceUpdateMediator(GetUI("mediator_force_update"))); // joined by [ui-core]
+		            // RegisterMediator(new CutPeachMediator(GetUI("CutPeachUI"))); // joined by [ui-shop-story-share]
+		            // RegisterMediator(new MobileInputMediator(GetUI("MobileInputUI"))); // joined by [ui-core]
+		            // RegisterMediator(new LockGameInfoMediator(GetUI("mediator_lock_game_info"))); // joined by [ui-core]
+		            // RegisterMediator(new HugeInfoMediator(GetUI("mediator_huge_info"))); // joined by [ui-core]
+		            // RegisterMediator(new MoneyWindowMediator(GetUI("MoneyWindowUI"))); // joined by [ui-shop-story-share]
+		            // RegisterMediator(new BuildUncleMediator(GetUI("BuildUncleUI"))); // joined by [ui-sickroom-doctor]
+		            // RegisterMediator(new MissionBarMediator(GetUI("MissionBarUI"))); // joined by [ui-shop-story-share]
+		            // RegisterMediator(new DesignerMediator(GetUI("DesignerUI"))); // joined by [ui-sickroom-doctor]
+		            // RegisterMediator(new GiftBoxMediator(GetUI("GiftBoxUI"))); // joined by [ui-sickroom-doctor]
+		            // RegisterMediator(new LotteryMediator(GetUI("LotteryUI"))); // joined by [ui-sickroom-doctor]
+		            // RegisterMediator(new ClothesMediator(GetUI("ClothesUI"))); // joined by [ui-sickroom-doctor]
+		            // RegisterMediator(new StudyBookMediator(GetUI("StudyBookUI"))); // joined by [ui-sickroom-doctor]
+		            // RegisterMediator(new EastWorldMainMediator(GetUI("EastWorldMainUI"))); // joined by [east-world]
+		            // RegisterMediator(new PuzzleMediator(GetUI("PuzzleUI"))); // joined by [east-world]
+		            // RegisterMediator(new EastWorldMissionMediator(GetUI("EastWorldMissionUI"))); // joined by [east-world]
+		            // RegisterMediator(new EastLeaderboardMediator(GetUI("EastLeaderboardUI"))); // joined by [east-world]
+		            // RegisterMediator(new EastMissionStateMediator(GetUI("EastMissionStateUI"))); // joined by [east-world]
+		            // RegisterMediator(new EastCityStateMediator(GetUI("EastCityStateUI"))); // joined by [east-world]
+		            // RegisterMediator(new EastWorldBuildMediator(GetUI("EastWorldBuildUI"))); // joined by [east-world]
+		            // RegisterMediator(new SMSVerifyMediator(GetUI("mediator_sms_verify"))); // joined by [platform]
+		            // RegisterMediator(new FreezeGameMediator(GetUI("mediator_freeze_game"))); // joined by [ui-core]
+		            // RegisterMediator(new EastTutorialMediator(GetUI("EastTutorialUI"))); // joined by [east-world]
+		            // RegisterMediator(new ShioMediator(GetUI("ShioUI"))); // joined by [east-world]
+		            // RegisterMediator(new EastShopMediator(GetUI("EastShopUI"))); // joined by [east-world]
+		            // RegisterMediator(new PillBoxMediator(GetUI("PillBoxUI"))); // joined by [ui-sickroom-doctor]
+		            // RegisterMediator(new PurchaseChooseMediator(GetUI("PurchaseChooseUI"))); // joined by [ui-shop-story-share]
 		            
 		            BridgeProxy bridge = RetrieveProxy("proxy_bridge") as BridgeProxy;
 		            bridge.UI_CAMERA = m_uiCamera;

@@ -12,7 +12,7 @@ public class ResetAvatarCmd : SimpleCommand
 
         var useTicket = false;
 
-        var cost = new Price(remoteConfigProxy.GetNumParam1(RemoteConfigKeyDefines.RESET_DOCTOR_COST, 50),Price.GEM);
+        var cost = new Price(remoteConfigProxy.GetNumParam1(RemoteConfigKeyDefines.RESET_DOCTOR_COST, 50),Price.PriceType.GEM);
 
         if (profileProxy.PROFILE_VO.m_resetDoctorTiekct <= 0)
         {
@@ -44,11 +44,11 @@ public class ResetAvatarCmd : SimpleCommand
 
         if(useTicket)
         {
-            SendNotification(MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo(EventsType.USE_TICKET_RESET_MY_DOCTOR,string.Empty));
+            SendNotification(MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo(GameDefines.EVENT_NAME_USETICKET_RESET_PLAYER_DOCTOR,string.Empty));
         }
         else
         {
-            SendNotification(MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo(EventsType.USE_GEM_RESET_MY_DOCTOR, string.Empty, (int)cost._value));
+            SendNotification(MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo(GameDefines.EVENT_NAME_USEGEM_RESET_PLAYER_DOCTOR, string.Empty, (int)cost._value));
         }
     }
 

@@ -10,7 +10,7 @@ public class ScanNewSickCmd : SimpleCommand {
         var eventProxy = (EventProxy)Facade.RetrieveProxy(EventProxy.NAME);
 
         var nextLeafVO = mapRegionProxy.GetNextScanableSick();
-        var fee = new Price(nextLeafVO.m_rpCount, Price.BUTTER);
+        var fee = new Price(nextLeafVO.m_rpCount, Price.PriceType.BUTTER);
 
         if (nextLeafVO.m_rpCount > profileProxy.PROFILE_VO.m_researchPoint)
         {

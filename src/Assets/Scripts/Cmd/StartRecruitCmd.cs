@@ -37,7 +37,7 @@ public class StartRecruitCmd : SimpleCommand
             }
             else
             {
-                profileProxy.SpendMoney(new Price(type.m_hireGemCost, Price.GEM));
+                profileProxy.SpendMoney(new Price(type.m_hireGemCost, Price.PriceType.GEM));
                 profileProxy.AddPayDesire(1);
             }
         }
@@ -76,17 +76,17 @@ public class StartRecruitCmd : SimpleCommand
 
         recruitProxy.StartRecruit(type.m_id, profileProxy.PROFILE_VO.m_time, candidate);
 
-        SendNotification(MsgEnums.MSG_MISSION_TRIGGER, new MissionTriggerVO(MissionConditions.MissionCategory.StartRecruit, 1));
-        SendNotification(MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo(EventsType.REQUEST_RECRUIT, type.m_id));
+        SendNotification(MsgEnums.MSG_MISSION_TRIGGER, new MissionTriggerVO(MissionTriggerType.StartRecruit, 1));
+        SendNotification(MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo(GameDefines.EVENT_NAME_START_RECRUIT, type.m_id));
         if (useTicket)
         {
-            SendNotification(MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo(EventsType.USE_TICKET_RECRUIT, type.m_hireGemCost.ToString(),type.m_hireGemCost));
+            SendNotification(MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo(GameDefines.EVENT_NAME_USETICKET_RECRUIT, type.m_hireGemCost.ToString(),type.m_hireGemCost));
         }
         else
         {
             if(type.m_hireMoneyType == 1)
             {
-                SendNotification(MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo(EventsType.USE_GEM_RECRUIT, type.m_hireGemCost.ToString(), type.m_hireGemCost));
+                SendNotification(MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo(GameDefines.EVENT_NAME_USEGEM_RECRUIT, type.m_hireGemCost.ToString(), type.m_hireGemCost));
             }
             
         }

@@ -152,11 +152,11 @@ public class TrainingDoctorCmd : SimpleCommand
 
         saveDataProxy.Save();
 
-        SendNotification(MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo(EventsType.REQUEST_TRAINING, trainingVO.m_id));
-        SendNotification(MsgEnums.MSG_MISSION_TRIGGER, new MissionTriggerVO(MissionConditions.MissionCategory.TrainingDoctor, doctorVO.m_id));
+        SendNotification(MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo(GameDefines.EVENT_NAME_TRAINING, trainingVO.m_id));
+        SendNotification(MsgEnums.MSG_MISSION_TRIGGER, new MissionTriggerVO(MissionTriggerType.TrainingDoctor, doctorVO.m_id));
         if(cost._unit == 1)
         {
-            SendNotification(MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo(EventsType.USE_GEM_TRAINING, cost._value.ToString(), (int)cost._value));
+            SendNotification(MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo(GameDefines.EVENT_NAME_USEGEM_TRAINING, cost._value.ToString(), (int)cost._value));
         }
         SendNotification("10-05", doctorVO);
 

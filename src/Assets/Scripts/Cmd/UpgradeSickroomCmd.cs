@@ -35,7 +35,7 @@ public class UpgradeSickroomCmd : SimpleCommand
 			return;
 		}
 
-		if (cost._unit == Price.GEM && cost._value >= 50)
+		if (cost._unit == Price.PriceType.GEM && cost._value >= 50)
 		{
             SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX,new MsgBoxInfo(Localization.Get("text_225"), string.Format(Localization.Get("leo_263"),cost.ToString()),()=> {
                 UpgradeDone(sickroomId,cost);
@@ -56,14 +56,14 @@ public class UpgradeSickroomCmd : SimpleCommand
         if(status.m_unharvestSickman > 0)
             sickroomProxy.HarvestSickroom(sickroomId);
         sickroomProxy.ChangeSickroomStatus(status.m_id, SickroomStatusVO.BUILD);
-        SendNotification(MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo(EventsType.UPGRADE_SICKROOM,sickroomId+"=>"+(status.m_level+1).ToString()));
+        SendNotification(MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo(GameDefines.EVENT_NAME_UPGRADE_SICKROOM,sickroomId+"=>"+(status.m_level+1).ToString()));
 
-        SendNotification(MsgEnums.MSG_MISSION_TRIGGER, new MissionTriggerVO(MissionConditions.MissionCategory.LevelUpRoom, status.m_id));
+        SendNotification(MsgEnums.MSG_MISSION_TRIGGER, new MissionTriggerVO(MissionTriggerType.LevelUpRoom, status.m_id));
         profileProxy.SpendMoney(cost);
         SendNotification(MsgEnums.MSG_UPDATE_SICKROOM_STATUS);
         if(cost._unit == 1)
         {
-            SendNotification(MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo(EventsType.USE_GEM_UPGRADE_SICKROOM, status.m_id, (int)cost._value));
+            SendNotification(MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo(GameDefines.EVENT_NAME_USEGEM_UPGRADE_SICKROOM, status.m_id, (int)cost._value));
         }
     }
 }

@@ -118,7 +118,7 @@ public class UploadSaverCmd : SimpleCommand
         if (SaveDataProxy.UPLOAD_SAVER)
             Login.Instance.SetSaverUploadCode(m_code);
         SendNotification(MsgEnums.MSG_UPLOAD_SAVER_DONE, null, m_code);
-        SendNotification(MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo(EventsType.UPLOAD_SAVE, m_code));
+        SendNotification(MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo(GameDefines.EVENT_NAME_UPLOAD_SAVE, m_code));
     }
 
 }

@@ -15,6 +15,7 @@ public class MapRegionProxy : Proxy {
 	protected Dictionary<string, FlowerVO> m_leafToRegionDic;
 
 	//-----------------------------------------------------------------------------------------------------
+	public new const string NAME = "proxy_map_region";
 	public MapRegionProxy() : base("proxy_map_region") {
 	}
 

@@ -7,6 +7,7 @@ public class DailyBonusProxy : Proxy
 {
     protected ProfileVO m_profileVO;
 
+    public new const string NAME = "proxy_daily_bouns";
     public DailyBonusProxy() : base("proxy_daily_bouns") { }
 
 	public void LoadSaveData (AllSaveData saveData)

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using PureMVC.Patterns;
 using PELTARO;
+using UnityEngine;
 
 public class PromotionProxy : Proxy
 {

@@ -12,6 +12,7 @@ public class RecruitProxy : Proxy
 	protected List<string> m_unlockedDoctors;
 	protected HashSet<string> m_lockingDoctors;
 	protected Dictionary<string, string> m_dicDoctorSystemHire;
+    public new const string NAME = "proxy_recruit";
     public RecruitProxy() : base("proxy_recruit")
 	{
 		

@@ -16,6 +16,7 @@ public class RemoteConfigProxy : Proxy
     protected ProfileVO m_profileVO;
     protected double m_lastFetchTime;
     public string m_localFilePath;
+    public new const string NAME = "proxy_remote_config";
     public RemoteConfigProxy() : base("proxy_remote_config")
 	{
         m_localFilePath = Application.persistentDataPath + "/RemoteConfig.cfg";

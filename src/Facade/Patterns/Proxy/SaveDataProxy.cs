@@ -19,6 +19,7 @@ public class SaveDataProxy : Proxy
     protected double m_lastSaveTime;
     protected static string m_accountId = string.Empty;
     protected static bool m_uploadSaver;
+	public new const string NAME = "proxy_save_data";
 	public SaveDataProxy() : base ("proxy_save_data")
 	{
         SAVE_DISABLE = false;

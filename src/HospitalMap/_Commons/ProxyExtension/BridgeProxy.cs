@@ -7,6 +7,7 @@ using PureMVC.Patterns;
 
 public class BridgeProxy : Proxy
 {
+    public new const string NAME = "proxy_bridge";
     public BridgeProxy() : base("proxy_bridge")
     {
     }

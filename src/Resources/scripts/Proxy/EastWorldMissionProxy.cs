@@ -23,6 +23,7 @@ public class EastWorldMissionProxy : Proxy
     protected DoctorProxy pxDoctor;
 
     private bool bSpecialEventAppear;
+    public new const string NAME = "proxy_eastworld_mission";
     public EastWorldMissionProxy() : base("proxy_eastworld_mission")
     {
     }

@@ -20,7 +20,7 @@ public class InstantBuildingCmd : PureMVC.Patterns.SimpleCommand
 		SickroomVO sv = pxSickroom.GetSickroomById(sickroomId);
 		SickroomStatusVO ssv = pxSickroom.GetSickroomStatusById(sickroomId);
 
-        if (adProxy.CanWatchVideoAd(MonetiseConfig.Placements.InstantBuilding, false, "InstantBuilding"))
+        if (adProxy.CanWatchVideoAd(AdsID.ADS_INSTANT_BUILD, false, "InstantBuilding"))
         {
             adProxy.ShowVideoAd(() =>
             {
@@ -43,7 +43,7 @@ public class InstantBuildingCmd : PureMVC.Patterns.SimpleCommand
 
 				pxProfile.SpendMoney(instBuildPrice);
 				pxSickroom.ChangeSickroomStatus(sv.m_id, SickroomStatusVO.Status.NORMAL);
-				pxEvent.TriggerEvent(EventVO.EVENT_MAP_BUILDING_DONE, sv.m_id);
+				pxEvent.TriggerEvent(EventCondition.ConditionCategory.UnlockSickroom, sv.m_id);
 				pxSavedata.Save();
 
                 SendNotification("17-01", new EventsInfo("UseGem=>InstantBuild", sickroomId, (int)instBuildPrice._value));

@@ -20,7 +20,7 @@ public class InstantPillResearchCmd : SimpleCommand
         float timeNeed = (float)(researchCD - timeCost);
         instTrainingPrice._value = pxProfile.GetTimeCost(timeNeed);
 
-        if (adProxy.CanWatchVideoAd(MonetiseConfig.Placements.InstantPillResearch, false, "InstantPillResearch"))
+        if (adProxy.CanWatchVideoAd(AdsID.ADS_INSTANT_PILL_RESEARCH, false, "InstantPillResearch"))
         {
             adProxy.ShowVideoAd(() =>
             {

@@ -15,6 +15,7 @@ public class PillProxy : PureMVC.Patterns.Proxy
 
     protected Dictionary<string, StaticMapItem> m_dicPillPatientSMI = new Dictionary<string, StaticMapItem>();
     
+    public new const string NAME = "proxy_pill";
     public PillProxy() : base("proxy_pill")  
     {            
     }

@@ -137,7 +137,7 @@ public class UICommonMethod
         {
             switch (doctorVO.m_comeFrom)
             {
-                case (int) e_ComeFrom.RECRUIT:
+                case (int) DoctorVO.COMEFROM.HIRETYPE:
 					RecruitProxy px_recruit = GameFacade.Instance.RetrieveProxy("proxy_recruit") as RecruitProxy;
 					HireTypeVO hireType = px_recruit.GetHireTypeVoById(doctorVO.m_comeFromID);
 					if (hireType != null)
@@ -146,23 +146,23 @@ public class UICommonMethod
 						panel.GetWidget("txtDoctorComeFrom").SetValue(Localization.Get("leo_356"));
                     break;
 
-                case (int) e_ComeFrom.MONTHLYFINAL:
+                case (int) DoctorVO.COMEFROM.MONTHLYFINAL:
                     panel.GetWidget("txtDoctorComeFrom").SetValue(string.Format(Localization.Get("leo_354"), Localization.Get("text_532")));
                     break;
 
-                case (int) e_ComeFrom.TRAINING:
+                case (int) DoctorVO.COMEFROM.TRAINING:
                     panel.GetWidget("txtDoctorComeFrom").SetValue(string.Format(Localization.Get("leo_354"), Localization.Get("master_002")));
                     break;
 
-                case (int) e_ComeFrom.SPECIAL:
+                case (int) DoctorVO.COMEFROM.PAIDORFREE:
                     panel.GetWidget("txtDoctorComeFrom").SetValue(string.Format(Localization.Get("leo_354"), Localization.Get("text_550")));
                     break;
 
-                case (int) e_ComeFrom.DEFAULT:
+                case (int) DoctorVO.COMEFROM.SYSTEM:
                     panel.GetWidget("txtDoctorComeFrom").SetValue(string.Format(Localization.Get("leo_354"), Localization.Get("leo_355")));
                     break;
 
-				case (int) e_ComeFrom.INHUMANITY:
+				case (int) DoctorVO.COMEFROM.INHUMANITY:
 					string str = string.Format(Localization.Get("ew_154"), Localization.Get(doctorVO.m_comeFromID));
 					panel.GetWidget("txtDoctorComeFrom").SetValue(string.Format(Localization.Get("leo_354"), str));
 					break;

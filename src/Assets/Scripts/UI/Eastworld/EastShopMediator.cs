@@ -116,7 +116,7 @@ public class EastShopMediator : BaseMediator
             }
             else
             {
-                m_pxProfile.SpendMoney(new Price(shopItem.m_costCount, Price.TYPE_GEM));
+                m_pxProfile.SpendMoney(new Price(shopItem.m_costCount, Price.PriceType.GEM));
                 m_pxProfile.AddPayDesire(PayDesire.GEM_SPENT);
             }
         }

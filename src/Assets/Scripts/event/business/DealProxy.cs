@@ -10,6 +10,7 @@ public class DealProxy : Proxy
     protected ProfileVO m_profileVO;
     protected Dictionary<string, BeggerItemVO> m_beggarItemDic;
 
+    public new const string NAME = "proxy_deal";
     public DealProxy() : base("proxy_deal")
     {
     }

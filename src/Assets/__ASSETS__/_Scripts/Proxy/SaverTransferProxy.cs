@@ -7,6 +7,7 @@ public class SaverTransferProxy : Proxy {
 	protected ProfileVO m_profileVO;
 
 	// ------------ System API ------------
+	public new const string NAME = "proxy_saver_transfer";
 	public SaverTransferProxy()
 		: base("proxy_saver_transfer") {
 

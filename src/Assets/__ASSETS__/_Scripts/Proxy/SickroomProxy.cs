@@ -15,6 +15,7 @@ public class SickroomProxy : Proxy {
 	protected Dictionary<string, SickroomVO> m_sickToSickroomDic;
 
 	// ------------ System API ------------
+	public new const string NAME = "proxy_sickroom";
 	public SickroomProxy()
 		: base("proxy_sickroom") {	}
 
@@ -609,7 +610,7 @@ public class SickroomProxy : Proxy {
 			restTime = time - workingTime;
 
 			var eventProxy = Facade.RetrieveProxy("proxy_event") as EventProxy;
-			eventProxy.TriggerEvent(EventProxy.UNLOCK_SICKROOM, sickroom.m_id);
+			eventProxy.TriggerEvent(EventCondition.ConditionCategory.UnlockSickroom, sickroom.m_id);
 		} else {
 			status.m_processTime += time;
 		}

@@ -18,6 +18,7 @@ public class SettingsMediator : BaseMediator
     //变态医生
     private int randomunm;
 
+    public new const string NAME = "SettingsUI";
     public SettingsMediator(GameObject viewComponent) : base("SettingsUI", viewComponent) { m_viewObject = viewComponent; }
 
     public override IList<string> ListNotificationInterests()

@@ -1237,11 +1237,11 @@ public class CompatibilityCheckCmd : SimpleCommand
 			}
 			
 			int maxP = 184;
-			if(doctor.m_rare == (int)DoctorRareType.SSR)
+			if(doctor.m_rare == (int)DoctorRareDegree.HERO)
 			{
 				maxP = 224;
 			}
-			else if(doctor.m_rare == (int)DoctorRareType.SSSR)
+			else if(doctor.m_rare == (int)DoctorRareDegree.EPIC)
 			{
 				maxP = 264;
 			}
@@ -1297,11 +1297,11 @@ public class CompatibilityCheckCmd : SimpleCommand
 			}
 			
 			int maxP = 284;
-			if(doctor.m_rare == (int)DoctorRareType.SSR)
+			if(doctor.m_rare == (int)DoctorRareDegree.HERO)
 			{
 				maxP = Mathf.CeilToInt(227.2f);
 			}
-			else if(doctor.m_rare == (int)DoctorRareType.SSSR)
+			else if(doctor.m_rare == (int)DoctorRareDegree.EPIC)
 			{
 				maxP = 284;
 			}
@@ -1366,15 +1366,15 @@ public class CompatibilityCheckCmd : SimpleCommand
 	{
 		ProfileProxy profileProxy=(ProfileProxy)Facade.RetrieveProxy("proxy_profile");
 		foreach (var doctor in m_pxDoctor.DOCTOR_LIST) {
-			doctor.m_comeFrom=(int)DoctorComeFromType.Other;
+			doctor.m_comeFrom=(int)DoctorVO.COMEFROM.SYSTEM;
 			doctor.m_comeFromID=string.Empty;
 			
 			if (profileProxy.PROFILE_VO.m_avatarDoctor == doctor.m_id) {
-				doctor.m_comeFrom=(int)DoctorComeFromType.AvatarDoctor;
+				doctor.m_comeFrom=(int)DoctorVO.COMEFROM.AVATAR;
 			}
 			else if( !string.IsNullOrEmpty(doctor.m_device))
 			{
-				doctor.m_comeFrom=(int)DoctorComeFromType.UploadDoctor;
+				doctor.m_comeFrom=(int)DoctorVO.COMEFROM.FRIEND;
 			}
 			else
 			{
@@ -1384,8 +1384,8 @@ public class CompatibilityCheckCmd : SimpleCommand
 				{
 					if(d.m_uniqueID == doctor.m_uniqueID)
 					{
-						doctor.m_comeFrom= (int)DoctorComeFromType.SpecialRecruit;
-						if(doctor.m_rare == (int)DoctorRareType.SSSR)
+						doctor.m_comeFrom= (int)DoctorVO.COMEFROM.PAIDORFREE;
+						if(doctor.m_rare == (int)DoctorRareDegree.EPIC)
 						{
 							doctor.m_isLock = true;
 						}
@@ -1401,9 +1401,9 @@ public class CompatibilityCheckCmd : SimpleCommand
 					{
 						if(d.m_uniqueID == doctor.m_uniqueID)
 						{
-							doctor.m_comeFrom=(int)DoctorComeFromType.NormalRecruit;
+							doctor.m_comeFrom=(int)DoctorVO.COMEFROM.HIRETYPE;
 							doctor.m_comeFromID=comeFrom;
-							if(doctor.m_rare == (int)DoctorRareType.SSSR)
+							if(doctor.m_rare == (int)DoctorRareDegree.EPIC)
 							{
 								doctor.m_isLock = true;
 							}

@@ -174,7 +174,7 @@ public class Patient : MutiSpriteItem
             go.transform.localPosition = this.transform.localPosition;
         }, 0.5f));
     }
-    public void AddFinishEmoji(bool isHappy)
+    public void AddFinishEmoji(bool isHappy = true)
     {
         if (m_finishEmojiObject != null)
         {

@@ -15,6 +15,7 @@ public class ProfileProxy : Proxy
 	protected Dictionary<int, int> m_timeCost;
 	protected int m_maxTimeCost;
 
+	public new const string NAME = ProxyName.PROFILE_PROXY;
 	public ProfileProxy () : base (ProxyName.PROFILE_PROXY)
 	{
 	}

@@ -21,6 +21,7 @@ public class TroubleProxy : Proxy
 
     public bool haveappear;
 
+    public new const string NAME = "proxy_trouble";
     public TroubleProxy() : base("proxy_trouble")
     {
         m_appearSpot = new List<WaittingArea>();

@@ -80,20 +80,20 @@ public class SaverSyncProxy : Proxy
 			m_saver.m_freeze = true;
 			Save();
 		}
-		LoginMgr.instance.SDKexit += onSDKExit;
-		LoginMgr.instance.SDKswitchAccount += onSDKSwitchAccount;
-		LoginMgr.instance.SetReloadGameAction(() => { SendNotification(MsgEnums.MSG_RELOAD_GAME); });
-		LoginMgr.instance.SDKquery -= onSDKquery;
-		LoginMgr.instance.SDKquery += onSDKquery;
-		LoginMgr.instance.SDKtip -= onSDKtip;
-		LoginMgr.instance.SDKtip += onSDKtip;
+		LoginManager.instance.SDKexit += onSDKExit;
+		LoginManager.instance.SDKswitchAccount += onSDKSwitchAccount;
+		LoginManager.instance.SetReloadGameAction(() => { SendNotification(MsgEnums.MSG_RELOAD_GAME); });
+		LoginManager.instance.SDKquery -= onSDKquery;
+		LoginManager.instance.SDKquery += onSDKquery;
+		LoginManager.instance.SDKtip -= onSDKtip;
+		LoginManager.instance.SDKtip += onSDKtip;
 	}
 
     private void onSDKExit() {
 		SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX,new MsgBoxInfo(Localization.Get("text_225"), "当前账号已注销", () => {
-			LoginMgr.instance.SDKexit -= onSDKExit;
+			LoginManager.instance.SDKexit -= onSDKExit;
 			Debug.Log("账号注销,重新加载游戏");
-			LoginMgr.instance.Logout(true);
+			LoginManager.instance.Logout(true);
 			SendNotification(MsgEnums.MSG_RELOAD_GAME);
 		}));
 	}
@@ -111,9 +111,9 @@ public class SaverSyncProxy : Proxy
     private void onSDKSwitchAccount()
     {
 		SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), "当前账号发生更改，重新加载游戏", () => {
-			LoginMgr.instance.SDKswitchAccount -= onSDKSwitchAccount;
+			LoginManager.instance.SDKswitchAccount -= onSDKSwitchAccount;
 			Debug.Log("账号切换,重新加载游戏");
-			LoginMgr.instance.Logout(true);
+			LoginManager.instance.Logout(true);
 			SendNotification(MsgEnums.MSG_RELOAD_GAME);
 		}));
 	}
@@ -148,8 +148,8 @@ public class SaverSyncProxy : Proxy
 		{
 			Debug.Log("兼容性处理");
 			string id = m_saver.m_accountId;
-			LoginMgr.instance.OnGetAccount += onConvertAccount;
-			LoginMgr.instance.GetAccount(id);
+			LoginManager.instance.OnGetAccount += onConvertAccount;
+			LoginManager.instance.GetAccount(id);
 			Debug.Log("清除无效数据");
 			m_saver.m_accountId = string.Empty;
 			m_saver.m_profileToken = string.Empty;
@@ -160,11 +160,11 @@ public class SaverSyncProxy : Proxy
 
 	private void onConvertAccount(string info, Hashtable data)
 	{
-		LoginMgr.instance.OnGetAccount -= onConvertAccount;
+		LoginManager.instance.OnGetAccount -= onConvertAccount;
 		if (info == LoginInfoCode.SUCCESS)
 		{
 			Debug.Log("旧登陆信息验证成功");
-			AccountMgr.Inst.SetSaveAccountId(LoginMgr.instance.AccountID);
+			AccountMgr.Inst.SetSaveAccountId(LoginManager.instance.AccountID);
 			AccountMgr.Inst.SetProfileToken(string.Empty);
 		}
 		else
@@ -179,7 +179,7 @@ public class SaverSyncProxy : Proxy
 	#region 平台强验证
 	private void PlatformVerify()
 	{
-		LoginSDKInfo sdkInfo = LoginMgr.instance.GetSDKInfo(LoginMgr.instance.loginSDK);
+		LoginSDKInfo sdkInfo = LoginManager.instance.GetSDKInfo(LoginMgr.instance.loginSDK);
 		if (sdkInfo == null)
 		{
 			return;
@@ -188,7 +188,7 @@ public class SaverSyncProxy : Proxy
 		{
 			return;
 		}
-		AccountMgr.Inst.GetProfile(LoginMgr.instance.AccountID, onPlatformVerifyCallback);
+		AccountMgr.Inst.GetProfile(LoginManager.instance.AccountID, onPlatformVerifyCallback);
 	}
 
 	private void onPlatformVerifyCallback(bool succeed, string info, _profileDBTable_ profile, string errorDetail)
@@ -199,7 +199,7 @@ public class SaverSyncProxy : Proxy
 			{
 				m_checkProfileFlag = true;
 				var saveProxy = Facade.RetrieveProxy("proxy_save_data") as SaveDataProxy;
-				AccountMgr.Inst.UploadProfile(LoginMgr.instance.AccountID, BZip2CompressTool.Compress(saveProxy.SyncSavedata()), saveProxy.m_allSavedata.m_deviceId, saveProxy.m_allSavedata.m_profileVO.m_deviceID, (returnInfo, uInfo) =>
+				AccountMgr.Inst.UploadProfile(LoginManager.instance.AccountID, BZip2CompressTool.Compress(saveProxy.SyncSavedata()), saveProxy.m_allSavedata.m_deviceId, saveProxy.m_allSavedata.m_profileVO.m_deviceID, (returnInfo, uInfo) =>
 				{
 					if (returnInfo == LoginInfoCode.SUCCESS)
 					{
@@ -248,7 +248,7 @@ public class SaverSyncProxy : Proxy
 	private void FirstUpload()
 	{
 		Log("检测账号第一次上传");
-		AccountMgr.Inst.GetProfile(LoginMgr.instance.AccountID, (succeed, info, profile, errordetail) =>
+		AccountMgr.Inst.GetProfile(LoginManager.instance.AccountID, (succeed, info, profile, errordetail) =>
 		{
 			Log("获取存档结果:" + succeed + " " + info);
 			if (succeed)
@@ -260,7 +260,7 @@ public class SaverSyncProxy : Proxy
 					m_checkProfileFlag = true;
 					var saveProxy = Facade.RetrieveProxy("proxy_save_data") as SaveDataProxy;
 					SendNotification("30-06");
-					AccountMgr.Inst.UploadProfile(LoginMgr.instance.AccountID, BZip2CompressTool.Compress(saveProxy.SyncSavedata()), saveProxy.m_allSavedata.m_deviceId, saveProxy.m_allSavedata.m_profileVO.m_deviceID, (returnInfo, uInfo) =>
+					AccountMgr.Inst.UploadProfile(LoginManager.instance.AccountID, BZip2CompressTool.Compress(saveProxy.SyncSavedata()), saveProxy.m_allSavedata.m_deviceId, saveProxy.m_allSavedata.m_profileVO.m_deviceID, (returnInfo, uInfo) =>
 					{
 						SendNotification("30-07");
 						if (returnInfo == LoginInfoCode.SUCCESS)
@@ -286,7 +286,7 @@ public class SaverSyncProxy : Proxy
 				else
 				{
 					Log("存档不为空");
-					if (LoginMgr.instance.GetSDKInfo(LoginMgr.instance.loginSDK).ForceVerify)
+					if (LoginManager.instance.GetSDKInfo(LoginMgr.instance.loginSDK).ForceVerify)
 					{
 						Log("未进游戏未进游戏前已经验证过");
 						m_inSignup = false;
@@ -298,7 +298,7 @@ public class SaverSyncProxy : Proxy
 						GameFacade.Instance.SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("text_672"), () =>
 						{
 							m_checkProfileFlag = false;
-							AccountMgr.Inst.GetProfile(LoginMgr.instance.AccountID, ApplyProfile);
+							AccountMgr.Inst.GetProfile(LoginManager.instance.AccountID, ApplyProfile);
 						}, () =>
 						{
 							m_saver.m_processLock = false;
@@ -330,7 +330,7 @@ public class SaverSyncProxy : Proxy
 		Clean();
 		Save();
         SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_192"), Localization.Get("login_01")));
-		LoginMgr.instance.Logout();
+		LoginManager.instance.Logout();
 	}
 
 	private void ApplyProfile(bool succeed, string info, _profileDBTable_ profile, string errorDetail)
@@ -345,7 +345,7 @@ public class SaverSyncProxy : Proxy
 					{
 						m_saver.m_processLock = false;
 						Save();
-						AccountMgr.Inst.SetSaveAccountId(LoginMgr.instance.AccountID);
+						AccountMgr.Inst.SetSaveAccountId(LoginManager.instance.AccountID);
 						AccountMgr.Inst.SetProfileToken(string.Empty);
 						SendNotification(MsgEnums.MSG_START_NEW_GAME);
 					}
@@ -354,7 +354,7 @@ public class SaverSyncProxy : Proxy
 						string smsInfo;
 						if (AccountMgr.Inst.VerifySaveValid(save, out smsInfo))
 						{
-							AccountMgr.Inst.ApplySave(save, LoginMgr.instance.AccountID);
+							AccountMgr.Inst.ApplySave(save, LoginManager.instance.AccountID);
 							AccountMgr.Inst.SetProfileToken(string.Empty);
 							m_saver.m_processLock = false;
 							Save();
@@ -464,7 +464,7 @@ public class SaverSyncProxy : Proxy
 	/// </summary>
 	public bool SyncSaver(int tick = 1)
 	{
-		if (!LoginMgr.instance.IsLogin())
+		if (!LoginManager.instance.IsLogin())
 		{
 			SendNotification(MsgEnums.MSG_UPLOADING_SAVER_FAIL);
 			return false;
@@ -481,9 +481,9 @@ public class SaverSyncProxy : Proxy
 			return false;
 		if (!string.IsNullOrEmpty(AccountMgr.Inst.SaveAccountId))
 		{
-			if (AccountMgr.Inst.SaveAccountId != LoginMgr.instance.AccountID)
+			if (AccountMgr.Inst.SaveAccountId != LoginManager.instance.AccountID)
 			{
-				Debug.Log("存档id和账号id不一致 " + AccountMgr.Inst.SaveAccountId + "|" + LoginMgr.instance.AccountID);
+				Debug.Log("存档id和账号id不一致 " + AccountMgr.Inst.SaveAccountId + "|" + LoginManager.instance.AccountID);
 				return false;
 			}
 
@@ -505,7 +505,7 @@ public class SaverSyncProxy : Proxy
 			m_saver.m_syncTick = 0;
 			var saveProxy = Facade.RetrieveProxy("proxy_save_data") as SaveDataProxy;
 			SendNotification("30-06");
-			AccountMgr.Inst.UploadProfile(LoginMgr.instance.AccountID, BZip2CompressTool.Compress(saveProxy.SyncSavedata()), saveProxy.m_allSavedata.m_deviceId, saveProxy.m_allSavedata.m_profileVO.m_deviceID, (returnInfo, uInfo) =>
+			AccountMgr.Inst.UploadProfile(LoginManager.instance.AccountID, BZip2CompressTool.Compress(saveProxy.SyncSavedata()), saveProxy.m_allSavedata.m_deviceId, saveProxy.m_allSavedata.m_profileVO.m_deviceID, (returnInfo, uInfo) =>
 			{
 				SendNotification("30-07");
 				if (returnInfo == LoginInfoCode.SUCCESS)
@@ -552,7 +552,7 @@ public class SaverSyncProxy : Proxy
 			if (sdk == LoginMgr.instance.loginSDK)
 			{
 				SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX,new MsgBoxInfo(Localization.Get("text_225"), "确定要注销当前的账号登录吗？", ()=> {
-					LoginMgr.instance.Logout();
+					LoginManager.instance.Logout();
 					SendNotification(MsgEnums.MSG_RELOAD_GAME); 
 					Log("强登平台 退出登陆");
 				},()=> {
@@ -561,8 +561,8 @@ public class SaverSyncProxy : Proxy
 			}
 			else
 			{
-				LoginMgr.instance.OnBindOrTransfer += onBindOrTransferCallback;
-				if (!LoginMgr.instance.BindOrTransfer(sdk, LoginMgr.instance.loginSDK))
+				LoginManager.instance.OnBindOrTransfer += onBindOrTransferCallback;
+				if (!LoginManager.instance.BindOrTransfer(sdk, LoginMgr.instance.loginSDK))
 				{
 					onBindCallback(LoginInfoCode.ERR_SDKERR);
 				}
@@ -570,13 +570,13 @@ public class SaverSyncProxy : Proxy
 		}
 		else
 		{
-			if (!LoginMgr.instance.IsLogin())
+			if (!LoginManager.instance.IsLogin())
 			{
 				Log("非强登平台登录");
-				LoginMgr.instance.OnLogin += onLoginCallback;
+				LoginManager.instance.OnLogin += onLoginCallback;
 
 				m_inSignup = true;
-				if (!LoginMgr.instance.Login(sdk))
+				if (!LoginManager.instance.Login(sdk))
 				{
 					onLoginCallback(LoginInfoCode.ERR_SDKERR);
 				}
@@ -584,15 +584,15 @@ public class SaverSyncProxy : Proxy
 			}
 			else
 			{
-				if (LoginMgr.instance.GetLoginData().IsSDKauthed(sdk))
+				if (LoginManager.instance.GetLoginData().IsSDKauthed(sdk))
 				{
 					//切换账号
 					Log("非强登平台切换账号");
 					GameFacade.Instance.SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("text_672"), () =>
 					 {
 						 m_inSignup = true;
-						 LoginMgr.instance.OnSwitch += onLoginSwitchCallback;
-						 if (!LoginMgr.instance.Switch(sdk))
+						 LoginManager.instance.OnSwitch += onLoginSwitchCallback;
+						 if (!LoginManager.instance.Switch(sdk))
 						 {
 							 onLoginSwitchCallback(LoginInfoCode.ERR_SDKERR);
 						 }
@@ -605,8 +605,8 @@ public class SaverSyncProxy : Proxy
 				{
 					//绑定
 					Log("非强登平台绑定");
-					LoginMgr.instance.OnBind += onBindCallback;
-					if (!LoginMgr.instance.Bind(sdk))
+					LoginManager.instance.OnBind += onBindCallback;
+					if (!LoginManager.instance.Bind(sdk))
 					{
 						onBindCallback(LoginInfoCode.ERR_SDKERR);
 					}
@@ -628,13 +628,13 @@ public class SaverSyncProxy : Proxy
 		SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), "解绑手机号会解除该手机号与其[所有关联账号]的绑定，是否继续?", () =>
 		{
 			List<string> sdkTypeList = new List<string>();
-			foreach (var item in LoginMgr.instance.GetLoginData().AccountData.ProviderData)
+			foreach (var item in LoginManager.instance.GetLoginData().AccountData.ProviderData)
 			{
 				if (LoginMgr.isForceLoginPlatform)
 				{
 					if (LoginMgr.instance.loginSDK == LoginSDKEnum.YiJieLoginSDKInfo)
 					{
-						YiJieLoginSDKInfo yiJieLoginSDKInfo = LoginMgr.instance.GetSDKInfo(LoginSDKEnum.YiJieLoginSDKInfo) as YiJieLoginSDKInfo;
+						YiJieLoginSDKInfo yiJieLoginSDKInfo = LoginManager.instance.GetSDKInfo(LoginSDKEnum.YiJieLoginSDKInfo) as YiJieLoginSDKInfo;
 						string channelName = yiJieLoginSDKInfo.GetChannelName();
 						Debug.Log("YiJie Ptye:" + channelName);
 						if (item.Key == channelName)
@@ -644,7 +644,7 @@ public class SaverSyncProxy : Proxy
 					}
 					else
 					{
-						if (item.Key == LoginMgr.instance.GetSDKInfo(LoginMgr.instance.loginSDK).PTYPE)
+						if (item.Key == LoginManager.instance.GetSDKInfo(LoginMgr.instance.loginSDK).PTYPE)
 						{
 							continue;
 						}
@@ -681,7 +681,7 @@ public class SaverSyncProxy : Proxy
 
 		bool getAccountDone = false;
 		bool getAccountSucceed = true;
-		LoginMgr.LoginSDKDel getAccountCallback = (info, data) =>
+		LoginManager.LoginSDKDel getAccountCallback = (info, data) =>
 		{
 			if (info != LoginInfoCode.SUCCESS)
 			{
@@ -699,13 +699,13 @@ public class SaverSyncProxy : Proxy
 			}
 			getAccountDone = true;
 		};
-		LoginMgr.instance.OnGetAccount += getAccountCallback;
-		LoginMgr.instance.GetAccount(LoginMgr.instance.AccountID);
+		LoginManager.instance.OnGetAccount += getAccountCallback;
+		LoginManager.instance.GetAccount(LoginManager.instance.AccountID);
 		while (!getAccountDone)
 		{
 			yield return new WaitForEndOfFrame();
 		}
-		LoginMgr.instance.OnGetAccount -= getAccountCallback;
+		LoginManager.instance.OnGetAccount -= getAccountCallback;
 		if (!getAccountSucceed)
 		{
 			yield break;
@@ -744,16 +744,16 @@ public class SaverSyncProxy : Proxy
 		}
 
 		Debug.Log("开始解绑最后一个SDK");
-		LoginMgr.instance.OnUnbind = (info, data) =>
+		LoginManager.instance.OnUnbind = (info, data) =>
 		{
-			LoginMgr.instance.OnUnbind = null;
+			LoginManager.instance.OnUnbind = null;
 			if (info == LoginInfoCode.SUCCESS)
 			{
 				Log("unbind all succeed");
 				SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("login_04")));
 				if (!LoginMgr.isForceLoginPlatform)
 				{
-					LoginMgr.instance.Logout();
+					LoginManager.instance.Logout();
 					AccountMgr.Inst.SetSaveAccountId(string.Empty);
 					Debug.Log("非强登平台全部解绑 退出登陆");
 				}
@@ -769,7 +769,7 @@ public class SaverSyncProxy : Proxy
 			SendNotification(MsgEnums.MSG_OFF_CONNECTING_UI);
 			SendNotification(MsgEnums.MSG_UPDATE_ACCOUNT_INFO);
 		};
-		LoginMgr.instance.UnBind(lastEnum);
+		LoginManager.instance.UnBind(lastEnum);
 		yield return null;
 
 
@@ -781,7 +781,7 @@ public class SaverSyncProxy : Proxy
 
 		bool getAccountDone = false;
 		bool getAccountSucceed = true;
-		LoginMgr.LoginSDKDel getAccountCallback = (info, data) =>
+		LoginManager.LoginSDKDel getAccountCallback = (info, data) =>
 		{
 			if (info != LoginInfoCode.SUCCESS)
 			{
@@ -799,13 +799,13 @@ public class SaverSyncProxy : Proxy
 			}
 			getAccountDone = true;
 		};
-		LoginMgr.instance.OnGetAccount += getAccountCallback;
-		LoginMgr.instance.GetAccount(LoginMgr.instance.AccountID);
+		LoginManager.instance.OnGetAccount += getAccountCallback;
+		LoginManager.instance.GetAccount(LoginManager.instance.AccountID);
 		while (!getAccountDone)
 		{
 			yield return new WaitForEndOfFrame();
 		}
-		LoginMgr.instance.OnGetAccount -= getAccountCallback;
+		LoginManager.instance.OnGetAccount -= getAccountCallback;
 		if (!getAccountSucceed)
 		{
 			yield break;
@@ -814,7 +814,7 @@ public class SaverSyncProxy : Proxy
 		{
 			SendNotification(MsgEnums.MSG_ON_CONNECTING_UI);
 			List<string> otherSDK = ldata.GetAllAuthedSDKType();
-			string sdkType = LoginMgr.instance.GetSDKInfo(sdk).PTYPE.ToLower();
+			string sdkType = LoginManager.instance.GetSDKInfo(sdk).PTYPE.ToLower();
 			if (otherSDK.Contains(sdkType))
 			{
 				otherSDK.Remove(sdkType);
@@ -828,14 +828,14 @@ public class SaverSyncProxy : Proxy
 				otherSDKunbindInfo = unbindAllInfo;
 				if (otherSDKunbind)
 				{
-					LoginMgr.instance.OnUnbind = (info, data) =>
+					LoginManager.instance.OnUnbind = (info, data) =>
 					{
-						LoginMgr.instance.OnUnbind = null;
+						LoginManager.instance.OnUnbind = null;
 						if (info == LoginInfoCode.SUCCESS)
 						{
 							Log("unbind all succeed");
 							SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("login_04")));
-							LoginMgr.instance.Logout();
+							LoginManager.instance.Logout();
 							AccountMgr.Inst.SetSaveAccountId(string.Empty);
 							SendNotification(MsgEnums.MSG_OFF_CONNECTING_UI);
 							SendNotification(MsgEnums.MSG_UPDATE_ACCOUNT_INFO);
@@ -851,7 +851,7 @@ public class SaverSyncProxy : Proxy
 							SendNotification(MsgEnums.MSG_UPDATE_ACCOUNT_INFO);
 						}
 					};
-					LoginMgr.instance.UnBind(sdk);
+					LoginManager.instance.UnBind(sdk);
 				}
 				else
 				{
@@ -886,7 +886,7 @@ public class SaverSyncProxy : Proxy
 		// 强登平台直接登出重进
 		if (LoginMgr.isForceLoginPlatform)
 		{
-			LoginMgr.instance.Logout();
+			LoginManager.instance.Logout();
 			Debug.Log("clear saverSync");
 			AccountMgr.Inst.ClearSaverSyncData();
 			AccountMgr.Inst.SetProfileToken(string.Empty);
@@ -896,8 +896,8 @@ public class SaverSyncProxy : Proxy
 		else
 		{
 			// 非强登平台重新登录
-			LoginMgr.instance.OnLogin += onReloginCallback;
-			if (!LoginMgr.instance.Login(LoginMgr.instance.loginSDK))
+			LoginManager.instance.OnLogin += onReloginCallback;
+			if (!LoginManager.instance.Login(LoginMgr.instance.loginSDK))
 			{
 				onReloginCallback(LoginInfoCode.ERR_SDKERR, null);
 			}
@@ -911,7 +911,7 @@ public class SaverSyncProxy : Proxy
 	{
 
 		Clean();
-		LoginMgr.instance.Logout();
+		LoginManager.instance.Logout();
 		AccountMgr.Inst.SetSaveAccountId(string.Empty);
 		AccountMgr.Inst.SetProfileToken(string.Empty);
 		SendNotification(MsgEnums.MSG_START_NEW_GAME);
@@ -922,7 +922,7 @@ public class SaverSyncProxy : Proxy
 	private void onBindOrTransferCallback(string info, Hashtable data = null)
 	{
 		Log("BindOrTransfer callback:" + info);
-		LoginMgr.instance.OnBindOrTransfer -= onBindOrTransferCallback;
+		LoginManager.instance.OnBindOrTransfer -= onBindOrTransferCallback;
 		if (info == LoginInfoCode.SUCCESS)
 		{
 			if (data != null && data.ContainsKey("token"))
@@ -974,18 +974,18 @@ public class SaverSyncProxy : Proxy
 	#endregion
 
 	#region 
-	private void onLoginCallback(string info, Hashtable data)
+	private void onLoginCallback(string info, Hashtable data = null)
 	{
 
 		Log("登录回调");
-		LoginMgr.instance.OnLogin -= onLoginCallback;
+		LoginManager.instance.OnLogin -= onLoginCallback;
 		Log(info);
 		if (info == LoginInfoCode.SUCCESS)
 		{
 			Log("登陆成功");
-			if (LoginMgr.instance.IsLogin())
+			if (LoginManager.instance.IsLogin())
 			{
-				AccountMgr.Inst.SetSaveAccountId(LoginMgr.instance.AccountID);
+				AccountMgr.Inst.SetSaveAccountId(LoginManager.instance.AccountID);
 				AccountMgr.Inst.SetProfileToken(string.Empty);
 				FirstUpload();
 				SendNotification(MsgEnums.MSG_UPDATE_ACCOUNT_INFO);
@@ -1021,16 +1021,16 @@ public class SaverSyncProxy : Proxy
 
 	#region 切换账号 只有非强登平台才有切换账号
 
-	private void onLoginSwitchCallback(string info, Hashtable data)
+	private void onLoginSwitchCallback(string info, Hashtable data = null)
 	{
 		Debug.Log("切换账号");
 		m_inSignup = false;
-		LoginMgr.instance.OnSwitch -= onLoginSwitchCallback;
+		LoginManager.instance.OnSwitch -= onLoginSwitchCallback;
 		if (info == LoginInfoCode.SUCCESS)
 		{
 			m_saver.m_forceGetProfile = true;
 			Save();
-			AccountMgr.Inst.GetProfile(LoginMgr.instance.AccountID, GetProfileForceCallback);
+			AccountMgr.Inst.GetProfile(LoginManager.instance.AccountID, GetProfileForceCallback);
 		}
 		else
 		{
@@ -1057,7 +1057,7 @@ public class SaverSyncProxy : Proxy
 			{
 				m_saver.m_forceGetProfile = false;
 				Save();
-				AccountMgr.Inst.SetSaveAccountId(LoginMgr.instance.AccountID);
+				AccountMgr.Inst.SetSaveAccountId(LoginManager.instance.AccountID);
 				AccountMgr.Inst.SetProfileToken(string.Empty);
 				Log("远程无存档 开始新游戏");
 				SendNotification(MsgEnums.MSG_START_NEW_GAME);
@@ -1087,7 +1087,7 @@ public class SaverSyncProxy : Proxy
 				{
 					SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("login_09"), () =>
 					 {
-						 AccountMgr.Inst.GetProfile(LoginMgr.instance.AccountID, GetProfileForceCallback);
+						 AccountMgr.Inst.GetProfile(LoginManager.instance.AccountID, GetProfileForceCallback);
 					 }));
 				}
 			}
@@ -1102,7 +1102,7 @@ public class SaverSyncProxy : Proxy
 			{
 				m_saver.m_forceGetProfile = false;
 				Save();
-				AccountMgr.Inst.SetSaveAccountId(LoginMgr.instance.AccountID);
+				AccountMgr.Inst.SetSaveAccountId(LoginManager.instance.AccountID);
 				AccountMgr.Inst.SetProfileToken(string.Empty);
 				SendNotification(MsgEnums.MSG_START_NEW_GAME);
 			}
@@ -1113,7 +1113,7 @@ public class SaverSyncProxy : Proxy
 				string smsInfo;
 				if (AccountMgr.Inst.VerifySaveValid(save, out smsInfo))
 				{
-					AccountMgr.Inst.ApplySave(save, LoginMgr.instance.AccountID);
+					AccountMgr.Inst.ApplySave(save, LoginManager.instance.AccountID);
 					AccountMgr.Inst.SetProfileToken(string.Empty);
 					SendNotification(MsgEnums.MSG_RELOAD_GAME, null, "false");
 					Log("下载存档成功 重开游戏");
@@ -1150,7 +1150,7 @@ public class SaverSyncProxy : Proxy
 	private void onBindCallback(string info, Hashtable data = null)
 	{
 		Log("Bind callback:" + info);
-		LoginMgr.instance.OnBind -= onBindCallback;
+		LoginManager.instance.OnBind -= onBindCallback;
 		if (info == LoginInfoCode.SUCCESS)
 		{
 			Log("绑定成功");
@@ -1179,12 +1179,12 @@ public class SaverSyncProxy : Proxy
 
 	private void onUnbindCallback(string info, Hashtable data = null)
 	{
-		LoginMgr.instance.OnUnbind -= onUnbindCallback;
+		LoginManager.instance.OnUnbind -= onUnbindCallback;
 		Log("Unbind " + info);
 		if (info == LoginInfoCode.SUCCESS)
 		{
-			Debug.Log("unbind " + LoginMgr.instance.IsLogin());
-			if(LoginMgr.instance.IsLogin())
+			Debug.Log("unbind " + LoginManager.instance.IsLogin());
+			if(LoginManager.instance.IsLogin())
             {
 				SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), "解绑成功！"));
 			}
@@ -1216,12 +1216,12 @@ public class SaverSyncProxy : Proxy
 		{
 			bool currentFinish = false;
 			string currentinfo = string.Empty;
-			LoginMgr.instance.OnUnbind = (info, data) =>
+			LoginManager.instance.OnUnbind = (info, data) =>
 			{
 				currentinfo = info;
 				currentFinish = true;
 			};
-			LoginMgr.instance.UnBind(sdk);
+			LoginManager.instance.UnBind(sdk);
 			Debug.Log("解绑" + sdk);
 			while (!currentFinish)
 			{
@@ -1230,7 +1230,7 @@ public class SaverSyncProxy : Proxy
 			if (currentinfo == LoginInfoCode.SUCCESS)
 			{
 				Debug.Log("解绑" + sdk + "成功");
-				LoginMgr.instance.OnUnbind = null;
+				LoginManager.instance.OnUnbind = null;
 			}
 			else
 			{
@@ -1247,18 +1247,18 @@ public class SaverSyncProxy : Proxy
 	#region 本地账号登陆
 	private void Transfer(string token)
 	{
-		LoginMgr.instance.OnTransfer += onTranferCallback;
-		LoginMgr.instance.Transfer(token);
+		LoginManager.instance.OnTransfer += onTranferCallback;
+		LoginManager.instance.Transfer(token);
 	}
 
 	private void onTranferCallback(string info, Hashtable data = null)
 	{
-		LoginMgr.instance.OnTransfer -= onTranferCallback;
+		LoginManager.instance.OnTransfer -= onTranferCallback;
 		if (info == LoginInfoCode.SUCCESS)
 		{
 			Log("Transfer成功,重新载入游戏");
 			SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("login_07")));
-			LoginMgr.instance.Logout(false);
+			LoginManager.instance.Logout(false);
 			AccountMgr.Inst.ClearSave();
 			AccountMgr.Inst.SetProfileToken(string.Empty);
 			SendNotification(MsgEnums.MSG_RELOAD_GAME);
@@ -1281,11 +1281,11 @@ public class SaverSyncProxy : Proxy
 	#region 重连
 	private void onReloginCallback(string info, Hashtable data)
 	{
-		LoginMgr.instance.OnLogin -= onReloginCallback;
+		LoginManager.instance.OnLogin -= onReloginCallback;
 		Log("relogin :" + info);
 		if (info == LoginInfoCode.SUCCESS)
 		{
-			AccountMgr.Inst.GetProfile(LoginMgr.instance.AccountID, (succeed, getprofileInfo, profile, errorDetail) =>
+			AccountMgr.Inst.GetProfile(LoginManager.instance.AccountID, (succeed, getprofileInfo, profile, errorDetail) =>
 			{
 				if (succeed)
 				{
@@ -1295,7 +1295,7 @@ public class SaverSyncProxy : Proxy
 						Clean();
 						Save();
 						AccountMgr.Inst.SetProfileToken(string.Empty);
-						AccountMgr.Inst.SetSaveAccountId(LoginMgr.instance.AccountID);
+						AccountMgr.Inst.SetSaveAccountId(LoginManager.instance.AccountID);
 						AccountMgr.Inst.ClearSave();
 						SendNotification(MsgEnums.MSG_RELOAD_GAME);
 					}
@@ -1304,14 +1304,14 @@ public class SaverSyncProxy : Proxy
 						Clean();
 						Save();
 						AccountMgr.Inst.SetProfileToken(string.Empty);
-						AccountMgr.Inst.SetSaveAccountId(LoginMgr.instance.AccountID);
+						AccountMgr.Inst.SetSaveAccountId(LoginManager.instance.AccountID);
 						SendNotification(MsgEnums.MSG_APPLY_DOWNLOAD_SAVE, null, profile.S3_Uni_URL);
 					}
 				}
 				else
 				{
 					Log("获取存档失败");
-					LoginMgr.instance.Logout();
+					LoginManager.instance.Logout();
 					string smsInfo = null;
 					if (getErrorInfo(getprofileInfo, errorDetail, out smsInfo))
 					{

@@ -38,7 +38,7 @@ public class DownloadSaverCmd : SimpleCommand {
   	if (m_forceDownloadSaver) used = false;
     if(!string.IsNullOrEmpty(error)){
         SendNotification("11-45");
-        if(error == "error: code notfound" || error == "error: invalid code"){
+        if(error == "error: code not found" || error == "error: invalid code"){
           SendNotification("20-04", null, Localization.Get("text_660"));
         }else{
           SendNotification("20-04", null, Localization.Get("text_621"));

@@ -15,7 +15,7 @@ public class CreatePlayerAvatarCmd : SimpleCommand {
     DoctorVO doctorVO = GameUtils.CreateRandomDoctor(GameUtils.GetRandomValue(new int[] { 4, 3, 3 }));
     doctorVO.m_firstName = string.Empty;
     doctorVO.m_lastName = notification.Type;
-    doctorVO.m_comeFrom = DoctorComeFromFlag.Download;
+    doctorVO.m_comeFrom = (int)DoctorVO.COMEFROM.AVATAR;
     doctorVO.m_comeFromID = string.Empty;
 
     pxDoctor.AddIdleDoctor(doctorVO, null, true, true);

@@ -24,7 +24,7 @@ public class DispatchDoctorCmd : SimpleCommand {
         SickroomVO sickroom = pxSickroom.GetSickroomById(m_sickroomId);
         SickVO sick = pxSick.GetSickById(sickroom.m_sickName);
         DoctorVO doctor = pxDoctor.GetDoctorById(sickroomStatus.m_doctor);
-        doctor.m_workingStatues = WorkingStatues.Idle;
+        doctor.m_workingStatues = DoctorStates.Idle;
         sickroomStatus.m_doctor = string.Empty;
         sickroomStatus.m_misdiagnosisRate = sick.m_misdiagnosisRate;
         SendNotification("06-09", null, sickroomStatus.m_id);
@@ -42,7 +42,7 @@ public class DispatchDoctorCmd : SimpleCommand {
 
     // Confirm if the doctor is a mutli-task doctor
     DoctorVO touchedDoctor = pxDoctor.GetDoctorById(m_doctorId);
-    if (touchedDoctor.m_workingStatues == WorkingStatues.Working) { //==2
+    if (touchedDoctor.m_workingStatues == DoctorStates.Office) { //==2
       string otherRoom = pxSickroom.GetSickroomWithDoctor(m_doctorId);
       SickroomVO otherSickroom = pxSickroom.GetSickroomById(otherRoom);
       SendNotification("11-17", new MsgBoxInfo(
@@ -99,17 +99,17 @@ public class DispatchDoctorCmd : SimpleCommand {
     // Make sure this room doctor is idle
     if (!string.IsNullOrEmpty(sickroomStatus.m_doctor)) {
       DoctorVO doctor = pxDoctor.GetDoctorById(sickroomStatus.m_doctor);
-      doctor.m_workingStatues = WorkingStatues.Idle;
+      doctor.m_workingStatues = DoctorStates.Idle;
       sickroomStatus.m_doctor = string.Empty;
       sickroomStatus.m_misdiagnosisRate = sick.m_misdiagnosisRate;
     }
 
     DoctorVO touchedDoctor = pxDoctor.GetDoctorById(m_doctorId);
-    if (touchedDoctor.m_workingStatues == WorkingStatues.Working) { //==2
+    if (touchedDoctor.m_workingStatues == DoctorStates.Office) { //==2
       string otherRoom = pxSickroom.GetSickroomWithDoctor(m_doctorId);
       SickroomStatusVO otherStatus = pxSickroom.GetSickroomStatusById(otherRoom);
       DoctorVO doctor = touchedDoctor;
-      doctor.m_workingStatues = WorkingStatues.Idle;
+      doctor.m_workingStatues = DoctorStates.Idle;
       otherStatus.m_doctor = string.Empty;
       otherStatus.m_misdiagnosisRate = pxSick.GetSickById(pxSickroom.GetSickroomById(otherRoom).m_sickName).m_misdiagnosisRate;
       SendNotification("06-09", null, otherRoom);
@@ -117,7 +117,7 @@ public class DispatchDoctorCmd : SimpleCommand {
 
     // Set this room doctor
     DoctorVO touched = pxDoctor.GetDoctorById(m_doctorId);
-    touched.m_workingStatues = WorkingStatues.Working;
+    touched.m_workingStatues = DoctorStates.Office;
     sickroomStatus.m_doctor = m_doctorId;
     DoctorVO doc = pxDoctor.GetDoctorById(m_doctorId);
     if (!doc.m_sickExp.ContainsKey(sickroom.m_sickName))

@@ -109,7 +109,7 @@ public class DoSecretaryAffairCmd : SimpleCommand {
       if (sv.m_affairParam < 10) {
         foreach (string sickroomId in pxSickroom.UNLOCKED_SICKROOMS) {
           SickroomStatusVO sickroomStatus = pxSickroom.GetSickroomStatusById(sickroomId);
-          if (sickroomStatus.m_status == SickroomStatusFlag.Full || sickroomStatus.m_status == SickroomStatusFlag.Ready)
+          if (sickroomStatus.m_status == SickroomStatusVO.HARVEST || sickroomStatus.m_status == SickroomStatusVO.WORKING)
             pxSickroom.HarvestSickroom(sickroomId);
         }
       }

@@ -1,0 +1,5 @@
+// How a channel takes in-app payments (ChannelConfigVO.PaymentType).
+public enum PaymentType
+{
+    GooglePlay
+}

@@ -1,0 +1,58 @@
+using System.Collections.Generic;
+using System.Xml;
+using System.Xml.Schema;
+using System.Xml.Serialization;
+
+namespace HospitalMap
+{
+    // A Dictionary that XmlSerializer can write into the save: <item><key>..</key><value>..</value></item> per entry.
+    public class SerializableDictionary<TKey, TValue> : Dictionary<TKey, TValue>, IXmlSerializable
+    {
+        public XmlSchema GetSchema()
+        {
+            return null;
+        }
+
+        public void ReadXml(XmlReader reader)
+        {
+            XmlSerializer keySerializer = new XmlSerializer(typeof(TKey));
+            XmlSerializer valueSerializer = new XmlSerializer(typeof(TValue));
+            bool isEmpty = reader.IsEmptyElement;
+            reader.Read();
+            if (isEmpty)
+                return;
+            reader.MoveToContent();
+            while (reader.NodeType != XmlNodeType.EndElement)
+            {
+                reader.ReadStartElement("item");
+                reader.ReadStartElement("key");
+                TKey key = (TKey)keySerializer.Deserialize(reader);
+                reader.ReadEndElement();
+                reader.ReadStartElement("value");
+                TValue value = (TValue)valueSerializer.Deserialize(reader);
+                reader.ReadEndElement();
+                reader.ReadEndElement();
+                reader.MoveToContent();
+                Add(key, value);
+            }
+            reader.ReadEndElement();
+        }
+
+        public void WriteXml(XmlWriter writer)
+        {
+            XmlSerializer keySerializer = new XmlSerializer(typeof(TKey));
+            XmlSerializer valueSerializer = new XmlSerializer(typeof(TValue));
+            foreach (KeyValuePair<TKey, TValue> kv in this)
+            {
+                writer.WriteStartElement("item");
+                writer.WriteStartElement("key");
+                keySerializer.Serialize(writer, kv.Key);
+                writer.WriteEndElement();
+                writer.WriteStartElement("value");
+                valueSerializer.Serialize(writer, kv.Value);
+                writer.WriteEndElement();
+                writer.WriteEndElement();
+            }
+        }
+    }
+}

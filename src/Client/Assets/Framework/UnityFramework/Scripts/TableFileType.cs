@@ -1,0 +1,8 @@
+namespace TableReader
+{
+    // The text formats LoadTable reads.
+    public enum TableFileType
+    {
+        Csv
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>How a share request ended.</summary>
+public enum SocialResponseState
+{
+	Success,
+	Fail,
+	Cancel,
+}

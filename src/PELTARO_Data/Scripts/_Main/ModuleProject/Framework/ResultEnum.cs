@@ -1,0 +1,9 @@
+namespace PELTARO
+{
+    /// <summary>Result an SDK reports to its manager's callbacks.</summary>
+    public enum ResultEnum
+    {
+        Ok,
+        Failed,
+    }
+}

@@ -1,0 +1,19 @@
+// Stand-in for Unity's Input: the device lies still in landscape; a key press comes from the host or a test (PressKey).
+namespace UnityEngine
+{
+	public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
+
+	public enum KeyCode { None = 0, Escape = 27, F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12 }
+
+	public static class Input
+	{
+		static KeyCode s_key;
+		static int s_keyFrame = -1;
+
+		public static DeviceOrientation deviceOrientation { get; set; } = DeviceOrientation.LandscapeLeft;
+		/// <summary>Not a Unity API: the key goes down and up during the next frame (host's `back`, tests).</summary>
+		public static void PressKey(KeyCode key) { s_key = key; s_keyFrame = Player.frameCount + 1; }
+		public static bool GetKeyDown(KeyCode key) { return key == s_key && Player.frameCount == s_keyFrame; }
+		public static bool GetKeyUp(KeyCode key) { return GetKeyDown(key); }
+	}
+}
