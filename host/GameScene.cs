@@ -40,6 +40,7 @@ namespace Host
 			map.SetActive(true);
 			GameObject root = Inactive("GameFacade");
 			new GameObject("KTPlay").AddComponent<KTPlay>();
+			new GameObject("OfferWallMgr").AddComponent<OfferWallMgr>();
 
 			uiCamera.AddComponent<Camera>(); uiCamera.AddComponent<UICamera>();
 			Camera hc = hospitalCamera.AddComponent<Camera>(); hospitalCamera.AddComponent<UICamera>();
