@@ -10,9 +10,12 @@ namespace Host
 	{
 		/// <summary>Starts the game on a device whose data folder is dataPath; returns the GameFacade.</summary>
 		public static GameFacade Start(string dataPath) {
+			if (GameFacade.Instance != null) GameFacade.Instance.DestroyGame();     // a new process: nothing stays registered
 			Player.Reset(dataPath);
 			Servers.InstallAll(dataPath);
 			RunInitializers(RuntimeInitializeLoadType.BeforeSceneLoad);
+			// the sign-in scene is not built here yet: reloading the game (TimeManagerMediator) goes straight back to it
+			Player.SceneBuilders["LoadingScene"] = () => Build();
 			GameFacade facade = Build();
 			RunInitializers(RuntimeInitializeLoadType.AfterSceneLoad);
 			Player.Step();
@@ -29,23 +32,42 @@ namespace Host
 
 		/// <summary>The scene as Unity loads it: every object's fields are set before any Awake runs.</summary>
 		static GameFacade Build() {
+			const float pixel = 2f / 720f;     // the UI and the map are laid out in pixels of a 720-high screen
 			GameObject uiRoot = new GameObject("UI Root");
+			uiRoot.transform.localScale = Vector3.one * pixel;
 			GameObject uiCamera = Inactive("Camera");
 			uiCamera.transform.SetParent(uiRoot.transform, false);
-			GameObject hospitalCamera = Inactive("HospitalCamera");
-			GameObject eastworldCamera = Inactive("EastWorldCamera");
 			GameObject hospital = Inactive("HospitalScene");
-			GameObject map = Inactive("Map");
-			map.transform.SetParent(hospital.transform, false);
-			map.SetActive(true);
+			hospital.transform.localScale = Vector3.one * pixel;
+			GameObject hospitalCamera = Child(hospital, "HospitalCamera");
+			hospitalCamera.tag = "MainCamera";
+			GameObject leftTop = Child(hospitalCamera, "LeftTop"), rightBottom = Child(hospitalCamera, "RightBottom");
+			leftTop.transform.localPosition = new Vector3(-Screen.width / 2f, Screen.height / 2f);
+			rightBottom.transform.localPosition = new Vector3(Screen.width / 2f, -Screen.height / 2f);
+			GameObject map = Child(hospital, "Map");
+			GameObject eastworldCamera = Inactive("EastWorldCamera");
+			GameObject gestures = Inactive("GestureMgr");
 			GameObject root = Inactive("GameFacade");
 			new GameObject("KTPlay").AddComponent<KTPlay>();
 			new GameObject("OfferWallMgr").AddComponent<OfferWallMgr>();
 
 			uiCamera.AddComponent<Camera>(); uiCamera.AddComponent<UICamera>();
 			Camera hc = hospitalCamera.AddComponent<Camera>(); hospitalCamera.AddComponent<UICamera>();
+			ObjectActiveController oac = hospitalCamera.AddComponent<ObjectActiveController>();
+			oac.m_leftTop = leftTop.transform;
+			oac.m_rightBottom = rightBottom.transform;
 			eastworldCamera.AddComponent<Camera>(); eastworldCamera.AddComponent<UICamera>();
-			map.AddComponent<TileMap>();
+			HospitalScene scene = hospital.AddComponent<HospitalScene>();
+			scene.m_camera = hc;
+			scene.m_map = map.AddComponent<TileMap>();
+			scene.m_minScale = 0.6f;
+			scene.m_maxScale = 3f;
+			scene.m_liteScale = 2f;
+			GestureMgr gm = gestures.AddComponent<GestureMgr>();
+			gm.m_dragReco = gestures.AddComponent<DragRecognizer>();
+			gm.m_tapReco = gestures.AddComponent<TapRecognizer>();
+			gm.m_pinchReco = gestures.AddComponent<PinchRecognizer>();
+			gm.m_swipeReco = gestures.AddComponent<SwipeRecognizer>();
 
 			GameFacade facade = root.AddComponent<GameFacade>();
 			facade.m_uiCamera = uiCamera.GetComponent<Camera>();
@@ -54,8 +76,14 @@ namespace Host
 			facade.m_hospitalScene = hospital;
 			facade.m_uiObjects = new GameObject[0];
 
-			foreach (GameObject go in new[] { uiCamera, hospitalCamera, eastworldCamera, hospital, root }) go.SetActive(true);
+			foreach (GameObject go in new[] { uiCamera, eastworldCamera, gestures, root }) go.SetActive(true);
 			return facade;
+		}
+
+		static GameObject Child(GameObject parent, string name) {
+			GameObject go = new GameObject(name);
+			go.transform.SetParent(parent.transform, false);
+			return go;
 		}
 
 		static GameObject Inactive(string name) {

@@ -20,3 +20,4 @@ namespace RektTransform { }
 namespace SimpleJSON { }
 namespace Spine.Unity { }
 namespace Parse { }
+namespace HedgehogTeam.EasyTouch { }

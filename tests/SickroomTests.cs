@@ -41,6 +41,11 @@ public class SickroomTests : GameTest
 		return doctor;
 	}
 
+	/// <summary>Taps every coin and butter drop on the map, as the player picks up a harvest (HarvestIncomeCmd drops it).</summary>
+	static void TapDrops() {
+		foreach (DropItem drop in UnityEngine.Object.FindObjectsOfType<DropItem>()) UICamera.Tap(drop.gameObject);
+	}
+
 	/// <summary>Sickroom1 worked past its optimal time: ready to harvest.</summary>
 	void HarvestRoom() {
 		WorkingRoom();
@@ -148,6 +153,7 @@ public class SickroomTests : GameTest
 	public void InstantFinishesWithoutGemsOfferTheShopAndChangeNothing() {
 		var boxes = Watch("11-17");
 		var short_ = Watch("01-12");
+		Game.SendNotification("07-02", new[] { new RewardVO(RewardType.UNLOCK_MAP_REGION, 2) });  // a mission's reward opens Sickroom3's region
 		SetGems(0);
 		Sickrooms.ChangeSickroomStatus("Sickroom2", SickroomStatusVO.CONSTRUCTING);
 		WorkingRoom();
@@ -205,7 +211,8 @@ public class SickroomTests : GameTest
 	}
 
 	[Fact]
-	public void HarvestingIncomePaysTheRoomsCoinsAndResearchPoints() {
+	public void HarvestingIncomeDropsTheRoomsCoinsAndResearchPointsThatATapPays() {
+		var drops = Watch("06-10");
 		HarvestRoom();
 		SickroomStatusVO status = Status();
 		double coins = Profile.m_coin;
@@ -213,14 +220,20 @@ public class SickroomTests : GameTest
 		float coin = status.m_unharvestCoin, butter = status.m_unharvestButter;
 
 		Game.SendNotification("06-05", 0, ROOM);        // no patient harvested: nothing to collect
-		Assert.Equal(coins, Profile.m_coin);
+		Assert.Empty(drops);
 		Assert.Equal(coin, status.m_unharvestCoin);
 
 		Game.SendNotification("06-05", status.m_unharvestSickman, ROOM);
-		Assert.Equal(coins + coin, Profile.m_coin);
-		Assert.Equal(points + butter, Profile.m_researchPoint);
+		DropInfo drop = (DropInfo)Assert.Single(drops).Body;     // the income falls on the map by the room
+		Assert.Equal((coin, butter), (drop._coin, drop._butter));
 		Assert.Equal(0, status.m_unharvestCoin);
 		Assert.Equal(0, status.m_unharvestButter);
+		Assert.Equal(coins, Profile.m_coin);
+
+		TapDrops();
+		Assert.Equal(coins + coin, Profile.m_coin);
+		Assert.Equal(points + butter, Profile.m_researchPoint);
+		Assert.Empty(UnityEngine.Object.FindObjectsOfType<DropItem>());
 		Assert.Empty(Errors);
 	}
 
@@ -237,6 +250,7 @@ public class SickroomTests : GameTest
 		Assert.Equal(SickroomStatusVO.WORKING, status.m_status);
 		Assert.Equal(0, status.m_unharvestSickman);
 		Assert.Equal(finished + patients, status.m_sickmanFinish);
+		TapDrops();
 		Assert.Equal(coins, Profile.m_coin);
 
 		Sickrooms.ChangeSickroomStatus("Sickroom2", SickroomStatusVO.UNHARVEST);    // construction done, waiting for a tap
@@ -272,6 +286,7 @@ public class SickroomTests : GameTest
 		Assert.Equal(0, Profile.m_gem);
 		Assert.Equal(SickroomStatusVO.WORKING, Status().m_status);
 		Assert.Equal(0, Status().m_unharvestSickman);
+		TapDrops();
 		Assert.Equal(coins, Profile.m_coin);
 		Assert.Empty(Errors);
 	}
@@ -308,6 +323,7 @@ public class SickroomTests : GameTest
 		double coins = Profile.m_coin;
 		Sickrooms.UpdateTime(ROOM, Sickrooms.GetTheoryWorkingTime(ROOM) + Sickrooms.GetPerPatientMaxTherapyTime(ROOM));
 		Assert.Equal(SickroomStatusVO.WORKING, Status().m_status);      // harvested as it filled
+		TapDrops();
 		Assert.True(Profile.m_coin > coins);
 		Assert.Empty(boxes);
 
@@ -316,6 +332,53 @@ public class SickroomTests : GameTest
 		Game.SendNotification("06-04", null, ROOM);
 		Assert.Equal(new[] { Localization.Get("text_194-1"), Localization.Get("text_202") }, boxes.Select(n => (n.Body as MsgBoxInfo).m_info));
 		Assert.Equal(affair.m_price._value, Profile.m_gem);
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void TheSecretarysNapRunsTheRoomsAndTimersOnByItsLengthForATicketOrGems() {
+		var elapsed = Watch("01-06");             // the clock's seconds, and the nap's hour
+		SecretaryVO nap = Proxy<SecretaryProxy>("proxy_secretary").SECRETARY_AFFAIR_LIST[0];    // 1 hour: a short-sleep ticket or gems
+		Assert.Equal(0, nap.m_affair);
+		Profile.m_shortSleepTicket = 1;
+		SetGems(nap.m_price._value);
+		WorkingRoom();
+		RecruitStatusVO recruit = Proxy<RecruitProxy>("proxy_recruit").RECRUIT_STATUS;
+		MissionStatusVO missions = Proxy<SaveDataProxy>("proxy_save_data").m_allSavedata.m_missionStatus;
+		DoctorVO doctor = Proxy<DoctorProxy>("proxy_doctor").DOCTOR_LIST[0];
+		double beggar = Profile.m_beggarAppearTime, joke = Profile.m_lastShowSickJokeTime, hiring = recruit.m_recruitStartTime;
+		double urgency = missions.m_nextUrgencyMissionTime, training = doctor.m_lastTrainingTime;
+		float autoHarvest = Profile.m_autoHavestTime;
+		IEnumerable<INotification> shifts = elapsed.Where(n => (float)n.Body == nap.m_affairParam);
+
+		Game.SendNotification("04-02", nap);        // BossRoomMediator's nap: the secretary's animation, then the nap
+		Assert.Equal(Profile.m_time, Proxy<BridgeProxy>("proxy_bridge").LAST_SLEEP_TIME);
+		Assert.Empty(shifts);
+		UnityEngine.Player.Run(1.2f);                           // TimeManagerMediator runs the delayed nap after 1 s
+
+		Assert.Equal(nap.m_affairParam, (float)Assert.Single(shifts).Body);     // every sickroom runs on by the hour
+		Assert.Equal(SickroomStatusVO.HARVEST, Status().m_status);
+		Assert.Equal(0, Profile.m_shortSleepTicket);
+		Assert.Equal(nap.m_price._value, Profile.m_gem);
+		Assert.Equal(beggar - nap.m_affairParam, Profile.m_beggarAppearTime);
+		Assert.Equal(joke - nap.m_affairParam, Profile.m_lastShowSickJokeTime);
+		Assert.Equal(hiring - nap.m_affairParam, recruit.m_recruitStartTime);
+		Assert.Equal(urgency - nap.m_affairParam, missions.m_nextUrgencyMissionTime);
+		Assert.Equal(training - nap.m_affairParam, doctor.m_lastTrainingTime);
+		Assert.Equal(autoHarvest - nap.m_affairParam, Profile.m_autoHavestTime);
+		Assert.Equal(nap.m_affairParam, Profile.m_todaySleepDuration);
+		var drops = Watch("06-10");
+		Assert.True(Status().m_unharvestCoin > 0);
+		double coins = Profile.m_coin + Status().m_unharvestCoin;
+		Game.SendNotification("02-01", "harvest", ROOM);    // just after a nap the harvest is paid at once, not dropped
+		Assert.Empty(drops);
+		Assert.Equal(coins, Profile.m_coin);
+
+		Game.SendNotification("04-02", nap);        // no ticket left: the gems pay
+		UnityEngine.Player.Run(1.2f);
+		Assert.Equal(2, shifts.Count());
+		Assert.Equal(0, Profile.m_gem);
+		Assert.Equal(2 * nap.m_affairParam, Profile.m_todaySleepDuration);
 		Assert.Empty(Errors);
 	}
 

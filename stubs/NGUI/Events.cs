@@ -42,6 +42,7 @@ public class UIButton : MonoBehaviour
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 
 	public bool isEnabled { get { return enabled; } set { enabled = value; } }
+	public string normalSprite { get; set; }
 
 	protected void OnClick() {
 		if (current != null || !isEnabled) return;
@@ -54,6 +55,9 @@ public class UIEventTrigger : MonoBehaviour
 {
 	public static UIEventTrigger current;
 	public List<EventDelegate> onClick = new List<EventDelegate>();
+	public List<EventDelegate> onPress = new List<EventDelegate>();
+	public List<EventDelegate> onRelease = new List<EventDelegate>();
+	public List<EventDelegate> onDragStart = new List<EventDelegate>();
 
 	void OnClick() {
 		if (current != null || !isActiveAndEnabled) return;
@@ -63,13 +67,17 @@ public class UIEventTrigger : MonoBehaviour
 }
 
 /// <summary>NGUI's event camera. Tap (not an NGUI API: the touch screen of host/ and tests) sends OnClick to an object,
-/// unless the UICamera above it is disabled (the game blocks input that way).</summary>
+/// unless the UICamera above it is disabled (the game blocks input that way); while it does, a finger lies on the
+/// screen where the object is seen (by its UI camera, or else the main camera).</summary>
 public class UICamera : MonoBehaviour
 {
 	public static void Tap(GameObject go) {
 		if (go == null || !go.activeInHierarchy) return;
 		UICamera cam = go.GetComponentInParent<UICamera>();
 		if (cam != null && !cam.enabled) return;
-		go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+		Camera seen = cam != null ? cam.GetComponent<Camera>() : Camera.main;
+		Input.SetTouch(seen != null ? (Vector2)seen.WorldToScreenPoint(go.transform.position) : Vector2.zero);
+		try { go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver); }
+		finally { Input.SetTouch(null); }
 	}
 }

@@ -60,6 +60,8 @@ public abstract class UITweener : MonoBehaviour
 
 	protected abstract void OnUpdate(float factor, bool isFinished);
 
+	public void AddOnFinished(EventDelegate del) { onFinished.Add(del); }
+
 	public void PlayForward() { Play(true); }
 	public void PlayReverse() { Play(false); }
 	public void Play(bool forward) {
@@ -123,6 +125,22 @@ public class TweenPosition : UITweener
 		TweenPosition comp = Begin<TweenPosition>(go, duration);
 		comp.from = comp.value;
 		comp.to = pos;
+		if (duration <= 0f) { comp.Sample(1f, true); comp.enabled = false; }
+		return comp;
+	}
+}
+
+public class TweenRotation : UITweener
+{
+	public Vector3 from;
+	public Vector3 to;
+
+	protected override void OnUpdate(float factor, bool isFinished) { transform.localRotation = Quaternion.Euler(from + (to - from) * factor); }
+
+	public static TweenRotation Begin(GameObject go, float duration, Quaternion rot) {
+		TweenRotation comp = Begin<TweenRotation>(go, duration);
+		comp.from = go.transform.localEulerAngles;
+		comp.to = rot.eulerAngles;
 		if (duration <= 0f) { comp.Sample(1f, true); comp.enabled = false; }
 		return comp;
 	}

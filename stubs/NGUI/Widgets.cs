@@ -23,6 +23,9 @@ public class UIWidget : UIRect
 	public int depth { get { return mDepth; } set { mDepth = value; } }
 	public virtual Material material { get; set; }
 	public virtual void MakePixelPerfect() { }
+	/// <summary>Nothing is laid out, so anchors have nothing to update.</summary>
+	public void UpdateAnchors() { }
+	public void ResetAndUpdateAnchors() { }
 	public virtual void MarkAsChanged() { }
 }
 
@@ -31,6 +34,8 @@ public class UILabel : UIWidget
 	[SerializeField] string mText = "";
 	public string text { get { return mText; } set { mText = value ?? ""; } }
 	public UIFont bitmapFont { get; set; }
+	public enum Overflow { ShrinkContent, ClampContent, ResizeFreely, ResizeHeight }
+	public Overflow overflowMethod { get; set; }
 }
 
 public class UIToggle : MonoBehaviour
@@ -43,6 +48,8 @@ public class UIProgressBar : MonoBehaviour
 	float mValue = 1f;
 	public float value { get { return mValue; } set { mValue = Mathf.Clamp01(value); } }
 }
+
+public class UISlider : UIProgressBar { }
 
 public static class NGUIText
 {
@@ -77,9 +84,16 @@ public class UISprite : UIWidget
 {
 	[SerializeField] string mSpriteName;
 	public string spriteName { get { return mSpriteName; } set { mSpriteName = value; } }
+	public UIAtlas atlas { get; set; }
 }
 
-public class UI2DSprite : UIWidget { }
+/// <summary>A sprite atlas (art).</summary>
+public class UIAtlas : MonoBehaviour { }
+
+public class UI2DSprite : UIWidget
+{
+	public Sprite sprite2D { get; set; }
+}
 
 public class UITexture : UIWidget
 {

@@ -51,6 +51,7 @@ namespace UnityEngine
 		public static ApplicationSandboxType sandboxType { get { return ApplicationSandboxType.Unknown; } }
 		/// <summary>The device is offline unless a test says otherwise.</summary>
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.NotReachable;
+		public static int targetFrameRate { get; set; } = -1;
 		public static void Quit() { Player.QuitRequested = true; }
 		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
 

@@ -106,6 +106,14 @@ namespace UnityEngine
 	}
 
 	/// <summary>A plane through a point: normal and distance from the origin.</summary>
+	/// <summary>An affine transform: three axis columns and a translation.</summary>
+	public struct Matrix4x4
+	{
+		readonly Vector3 m_x, m_y, m_z, m_t;
+		public Matrix4x4(Vector3 x, Vector3 y, Vector3 z, Vector3 t) { m_x = x; m_y = y; m_z = z; m_t = t; }
+		public Vector3 MultiplyPoint(Vector3 p) { return m_x * p.x + m_y * p.y + m_z * p.z + m_t; }
+	}
+
 	public struct Plane
 	{
 		public Vector3 normal { get; set; }

@@ -34,6 +34,7 @@ namespace UnityEngine
 			foreach (GameObject go in s_roots.ToArray()) DestroyNow(go);
 			s_roots.Clear(); s_coroutines.Clear(); s_invokes.Clear(); s_destroyQueue.Clear(); s_sceneLoads.Clear();
 			time = 0f; deltaTime = 0f; frameCount = 0; QuitRequested = false;
+			Input.Reset();
 			Application.SetDataPath(dataPath);
 		}
 
@@ -86,10 +87,15 @@ namespace UnityEngine
 		internal static void RemoveRoot(GameObject go) { s_roots.Remove(go); }
 		internal static IEnumerable<GameObject> Roots() { return s_roots.Where(g => !g.m_destroyed).ToArray(); }
 		internal static IEnumerable<GameObject> SceneObjects() { return Roots().SelectMany(Tree); }
-		internal static IEnumerable<GameObject> Tree(GameObject root) {
-			yield return root;
-			foreach (Transform c in root.transform.m_children.ToArray())
-				foreach (GameObject g in Tree(c.gameObject)) yield return g;
+		internal static IEnumerable<GameObject> Tree(GameObject root) {     // depth first, parents before children
+			var stack = new Stack<GameObject>();
+			stack.Push(root);
+			while (stack.Count > 0) {
+				GameObject go = stack.Pop();
+				yield return go;
+				List<Transform> children = go.transform.m_children;
+				for (int i = children.Count - 1; i >= 0; i--) stack.Push(children[i].gameObject);
+			}
 		}
 		static MonoBehaviour[] Live() { return SceneObjects().SelectMany(g => g.m_components.OfType<MonoBehaviour>()).ToArray(); }
 

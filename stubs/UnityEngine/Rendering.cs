@@ -34,7 +34,22 @@ namespace UnityEngine
 		public virtual int width { get; set; } = 4;
 		public virtual int height { get; set; } = 4;
 	}
-	public class Texture2D : Texture { }
+	public enum TextureFormat { RGB24 = 3, ARGB32 = 5 }
+
+	/// <summary>Nothing is rendered, so a texture read from the screen stays blank.</summary>
+	public class Texture2D : Texture
+	{
+		public Texture2D() { }
+		public Texture2D(int width, int height, TextureFormat format, bool mipChain) { this.width = width; this.height = height; }
+		public void ReadPixels(Rect source, int destX, int destY) { }
+		public void Apply() { }
+	}
+
+	public class RenderTexture : Texture
+	{
+		public static RenderTexture active { get; set; }
+		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
+	}
 	public class Sprite : Object { }
 	public class Shader : Object { }
 
@@ -47,6 +62,7 @@ namespace UnityEngine
 		public void SetTextureOffset(string property, Vector2 offset) { m_values[property + "_ST_offset"] = offset; }
 		public Vector2 GetTextureScale(string property) { return m_values.TryGetValue(property + "_ST_scale", out object v) ? (Vector2)v : Vector2.one; }
 		public void SetFloat(string property, float value) { m_values[property] = value; }
+		public void SetTexture(string property, Texture value) { m_values[property] = value; }
 		public float GetFloat(string property) { return m_values.TryGetValue(property, out object v) ? (float)v : 0f; }
 		public void SetVector(string property, Vector4 value) { m_values[property] = value; }
 	}
@@ -69,6 +85,15 @@ namespace UnityEngine
 
 	public enum AnimatorCullingMode { AlwaysAnimate, CullUpdateTransforms, CullCompletely }
 	public class RuntimeAnimatorController : Object { }
+
+	/// <summary>A tween's easing curve (art): nothing is drawn, so a tween ends at its end value whatever the shape.</summary>
+	[Serializable] public class AnimationCurve { }
+
+	/// <summary>A particle emitter: particles are only drawn, so nothing is emitted.</summary>
+	public class ParticleSystem : Component
+	{
+		public void Emit(int count) { }
+	}
 
 	public class Animator : Behaviour
 	{

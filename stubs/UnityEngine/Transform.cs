@@ -64,6 +64,14 @@ namespace UnityEngine
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
+		/// <summary>The affine map of InverseTransformPoint as a matrix.</summary>
+		public Matrix4x4 worldToLocalMatrix {
+			get {
+				Vector3 o = InverseTransformPoint(Vector3.zero);
+				return new Matrix4x4(InverseTransformPoint(new Vector3(1f, 0f, 0f)) - o, InverseTransformPoint(new Vector3(0f, 1f, 0f)) - o, InverseTransformPoint(new Vector3(0f, 0f, 1f)) - o, o);
+			}
+		}
+
 		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
 		public Vector3 InverseTransformPoint(Vector3 p) {
 			Vector3 s = lossyScale;

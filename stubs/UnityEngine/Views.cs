@@ -5,7 +5,9 @@
 //     "children": [ { "name": "Child", ... } ] }
 // A field or property is set by name. A value for a UnityEngine.Object field is a reference: "#path" is the object at
 // that path below the view's root ("#" is the root; for a component field, that object's component of the field's
-// type), any other text loads that asset from Resources. Lists and arrays of references work the same way.
+// type), any other text loads that asset from Resources. Lists and arrays of references work the same way. A value
+// of a [Serializable] class (e.g. an EventDelegate: { "mTarget": "#Child", "mMethodName": "onClick" }) is set field
+// by field, as Unity serializes it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -60,7 +62,7 @@ namespace UnityEngine
 			throw new InvalidDataException("View component type not found: " + name);
 		}
 
-		static void Set(Component comp, string name, JToken value, GameObject root) {
+		static void Set(object comp, string name, JToken value, GameObject root) {
 			for (Type t = comp.GetType(); t != null; t = t.BaseType) {
 				const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 				FieldInfo f = t.GetField(name, flags);
@@ -74,8 +76,13 @@ namespace UnityEngine
 		static object Value(JToken value, Type type, GameObject root) {
 			if (value.Type == JTokenType.Null) return null;
 			if (typeof(Object).IsAssignableFrom(type)) return Reference((string)value, type, root);
+			if (value is JObject fields && type.IsDefined(typeof(SerializableAttribute), false)) {
+				object o = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+				foreach (JProperty v in fields.Properties()) Set(o, v.Name, v.Value, root);
+				return o;
+			}
 			Type element = type.IsArray ? type.GetElementType() : type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) ? type.GetGenericArguments()[0] : null;
-			if (element != null && typeof(Object).IsAssignableFrom(element)) {
+			if (element != null && (typeof(Object).IsAssignableFrom(element) || element.IsDefined(typeof(SerializableAttribute), false))) {
 				object[] items = value.Select(v => Value(v, element, root)).ToArray();
 				if (type.IsArray) { Array a = Array.CreateInstance(element, items.Length); items.CopyTo(a, 0); return a; }
 				IList list = (IList)Activator.CreateInstance(type);

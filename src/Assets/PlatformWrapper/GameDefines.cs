@@ -553,7 +553,7 @@ public class PopText
 	public Color _color;
 	public float _fadeOutTime;
 
-	public PopText( Vector3 screenPos, string text, Color color, float fadeOutTime)
+	public PopText( Vector3 screenPos, string text, Color color, float fadeOutTime = 0f)
 	{
 		_screenPos = screenPos;
 		_text = text;

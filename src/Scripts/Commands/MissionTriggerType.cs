@@ -8,6 +8,8 @@ public static class MissionTriggerType
     public const int StartRecruit = 3;      // 开始招聘
     public const int TrainingDoctor = 6;    // 训练医生
     public const int TimelineEvent = 11;    // 解锁故事节点
+    public const int COIN = 13;             // 收获金币（掉落拾取也算）
+    public const int BUTTER = 14;           // 收获黄油
     public const int SICK_JOKE = 19;        // 看一个新的冷笑话
     public const int FriendsInPark = 20;    // 扫描好友的医生
     public const int PlayStoryNode = 21;    // 扫描故事节点二维码

@@ -170,23 +170,23 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            RegisterCommand("05-10", typeof( MakePillCmd ));
 		            RegisterCommand("05-15", typeof( InstantPillResearchCmd));
 		            
-		            // RegisterMediator(new HospitalMediator(m_hospitalScene)); // joined by [hospital-scene]
-		            // RegisterMediator(new TimeManagerMediator()); // joined by [hospital-scene]
-		            // RegisterMediator(new GameEventMediator()); // joined by [hospital-scene]
-		            // RegisterMediator(new DropItemMediator()); // joined by [hospital-scene]
-		            // RegisterMediator(new WatchMediator()); // joined by [hospital-scene]
-		            // RegisterMediator(new KTPlayMediator()); // joined by [hospital-scene]
+		            RegisterMediator(new HospitalMediator(m_hospitalScene));
+		            RegisterMediator(new TimeManagerMediator());
+		            RegisterMediator(new GameEventMediator());
+		            RegisterMediator(new DropItemMediator());
+		            RegisterMediator(new WatchMediator());
+		            RegisterMediator(new KTPlayMediator());
 		            
 		            // RegisterMediator(new MaskMediator(GetUI("MaskUI"))); // joined by [ui-core]
 		            // RegisterMediator(new MapPlaceHolderMediator(GetUI("ScreenShotMask"))); // joined by [ui-core]
 		            // RegisterMediator(new ScanerMediator(GetUI("ScanerUI"))); // joined by [ui-sickroom-doctor]
-		            // RegisterMediator(new HudUIMediator(GetUI("HudUI"))); // joined by [hospital-scene]
+		            RegisterMediator(new HudUIMediator(GetUI("HudUI")));
 		            // RegisterMediator(new MessageBoxMediator(GetUI("MessageBoxUI"))); // joined by [ui-core]
 		            // RegisterMediator(new SickroomOptionMediator(GetUI("SickroomOptionUI"))); // joined by [ui-sickroom-doctor]
 		            // RegisterMediator(new DispatchDoctorMediator(GetUI("DispatchDoctorUI"))); // joined by [ui-sickroom-doctor]
 		            // RegisterMediator(new JobFairMediator(GetUI("JobFairUI"))); // joined by [ui-sickroom-doctor]
 		            // RegisterMediator(new BossRoomMediator(GetUI("BossRoomUI"))); // joined by [ui-sickroom-doctor]
-		            // RegisterMediator(new AnimationMediator(GetUI("AnimationPanel"))); // joined by [hospital-scene]
+		            RegisterMediator(new AnimationMediator(GetUI("AnimationPanel")));
 		            // RegisterMediator(new SettingsMediator(GetUI("SettingsUI"))); // joined by [ui-core]
 		            // RegisterMediator(new TrainingMediator(GetUI("TrainingUI"))); // joined by [ui-sickroom-doctor]
 		            // RegisterMediator(new TutorialMediator(GetUI("TutorialUI"))); // joined by [ui-core]
@@ -217,7 +217,7 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            // RegisterMediator(new ShowAdMediator(GetUI("ShowAdUI"))); // joined by [ui-shop-story-share]
 		            // RegisterMediator(new AchievementMediator(GetUI("AchievementUI"))); // joined by [ui-shop-story-share]
 		            // RegisterMediator(new TodayStarMediator(GetUI("TodayStarUI"))); // joined by [ui-shop-story-share]
-		            // RegisterMediator(new ScreenEffectMediator(GetUI("mediator_screen_effect"))); // joined by [hospital-scene]
+		            RegisterMediator(new ScreenEffectMediator(GetUI("mediator_screen_effect")));
 		            // RegisterMediator(new ShareBarMediator(GetUI("ShareBarUI"))); // joined by [ui-shop-story-share]
 		            // RegisterMediator(new SceneShotMediator(GetUI("SceneShotUI"))); // joined by [ui-shop-story-share]
 		            // RegisterMediator(new ForceUpdateMediator(GetUI("mediator_force_update"))); // joined by [ui-core]

@@ -118,16 +118,16 @@ public class WatchMediator : BaseMediator
 
         string headInfo = Localization.Get("w_010");
 
-        rewards.Add(new RewardVO(RewardVO.REWARD_TYPE.TYPE_MSG, 0, headInfo));
+        rewards.Add(new RewardVO(RewardType.UNLOCK_DIALOG, 0, headInfo));
 
         if (m_harvestCan != 0)
         {
-            rewards.Add(new RewardVO(RewardVO.REWARD_TYPE.TYPE_CAN, m_harvestCan));
+            rewards.Add(new RewardVO(RewardType.REWARD_BUTTER, m_harvestCan));
         }
 
         if (m_harvestCoin != 0)
         {
-            rewards.Add(new RewardVO(RewardVO.REWARD_TYPE.TYPE_COIN, m_harvestCoin));
+            rewards.Add(new RewardVO(RewardType.REWARD_COIN, m_harvestCoin));
         }
 
         SendNotification("07-02", rewards.ToArray());

@@ -11,6 +11,15 @@ public class DailyBonusVO
 
     public DailyBonusVO()
     {
-        DailyBouns = new string[7];
+        // 默认奖励: 第 1..7 天 (1 金币, 2 黄油, 3 钻石)
+        DailyBouns = new string[] {
+            "[{\"m_rewardType\":1,\"m_count\":100}]",
+            "[{\"m_rewardType\":2,\"m_count\":5}]",
+            "[{\"m_rewardType\":1,\"m_count\":200}]",
+            "[{\"m_rewardType\":2,\"m_count\":10}]",
+            "[{\"m_rewardType\":3,\"m_count\":1}]",
+            "[{\"m_rewardType\":1,\"m_count\":500}]",
+            "[{\"m_rewardType\":3,\"m_count\":5}]"
+        };
     }
 }

@@ -29,7 +29,7 @@ public class SickroomScreen : StaticMapItemGroup
 
         switch (status.m_status)
         {
-            case SickroomVO.CONSTRUCTING_STATUS:
+            case SickroomStatus.CONSTRUCTING_STATUS:
                 if (preProgress==0)
                 {
                     preProgress = 0.001f;
@@ -62,14 +62,14 @@ public class SickroomScreen : StaticMapItemGroup
                 GameUtils.SetEnable(m_flashScreen.gameObject, false);
                 break;
 
-            case SickroomVO.WAITING_STATUS:
+            case SickroomStatus.WAITING_STATUS:
                  m_txtTimer.text = Localization.Get("leo_342");
                 SetProgressBar(1f);
                 m_background.color = m_constructColor;
                 GameUtils.SetEnable(m_flashScreen.gameObject, true);
                 break;
 
-            case SickroomVO.SLEEP_STATUS:
+            case SickroomStatus.SLEEP_STATUS:
                 m_txtTimer.text = status.m_unharvestSickman.ToString();
                 SetProgressBar(1f, true);
                 m_background.color = m_sleepColor;
@@ -81,15 +81,15 @@ public class SickroomScreen : StaticMapItemGroup
                 }
                 break;
 
-            case SickroomVO.NOSICKMAN_STATUS:
-            case SickroomVO.LOCK_STATUS:
+            case SickroomStatus.NOSICKMAN_STATUS:
+            case SickroomStatus.LOCK_STATUS:
                 SetProgressBar(0f, true);
                 m_txtTimer.text = "0";
                 m_background.color = m_constructColor;
                 GameUtils.SetEnable(m_flashScreen.gameObject, false);
                 break;
 
-            case SickroomVO.WORK_STATUS:
+            case SickroomStatus.WORK_STATUS:
                 if (!autoHarvest)
                 {
                     m_txtTimer.text = status.m_unharvestSickman.ToString();
@@ -120,7 +120,7 @@ public class SickroomScreen : StaticMapItemGroup
                     SetAutoHarvest(true);
                 }
                 break;
-            case SickroomVO.UPGRADE_STATUS:
+            case SickroomStatus.UPGRADE_STATUS:
                 deltaTime = proxy.GetUpgradeTime(proxy.GetSickroomById(status.m_id), status) * (1f - preProgress);
                 GameUtils.SecondToTimeFormat(deltaTime, out hour, out min, out sec);
 
@@ -147,7 +147,7 @@ public class SickroomScreen : StaticMapItemGroup
                 GameUtils.SetEnable(m_flashScreen.gameObject, false);
                 break;
 
-            case SickroomVO.UPGRADE_END_STATUS:
+            case SickroomStatus.UPGRADE_END_STATUS:
                 m_txtTimer.text = Localization.Get("leo_342");
                 SetProgressBar(1f);
                 m_background.color = m_upgradeColor;
@@ -157,7 +157,7 @@ public class SickroomScreen : StaticMapItemGroup
                 break;
         }
 
-        if (status.m_status!=SickroomVO.WORK_STATUS)
+        if (status.m_status!=SickroomStatus.WORK_STATUS)
         {
             SetAutoHarvest(false);
         }

@@ -1524,7 +1524,7 @@ public class EastWorldMissionProxy : Proxy
         return (m_allSaveData.m_puzzleGetedVO[idx].m_piecesState & 65536u) != 0u;
     }
 
-    public bool GetPuzzleHasGift(int idx)
+    public bool GetPuzzleHasGift(int idx = -1)
     {
         if(idx == -1)
         {

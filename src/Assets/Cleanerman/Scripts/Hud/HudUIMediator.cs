@@ -1419,7 +1419,7 @@ public class HudUIMediator : BaseMediator {
 		if(n_focasMission == null) {
 			return;
 		}
-		float time = (n_focasMission.m_carTime - (m_pxProfile.PROFILE_VO.m_time - n_focasMission.m_startTime));
+		float time = (float)(n_focasMission.m_carTime - (m_pxProfile.PROFILE_VO.m_time - n_focasMission.m_startTime));
 		int hour, min, sec;
 		GameUtils.SecondToTimeFormat(time, out hour, out min, out sec);
         string str_time = GameUtils.GetTimeString(sec, min, hour);

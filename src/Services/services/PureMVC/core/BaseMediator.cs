@@ -89,7 +89,7 @@ public class BaseMediator : Mediator
         m_animator = m_viewObject.GetComponent<Animator>();
     }
 
-    protected void initUI(bool show, bool countUI = true)
+    protected void initUI(bool show = false, bool countUI = true)
     {
         m_ui = m_viewObject.GetComponent<TabPanel>();
         if (show)

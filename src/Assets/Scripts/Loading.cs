@@ -1,0 +1,18 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// 加载界面（LoadingScene 里 Login 的 m_loading）：加载游戏场景（片头 Cutscene 结束时调用 LoadGame）
+/// </summary>
+public class Loading : MonoBehaviour
+{
+	/// <summary>
+	/// 从游戏回到 LoadingScene 的方式：0 重新加载游戏，1 重新登录
+	/// </summary>
+	public static int m_autoLoad;
+
+	public void LoadGame()
+	{
+		SceneManager.LoadScene("GameScene");
+	}
+}
