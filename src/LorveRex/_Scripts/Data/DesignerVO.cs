@@ -169,7 +169,8 @@ public class SickVO
 public class SickroomMissionVO
 {
     public const int TYPE_A = 0, TYPE_B = 1, TYPE_C = 2;
-    public const int REQUEST_VIP_DONATION = 1, SET_DOCTOR = 2, SET_GOOD_AT_DOCTOR = 3, CURE_X_SICKMEN = 4, UPGRADE_TO_SPOT_X = 5;
+    // the numbers ClickPatientCmd and OperateSickroomMediator.setMissionLabel read
+    public const int SET_DOCTOR = 0, SET_GOOD_AT_DOCTOR = 1, REQUEST_VIP_DONATION = 2, UPGRADE_TO_SPOT_X = 3, CURE_X_SICKMEN = 4;
     public int m_missionType;
     public int m_value;
 
