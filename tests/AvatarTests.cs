@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -13,17 +12,13 @@ using Xunit;
 /// </summary>
 public class AvatarTests : GameTest
 {
-	static readonly string[] s_watched = { "11-17", "01-12", "11-32", "11-40", "07-02", "09-20", "09-22", "09-24", "09-25", "18-12" };
-	readonly List<INotification> m_seen = new List<INotification>();
 	readonly string m_friendPath = Path.Combine(Path.GetTempPath(), "hospital-tests", Guid.NewGuid().ToString("N"));
 
 	public AvatarTests() {
-		foreach (string name in s_watched)
-			PureMVC.Core.View.Instance.RegisterObserver(name, new PureMVC.Patterns.Observer(n => m_seen.Add(n), this));
+		Watch("11-17", "01-12", "11-32", "11-40", "07-02", "09-20", "09-22", "09-24", "09-25", "18-12");
 	}
 
 	public override void Dispose() {
-		foreach (string name in s_watched) PureMVC.Core.View.Instance.RemoveObserver(name, this);
 		base.Dispose();
 		if (Directory.Exists(m_friendPath)) Directory.Delete(m_friendPath, true);
 	}
@@ -31,7 +26,6 @@ public class AvatarTests : GameTest
 	ProfileVO Profile { get { return Proxy<ProfileProxy>("proxy_profile").PROFILE_VO; } }
 	DoctorProxy Doctors { get { return Proxy<DoctorProxy>("proxy_doctor"); } }
 	DoctorVO Avatar { get { return Doctors.GetDoctorById(Profile.m_avatarDoctor); } }
-	List<INotification> Seen(string name) { return m_seen.Where(n => n.Name == name).ToList(); }
 
 	DoctorVO CreateAvatar(string name) {
 		Game.SendNotification("09-12", null, name);     // the boss room's "create my doctor"

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using PureMVC.Interfaces;
 using UnityEngine;
 using Xunit;
 
@@ -9,23 +8,13 @@ using Xunit;
 /// </summary>
 public class DoctorTests : GameTest
 {
-	readonly List<INotification> m_seen = new List<INotification>();
-	readonly string[] m_watched = { "01-12", "11-17", "09-10", "09-11", "09-17", "10-05", "06-09" };
-
 	public DoctorTests() {
-		foreach (string name in m_watched)
-			PureMVC.Core.View.Instance.RegisterObserver(name, new PureMVC.Patterns.Observer(n => m_seen.Add(n), this));
-	}
-
-	public override void Dispose() {
-		foreach (string name in m_watched) PureMVC.Core.View.Instance.RemoveObserver(name, this);
-		base.Dispose();
+		Watch("01-12", "11-17", "09-10", "09-11", "09-17", "10-05", "06-09");
 	}
 
 	ProfileVO Profile { get { return Proxy<ProfileProxy>("proxy_profile").PROFILE_VO; } }
 	DoctorProxy Doctors { get { return Proxy<DoctorProxy>("proxy_doctor"); } }
 	RecruitProxy Recruit { get { return Proxy<RecruitProxy>("proxy_recruit"); } }
-	List<INotification> Seen(string name) { return m_seen.Where(n => n.Name == name).ToList(); }
 
 	/// <summary>The message box's OK / cancel button: the box opened last.</summary>
 	void Ok() { ((MsgBoxInfo)Seen("11-17").Last().Body).m_okCallback(); }

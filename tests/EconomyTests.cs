@@ -1,7 +1,5 @@
-using System.Collections.Generic;
 using System.Linq;
 using PureMVC.Interfaces;
-using PureMVC.Patterns;
 using UnityEngine;
 using Xunit;
 
@@ -11,20 +9,7 @@ using Xunit;
 /// </summary>
 public class EconomyTests : GameTest
 {
-	readonly List<INotification> m_seen = new List<INotification>();
-	readonly List<string> m_watched = new List<string>();
-
 	ProfileVO Profile { get { return Proxy<ProfileProxy>("proxy_profile").PROFILE_VO; } }
-
-	/// <summary>Records every notification of these names that the game sends.</summary>
-	void Watch(params string[] names) {
-		foreach (string name in names) {
-			PureMVC.Core.View.Instance.RegisterObserver(name, new Observer(m_seen.Add, this));
-			m_watched.Add(name);
-		}
-	}
-
-	List<INotification> Seen(string name) { return m_seen.Where(n => n.Name == name).ToList(); }
 
 	/// <summary>Leaves the player with exactly this many gems.</summary>
 	void SetGems(float gems) {
@@ -34,7 +19,6 @@ public class EconomyTests : GameTest
 	}
 
 	public override void Dispose() {
-		foreach (string name in m_watched) PureMVC.Core.View.Instance.RemoveObserver(name, this);
 		Application.internetReachability = NetworkReachability.NotReachable;
 		base.Dispose();
 	}

@@ -1,17 +1,21 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using PureMVC.Interfaces;
 using UnityEngine;
 
 /// <summary>
 /// The game started as host/ starts it, on a fresh device (empty data folder); every exception or error the game
-/// logs is collected in Errors.
+/// logs is collected in Errors; the notifications of the names a test watches are collected in m_seen.
 /// </summary>
 public abstract class GameTest : IDisposable
 {
 	protected readonly string m_dataPath = Path.Combine(Path.GetTempPath(), "hospital-tests", Guid.NewGuid().ToString("N"));
 	protected readonly List<string> Errors = new List<string>();
 	protected GameFacade Game;
+	protected readonly List<INotification> m_seen = new List<INotification>();
+	protected readonly List<string> m_watched = new List<string>();
 
 	protected GameTest() {
 		Application.logMessageReceived += onLog;
@@ -29,11 +33,22 @@ public abstract class GameTest : IDisposable
 
 	protected T Proxy<T>(string name) where T : class { return Game.RetrieveProxy(name) as T; }
 
+	/// <summary>Every notification of these names sent from now on goes to m_seen.</summary>
+	protected void Watch(params string[] names) {
+		foreach (string name in names) {
+			PureMVC.Core.View.Instance.RegisterObserver(name, new PureMVC.Patterns.Observer(n => m_seen.Add(n), this));
+			m_watched.Add(name);
+		}
+	}
+
+	protected List<INotification> Seen(string name) { return m_seen.Where(n => n.Name == name).ToList(); }
+
 	void onLog(string condition, string stackTrace, LogType type) {
 		if (type == LogType.Error || type == LogType.Exception) Errors.Add(condition);
 	}
 
 	public virtual void Dispose() {
+		foreach (string name in m_watched) PureMVC.Core.View.Instance.RemoveObserver(name, this);
 		Application.logMessageReceived -= onLog;
 		Game.DestroyGame();
 		Player.Reset(m_dataPath);

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using PureMVC.Interfaces;
 using UnityEngine;
 using Xunit;
 
@@ -11,22 +10,9 @@ using Xunit;
 /// </summary>
 public class HospitalSceneTests : GameTest
 {
-	readonly List<INotification> m_seen = new List<INotification>();
-	readonly List<string> m_watched = new List<string>();
-
 	ProfileVO Profile { get { return Proxy<ProfileProxy>("proxy_profile").PROFILE_VO; } }
 	HospitalProxy Hospital { get { return Proxy<HospitalProxy>("proxy_hospital"); } }
 	SickroomProxy Sickrooms { get { return Proxy<SickroomProxy>("proxy_sickroom"); } }
-
-	/// <summary>Every notification of these names sent from now on goes to m_seen.</summary>
-	void Watch(params string[] names) {
-		foreach (string name in names) {
-			PureMVC.Core.View.Instance.RegisterObserver(name, new PureMVC.Patterns.Observer(n => m_seen.Add(n), this));
-			m_watched.Add(name);
-		}
-	}
-
-	List<INotification> Seen(string name) { return m_seen.Where(n => n.Name == name).ToList(); }
 
 	/// <summary>The active map object of that name (a clone's name ends in "(Clone)").</summary>
 	static GameObject OnMap(string name) {
@@ -38,11 +24,6 @@ public class HospitalSceneTests : GameTest
 		Sickrooms.ChangeSickroomStatus("Sickroom1", SickroomStatusVO.WORKING);
 		DoctorProxy doctors = Proxy<DoctorProxy>("proxy_doctor");
 		Game.SendNotification("09-05", doctors.GetDoctorById(doctors.HIRED_DOCTORS[0]), "Sickroom1");
-	}
-
-	public override void Dispose() {
-		foreach (string name in m_watched) PureMVC.Core.View.Instance.RemoveObserver(name, this);
-		base.Dispose();
 	}
 
 	[Fact]

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using PureMVC.Interfaces;
 using UnityEngine;
 using Xunit;
 
@@ -10,31 +9,14 @@ using Xunit;
 /// </summary>
 public class PatientTests : GameTest
 {
-	readonly List<INotification> m_seen = new List<INotification>();
-	readonly List<string> m_watched = new List<string>();
-
 	BridgeProxy Bridge { get { return Proxy<BridgeProxy>("proxy_bridge"); } }
 	HospitalProxy Hospital { get { return Proxy<HospitalProxy>("proxy_hospital"); } }
 	SickroomProxy Sickrooms { get { return Proxy<SickroomProxy>("proxy_sickroom"); } }
-
-	void Watch(params string[] names) {
-		foreach (string name in names) {
-			PureMVC.Core.View.Instance.RegisterObserver(name, new PureMVC.Patterns.Observer(n => m_seen.Add(n), this));
-			m_watched.Add(name);
-		}
-	}
-
-	List<INotification> Seen(string name) { return m_seen.Where(n => n.Name == name).ToList(); }
 
 	/// <summary>A patient for the room's sickness, as the reception and the rooms ask for one.</summary>
 	Patient NewPatient(string sickroomId, string where = "Hospital") {
 		Game.SendNotification("05-01", where, sickroomId);
 		return Bridge.CREATED_PATIENT;
-	}
-
-	public override void Dispose() {
-		foreach (string name in m_watched) PureMVC.Core.View.Instance.RemoveObserver(name, this);
-		base.Dispose();
 	}
 
 	[Fact]

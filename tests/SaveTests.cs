@@ -12,19 +12,15 @@ using Xunit;
 /// </summary>
 public class SaveTests : GameTest
 {
-	readonly List<INotification> m_seen = new List<INotification>();
 	readonly List<string> m_log = new List<string>();
 	readonly List<string> m_otherDevices = new List<string>();
-	static readonly string[] WATCHED = { "01-07", "01-08", "01-14", "01-16", "11-17", "11-31", "11-45", "11-50", "11-70", "17-01", "20-02", "20-04", "20-05" };
 
 	public SaveTests() {
-		foreach (string name in WATCHED) PureMVC.Core.View.Instance.RegisterObserver(name, new PureMVC.Patterns.Observer(n => m_seen.Add(n), this));
+		Watch("01-07", "01-08", "01-14", "01-16", "11-17", "11-31", "11-45", "11-50", "11-70", "17-01", "20-02", "20-04", "20-05");
 		Application.logMessageReceived += onLog;
 	}
 
 	void onLog(string condition, string stackTrace, LogType type) { m_log.Add(condition); }
-
-	List<INotification> Seen(string name) { return m_seen.Where(n => n.Name == name).ToList(); }
 
 	/// <summary>
 	/// Another device, on the same servers: this device stops, the other one starts on its own data folder; the CDN
@@ -52,7 +48,6 @@ public class SaveTests : GameTest
 	}
 
 	public override void Dispose() {
-		foreach (string name in WATCHED) PureMVC.Core.View.Instance.RemoveObserver(name, this);
 		Application.logMessageReceived -= onLog;
 		base.Dispose();
 		foreach (string other in m_otherDevices) if (Directory.Exists(other)) Directory.Delete(other, true);

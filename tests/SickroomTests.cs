@@ -10,13 +10,12 @@ using Xunit;
 public class SickroomTests : GameTest
 {
 	const string ROOM = "Sickroom1";      // first sickroom of SickroomVO.json (Leaf1 unlocks it)
-	readonly List<string> m_watched = new List<string>();
 
 	ProfileVO Profile { get { return Proxy<ProfileProxy>("proxy_profile").PROFILE_VO; } }
 	SickroomProxy Sickrooms { get { return Proxy<SickroomProxy>("proxy_sickroom"); } }
 	SickroomStatusVO Status(string id = ROOM) { return Sickrooms.GetSickroomStatusById(id); }
 
-	/// <summary>Every notification of that name sent from now on.</summary>
+	/// <summary>Every notification of that name sent from now on, in a list of its own (kept live, not m_seen).</summary>
 	List<INotification> Watch(string name) {
 		var seen = new List<INotification>();
 		PureMVC.Core.View.Instance.RegisterObserver(name, new PureMVC.Patterns.Observer(n => seen.Add(n), this));
@@ -407,10 +406,5 @@ public class SickroomTests : GameTest
 		Assert.Equal(0f, status.m_perPatientMaintenanceCost);
 		Assert.Equal(2, changed.Count(n => n.Type == ROOM));
 		Assert.Empty(Errors);
-	}
-
-	public override void Dispose() {
-		foreach (string name in m_watched) PureMVC.Core.View.Instance.RemoveObserver(name, this);
-		base.Dispose();
 	}
 }

@@ -19,8 +19,6 @@ public class StartTests : GameTest
 		var doctors = Proxy<DoctorProxy>("proxy_doctor").HIRED_DOCTORS.OrderBy(d => d).ToList();
 		var rooms = Proxy<SickroomProxy>("proxy_sickroom").SICKROOM_STATUS_LIST.Select(s => s.m_id + s.m_status).ToList();
 
-		Input.PressKey(KeyCode.Escape);     // Android's back key: the game saves before it offers to quit
-		Player.Step();
 		Quit();
 		Start();
 

@@ -43,16 +43,18 @@ namespace UnityEngine
 			frameCount++;
 			deltaTime = dt;
 			time += dt;
-			foreach (MonoBehaviour b in Live()) {
-				if (!b.m_started && b.isActiveAndEnabled && !b.m_destroyed) {
+			// the scripts of this frame: one created during it starts and updates from the next frame on
+			MonoBehaviour[] live = Live();
+			foreach (MonoBehaviour b in live) {
+				if (!b.m_started && Running(b)) {
 					b.m_started = true;
 					CallMessage(b, "Start", null);
 				}
 			}
-			foreach (MonoBehaviour b in Live()) if (b.m_started && b.isActiveAndEnabled) CallMessage(b, "Update", null);
+			foreach (MonoBehaviour b in live) if (b.m_started && Running(b)) CallMessage(b, "Update", null);
 			RunInvokes();
 			ResumeCoroutines(false);
-			foreach (MonoBehaviour b in Live()) if (b.m_started && b.isActiveAndEnabled) CallMessage(b, "LateUpdate", null);
+			foreach (MonoBehaviour b in live) if (b.m_started && Running(b)) CallMessage(b, "LateUpdate", null);
 			ResumeCoroutines(true);
 			foreach (var kv in s_destroyQueue.ToArray()) {
 				if (kv.Key <= time) { s_destroyQueue.Remove(kv); DestroyNow(kv.Value); }
@@ -97,6 +99,7 @@ namespace UnityEngine
 				for (int i = children.Count - 1; i >= 0; i--) stack.Push(children[i].gameObject);
 			}
 		}
+		static bool Running(MonoBehaviour b) { return !b.m_destroyed && b.isActiveAndEnabled; }
 		static MonoBehaviour[] Live() { return SceneObjects().SelectMany(g => g.m_components.OfType<MonoBehaviour>()).ToArray(); }
 
 		// ---- messages ----
