@@ -21,3 +21,5 @@ namespace SimpleJSON { }
 namespace Spine.Unity { }
 namespace Parse { }
 namespace HedgehogTeam.EasyTouch { }
+namespace RealYou { }
+namespace Brarevel { }

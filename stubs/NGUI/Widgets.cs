@@ -1,5 +1,5 @@
-// Stand-in for NGUI's widgets (UIRect, UIWidget, UILabel, UISprite, UI2DSprite, UITexture, UIToggle, UIProgressBar),
-// fonts (UIFont, NGUIText), UIRoot and layout (UIGrid, UITable).
+// Stand-in for NGUI's widgets (UIRect, UIWidget, UILabel, UISprite, UI2DSprite, UITexture, UIToggle, UIProgressBar,
+// UIInput), fonts (UIFont, NGUIText), UIRoot and layout (UIGrid, UITable, UIScrollView).
 // Nothing is drawn: each widget keeps the state that the scripts set (text, colour, alpha, sprite, size).
 using System.Collections.Generic;
 using UnityEngine;
@@ -38,9 +38,46 @@ public class UILabel : UIWidget
 	public Overflow overflowMethod { get; set; }
 }
 
+/// <summary>A switch: a tap flips its value (before the other scripts on its object hear the tap).</summary>
 public class UIToggle : MonoBehaviour
 {
 	public bool value { get; set; }
+
+	void OnClick() { if (enabled) value = !value; }
+}
+
+/// <summary>A text field. Type (not NGUI's) is the device keyboard: it writes the text and submits it.</summary>
+public class UIInput : MonoBehaviour
+{
+	public static UIInput current;
+	public UILabel label;
+	public string defaultText { get; set; }
+	public List<EventDelegate> onSubmit = new List<EventDelegate>();
+	public List<EventDelegate> onChange = new List<EventDelegate>();
+	string mValue = "";
+
+	public string value {
+		get { return mValue; }
+		set {
+			if (mValue == (value ?? "")) return;
+			mValue = value ?? "";
+			if (label != null) label.text = mValue;
+			UIInput prev = current;
+			current = this;
+			try { EventDelegate.Execute(onChange); } finally { current = prev; }
+		}
+	}
+
+	public void Submit() {
+		UIInput prev = current;
+		current = this;
+		try { EventDelegate.Execute(onSubmit); } finally { current = prev; }
+	}
+
+	public void Type(string text) {
+		value = text;
+		Submit();
+	}
 }
 
 public class UIProgressBar : MonoBehaviour
@@ -126,6 +163,12 @@ public class UIGrid : MonoBehaviour
 		foreach (Transform t in transform) if (t.gameObject.activeSelf) list.Add(t);
 		return list;
 	}
+}
+
+/// <summary>Nothing is drawn or dragged: a scroll view keeps its content where it is.</summary>
+public class UIScrollView : MonoBehaviour
+{
+	public void ResetPosition() { }
 }
 
 /// <summary>Nothing is drawn, so a table has no layout to redo: repositionNow is only kept.</summary>

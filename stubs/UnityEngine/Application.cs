@@ -48,6 +48,7 @@ namespace UnityEngine
 		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 		/// <summary>The app's version as built.</summary>
 		public static string version { get; set; } = "1.0";
+		public static string bundleIdentifier { get { return "com.example.hospital"; } }
 		public static ApplicationSandboxType sandboxType { get { return ApplicationSandboxType.Unknown; } }
 		/// <summary>The device is offline unless a test says otherwise.</summary>
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.NotReachable;

@@ -289,7 +289,7 @@ public class BaseMediator : Mediator
         m_pxBridge.RETURN_UI_COUNT++;
     }
 
-    protected void showUI(bool show, bool isani = true)
+    protected void showUI(bool show = true, bool isani = true)
     {
         //处理统一显示与关闭后台逻辑
         if (show == m_isShow)
