@@ -12,6 +12,7 @@ namespace Host
 		public static GameFacade Start(string dataPath) {
 			if (GameFacade.Instance != null) GameFacade.Instance.DestroyGame();     // a new process: nothing stays registered
 			Player.Reset(dataPath);
+			BaseMediator.m_openUiCount = 0;
 			Servers.InstallAll(dataPath);
 			RunInitializers(RuntimeInitializeLoadType.BeforeSceneLoad);
 			// the sign-in scene is not built here yet: reloading the game (TimeManagerMediator) goes straight back to it
@@ -74,7 +75,9 @@ namespace Host
 			facade.m_hospitalCamera = hc;
 			facade.m_eastworldCamera = eastworldCamera.GetComponent<Camera>();
 			facade.m_hospitalScene = hospital;
-			facade.m_uiObjects = new GameObject[0];
+			GameObject mask = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/UI/UI/MaskUI"), uiCamera.transform);
+			mask.name = "MaskUI";                 // the scene's own UI: always there, its masks on and off
+			facade.m_uiObjects = new[] { mask };
 
 			foreach (GameObject go in new[] { uiCamera, eastworldCamera, gestures, root }) go.SetActive(true);
 			return facade;

@@ -7,7 +7,7 @@ namespace Host
 {
 	/// <summary>
 	/// Starts the game and reads typed input as a device's touch screen would deliver it:
-	/// tap &lt;object path&gt;, back, wait &lt;seconds&gt;, screen, quit.
+	/// tap &lt;object path&gt;, type &lt;object path&gt; &lt;text&gt;, back, wait &lt;seconds&gt;, screen, quit.
 	/// </summary>
 	public static class Program
 	{
@@ -16,7 +16,7 @@ namespace Host
 			for (int i = 0; i < args.Length - 1; i++) if (args[i] == "--data") data = args[i + 1];
 			GameScene.Start(data);
 			Player.Run(1f);
-			Console.WriteLine("ready: tap <path> | back | wait <seconds> | screen | quit");
+			Console.WriteLine("ready: tap <path> | type <path> <text> | back | wait <seconds> | screen | quit");
 			string line;
 			while (!Player.QuitRequested && (line = Console.ReadLine()) != null) {
 				string[] words = line.Trim().Split(new[] { ' ' }, 2);
@@ -25,6 +25,9 @@ namespace Host
 					GameObject go = words.Length > 1 ? GameObject.Find(words[1]) : null;
 					if (go == null) Console.WriteLine("no active object " + (words.Length > 1 ? words[1] : ""));
 					else { UICamera.Tap(go); Player.Step(); }
+					break;
+				case "type":
+					Type(words.Length > 1 ? words[1] : "");
 					break;
 				case "back":
 					Input.PressKey(KeyCode.Escape);
@@ -48,6 +51,20 @@ namespace Host
 			}
 			Quit();
 			return 0;
+		}
+
+		/// <summary>The device keyboard writes the text into the active UIInput at the path (the longest one that is an
+		/// object: object names may hold spaces) and submits it.</summary>
+		static void Type(string pathAndText) {
+			for (int i = pathAndText.Length; i > 0; i = pathAndText.LastIndexOf(' ', i - 1)) {
+				GameObject go = GameObject.Find(pathAndText.Substring(0, i));
+				UIInput input = go != null ? go.GetComponent<UIInput>() : null;
+				if (input == null) continue;
+				input.Type(i < pathAndText.Length ? pathAndText.Substring(i + 1) : "");
+				Player.Step();
+				return;
+			}
+			Console.WriteLine("no active input " + pathAndText);
 		}
 
 		/// <summary>The app goes to the background (the game saves), then stops.</summary>

@@ -16,9 +16,8 @@ public class DoctorTests : GameTest
 	DoctorProxy Doctors { get { return Proxy<DoctorProxy>("proxy_doctor"); } }
 	RecruitProxy Recruit { get { return Proxy<RecruitProxy>("proxy_recruit"); } }
 
-	/// <summary>The message box's OK / cancel button: the box opened last.</summary>
-	void Ok() { ((MsgBoxInfo)Seen("11-17").Last().Body).m_okCallback(); }
-	void Cancel() { ((MsgBoxInfo)Seen("11-17").Last().Body).m_cancelCallback(); }
+	void Ok() { TapBox(); }
+	void Cancel() { TapBox("btnCancel"); }
 
 	void SetGems(float gems) { Proxy<ProfileProxy>("proxy_profile").ReduceGem(Profile.m_gem); Proxy<ProfileProxy>("proxy_profile").AddGem(gems); }
 
@@ -158,6 +157,7 @@ public class DoctorTests : GameTest
 		Game.SendNotification("09-02", Doctors.GetTrainById("Training3"), doctor.m_id);     // 2 gems
 		Assert.Single(Seen("01-12"));
 		Assert.Empty(Seen("10-05"));
+		Cancel();                                           // no shop
 
 		Game.SendNotification("09-16", null, doctor.m_id);
 		Ok();

@@ -98,8 +98,8 @@ public class EconomyTests : GameTest
 		Profile.m_beggarTicket = 1;
 
 		Game.SendNotification("18-08", null, "true");       // the ticket: asks first
-		MsgBoxInfo ask = (MsgBoxInfo)Seen("11-17").Single().Body;
-		ask.m_okCallback();
+		Assert.Single(Seen("11-17"));
+		TapBox();
 		Assert.Equal(0, Profile.m_beggarTicket);
 		Assert.Equal(Profile.m_time, Profile.m_beggarAppearTime);
 
@@ -206,8 +206,8 @@ public class EconomyTests : GameTest
 
 		Game.SendNotification("01-12", new MsgBoxInfo("title", "text", () => okCalled = true), "25");
 		Assert.Equal(desire + 1, Profile.m_payDesire);
-		MsgBoxInfo box = (MsgBoxInfo)Seen("11-17").Single().Body;
-		box.m_okCallback();
+		Assert.Single(Seen("11-17"));
+		TapBox();
 		Assert.True(okCalled);
 		Assert.Equal("TabShop", Seen("11-34").Single().Type);
 		Assert.Empty(Errors);
@@ -263,14 +263,17 @@ public class EconomyTests : GameTest
 		SetGems(0);
 
 		Game.SendNotification("05-15");                     // no video ad: pay gems?
-		((MsgBoxInfo)Seen("11-17").Single().Body).m_okCallback();
+		Assert.Single(Seen("11-17"));
+		TapBox();
 		Assert.Equal(Profile.m_time, pills.GetResearchTime());      // no gems: the shop is offered
 		Assert.Single(Seen("01-12"));
+		TapBox("btnCancel");
 
 		SetGems(100);
 		m_seen.Clear();
 		Game.SendNotification("05-15");
-		((MsgBoxInfo)Seen("11-17").Single().Body).m_okCallback();
+		Assert.Single(Seen("11-17"));
+		TapBox();
 		Assert.Equal(0, pills.GetResearchTime());
 		Assert.True(Profile.m_gem < 100);
 		Assert.Single(Seen("05-16"));

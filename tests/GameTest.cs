@@ -41,6 +41,12 @@ public abstract class GameTest : IDisposable
 		}
 	}
 
+	/// <summary>A frame later (the box is on screen), a tap on the message box's button (btnOK or btnCancel).</summary>
+	protected static void TapBox(string button = "btnOK") {
+		Player.Step();
+		UICamera.Tap(GameObject.Find("UI Root/Camera/MessageBoxUI/" + button));
+	}
+
 	protected List<INotification> Seen(string name) { return m_seen.Where(n => n.Name == name).ToList(); }
 
 	void onLog(string condition, string stackTrace, LogType type) {

@@ -196,10 +196,11 @@ public class SaveTests : GameTest
 		Game.SendNotification("17-02", null, ".^_^.");     // RatingCmd, as SettingsMediator and BuildingSickroomCmd send it
 		INotification box = Assert.Single(Seen("11-17"));
 		Assert.Equal(Localization.Get("text_120"), Text(box));
-		((MsgBoxInfo)box.Body).m_cancelCallback();
+		TapBox("btnCancel");
 		Assert.DoesNotContain(m_log, l => l.StartsWith("OpenURL"));
 
-		((MsgBoxInfo)box.Body).m_okCallback();
+		Game.SendNotification("17-02", null, ".^_^.");
+		TapBox();
 		Assert.Equal("OpenURL market://details?id=com.example.cathospital", Assert.Single(m_log, l => l.StartsWith("OpenURL")));
 		Assert.Equal("Rating", ((EventsInfo)Seen("17-01").Last().Body).m_action);
 		Assert.Empty(Errors);
@@ -253,7 +254,7 @@ public class SaveTests : GameTest
 		Assert.Equal(Localization.Get("lzl_bill2"), box.m_info);
 		Assert.Empty(m_log.Where(l => l.StartsWith("OpenURL")));
 
-		box.m_okCallback();
+		TapBox();
 		Assert.Equal("OpenURL https://itunes.apple.com/cn/app/jue-zhan-miao-xing/id827358884?mt=8", Assert.Single(m_log, l => l.StartsWith("OpenURL")));
 		Assert.Empty(Errors);
 	}
@@ -268,7 +269,8 @@ public class SaveTests : GameTest
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		try {
 			Game.SendNotification("09-23", BillboardType.MovieAD);
-			((MsgBoxInfo)Assert.Single(Seen("11-17")).Body).m_okCallback();
+			Assert.Single(Seen("11-17"));
+			TapBox();
 			Player.Run(1f);
 		}
 		finally { Application.internetReachability = NetworkReachability.NotReachable; }

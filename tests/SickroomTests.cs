@@ -23,8 +23,6 @@ public class SickroomTests : GameTest
 		return seen;
 	}
 
-	/// <summary>The message box's OK button (its mediator is not in the scene yet).</summary>
-	static void TapOk(List<INotification> boxes) { (boxes.Last().Body as MsgBoxInfo).m_okCallback(); }
 
 	void SetGems(float gems) {
 		ProfileProxy profile = Proxy<ProfileProxy>("proxy_profile");
@@ -99,7 +97,7 @@ public class SickroomTests : GameTest
 
 		Game.SendNotification("06-03", null, ROOM);     // OperateSickroomMediator's speed-up: no video ad, so the gem offer
 		Assert.Equal(SickroomStatusVO.CONSTRUCTING, Status().m_status);
-		TapOk(boxes);
+		TapBox();
 
 		Assert.Equal(SickroomStatusVO.WORKING, Status().m_status);
 		Assert.Equal(gems - price, Profile.m_gem);
@@ -118,7 +116,7 @@ public class SickroomTests : GameTest
 
 		Game.SendNotification("06-04", null, ROOM);
 		Assert.Empty(speedUps);
-		TapOk(boxes);
+		TapBox();
 
 		Assert.Equal(gems - price, Profile.m_gem);
 		INotification speedUp = Assert.Single(speedUps);     // the sickroom's own mediator runs its clock on by this
@@ -138,7 +136,7 @@ public class SickroomTests : GameTest
 		float gems = Profile.m_gem;
 
 		Game.SendNotification("06-14", null, ROOM);
-		TapOk(boxes);
+		TapBox();
 
 		Assert.Equal(gems - price, Profile.m_gem);
 		Assert.Equal(room.m_upgradeTime1, Status().m_processTime);
@@ -153,6 +151,8 @@ public class SickroomTests : GameTest
 		var boxes = Watch("11-17");
 		var short_ = Watch("01-12");
 		Game.SendNotification("07-02", new[] { new RewardVO(RewardType.UNLOCK_MAP_REGION, 2) });  // a mission's reward opens Sickroom3's region
+		Assert.Single(boxes);
+		TapBox();                           // its story event
 		SetGems(0);
 		Sickrooms.ChangeSickroomStatus("Sickroom2", SickroomStatusVO.CONSTRUCTING);
 		WorkingRoom();
@@ -161,7 +161,8 @@ public class SickroomTests : GameTest
 
 		foreach (var job in new[] { ("06-03", "Sickroom2"), ("06-04", ROOM), ("06-14", "Sickroom3") }) {
 			Game.SendNotification(job.Item1, null, job.Item2);
-			TapOk(boxes);
+			TapBox();
+			TapBox("btnCancel");            // no shop
 		}
 
 		Assert.Equal(3, short_.Count);      // CanInsufficientCmd: "not enough gems", go to the shop
@@ -279,7 +280,7 @@ public class SickroomTests : GameTest
 		double coins = Profile.m_coin + Status().m_unharvestCoin;
 
 		Game.SendNotification("06-19", null, "true");   // HudUIMediator's auto-harvest button: a confirm box first
-		TapOk(boxes);
+		TapBox();
 
 		Assert.Single(done);
 		Assert.Equal(0, Profile.m_gem);

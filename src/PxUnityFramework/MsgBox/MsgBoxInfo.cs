@@ -9,7 +9,7 @@ public class MsgBoxInfo
     public Action m_cancelCallback;
     public string m_okText;         // null: the box's own caption
     public string m_cancelText;
-    public bool m_returnUI;         // closing the box resumes the UI it covered; false: the callbacks take it from there
+    public bool m_returnUI;         // the back key closes the box as Cancel; false: the player must press a button
 
     public MsgBoxInfo(string title, string info, Action action = null, Action cancelAction = null, bool returnUI = true)
     {

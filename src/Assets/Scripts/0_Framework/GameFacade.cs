@@ -177,11 +177,11 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            RegisterMediator(new WatchMediator());
 		            RegisterMediator(new KTPlayMediator());
 		            
-		            // RegisterMediator(new MaskMediator(GetUI("MaskUI"))); // joined by [ui-core]
+		            RegisterMediator(new MaskMediator(GetUI("MaskUI")));
 		            // RegisterMediator(new MapPlaceHolderMediator(GetUI("ScreenShotMask"))); // joined by [ui-core]
 		            // RegisterMediator(new ScanerMediator(GetUI("ScanerUI"))); // joined by [ui-sickroom-doctor]
 		            RegisterMediator(new HudUIMediator(GetUI("HudUI")));
-		            // RegisterMediator(new MessageBoxMediator(GetUI("MessageBoxUI"))); // joined by [ui-core]
+		            RegisterMediator(new MessageBoxMediator(GetUI("MessageBoxUI")));
 		            // RegisterMediator(new SickroomOptionMediator(GetUI("SickroomOptionUI"))); // joined by [ui-sickroom-doctor]
 		            // RegisterMediator(new DispatchDoctorMediator(GetUI("DispatchDoctorUI"))); // joined by [ui-sickroom-doctor]
 		            // RegisterMediator(new JobFairMediator(GetUI("JobFairUI"))); // joined by [ui-sickroom-doctor]
@@ -222,7 +222,7 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            // RegisterMediator(new SceneShotMediator(GetUI("SceneShotUI"))); // joined by [ui-shop-story-share]
 		            // RegisterMediator(new ForceUpdateMediator(GetUI("mediator_force_update"))); // joined by [ui-core]
 		            // RegisterMediator(new CutPeachMediator(GetUI("CutPeachUI"))); // joined by [ui-shop-story-share]
-		            // RegisterMediator(new MobileInputMediator(GetUI("MobileInputUI"))); // joined by [ui-core]
+		            RegisterMediator(new MobileInputMediator(GetUI("MobileInputUI")));
 		            // RegisterMediator(new LockGameInfoMediator(GetUI("mediator_lock_game_info"))); // joined by [ui-core]
 		            // RegisterMediator(new HugeInfoMediator(GetUI("mediator_huge_info"))); // joined by [ui-core]
 		            // RegisterMediator(new MoneyWindowMediator(GetUI("MoneyWindowUI"))); // joined by [ui-shop-story-share]
