@@ -55,11 +55,14 @@ public static class Localization
 	/// <summary>The text of the key in the current language, or the key itself when it has none.</summary>
 	public static string Get(string key) { return Get(key, key); }
 
-	/// <summary>The text of the key in the current language, or fallback when it has none.</summary>
+	/// <summary>The text of the key in the current language (as NGUI: in the first language when that one has none), or
+	/// fallback when the key has none.</summary>
 	public static string Get(string key, string fallback) {
 		Ensure();
-		if (key != null && mDictionary.TryGetValue(key, out string[] values) && mIndex < values.Length && !string.IsNullOrEmpty(values[mIndex]))
-			return values[mIndex];
+		if (key != null && mDictionary.TryGetValue(key, out string[] values)) {
+			if (mIndex < values.Length && !string.IsNullOrEmpty(values[mIndex])) return values[mIndex];
+			if (values.Length > 0 && !string.IsNullOrEmpty(values[0])) return values[0];
+		}
 		return fallback ?? key;
 	}
 }

@@ -2,7 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 // A grid of sub-panels built from prefabs (the settings screen's rows): Load instantiates each prefab under this
-// object in order, Reset lays them out again.
+// object in order (named "<prefab>(Clone)" as Unity names them: the settings screen looks "SubBgInfo(Clone)" up),
+// Reset lays them out again.
 public class ItemGrid : MonoBehaviour
 {
 	public void Load(List<string> prefabs)
@@ -15,7 +16,6 @@ public class ItemGrid : MonoBehaviour
 		foreach (string path in prefabs)
 		{
 			GameObject item = Instantiate(ResourceCache.Load<GameObject>(path, true));
-			item.name = System.IO.Path.GetFileName(path);
 			item.transform.SetParent(transform, false);
 		}
 	}

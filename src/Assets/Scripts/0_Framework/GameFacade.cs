@@ -187,7 +187,7 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            // RegisterMediator(new JobFairMediator(GetUI("JobFairUI"))); // joined by [ui-sickroom-doctor]
 		            // RegisterMediator(new BossRoomMediator(GetUI("BossRoomUI"))); // joined by [ui-sickroom-doctor]
 		            RegisterMediator(new AnimationMediator(GetUI("AnimationPanel")));
-		            // RegisterMediator(new SettingsMediator(GetUI("SettingsUI"))); // joined by [ui-core]
+		            RegisterMediator(new SettingsMediator(GetUI("SettingsUI")));
 		            // RegisterMediator(new TrainingMediator(GetUI("TrainingUI"))); // joined by [ui-sickroom-doctor]
 		            // RegisterMediator(new TutorialMediator(GetUI("TutorialUI"))); // joined by [ui-core]
 		            // RegisterMediator(new TimelineMediator(GetUI("TimelineUI"))); // joined by [ui-shop-story-share]
@@ -224,7 +224,7 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            // RegisterMediator(new CutPeachMediator(GetUI("CutPeachUI"))); // joined by [ui-shop-story-share]
 		            // RegisterMediator(new MobileInputMediator(GetUI("MobileInputUI"))); // joined by [ui-core]
 		            // RegisterMediator(new LockGameInfoMediator(GetUI("mediator_lock_game_info"))); // joined by [ui-core]
-		            // RegisterMediator(new HugeInfoMediator(GetUI("mediator_huge_info"))); // joined by [ui-core]
+		            RegisterMediator(new HugeInfoMediator(GetUI("mediator_huge_info")));
 		            // RegisterMediator(new MoneyWindowMediator(GetUI("MoneyWindowUI"))); // joined by [ui-shop-story-share]
 		            // RegisterMediator(new BuildUncleMediator(GetUI("BuildUncleUI"))); // joined by [ui-sickroom-doctor]
 		            // RegisterMediator(new MissionBarMediator(GetUI("MissionBarUI"))); // joined by [ui-shop-story-share]
