@@ -203,8 +203,8 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            // RegisterMediator(new QRScanMediator(GetUI("QRScan"))); // joined by [ui-shop-story-share]
 		            // RegisterMediator(new QRShowMediator(GetUI("QRShow"))); // joined by [ui-shop-story-share]
 		            // RegisterMediator(new SickroomListMediator(GetUI("SickroomListUI"))); // joined by [ui-sickroom-doctor]
-		            // RegisterMediator(new SaverTransferMediator(GetUI("SaverTransferUI"))); // joined by [ui-core]
-		            // RegisterMediator(new LockedGameMediator(GetUI("LockedGameUI"))); // joined by [ui-core]
+		            RegisterMediator(new SaverTransferMediator(GetUI("SaverTransferUI")));
+		            RegisterMediator(new LockedGameMediator(GetUI("LockedGameUI")));
 		            // RegisterMediator(new FindBeggarMediator(GetUI("FindBeggarUI"))); // joined by [ui-shop-story-share]
 		            // RegisterMediator(new GiftPackMediator(GetUI("GiftPackUI"))); // joined by [ui-shop-story-share]
 		            // RegisterMediator(new DoctorDetailMediator(GetUI("DoctorDetailUI"))); // joined by [ui-sickroom-doctor]
@@ -220,10 +220,10 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            RegisterMediator(new ScreenEffectMediator(GetUI("mediator_screen_effect")));
 		            // RegisterMediator(new ShareBarMediator(GetUI("ShareBarUI"))); // joined by [ui-shop-story-share]
 		            // RegisterMediator(new SceneShotMediator(GetUI("SceneShotUI"))); // joined by [ui-shop-story-share]
-		            // RegisterMediator(new ForceUpdateMediator(GetUI("mediator_force_update"))); // joined by [ui-core]
+		            RegisterMediator(new ForceUpdateMediator(GetUI("mediator_force_update")));
 		            // RegisterMediator(new CutPeachMediator(GetUI("CutPeachUI"))); // joined by [ui-shop-story-share]
 		            // RegisterMediator(new MobileInputMediator(GetUI("MobileInputUI"))); // joined by [ui-core]
-		            // RegisterMediator(new LockGameInfoMediator(GetUI("mediator_lock_game_info"))); // joined by [ui-core]
+		            RegisterMediator(new LockGameInfoMediator(GetUI("mediator_lock_game_info")));
 		            // RegisterMediator(new HugeInfoMediator(GetUI("mediator_huge_info"))); // joined by [ui-core]
 		            // RegisterMediator(new MoneyWindowMediator(GetUI("MoneyWindowUI"))); // joined by [ui-shop-story-share]
 		            // RegisterMediator(new BuildUncleMediator(GetUI("BuildUncleUI"))); // joined by [ui-sickroom-doctor]
@@ -241,7 +241,7 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            // RegisterMediator(new EastCityStateMediator(GetUI("EastCityStateUI"))); // joined by [east-world]
 		            // RegisterMediator(new EastWorldBuildMediator(GetUI("EastWorldBuildUI"))); // joined by [east-world]
 		            // RegisterMediator(new SMSVerifyMediator(GetUI("mediator_sms_verify"))); // joined by [platform]
-		            // RegisterMediator(new FreezeGameMediator(GetUI("mediator_freeze_game"))); // joined by [ui-core]
+		            RegisterMediator(new FreezeGameMediator(GetUI("mediator_freeze_game")));
 		            // RegisterMediator(new EastTutorialMediator(GetUI("EastTutorialUI"))); // joined by [east-world]
 		            // RegisterMediator(new ShioMediator(GetUI("ShioUI"))); // joined by [east-world]
 		            // RegisterMediator(new EastShopMediator(GetUI("EastShopUI"))); // joined by [east-world]

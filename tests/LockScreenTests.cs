@@ -1,0 +1,108 @@
+using System;
+using System.IO;
+using System.Linq;
+using CodeStage.AntiCheat.ObscuredTypes;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The save-transfer screen (upload gives a code and locks this copy; another device downloads by the code), the
+/// locked-game screen, the forced update, the frozen-account screen and the time-cheat lock info, tapped as a player.
+/// </summary>
+public class LockScreenTests : GameTest
+{
+	const string UI = "UI Root/Camera/";
+	string m_otherDevice;
+
+	static GameObject Find(string path) { return GameObject.Find(UI + path); }
+	static void Tap(string path) { UICamera.Tap(Find(path)); Player.Step(); }
+	static string Text(string path) { return Find(path).GetComponent<UILabel>().text; }
+	ProfileVO Profile { get { return Proxy<ProfileProxy>("proxy_profile").PROFILE_VO; } }
+
+	/// <summary>The CDN stand-in serves these remote config lines; the game fetches them at its next start.</summary>
+	void ServeAndRestart(params string[] lines) {
+		string cfg = Path.Combine(m_dataPath, "servers", "cdn", GameChannelMgr.SharedInstance.RemoteConfigPath);
+		Directory.CreateDirectory(Path.GetDirectoryName(cfg));
+		File.WriteAllText(cfg, "m_announceText:{\"PRC\":\"\"}\r\n" + string.Join("\r\n", lines));
+		Quit();
+		Start();
+	}
+
+	/// <summary>Sends the screen's notification; it shows from the next frame on.</summary>
+	void Open(string name) { Game.SendNotification(name); Player.Step(); }
+
+	/// <summary>Opens the transfer screen as Settings' btnTransferSave does, then its download side, and types the code.</summary>
+	void DownloadByCode(string code) {
+		Open("11-48");
+		Tap("SaverTransferUI/Panel/ChooseMe/btnWantDownload");
+		Find("SaverTransferUI/Panel/Download/inputCode").GetComponent<UIInput>().Type(code);
+		Tap("SaverTransferUI/Panel/Download/btnDownloadSaver");
+		Player.Run(1f);
+	}
+
+	public override void Dispose() {
+		base.Dispose();
+		if (m_otherDevice != null && Directory.Exists(m_otherDevice)) Directory.Delete(m_otherDevice, true);
+	}
+
+	[Fact]
+	public void AnUploadedSaveShowsItsCodeLocksThisCopyAndAnotherDevicePlaysItByTheCode() {
+		ServeAndRestart("m_remoteSwitcher:{\"AllowSMSLogin5\":false}", "m_remoteText:{\"MinSaverTransferVersion\":\"" + Application.version + "\"}");
+		Proxy<ProfileProxy>("proxy_profile").UpdateCoin(4321);
+		double coins = Profile.m_coin;
+		Watch("20-01", "11-50");
+
+		Open("11-48");
+		Assert.Null(Find("SaverTransferUI/Panel/Upload/btnUploadSaver"));
+		Tap("SaverTransferUI/Panel/ChooseMe/btnWantUpload");
+		Assert.Equal(Localization.Get("brarevel_194") + " " + Application.version + " [" + GameChannelMgr.SharedInstance.ChannelMark + "]",
+			Text("SaverTransferUI/Panel/Upload/txtUploadVersion"));
+		Tap("SaverTransferUI/Panel/Upload/btnUploadSaver");
+		Player.Run(1f);
+
+		string code = Proxy<SaverTransferProxy>("proxy_saver_transfer").CODE;
+		Assert.Single(Seen("20-01"));
+		Assert.False(string.IsNullOrEmpty(code));
+		Assert.Equal(code, Text("LockedGameUI/Panel/txtCode"));
+		Assert.Null(Find("SaverTransferUI/Panel"));
+		Quit();
+		Start();
+		Assert.Equal(code, Text("LockedGameUI/Panel/txtCode"));      // the next start opens on the locked screen
+		Assert.Equal(2, Seen("11-50").Count);
+
+		m_otherDevice = Path.Combine(Path.GetTempPath(), "hospital-tests", Guid.NewGuid().ToString("N"));
+		Quit();
+		foreach (string file in Directory.GetFiles(Path.Combine(m_dataPath, "servers"), "*", SearchOption.AllDirectories)) {
+			string to = file.Replace(m_dataPath, m_otherDevice);
+			Directory.CreateDirectory(Path.GetDirectoryName(to));
+			File.Copy(file, to);
+		}
+		Game = Host.GameScene.Start(m_otherDevice);
+		Player.Run(0.5f);
+		Assert.NotEqual(coins, Profile.m_coin);
+		DownloadByCode(code);
+
+		Assert.NotSame(Game, GameFacade.Instance);      // the downloaded save was applied and the game reloaded on it
+		Game = GameFacade.Instance;
+		Assert.Equal(coins, Profile.m_coin);
+		Assert.False(Proxy<SaverTransferProxy>("proxy_saver_transfer").IS_GAME_LOCKED);
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void AWrongOrEmptyCodeIsRefusedWithTheCodesMessage() {
+		Watch("11-17", "20-03");
+		DownloadByCode("");
+		Assert.Empty(Seen("20-03"));
+		Assert.Equal(Localization.Get("text_660"), ((MsgBoxInfo)Assert.Single(Seen("11-17")).Body).m_info);
+		((MsgBoxInfo)Seen("11-17")[0].Body).m_okCallback();
+
+		DownloadByCode("nosuchcode");
+		Assert.Single(Seen("20-03"));
+		Assert.Equal(Localization.Get("text_660"), ((MsgBoxInfo)Seen("11-17").Last().Body).m_info);
+		Assert.Null(Find("SaverTransferUI/Panel"));
+		((MsgBoxInfo)Seen("11-17").Last().Body).m_okCallback();
+		Assert.NotNull(Find("SaverTransferUI/Panel"));     // back to the transfer screen
+		Assert.Empty(Errors);
+	}
+}
