@@ -90,8 +90,14 @@ public class LockScreenTests : GameTest
 	}
 
 	[Fact]
-	public void AWrongOrEmptyCodeIsRefusedWithTheCodesMessage() {
+	public void UploadWaitsForSmsLoginAndAWrongOrEmptyCodeIsRefused() {
 		Watch("11-17", "20-03");
+		Open("11-48");
+		Tap("SaverTransferUI/Panel/ChooseMe/btnWantUpload");      // AllowSMSLogin5 is on unless the remote config says not
+		Assert.Equal(Localization.Get("brarevel_337"), ((MsgBoxInfo)Assert.Single(Seen("11-17")).Body).m_info);
+		Assert.Null(Find("SaverTransferUI/Panel/Upload"));
+		m_seen.Clear();
+
 		DownloadByCode("");
 		Assert.Empty(Seen("20-03"));
 		Assert.Equal(Localization.Get("text_660"), ((MsgBoxInfo)Assert.Single(Seen("11-17")).Body).m_info);
@@ -103,6 +109,65 @@ public class LockScreenTests : GameTest
 		Assert.Null(Find("SaverTransferUI/Panel"));
 		((MsgBoxInfo)Seen("11-17").Last().Body).m_okCallback();
 		Assert.NotNull(Find("SaverTransferUI/Panel"));     // back to the transfer screen
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void AnAppBelowTheRemoteMinimumVersionMustUpdate() {
+		var log = new System.Collections.Generic.List<string>();
+		Application.LogCallback onLog = (c, st, t) => log.Add(c);
+		Application.logMessageReceived += onLog;
+		ServeAndRestart("m_minVersion:\"" + Application.version + "\"");
+		Assert.Null(Find("mediator_force_update/Panel"));
+
+		ServeAndRestart("m_minVersion:\"9.0\"");
+		Tap("mediator_force_update/Panel/btnUpdateGame");
+		Assert.Contains("OpenURL market://details?id=" + Application.bundleIdentifier, log);
+		Application.logMessageReceived -= onLog;
+		Assert.NotNull(Find("mediator_force_update/Panel"));       // it stays until the app is updated
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void AFrozenAccountOffersLoginAgainOrANewGame() {
+		Quit();
+		ObscuredPrefs.SetString(SaverSyncProxy.SYNC_SAVER_KEY, "{\"m_processLock\":true}");     // the app stopped amid a sign-in
+		PlayerPrefs.Save();
+		Start();
+		Player.Run(1f);
+		Assert.Equal(Localization.Get("leo_353"), Text("mediator_freeze_game/Panel/freezeinfo"));
+		Assert.Null(Find("mediator_freeze_game/Panel/btnRelogin"));       // only a force-login platform relogs in
+		Watch("11-17", "01-15", "11-120");
+
+		Tap("mediator_freeze_game/Panel/btnLogin");     // no sign-in SDK answers here: the login fails, the account stays frozen
+		Assert.Equal(Localization.Get("text_192"), ((MsgBoxInfo)Assert.Single(Seen("11-17")).Body).m_info);
+		Assert.True(Proxy<SaverSyncProxy>("proxy_saver_sync").IS_FREEZE);
+
+		Tap("mediator_freeze_game/Panel/btnNewGame");
+		Player.Run(1f);
+		Assert.Single(Seen("01-15"));
+		Assert.NotSame(Game, GameFacade.Instance);      // StartNewGameCmd reloaded the game
+		Game = GameFacade.Instance;
+		Player.Run(1f);
+		Assert.False(Proxy<SaverSyncProxy>("proxy_saver_sync").IS_FREEZE);
+		Assert.Empty(Seen("11-120"));
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void TheTimeCheatLockShowsUntilTheClockIsRight() {
+		Watch("11-17");
+		double now = Profile.m_time;
+		Profile.m_time = now + 3600;       // the device clock was turned back an hour
+		Player.Run(1f);
+		Assert.Equal(string.Format(Localization.Get("text_302"), GameDefines.STANDARD_TIME.AddSeconds(now + 3600)), Text("mediator_lock_game_info/Panel/txtLockInfo"));
+		Assert.True(Proxy<SaveDataProxy>("proxy_save_data").SAVE_DISABLE);
+
+		Profile.m_time = now;       // the clock is right again
+		Player.Run(1f);
+		Assert.Null(Find("mediator_lock_game_info/Panel"));
+		Assert.False(Proxy<SaveDataProxy>("proxy_save_data").SAVE_DISABLE);
+		Assert.Equal(Localization.Get("text_624"), ((MsgBoxInfo)Assert.Single(Seen("11-17")).Body).m_info);
 		Assert.Empty(Errors);
 	}
 }

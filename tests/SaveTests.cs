@@ -55,14 +55,12 @@ public class SaveTests : GameTest
 
 	static string Text(INotification box) { return ((MsgBoxInfo)box.Body).m_info; }
 
-	/// <summary>This device uploads its save (20-01) and locks as SaverTransferMediator does on 20-02; returns the code.</summary>
+	/// <summary>This device uploads its save (20-01); SaverTransferMediator locks it on 20-02; returns the code.</summary>
 	string UploadAndLock() {
 		Game.SendNotification("20-01");     // UploadSaverCmd
 		Player.Run(1f);
 		string code = Assert.Single(Seen("20-02")).Type;
 		Assert.False(string.IsNullOrEmpty(code));
-		if (!Game.HasMediator("SaverTransferUI"))      // not registered yet: do what it does on 20-02
-			Proxy<SaverTransferProxy>("proxy_saver_transfer").LockGame(code);
 		return code;
 	}
 
@@ -83,7 +81,7 @@ public class SaveTests : GameTest
 		Quit();
 		Start();        // the locked game stays locked: the hospital opens on the locked-game screen
 		Assert.True(Proxy<SaverTransferProxy>("proxy_saver_transfer").IS_GAME_LOCKED);
-		Assert.Single(Seen("11-50"));
+		Assert.Equal(2, Seen("11-50").Count);       // after the upload, then at the start
 
 		// the save's version (this build's) is below the code's default minimum: the operator lowers it
 		StartOtherDevice("m_announceText:{\"PRC\":\"\"}\r\nm_remoteText:{\"MinSaverTransferVersion\":\"" + Application.version + "\"}");
