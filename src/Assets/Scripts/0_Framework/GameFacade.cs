@@ -178,7 +178,7 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            RegisterMediator(new KTPlayMediator());
 		            
 		            // RegisterMediator(new MaskMediator(GetUI("MaskUI"))); // joined by [ui-core]
-		            // RegisterMediator(new MapPlaceHolderMediator(GetUI("ScreenShotMask"))); // joined by [ui-core]
+		            RegisterMediator(new MapPlaceHolderMediator(GetUI("ScreenShotMask")));
 		            // RegisterMediator(new ScanerMediator(GetUI("ScanerUI"))); // joined by [ui-sickroom-doctor]
 		            RegisterMediator(new HudUIMediator(GetUI("HudUI")));
 		            // RegisterMediator(new MessageBoxMediator(GetUI("MessageBoxUI"))); // joined by [ui-core]
@@ -189,14 +189,14 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            RegisterMediator(new AnimationMediator(GetUI("AnimationPanel")));
 		            // RegisterMediator(new SettingsMediator(GetUI("SettingsUI"))); // joined by [ui-core]
 		            // RegisterMediator(new TrainingMediator(GetUI("TrainingUI"))); // joined by [ui-sickroom-doctor]
-		            // RegisterMediator(new TutorialMediator(GetUI("TutorialUI"))); // joined by [ui-core]
+		            RegisterMediator(new TutorialMediator(GetUI("TutorialUI")));
 		            // RegisterMediator(new TimelineMediator(GetUI("TimelineUI"))); // joined by [ui-shop-story-share]
 		            // RegisterMediator(new StoryNodeDetailMediator(GetUI("StoryNodeDetailUI"))); // joined by [ui-shop-story-share]
 		            // RegisterMediator(new HelloPatientMediator(GetUI("HelloPatientUI"))); // joined by [ui-sickroom-doctor]
 		            // RegisterMediator(new OperateSickroomMediator(GetUI("OperateSickroomUI"))); // joined by [ui-sickroom-doctor]
-		            // RegisterMediator(new GameMenuMediator(GetUI("GameMenu"))); // joined by [ui-core]
+		            RegisterMediator(new GameMenuMediator(GetUI("GameMenu")));
 		            // RegisterMediator(new SickHistoryMediator(GetUI("SickHistory"))); // joined by [ui-sickroom-doctor]
-		            // RegisterMediator(new GiftMsgBoxMediator(GetUI("GiftMessageBoxUI"))); // joined by [ui-core]
+		            RegisterMediator(new GiftMsgBoxMediator(GetUI("GiftMessageBoxUI")));
 		            // RegisterMediator(new ShopMediator(GetUI("ShopUI"))); // joined by [ui-shop-story-share]
 		            // RegisterMediator(new LeaderboardMediator(GetUI("LeaderboardUI"))); // joined by [ui-shop-story-share]
 		            // RegisterMediator(new BeggarDealMediator(GetUI("BeggarDealUI"))); // joined by [ui-shop-story-share]
