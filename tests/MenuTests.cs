@@ -19,6 +19,73 @@ public class MenuTests : GameTest
 	/// <summary>The talk bubble's tap (the scripts hold no sender of 16-xx: the view's bubble sends it).</summary>
 	void Talk(string code) { Game.SendNotification(code); Player.Step(); }
 
+	/// <summary>A returning player: the first tutorial was finished in an earlier session.</summary>
+	void TutorialDone() {
+		Profile.m_tutorialSetFinish[1] = 100;
+		Quit();
+		Game.DestroyGame();
+		Start();
+	}
+
+	[Fact]
+	public void TheHudsMenuButtonOpensTheMenuWhoseButtonsOpenTheirScreensAndComeBack() {
+		TutorialDone();
+		Watch("11-19", "11-30", "11-23", "11-46", "11-62", "11-72", "11-110", "11-29", "02-07", "02-09");
+		Tap("HudUI/btnMenu");
+		Assert.True(Shown("GameMenu"));
+		Assert.False(Shown("GameMenu/menuGrid/btnPuzzle"));                     // no puzzle piece collected yet
+		Assert.False(Shown("GameMenu/menuGrid/btnBBS"));                        // this channel has no community
+		foreach (var (button, open, close) in new[] { ("btnSettings", "11-19", "11-20"), ("btnSickHistory", "11-30", "11-31"),
+			("btnTimeline", "11-23", "11-24"), ("btnSickroom", "11-46", "11-47"), ("btnDoctorHandbook", "11-62", "11-63"),
+			("btnAchievement", "11-72", "11-73"), ("btnGiftBox", "11-110", "11-111") }) {
+			Tap("GameMenu/menuGrid/" + button);
+			Assert.Single(Seen(open));
+			Assert.False(Shown("GameMenu"));                                    // the menu waits behind the screen
+			Game.SendNotification(close);                                       // the screen closes
+			Player.Run(0.1f);
+			Assert.True(Shown("GameMenu"));
+		}
+		Input.PressKey(KeyCode.Escape);
+		Player.Step();
+		Assert.False(Shown("GameMenu"));
+		Assert.Single(Seen("11-29"));
+
+		Tap("HudUI/btnMenu");
+		Tap("GameMenu/menuGrid/btnJobFair");
+		Assert.Equal("[TabLibrary]", Seen("02-09").Single().Type);
+		Tap("HudUI/btnMenu");
+		Tap("GameMenu/menuGrid/btnBossOffice");
+		Assert.Single(Seen("02-07"));
+		Assert.Equal(3, Seen("11-29").Count);
+		Assert.False(Shown("GameMenu"));
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void ARewardArrivesOnceAndItsBoxOkChecksTheMissionAndShowsTheNextBox() {
+		TutorialDone();
+		Watch("11-33", "13-05", "22-07");
+		double coins = Profile.m_coin;
+		Game.SendNotification("07-02", new[] { new RewardVO(RewardType.REWARD_COIN, 40) });
+		Game.SendNotification("07-02", new[] { new RewardVO(RewardType.REWARD_COIN, 2) });
+		Player.Step();
+		Assert.Equal(coins + 42, Profile.m_coin);                               // granted as they come
+		Assert.Contains("+40 coins", Ui("GiftMessageBoxUI/txtInfo").GetComponent<UILabel>().text);
+		Tap("GiftMessageBoxUI/btnOk");                                          // too soon after it opened: ignored
+		Assert.Empty(Seen("11-33"));
+		Player.Run(1f);
+		Tap("GiftMessageBoxUI/btnOk");
+		Assert.Equal((1, 1, 1), (Seen("11-33").Count, Seen("13-05").Count, Seen("22-07").Count));
+		Assert.Contains("+2 coins", Ui("GiftMessageBoxUI/txtInfo").GetComponent<UILabel>().text);   // the waiting box
+		Assert.True(Shown("GiftMessageBoxUI"));
+		Player.Run(1f);
+		Tap("GiftMessageBoxUI/btnOk");
+		Assert.False(Shown("GiftMessageBoxUI"));
+		Assert.Equal((2, 2, 2), (Seen("11-33").Count, Seen("13-05").Count, Seen("22-07").Count));
+		Assert.Equal(coins + 42, Profile.m_coin);
+		Assert.Empty(Errors);
+	}
+
 	[Fact]
 	public void ANewGameStartsTheTutorialWhichAdvancesOnTheGamesNotificationsAndDoesNotStartAgain() {
 		Assert.True(Bridge.IN_TUTORIAL);
