@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -120,7 +118,7 @@ public class MenuTests : GameTest
 		Assert.False(Bridge.IN_TUTORIAL);
 		Assert.Equal(100, Profile.m_tutorialSetFinish[1]);
 		Assert.Single(Seen("13-02"));
-		Assert.False(Shown("TutorialUI/clk_build_sickroom"));
+		Assert.False(Shown("TutorialUI/clk_mission_board"));
 
 		Quit();
 		Game.DestroyGame();
