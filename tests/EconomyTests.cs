@@ -72,6 +72,7 @@ public class EconomyTests : GameTest
 
 	[Fact]
 	public void BeggarDealTradesCoinsForButterAndRefusesWhenShort() {
+		TutorialDone();
 		Watch("11-17", "01-12");
 		DealProxy deal = Proxy<DealProxy>("proxy_deal");
 		BeggerItemVO item = deal.GetBeggerItem("Beggar1");    // 100 coins -> 10 butter
@@ -282,6 +283,7 @@ public class EconomyTests : GameTest
 
 	[Fact]
 	public void CheckMissionShowsTheCurrentMainlineSubMission() {
+		TutorialDone();
 		Watch("22-08", "11-100", "11-102");
 		MissionProxy missions = Proxy<MissionProxy>("proxy_mission");
 		string mission = missions.CUR_MAINLINE_MISSION;

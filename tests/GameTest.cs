@@ -28,6 +28,14 @@ public abstract class GameTest : IDisposable
 		Player.Run(0.5f);
 	}
 
+	/// <summary>A returning player: the first tutorial was finished in an earlier session.</summary>
+	protected void TutorialDone() {
+		Proxy<ProfileProxy>("proxy_profile").PROFILE_VO.m_tutorialSetFinish[1] = 100;
+		Quit();
+		Game.DestroyGame();
+		Start();
+	}
+
 	/// <summary>The app goes to the background and stops, as host/'s quit does.</summary>
 	protected void Quit() { Host.Program.Quit(); }
 

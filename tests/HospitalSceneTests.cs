@@ -27,14 +27,14 @@ public class HospitalSceneTests : GameTest
 	}
 
 	[Fact]
-	public void TheHospitalIsBuiltFromItsMapThenTheClockBuildAndMissionsFollow() {
+	public void TheHospitalIsBuiltFromItsMapThenTheClockBuildAndTheTutorialFollow() {
 		Quit();
 		Game.DestroyGame();
 		Directory.Delete(m_dataPath, true);     // a fresh device, watched from its start
-		Watch("01-03", "04-01", "22-07", "09-26");
+		Watch("01-03", "04-01", "13-01", "22-07", "09-26");
 		Start();
 
-		Assert.Equal(new[] { "01-03", "04-01", "22-07", "09-26" }, m_seen.Select(n => n.Name));
+		Assert.Equal(new[] { "01-03", "04-01", "13-01", "09-26" }, m_seen.Select(n => n.Name));     // the tutorial before missions
 		TileMap map = Hospital.TILE_MAP;
 		Assert.Single(map.m_mapRegions);                                        // region 0 is open, region 1 waits
 		foreach (string room in new[] { "Sickroom1", "Sickroom2", "Sickroom3", "Sickroom13" })
@@ -48,7 +48,6 @@ public class HospitalSceneTests : GameTest
 			Assert.NotNull(Hospital.GetStaticItem(type));
 		Assert.NotNull(OnMap("Gate1"));                                         // the decoration's gate replaced the placeholder
 		Assert.Null(OnMap("DoorTitle"));
-		Assert.Equal(Proxy<MissionProxy>("proxy_mission").CUR_MAINLINE_MISSION + 0, Proxy<MissionProxy>("proxy_mission").CUR_ONLY_MISSION);
 		Assert.True(Proxy<BridgeProxy>("proxy_bridge").HOSPITAL_CREATE_DONE);
 		Assert.Empty(Errors);
 	}
@@ -94,6 +93,7 @@ public class HospitalSceneTests : GameTest
 
 	[Fact]
 	public void TapsReachTheSickroomAndPatientsAndGesturesMoveTheCameraWithinItsBounds() {
+		TutorialDone();
 		Watch("02-01", "05-02");
 		WorkingRoom();
 		Player.Run(1f);

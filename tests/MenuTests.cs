@@ -17,14 +17,6 @@ public class MenuTests : GameTest
 	/// <summary>The talk bubble's tap (the scripts hold no sender of 16-xx: the view's bubble sends it).</summary>
 	void Talk(string code) { Game.SendNotification(code); Player.Step(); }
 
-	/// <summary>A returning player: the first tutorial was finished in an earlier session.</summary>
-	void TutorialDone() {
-		Profile.m_tutorialSetFinish[1] = 100;
-		Quit();
-		Game.DestroyGame();
-		Start();
-	}
-
 	[Fact]
 	public void TheHudsMenuButtonOpensTheMenuWhoseButtonsOpenTheirScreensAndComeBack() {
 		TutorialDone();

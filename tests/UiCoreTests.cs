@@ -11,6 +11,7 @@ public class UiCoreTests : GameTest
 
 	[Fact]
 	public void AMessageBoxShowsItsTextsItsButtonsRunTheirCallbacksAndTheNextBoxWaits() {
+		TutorialDone();
 		Watch("11-18", "17-01");
 		ProfileVO profile = Proxy<ProfileProxy>("proxy_profile").PROFILE_VO;
 		profile.m_beggarTicket = 1;
