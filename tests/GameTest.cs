@@ -49,6 +49,14 @@ public abstract class GameTest : IDisposable
 		}
 	}
 
+	/// <summary>The active UI object at that path below the UI camera, or null.</summary>
+	protected static GameObject Ui(string path) { return GameObject.Find("UI Root/Camera/" + path); }
+
+	/// <summary>A tap on that UI object, then a frame.</summary>
+	protected static void Tap(string path) { UICamera.Tap(Ui(path)); Player.Step(); }
+
+	protected static string Text(string path) { return Ui(path).GetComponent<UILabel>().text; }
+
 	/// <summary>A frame later (the box is on screen), a tap on the message box's button (btnOK or btnCancel).</summary>
 	protected static void TapBox(string button = "btnOK") {
 		Player.Step();

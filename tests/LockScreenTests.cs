@@ -11,12 +11,8 @@ using Xunit;
 /// </summary>
 public class LockScreenTests : GameTest
 {
-	const string UI = "UI Root/Camera/";
 	string m_otherDevice;
 
-	static GameObject Find(string path) { return GameObject.Find(UI + path); }
-	static void Tap(string path) { UICamera.Tap(Find(path)); Player.Step(); }
-	static string Text(string path) { return Find(path).GetComponent<UILabel>().text; }
 	ProfileVO Profile { get { return Proxy<ProfileProxy>("proxy_profile").PROFILE_VO; } }
 
 	/// <summary>The CDN stand-in serves these remote config lines; the game fetches them at its next start.</summary>
@@ -35,7 +31,7 @@ public class LockScreenTests : GameTest
 	void DownloadByCode(string code) {
 		Open("11-48");
 		Tap("SaverTransferUI/Panel/ChooseMe/btnWantDownload");
-		Find("SaverTransferUI/Panel/Download/inputCode").GetComponent<UIInput>().Type(code);
+		Ui("SaverTransferUI/Panel/Download/inputCode").GetComponent<UIInput>().Type(code);
 		Tap("SaverTransferUI/Panel/Download/btnDownloadSaver");
 		Player.Run(1f);
 	}
@@ -53,7 +49,7 @@ public class LockScreenTests : GameTest
 		Watch("20-01", "11-50");
 
 		Open("11-48");
-		Assert.Null(Find("SaverTransferUI/Panel/Upload/btnUploadSaver"));
+		Assert.Null(Ui("SaverTransferUI/Panel/Upload/btnUploadSaver"));
 		Tap("SaverTransferUI/Panel/ChooseMe/btnWantUpload");
 		Assert.Equal(Localization.Get("brarevel_194") + " " + Application.version + " [" + GameChannelMgr.SharedInstance.ChannelMark + "]",
 			Text("SaverTransferUI/Panel/Upload/txtUploadVersion"));
@@ -64,7 +60,7 @@ public class LockScreenTests : GameTest
 		Assert.Single(Seen("20-01"));
 		Assert.False(string.IsNullOrEmpty(code));
 		Assert.Equal(code, Text("LockedGameUI/Panel/txtCode"));
-		Assert.Null(Find("SaverTransferUI/Panel"));
+		Assert.Null(Ui("SaverTransferUI/Panel"));
 		Quit();
 		Start();
 		Assert.Equal(code, Text("LockedGameUI/Panel/txtCode"));      // the next start opens on the locked screen
@@ -95,20 +91,21 @@ public class LockScreenTests : GameTest
 		Open("11-48");
 		Tap("SaverTransferUI/Panel/ChooseMe/btnWantUpload");      // AllowSMSLogin5 is on unless the remote config says not
 		Assert.Equal(Localization.Get("brarevel_337"), ((MsgBoxInfo)Assert.Single(Seen("11-17")).Body).m_info);
-		Assert.Null(Find("SaverTransferUI/Panel/Upload"));
+		Assert.Null(Ui("SaverTransferUI/Panel/Upload"));
+		TapBox();
 		m_seen.Clear();
 
 		DownloadByCode("");
 		Assert.Empty(Seen("20-03"));
 		Assert.Equal(Localization.Get("text_660"), ((MsgBoxInfo)Assert.Single(Seen("11-17")).Body).m_info);
-		((MsgBoxInfo)Seen("11-17")[0].Body).m_okCallback();
+		TapBox();
 
 		DownloadByCode("nosuchcode");
 		Assert.Single(Seen("20-03"));
 		Assert.Equal(Localization.Get("text_660"), ((MsgBoxInfo)Seen("11-17").Last().Body).m_info);
-		Assert.Null(Find("SaverTransferUI/Panel"));
-		((MsgBoxInfo)Seen("11-17").Last().Body).m_okCallback();
-		Assert.NotNull(Find("SaverTransferUI/Panel"));     // back to the transfer screen
+		Assert.Null(Ui("SaverTransferUI/Panel"));
+		TapBox();
+		Assert.NotNull(Ui("SaverTransferUI/Panel"));     // back to the transfer screen
 		Assert.Empty(Errors);
 	}
 
@@ -118,13 +115,13 @@ public class LockScreenTests : GameTest
 		Application.LogCallback onLog = (c, st, t) => log.Add(c);
 		Application.logMessageReceived += onLog;
 		ServeAndRestart("m_minVersion:\"" + Application.version + "\"");
-		Assert.Null(Find("mediator_force_update/Panel"));
+		Assert.Null(Ui("mediator_force_update/Panel"));
 
 		ServeAndRestart("m_minVersion:\"9.0\"");
 		Tap("mediator_force_update/Panel/btnUpdateGame");
 		Assert.Contains("OpenURL market://details?id=" + Application.bundleIdentifier, log);
 		Application.logMessageReceived -= onLog;
-		Assert.NotNull(Find("mediator_force_update/Panel"));       // it stays until the app is updated
+		Assert.NotNull(Ui("mediator_force_update/Panel"));       // it stays until the app is updated
 		Assert.Empty(Errors);
 	}
 
@@ -136,7 +133,7 @@ public class LockScreenTests : GameTest
 		Start();
 		Player.Run(1f);
 		Assert.Equal(Localization.Get("leo_353"), Text("mediator_freeze_game/Panel/freezeinfo"));
-		Assert.Null(Find("mediator_freeze_game/Panel/btnRelogin"));       // only a force-login platform relogs in
+		Assert.Null(Ui("mediator_freeze_game/Panel/btnRelogin"));       // only a force-login platform relogs in
 		Watch("11-17", "01-15", "11-120");
 
 		Tap("mediator_freeze_game/Panel/btnLogin");     // no sign-in SDK answers here: the login fails, the account stays frozen
@@ -165,7 +162,7 @@ public class LockScreenTests : GameTest
 
 		Profile.m_time = now;       // the clock is right again
 		Player.Run(1f);
-		Assert.Null(Find("mediator_lock_game_info/Panel"));
+		Assert.Null(Ui("mediator_lock_game_info/Panel"));
 		Assert.False(Proxy<SaveDataProxy>("proxy_save_data").SAVE_DISABLE);
 		Assert.Equal(Localization.Get("text_624"), ((MsgBoxInfo)Assert.Single(Seen("11-17")).Body).m_info);
 		Assert.Empty(Errors);

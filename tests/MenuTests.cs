@@ -10,12 +10,10 @@ public class MenuTests : GameTest
 	ProfileVO Profile { get { return Proxy<ProfileProxy>("proxy_profile").PROFILE_VO; } }
 	BridgeProxy Bridge { get { return Proxy<BridgeProxy>("proxy_bridge"); } }
 
-	static GameObject Ui(string path) { return GameObject.Find("UI Root/Camera/" + path); }
 	static bool Shown(string path) { GameObject go = Ui(path); return go != null && go.activeInHierarchy; }
-	static void Tap(string path) { UICamera.Tap(Ui(path)); Player.Step(); }
 
-	/// <summary>The talk bubble's tap (the scripts hold no sender of 16-xx: the view's bubble sends it).</summary>
-	void Talk(string code) { Game.SendNotification(code); Player.Step(); }
+	/// <summary>A tap on the tutorial's talk bubble.</summary>
+	static void Talk(int n) { Tap("TutorialUI/clk_talk_" + n); }
 
 	[Fact]
 	public void TheHudsMenuButtonOpensTheMenuWhoseButtonsOpenTheirScreensAndComeBack() {
@@ -80,11 +78,11 @@ public class MenuTests : GameTest
 	public void ANewGameStartsTheTutorialWhichAdvancesOnTheGamesNotificationsAndDoesNotStartAgain() {
 		Assert.True(Bridge.IN_TUTORIAL);
 		Assert.True(Shown("TutorialUI/clk_talk_1"));
-		Talk("16-01");
-		Talk("16-02");
+		Talk(1);
+		Talk(2);
 		Assert.True(Shown("TutorialUI/clk_talk_3"));
 		Assert.False(Shown("TutorialUI/clk_talk_1"));
-		Talk("16-03");
+		Talk(3);
 		Tap("HudUI/HospitalHudUI/btnLifeTree");                                 // the scanner opens (11-01)
 		Assert.True(Shown("TutorialUI/clk_scan"));
 		Game.SendNotification("07-01");                                         // the scanner's Scan (07-01, 13-06)
@@ -102,7 +100,10 @@ public class MenuTests : GameTest
 		Player.Step();
 		Assert.True(Shown("TutorialUI/clk_build_sickroom"));
 
-		Talk("16-05");                                                          // ... the last talk points at the board
+		DoctorProxy doctors = Proxy<DoctorProxy>("proxy_doctor");
+		Game.SendNotification("09-05", doctors.GetDoctorById(doctors.HIRED_DOCTORS[0]), "Sickroom1");   // ... the dispatch screen's send
+		Player.Step();
+		Talk(5);                                                                // the last talk points at the board
 		Assert.True(Shown("TutorialUI/clk_mission_board"));
 		Watch("13-02", "22-07");
 		UICamera.Tap(Proxy<HospitalProxy>("proxy_hospital").GetStaticItem(21));      // the mission board (11-66)

@@ -18,6 +18,9 @@ public class SettingsTests : GameTest
 
 	void Open() { Game.SendNotification("11-19"); Player.Run(0.2f); }
 
+	/// <summary>The device keyboard writes into the text input popup (11-86) and submits.</summary>
+	static void Type(string text) { GameObject.Find("UI Root/Camera/MobileInputUI/txtInput").GetComponent<UIInput>().Type(text); Player.Step(); }
+
 	[Fact]
 	public void MusicAndSoundSwitchesTurnTheSoundOffAndStayOffAfterARestart() {
 		Open();
@@ -63,7 +66,8 @@ public class SettingsTests : GameTest
 		Tap(Row("SubBgRedeem", "RedeemInputer"));
 		UIInput input = Row("SubBgRedeem", "RedeemInputer/txtRedeemCode").GetComponent<UIInput>();
 		Assert.Same(input, Seen("11-86").Single().Body);
-		input.value = "welcomegems";
+		Type("welcomegems");
+		Assert.Equal("welcomegems", input.value);
 		Tap(Row("SubBgRedeem", "btnRedeem"));
 		Player.Run(1f);
 
@@ -79,13 +83,16 @@ public class SettingsTests : GameTest
 		Open();
 		Tap(Row("SubBgRedeem", "btnRedeem"));                                  // nothing typed yet
 		Tap(Row("SubBgRedeem", "RedeemInputer"));
-		Tap(Row("SubBgRedeem", "btnRedeem"));                                  // the keyboard gave an empty code
+		Type("");
+		Tap(Row("SubBgRedeem", "btnRedeem"));                                  // an empty code
 		Assert.Empty(Seen("18-07"));
 
-		Row("SubBgRedeem", "RedeemInputer/txtRedeemCode").GetComponent<UIInput>().value = "no-such-code";
+		Tap(Row("SubBgRedeem", "RedeemInputer"));
+		Type("no-such-code");
 		Tap(Row("SubBgRedeem", "btnRedeem"));
 		Player.Run(1f);
-		Assert.Equal(Localization.Get("hjb_003"), ((MsgBoxInfo)Seen("11-17").Single().Body).m_info);
+		Assert.Single(Seen("11-17"));
+		Assert.Equal(Localization.Get("hjb_003"), GameObject.Find("UI Root/Camera/MessageBoxUI/txtInfo").GetComponent<UILabel>().text);
 		Assert.Empty(Errors);
 	}
 

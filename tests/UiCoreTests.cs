@@ -5,8 +5,6 @@ using Xunit;
 /// <summary>The message box, the mask behind popups and the back key, as the started game runs them.</summary>
 public class UiCoreTests : GameTest
 {
-	static string Text(string path) { return GameObject.Find("UI Root/Camera/" + path).GetComponent<UILabel>().text; }
-
 	static void Back() { Input.PressKey(KeyCode.Escape); Player.Step(); }
 
 	[Fact]
@@ -38,6 +36,24 @@ public class UiCoreTests : GameTest
 		Game.SendNotification("18-08", null, "true");       // PromptBeggarCmd: use the ticket?
 		TapBox();
 		Assert.Equal(0, profile.m_beggarTicket);
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void ATapOnTheMaskBehindAPopupClosesIt() {
+		TutorialDone();
+		Watch("11-29");
+		UICamera.Tap(GameObject.Find("UI Root/Camera/HudUI/btnMenu"));
+		Player.Step();
+		Assert.True(GameObject.Find("UI Root/Camera/GameMenu").activeSelf);
+		Assert.False(GestureMgr.Instance.m_dragReco.enabled);                 // the map is not dragged under it
+
+		UICamera.Tap(GameObject.Find("UI Root/Camera/MaskUI/PopupMask"));
+		Player.Run(0.5f);
+		Assert.Single(Seen("11-29"));
+		Assert.Null(GameObject.Find("UI Root/Camera/GameMenu"));
+		Assert.Null(GameObject.Find("UI Root/Camera/MaskUI/PopupMask"));
+		Assert.True(GestureMgr.Instance.m_dragReco.enabled);
 		Assert.Empty(Errors);
 	}
 }

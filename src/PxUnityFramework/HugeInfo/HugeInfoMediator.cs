@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using PureMVC.Interfaces;
 
 /// <summary>
-/// 大信息面板（设置界面的关于按钮打开）：11-90 打开，关闭按钮或返回键关闭并发 11-91
+/// The large info panel (Settings' about button, 11-90); its close button or the back key closes it (11-91).
 /// </summary>
 public class HugeInfoMediator : BaseMediator
 {

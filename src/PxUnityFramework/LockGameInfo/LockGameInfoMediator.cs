@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using PureMVC.Interfaces;
 
 /// <summary>
-/// 时间作弊/单机破解，游戏锁定提示：11-88 显示（Type 为提示文本），11-89 关闭
+/// The time-cheat / cracked-game lock notice: 11-88 shows it (its Type is the text), 11-89 closes it.
 /// </summary>
 public class LockGameInfoMediator : BaseMediator
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using PureMVC.Interfaces;
 
 /// <summary>
-/// 存档已上传，本机游戏锁定界面：显示转移码
+/// The save was uploaded for transfer and this copy is locked (11-50): shows the transfer code.
 /// </summary>
 public class LockedGameMediator : BaseMediator
 {
