@@ -5,22 +5,49 @@ using UnityEngine;
 
 namespace Host
 {
-	/// <summary>Unity's part at start: the [RuntimeInitializeOnLoadMethod] methods, then the game scene's root objects.</summary>
+	/// <summary>Unity's part at start: the [RuntimeInitializeOnLoadMethod] methods, then the sign-in scene (LoadingScene)
+	/// and, when its scripts load it, the game scene.</summary>
 	public static class GameScene
 	{
-		/// <summary>Starts the game on a device whose data folder is dataPath; returns the GameFacade.</summary>
-		public static GameFacade Start(string dataPath) {
+		/// <summary>A device starts the game (its data folder is dataPath): the sign-in scene shows.</summary>
+		public static void Launch(string dataPath) {
 			if (GameFacade.Instance != null) GameFacade.Instance.DestroyGame();     // a new process: nothing stays registered
 			Player.Reset(dataPath);
 			BaseMediator.m_openUiCount = 0;
+			Loading.m_autoLoad = 0;
 			Servers.InstallAll(dataPath);
 			RunInitializers(RuntimeInitializeLoadType.BeforeSceneLoad);
-			// the sign-in scene is not built here yet: reloading the game (TimeManagerMediator) goes straight back to it
-			Player.SceneBuilders["LoadingScene"] = () => Build();
-			GameFacade facade = Build();
+			Player.SceneBuilders["LoadingScene"] = BuildLoading;
+			Player.SceneBuilders["GameScene"] = () => Build();
+			BuildLoading();
 			RunInitializers(RuntimeInitializeLoadType.AfterSceneLoad);
 			Player.Step();
-			return facade;
+		}
+
+		/// <summary>Starts the game and taps through sign-in as a guest (the guest button, OK on its warning box) until
+		/// the cutscene has loaded the game scene; returns the GameFacade.</summary>
+		public static GameFacade Start(string dataPath) {
+			Launch(dataPath);
+			UICamera.Tap(GameObject.Find("UI Root/Camera/Login/Buttons/btnGuest"));
+			Player.Step();
+			UICamera.Tap(GameObject.Find("UI Root/Camera/Login/MsgBox/btnOK"));
+			for (int i = 0; i < 600 && GameFacade.Instance == null; i++) Player.Step();
+			Player.Step();
+			return GameFacade.Instance;
+		}
+
+		/// <summary>The sign-in scene: its UI (the Login view, holding Loading and the Cutscene), LoginMgr and the SDK
+		/// manager, which stay across scenes once made.</summary>
+		static void BuildLoading() {
+			if (UnityEngine.Object.FindObjectOfType<LoginMgr>() == null) new GameObject("LoginMgr").AddComponent<LoginMgr>();
+			if (UnityEngine.Object.FindObjectOfType<ThirdPartSdkMgr>() == null) new GameObject("ThirdPartSdkMgr").AddComponent<ThirdPartSdkMgr>();
+			GameObject uiRoot = new GameObject("UI Root");
+			uiRoot.transform.localScale = Vector3.one * (2f / 720f);
+			GameObject uiCamera = Inactive("Camera");
+			uiCamera.transform.SetParent(uiRoot.transform, false);
+			uiCamera.AddComponent<Camera>(); uiCamera.AddComponent<UICamera>();
+			UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/UI/UI/Login"), uiCamera.transform).name = "Login";
+			uiCamera.SetActive(true);
 		}
 
 		static void RunInitializers(RuntimeInitializeLoadType when) {

@@ -14,8 +14,9 @@ namespace Host
 		public static int Main(string[] args) {
 			string data = "data";
 			for (int i = 0; i < args.Length - 1; i++) if (args[i] == "--data") data = args[i + 1];
-			GameScene.Start(data);
+			GameScene.Launch(data);
 			Player.Run(1f);
+			Console.WriteLine("the sign-in screen: tap UI Root/Camera/Login/Buttons/btnLogin (sign in) or .../btnGuest (guest)");
 			Console.WriteLine("ready: tap <path> | type <path> <text> | back | wait <seconds> | screen | quit");
 			string line;
 			while (!Player.QuitRequested && (line = Console.ReadLine()) != null) {

@@ -1,15 +1,16 @@
+#define MSDK // 游客登录（LoginMgr.LoginInOfflineMode 只在 MSDK 下编入调用）
 using System;
 using UnityEngine;
 
 /// <summary>
-/// 登录界面（LoadingScene）：登录按钮、提示框、存档上传码；登录完成后打开加载界面
+/// 登录界面（LoadingScene）：登录/游客按钮、提示框、存档上传码；登录完成后打开加载界面
 /// 游戏场景里没有它，那里 Login.Instance 为 null
 /// </summary>
 public class Login : MonoBehaviour
 {
     public static Login Instance { get; private set; }
 
-    public GameObject m_btnLogin;       // 登录按钮
+    public GameObject m_btnLogin;       // 登录按钮（和游客按钮）
     public GameObject m_msgBox;         // 提示框
     public UILabel m_txtMsg;
     public UIButton m_btnOk;
@@ -25,6 +26,26 @@ public class Login : MonoBehaviour
         Instance = this;
         m_btnOk.onClick.Add(new EventDelegate(() => closeMsgBox(m_onOk)));
         m_btnCancel.onClick.Add(new EventDelegate(() => closeMsgBox(m_onCancel)));
+    }
+
+    // 从游戏重新加载（Loading.m_autoLoad 为 0）时已登录，直接加载；否则登录
+    void Start()
+    {
+        if (Loading.m_autoLoad == 0 && LoginMgr.instance.loginDone)
+            startLoad();
+        else
+            LoginMgr.instance.Init();
+    }
+
+    // 视图里按钮的回调
+    void onClickLogin()
+    {
+        LoginMgr.instance.OnLogin();
+    }
+
+    void onClickGuest()
+    {
+        LoginMgr.instance.LoginInOfflineMode();
     }
 
     void OnDestroy()
