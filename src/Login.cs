@@ -28,11 +28,11 @@ public class Login : MonoBehaviour
         m_btnCancel.onClick.Add(new EventDelegate(() => closeMsgBox(m_onCancel)));
     }
 
-    // 从游戏重新加载（Loading.m_autoLoad 为 0）时已登录，直接加载；否则登录
+    // 从游戏重新加载（Loading.m_autoLoad 为 0）时已登录，直接加载游戏；否则登录
     void Start()
     {
         if (Loading.m_autoLoad == 0 && LoginMgr.instance.loginDone)
-            startLoad();
+            m_loading.GetComponent<Loading>().LoadGame();
         else
             LoginMgr.instance.Init();
     }

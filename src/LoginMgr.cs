@@ -259,7 +259,8 @@ public class LoginMgr : SingletonMonoBehaviourClass<LoginMgr>
         {
             //给MSDK预留的，如果需要指定登录平台（Facebook,IOS），可传相应参数
         }
-        LoginManager.instance.Login(loginSDK, data);
+        if (!LoginManager.instance.Login(loginSDK, data))
+            OnLoginCallback(LoginInfoCode.ERR_SDKERR, null);
 
         Login.Instance.SetLoginButtonState(false);
     }

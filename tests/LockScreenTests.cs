@@ -128,7 +128,7 @@ public class LockScreenTests : GameTest
 	[Fact]
 	public void AFrozenAccountOffersLoginAgainOrANewGame() {
 		Quit();
-		ObscuredPrefs.SetString(SaverSyncProxy.SYNC_SAVER_KEY, "{\"m_processLock\":true}");     // the app stopped amid a sign-in
+		ObscuredPrefs.SetString(SaverSyncProxy.SYNC_SAVER_KEY + "_guest", "{\"m_processLock\":true}");     // the app stopped amid a sign-in (a guest)
 		PlayerPrefs.Save();
 		Start();
 		Player.Run(1f);

@@ -240,7 +240,7 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            // RegisterMediator(new EastMissionStateMediator(GetUI("EastMissionStateUI"))); // joined by [east-world]
 		            // RegisterMediator(new EastCityStateMediator(GetUI("EastCityStateUI"))); // joined by [east-world]
 		            // RegisterMediator(new EastWorldBuildMediator(GetUI("EastWorldBuildUI"))); // joined by [east-world]
-		            // RegisterMediator(new SMSVerifyMediator(GetUI("mediator_sms_verify"))); // joined by [platform]
+		            RegisterMediator(new SMSVerifyMediator(GetUI("mediator_sms_verify")));
 		            RegisterMediator(new FreezeGameMediator(GetUI("mediator_freeze_game")));
 		            // RegisterMediator(new EastTutorialMediator(GetUI("EastTutorialUI"))); // joined by [east-world]
 		            // RegisterMediator(new ShioMediator(GetUI("ShioUI"))); // joined by [east-world]

@@ -54,7 +54,7 @@ public class SaverSyncProxy : Proxy
 
 	public override void OnRegister()
     {
-		string str = ObscuredPrefs.GetString(SYNC_SAVER_KEY,string.Empty);
+		string str = ObscuredPrefs.GetString(SYNC_SAVER_KEY + (LoginMgr.isGuestMode ? "_guest" : ""),string.Empty);
 		if (string.IsNullOrEmpty(str))
         {
 			m_saver = new SaverSyncInfoVO();
