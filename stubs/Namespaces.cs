@@ -23,3 +23,10 @@ namespace Parse { }
 namespace HedgehogTeam.EasyTouch { }
 namespace RealYou { }
 namespace Brarevel { }
+namespace Zealot.Common { }
+namespace Zealot.Repository { }
+namespace Zealot.GeneralSDK { }
+namespace Solrevio.HospitalMap { }
+namespace Tacticsoft { }
+namespace UI { }
+namespace GameLogic.BinaryConfig { }

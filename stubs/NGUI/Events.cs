@@ -58,11 +58,15 @@ public class UIEventTrigger : MonoBehaviour
 	public List<EventDelegate> onPress = new List<EventDelegate>();
 	public List<EventDelegate> onRelease = new List<EventDelegate>();
 	public List<EventDelegate> onDragStart = new List<EventDelegate>();
+	public List<EventDelegate> onDragOver = new List<EventDelegate>();
 
-	void OnClick() {
+	void OnClick() { fire(onClick); }
+	void OnDragOver(GameObject dragged) { fire(onDragOver); }
+
+	void fire(List<EventDelegate> list) {
 		if (current != null || !isActiveAndEnabled) return;
 		current = this;
-		try { EventDelegate.Execute(onClick); } finally { current = null; }
+		try { EventDelegate.Execute(list); } finally { current = null; }
 	}
 }
 
@@ -79,5 +83,13 @@ public class UICamera : MonoBehaviour
 		Input.SetTouch(seen != null ? (Vector2)seen.WorldToScreenPoint(go.transform.position) : Vector2.zero);
 		try { go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver); }
 		finally { Input.SetTouch(null); }
+	}
+
+	/// <summary>A finger dragged across the object (not an NGUI API: the touch screen of host/ and tests).</summary>
+	public static void DragOver(GameObject go) {
+		if (go == null || !go.activeInHierarchy) return;
+		UICamera cam = go.GetComponentInParent<UICamera>();
+		if (cam != null && !cam.enabled) return;
+		go.SendMessage("OnDragOver", null, SendMessageOptions.DontRequireReceiver);
 	}
 }

@@ -36,6 +36,15 @@ public class UILabel : UIWidget
 	public UIFont bitmapFont { get; set; }
 	public enum Overflow { ShrinkContent, ClampContent, ResizeFreely, ResizeHeight }
 	public Overflow overflowMethod { get; set; }
+	public NGUIText.Alignment alignment { get; set; }
+	public int fontSize { get; set; } = 16;
+}
+
+/// <summary>Writes a label's text out letter by letter; nothing is drawn, so only the settings are kept.</summary>
+public class TypewriterEffect : MonoBehaviour
+{
+	public int charsPerSecond = 20;
+	public float fadeInTime;
 }
 
 /// <summary>A switch: a tap flips its value (before the other scripts on its object hear the tap).</summary>
@@ -90,6 +99,10 @@ public class UISlider : UIProgressBar { }
 
 public static class NGUIText
 {
+	public enum Alignment { Automatic, Left, Center, Right, Justified }
+
+	public static Color ParseColor(string text) { return ParseColor(text, 0); }
+
 	/// <summary>The colour written as 6 hex digits (RRGGBB) at offset.</summary>
 	public static Color ParseColor(string text, int offset) {
 		int rgb = System.Convert.ToInt32(text.Substring(offset, 6), 16);
@@ -169,6 +182,7 @@ public class UIGrid : MonoBehaviour
 public class UIScrollView : MonoBehaviour
 {
 	public void ResetPosition() { }
+	public void MoveRelative(Vector3 relative) { }
 }
 
 /// <summary>Nothing is drawn, so a table has no layout to redo: repositionNow is only kept.</summary>

@@ -1,5 +1,6 @@
-// Stand-in for Stan's Assets Android Native plugin (SA.Common.Pattern.Singleton, AndroidCamera, AndroidToast,
-// AndroidNotificationManager): the calls are accepted and show nothing; there is no gallery, toast or notification tray.
+// Stand-in for Stan's Assets Android Native plugin (SA.Common.Pattern.Singleton, AndroidCamera, AndroidImagePickResult,
+// AndroidToast, AndroidNotificationManager): the calls are accepted and show nothing; there is no toast or notification
+// tray, and the gallery is empty (a picked image comes back as not picked).
 using UnityEngine;
 
 namespace SA.Common.Pattern
@@ -22,7 +23,17 @@ namespace SA.Common.Pattern
 
 public class AndroidCamera : SA.Common.Pattern.Singleton<AndroidCamera>
 {
+	public event System.Action<AndroidImagePickResult> OnImagePicked;
 	public void SaveImageToGallery(Texture2D image, string name) { }
+	public void GetImageFromGallery() {
+		if (OnImagePicked != null) OnImagePicked(new AndroidImagePickResult());
+	}
+}
+
+public class AndroidImagePickResult
+{
+	public bool IsSucceeded { get { return Image != null; } }
+	public Texture2D Image { get; private set; }
 }
 
 public static class AndroidToast

@@ -30,6 +30,8 @@ namespace UnityEngine
 	public enum ApplicationSandboxType { Unknown, NotSandboxed, Sandboxed, SandboxBroken }
 	public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, Landscape = 3, LandscapeRight = 4, AutoRotation = 5 }
 
+	public enum UserAuthorization { WebCam = 1, Microphone = 2 }
+
 	public static class Application
 	{
 		static string s_dataPath;
@@ -41,6 +43,8 @@ namespace UnityEngine
 		}
 		static string DataFolder { get { if (s_dataPath == null) SetDataPath("data"); return s_dataPath; } }
 
+		/// <summary>The device's user has granted the camera and microphone the game asks for.</summary>
+		public static bool HasUserAuthorization(UserAuthorization mode) { return true; }
 		public static string persistentDataPath { get { return DataFolder; } }
 		public static string temporaryCachePath { get { string p = Path.Combine(DataFolder, "cache"); Directory.CreateDirectory(p); return p; } }
 		public static string dataPath { get { return AppContext.BaseDirectory; } }

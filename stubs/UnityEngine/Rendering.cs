@@ -35,14 +35,89 @@ namespace UnityEngine
 		public virtual int height { get; set; } = 4;
 	}
 	public enum TextureFormat { RGB24 = 3, ARGB32 = 5 }
+	public enum FilterMode { Point = 0, Bilinear = 1 }
+	public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
 
-	/// <summary>Nothing is rendered, so a texture read from the screen stays blank.</summary>
+	/// <summary>Keeps its pixels (row 0 at the bottom, as Unity). Nothing is rendered, so a texture read from the screen stays blank.</summary>
 	public class Texture2D : Texture
 	{
-		public Texture2D() { }
-		public Texture2D(int width, int height, TextureFormat format, bool mipChain) { this.width = width; this.height = height; }
+		protected Color32[] m_pixels;
+		public FilterMode filterMode { get; set; }
+		public TextureWrapMode wrapMode { get; set; }
+		public Texture2D() : this(4, 4) { }
+		public Texture2D(int width, int height) { this.width = width; this.height = height; m_pixels = new Color32[width * height]; }
+		public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
 		public void ReadPixels(Rect source, int destX, int destY) { }
+		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }
 		public void Apply() { }
+		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
+		/// <summary>Reads bytes as EncodeToPNG writes them (RGBA, square); other bytes are no picture and leave it as it is.</summary>
+		public bool LoadImage(byte[] data) {
+			int side = (int)Math.Sqrt(data.Length / 4);
+			if (side == 0 || side * side * 4 != data.Length) return false;
+			width = height = side;
+			m_pixels = new Color32[side * side];
+			for (int i = 0; i < m_pixels.Length; i++) m_pixels[i] = new Color32(data[i * 4], data[i * 4 + 1], data[i * 4 + 2], data[i * 4 + 3]);
+			return true;
+		}
+		public Color32[] GetPixels32() { return (Color32[])m_pixels.Clone(); }
+		public void SetPixels32(Color32[] colors) {
+			if (colors.Length != width * height) throw new ArgumentException("SetPixels32 called with invalid number of pixels in the array");
+			m_pixels = (Color32[])colors.Clone();
+		}
+		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight) {
+			Color[] block = new Color[blockWidth * blockHeight];
+			for (int j = 0; j < blockHeight; j++)
+				for (int i = 0; i < blockWidth; i++)
+					block[j * blockWidth + i] = m_pixels[(y + j) * width + x + i];
+			return block;
+		}
+		public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors) {
+			for (int j = 0; j < blockHeight; j++)
+				for (int i = 0; i < blockWidth; i++)
+					m_pixels[(y + j) * width + x + i] = colors[j * blockWidth + i];
+		}
+		/// <summary>The raw pixels as bytes (RGBA), standing in for the JPG/PNG encoders.</summary>
+		public byte[] EncodeToJPG() { return EncodeToPNG(); }
+		public byte[] EncodeToPNG() {
+			byte[] bytes = new byte[m_pixels.Length * 4];
+			for (int i = 0; i < m_pixels.Length; i++) { bytes[i * 4] = m_pixels[i].r; bytes[i * 4 + 1] = m_pixels[i].g; bytes[i * 4 + 2] = m_pixels[i].b; bytes[i * 4 + 3] = m_pixels[i].a; }
+			return bytes;
+		}
+	}
+
+	public struct WebCamDevice
+	{
+		public string name { get; set; }
+		public bool isFrontFacing { get; set; }
+	}
+
+	/// <summary>The device camera: one back camera, whose picture is what host/ or a test holds in front of it
+	/// (<see cref="ShowToCamera"/>, not a Unity API); until then it sees a dark 640x480 frame.</summary>
+	public class WebCamTexture : Texture
+	{
+		static Color32[] s_frame = new Color32[640 * 480];
+		static int s_width = 640, s_height = 480;
+		public static WebCamDevice[] devices { get { return new[] { new WebCamDevice { name = "Camera 0" } }; } }
+		public static void ShowToCamera(Color32[] pixels, int width, int height) { s_frame = (Color32[])pixels.Clone(); s_width = width; s_height = height; }
+
+		public string deviceName { get; private set; }
+		public bool isPlaying { get; private set; }
+		public WebCamTexture(string deviceName, int requestedWidth, int requestedHeight, int requestedFPS) { this.deviceName = deviceName; }
+		public override int width { get { return s_width; } set { } }
+		public override int height { get { return s_height; } set { } }
+		public int videoRotationAngle { get { return 0; } }
+		public bool videoVerticallyMirrored { get { return false; } }
+		public void Play() { isPlaying = true; }
+		public void Stop() { isPlaying = false; }
+		public Color32[] GetPixels32() { return (Color32[])s_frame.Clone(); }
+		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight) {
+			Color[] block = new Color[blockWidth * blockHeight];
+			for (int j = 0; j < blockHeight; j++)
+				for (int i = 0; i < blockWidth; i++)
+					block[j * blockWidth + i] = s_frame[(y + j) * s_width + x + i];
+			return block;
+		}
 	}
 
 	public class RenderTexture : Texture

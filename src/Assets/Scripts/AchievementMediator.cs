@@ -91,27 +91,27 @@ public class AchievementMediator : BaseMediator {
                     MissionTriggerVO vo = notification.Body as MissionTriggerVO;
                     if (vo.m_type == (int)enumChallengeTarget.PATIENT_TREATMEN)//PATIENT_TREATMEN
                     {
-                        m_pxAchievement.ProcessAchievement((int)AchievementMissionType.PATIENT_TREATMENTS_COUNT, vo.m_intParam);
+                        m_pxAchievement.ProcessAchievement((int)MissionType.PATIENT_TREATMENTS_COUNT, vo.m_intParam);
                     }
                     else if (vo.m_type == (int)enumChallengeTarget.DOCTOR_ORDER)//DOCTOR_ORDER
                     {
-                        m_pxAchievement.ProcessAchievement((int)AchievementMissionType.DOCTOR_REPRIMAND_COUNT, vo.m_intParam);
+                        m_pxAchievement.ProcessAchievement((int)MissionType.DOCTOR_REPRIMAND_COUNT, vo.m_intParam);
                     }
                     else if (vo.m_type == (int)enumChallengeTarget.SICKROOM)//SICKROOM
                     {
                         if (vo.m_strParam == "Sickroom1")//描述不同
                         {
-                            m_pxAchievement.ProcessAchievement((int)AchievementMissionType.SICKROOM_CLEANING_COUNT, vo.m_intParam);
+                            m_pxAchievement.ProcessAchievement((int)MissionType.SICKROOM_CLEANING_COUNT, vo.m_intParam);
                         }
-                        m_pxAchievement.ProcessAchievement((int)AchievementMissionType.SICKROOM_CONSTRUCTION_COUNT, vo.m_intParam);
+                        m_pxAchievement.ProcessAchievement((int)MissionType.SICKROOM_CONSTRUCTION_COUNT, vo.m_intParam);
                     }
                     else if (vo.m_type == (int)enumChallengeTarget.HOSPITAL_AD)//HOSPITAL_AD
                     {
-                        m_pxAchievement.ProcessAchievement((int)AchievementMissionType.CHALLENGE_SCORE, 1);
+                        m_pxAchievement.ProcessAchievement((int)MissionType.CHALLENGE_SCORE, 1);
                     }
                     else if (vo.m_type == (int)enumChallengeTarget.NEW_DOCTOR)//NEW_DOCTOR
                     {
-                        m_pxAchievement.ProcessAchievement((int)AchievementMissionType.CHALLENGE_NEW_DOCTOR_MONEY, 1);
+                        m_pxAchievement.ProcessAchievement((int)MissionType.CHALLENGE_NEW_DOCTOR_MONEY, 1);
                     }
                     else if (vo.m_type == 15)
                     {
@@ -138,13 +138,13 @@ public class AchievementMediator : BaseMediator {
                     DoctorVO doctorVO = notification.Body as DoctorVO;
                     if ((RareType)doctorVO.m_rare == RareType.SUPER)
                     {
-                        m_pxAchievement.ProcessAchievement((int)AchievementMissionType.DOCTOR_SUPER_DEVELOP, 1);
+                        m_pxAchievement.ProcessAchievement((int)MissionType.DOCTOR_SUPER_DEVELOP, 1);
                     }
                     else if ((RareType)doctorVO.m_rare == RareType.HYPER)
                     {
-                        m_pxAchievement.ProcessAchievement((int)AchievementMissionType.DOCTOR_HYPER_DEVELOP, 1);
+                        m_pxAchievement.ProcessAchievement((int)MissionType.DOCTOR_HYPER_DEVELOP, 1);
                     }
-                    m_pxAchievement.ProcessAchievement((int)AchievementMissionType.DOCTOR_DEVELOP_COUNT,1);
+                    m_pxAchievement.ProcessAchievement((int)MissionType.DOCTOR_DEVELOP_COUNT,1);
                 
                 }                
                 break;
@@ -153,7 +153,7 @@ public class AchievementMediator : BaseMediator {
             case "23-02":
             {
                 int upgrade = (int)notification.Body;
-                m_pxAchievement.ProcessAchievement((int)AchievementMissionType.SICKROOM_UPGRADE, upgrade);
+                m_pxAchievement.ProcessAchievement((int)MissionType.SICKROOM_UPGRADE, upgrade);
             }
             break;
             
@@ -177,7 +177,7 @@ public class AchievementMediator : BaseMediator {
             case "01-17":
                 //if first opened today.
                     if (m_pxBridge.IS_TODAY_FIRST_PLAY)
-                        m_pxAchievement.ProcessAchievement((int)AchievementMissionType.CONTINUOUS_DAY, 1);
+                        m_pxAchievement.ProcessAchievement((int)MissionType.CONTINUOUS_DAY, 1);
                 break;
             case "10-23":
                 string sickroomName = notification.Type;

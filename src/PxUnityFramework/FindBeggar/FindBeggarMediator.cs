@@ -89,7 +89,7 @@ public class FindBeggarMediator : BaseMediator
         }
         else
         {
-            float remain = m_pxDeal.APPEAR_REST_TIME;
+            float remain = (float)m_pxDeal.APPEAR_REST_TIME;
             if (remain > 129600.0f)
             {
                 m_ui.GetWidget("txtPeterStatus").SetValue(Localization.Get("text_518"));
@@ -128,7 +128,7 @@ public class FindBeggarMediator : BaseMediator
 
     protected void RefreshDistance()
     {
-        float remain = m_pxDeal.APPEAR_REST_TIME;
+        float remain = (float)m_pxDeal.APPEAR_REST_TIME;
         m_ui.GetWidget("txtDist").SetValue(string.Format(Localization.Get("leo_312"), Mathf.RoundToInt(remain * 0.075f) + 100));
     }
 

@@ -136,14 +136,14 @@ public class ItemGiftPack : MonoBehaviour
 			}
 			break;
 		case 5:
-			int gemConsumeLeft = giftPackVO.m_param - profile.PROFILE_VO.m_purchaseGemCount;
+			int gemConsumeLeft = giftPackVO.m_param - (int)profile.PROFILE_VO.m_purchaseGemCount;
 			if ( gemConsumeLeft <= 0)
 				m_txtBoxDesc.text = string.Empty;
 			else
 				m_txtBoxDesc.text = string.Format ( Localization.Get("leo_079"), gemConsumeLeft);
 			break;
 		case 6:
-			int gemGainLeft = giftPackVO.m_param - profile.PROFILE_VO.m_useGemCount;
+			int gemGainLeft = giftPackVO.m_param - (int)profile.PROFILE_VO.m_useGemCount;
 			if ( gemGainLeft <= 0)
 				m_txtBoxDesc.text = string.Empty;
 			else

@@ -12,4 +12,16 @@ public enum MissionType
     SICKROOM_RESEARCH = 11,
     X_SICKROOM_3_STAR_NUM = 12,
     UNLOCK_3_EMPLOYEE = 13,
+    // AchievementMediator: counted on 22-01 triggers, 09-18 (doctor develops), 23-02 (sickroom upgrade), a day's first play
+    PATIENT_TREATMENTS_COUNT = 16,
+    DOCTOR_REPRIMAND_COUNT = 17,
+    SICKROOM_CLEANING_COUNT = 18,
+    SICKROOM_CONSTRUCTION_COUNT = 19,
+    CHALLENGE_SCORE = 20,
+    CHALLENGE_NEW_DOCTOR_MONEY = 21,
+    DOCTOR_SUPER_DEVELOP = 22,
+    DOCTOR_HYPER_DEVELOP = 23,
+    DOCTOR_DEVELOP_COUNT = 24,
+    SICKROOM_UPGRADE = 25,
+    CONTINUOUS_DAY = 26,
 }
