@@ -197,8 +197,8 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            RegisterMediator(new GameMenuMediator(GetUI("GameMenu")));
 		            // RegisterMediator(new SickHistoryMediator(GetUI("SickHistory"))); // joined by [ui-sickroom-doctor]
 		            RegisterMediator(new GiftMsgBoxMediator(GetUI("GiftMessageBoxUI")));
-		            // RegisterMediator(new ShopMediator(GetUI("ShopUI"))); // joined by [ui-shop-story-share]
-		            // RegisterMediator(new LeaderboardMediator(GetUI("LeaderboardUI"))); // joined by [ui-shop-story-share]
+		            RegisterMediator(new ShopMediator(GetUI("ShopUI")));
+		            RegisterMediator(new LeaderboardMediator(GetUI("LeaderboardUI")));
 		            // RegisterMediator(new BeggarDealMediator(GetUI("BeggarDealUI"))); // joined by [ui-shop-story-share]
 		            // RegisterMediator(new QRScanMediator(GetUI("QRScan"))); // joined by [ui-shop-story-share]
 		            // RegisterMediator(new QRShowMediator(GetUI("QRShow"))); // joined by [ui-shop-story-share]
@@ -212,7 +212,7 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            // RegisterMediator(new BillboardMediator(GetUI("BillboardUI"))); // joined by [ui-shop-story-share]
 		            // RegisterMediator(new DoctorHandbookMediator(GetUI("DoctorHandbookUI"))); // joined by [ui-sickroom-doctor]
 		            // RegisterMediator(new DoctorHandBookDetailMediator(GetUI("DoctorHandbookDetailUI"))); // joined by [ui-sickroom-doctor]
-		            // RegisterMediator(new MissionBoardMediator(GetUI("MissionBoardUI"))); // joined by [ui-shop-story-share]
+		            RegisterMediator(new MissionBoardMediator(GetUI("MissionBoardUI")));
 		            // RegisterMediator(new ShareAdMediator(GetUI("ShareAdUI"))); // joined by [ui-shop-story-share]
 		            // RegisterMediator(new ShowAdMediator(GetUI("ShowAdUI"))); // joined by [ui-shop-story-share]
 		            // RegisterMediator(new AchievementMediator(GetUI("AchievementUI"))); // joined by [ui-shop-story-share]
@@ -227,7 +227,7 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            RegisterMediator(new HugeInfoMediator(GetUI("mediator_huge_info")));
 		            // RegisterMediator(new MoneyWindowMediator(GetUI("MoneyWindowUI"))); // joined by [ui-shop-story-share]
 		            // RegisterMediator(new BuildUncleMediator(GetUI("BuildUncleUI"))); // joined by [ui-sickroom-doctor]
-		            // RegisterMediator(new MissionBarMediator(GetUI("MissionBarUI"))); // joined by [ui-shop-story-share]
+		            RegisterMediator(new MissionBarMediator(GetUI("MissionBarUI")));
 		            // RegisterMediator(new DesignerMediator(GetUI("DesignerUI"))); // joined by [ui-sickroom-doctor]
 		            // RegisterMediator(new GiftBoxMediator(GetUI("GiftBoxUI"))); // joined by [ui-sickroom-doctor]
 		            // RegisterMediator(new LotteryMediator(GetUI("LotteryUI"))); // joined by [ui-sickroom-doctor]
