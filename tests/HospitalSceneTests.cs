@@ -102,7 +102,8 @@ public class HospitalSceneTests : GameTest
 		Patient patient = Object.FindObjectsOfType<Patient>().First();
 		UICamera.Tap(patient.gameObject);
 		Assert.Equal("Sickroom1", Seen("05-02").Single().Type);
-		Player.Run(1.5f);                                                       // the camera is done moving, the mission bar gone
+		Player.Run(1.5f);                                                       // the camera is done moving
+		Tap("MissionBarUI/Panel/btnClose");                                     // the mission guidance bar closed
 
 		GestureMgr gestures = GestureMgr.Instance;
 		Camera camera = Hospital.MAP_CAMERA;
