@@ -23,3 +23,13 @@ namespace Parse { }
 namespace HedgehogTeam.EasyTouch { }
 namespace RealYou { }
 namespace Brarevel { }
+namespace Zealot.Common { }
+namespace Zealot.Common.Actions { }
+namespace Zealot.Repository { }
+namespace Robust { }
+namespace SampleClassLibrary { }
+namespace DG.Tweening.Core { }
+namespace DG.Tweening.Plugins.Options { }
+namespace DY { }
+namespace SimpleFramework.Manager { }
+namespace Hospital { }

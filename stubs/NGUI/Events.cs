@@ -36,7 +36,15 @@ public class EventDelegate
 	}
 }
 
-public class UIButton : MonoBehaviour
+/// <summary>A button's look by state (nothing is drawn: the state is kept).</summary>
+public class UIButtonColor : MonoBehaviour
+{
+	public enum State { Normal, Hover, Pressed, Disabled }
+	[SerializeField] State mState;
+	public State state { get { return mState; } set { mState = value; } }
+}
+
+public class UIButton : UIButtonColor
 {
 	public static UIButton current;
 	public List<EventDelegate> onClick = new List<EventDelegate>();

@@ -154,3 +154,47 @@ public class TweenScale : UITweener
 	public Vector3 value { get { return transform.localScale; } set { transform.localScale = value; } }
 	protected override void OnUpdate(float factor, bool isFinished) { value = from + (to - from) * factor; }
 }
+
+public class TweenWidth : UITweener
+{
+	public int from = 100;
+	public int to = 100;
+
+	public int value { get { return GetComponent<UIWidget>().width; } set { GetComponent<UIWidget>().width = value; } }
+	protected override void OnUpdate(float factor, bool isFinished) { value = Mathf.RoundToInt(from + (to - from) * factor); }
+
+	public static TweenWidth Begin(UIWidget widget, float duration, int width) {
+		TweenWidth comp = Begin<TweenWidth>(widget.gameObject, duration);
+		comp.from = widget.width;
+		comp.to = width;
+		if (duration <= 0f) { comp.Sample(1f, true); comp.enabled = false; }
+		return comp;
+	}
+}
+
+public class TweenColor : UITweener
+{
+	public Color from = Color.white;
+	public Color to = Color.white;
+
+	public Color value {
+		get { UIWidget w = GetComponent<UIWidget>(); return w != null ? w.color : Color.white; }
+		set { UIWidget w = GetComponent<UIWidget>(); if (w != null) w.color = value; }
+	}
+	protected override void OnUpdate(float factor, bool isFinished) { value = Color.Lerp(from, to, factor); }
+
+	public static TweenColor Begin(GameObject go, float duration, Color color) {
+		TweenColor comp = Begin<TweenColor>(go, duration);
+		comp.from = comp.value;
+		comp.to = color;
+		if (duration <= 0f) { comp.Sample(1f, true); comp.enabled = false; }
+		return comp;
+	}
+}
+
+/// <summary>Types a label's text out letter by letter; nothing is drawn, so the label keeps its whole text.</summary>
+public class TypewriterEffect : MonoBehaviour
+{
+	public int charsPerSecond = 20;
+	public float fadeInTime;
+}

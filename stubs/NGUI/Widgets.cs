@@ -44,6 +44,7 @@ public class UIToggle : MonoBehaviour
 	public bool value { get; set; }
 
 	void OnClick() { if (enabled) value = !value; }
+	public void Set(bool state, bool notify) { value = state; }
 }
 
 /// <summary>A text field. Type (not NGUI's) is the device keyboard: it writes the text and submits it.</summary>
@@ -83,6 +84,7 @@ public class UIInput : MonoBehaviour
 public class UIProgressBar : MonoBehaviour
 {
 	float mValue = 1f;
+	public UIWidget foregroundWidget;
 	public float value { get { return mValue; } set { mValue = Mathf.Clamp01(value); } }
 }
 
@@ -91,7 +93,7 @@ public class UISlider : UIProgressBar { }
 public static class NGUIText
 {
 	/// <summary>The colour written as 6 hex digits (RRGGBB) at offset.</summary>
-	public static Color ParseColor(string text, int offset) {
+	public static Color ParseColor(string text, int offset = 0) {
 		int rgb = System.Convert.ToInt32(text.Substring(offset, 6), 16);
 		return new Color((rgb >> 16 & 0xFF) / 255f, (rgb >> 8 & 0xFF) / 255f, (rgb & 0xFF) / 255f);
 	}
@@ -120,8 +122,10 @@ public class UIRoot : MonoBehaviour
 public class UISprite : UIWidget
 {
 	[SerializeField] string mSpriteName;
+	[SerializeField] float mFillAmount = 1f;
 	public string spriteName { get { return mSpriteName; } set { mSpriteName = value; } }
 	public UIAtlas atlas { get; set; }
+	public float fillAmount { get { return mFillAmount; } set { mFillAmount = Mathf.Clamp01(value); } }
 }
 
 /// <summary>A sprite atlas (art).</summary>
@@ -169,6 +173,7 @@ public class UIGrid : MonoBehaviour
 public class UIScrollView : MonoBehaviour
 {
 	public void ResetPosition() { }
+	public void MoveRelative(Vector3 relative) { transform.localPosition += relative; }
 }
 
 /// <summary>Nothing is drawn, so a table has no layout to redo: repositionNow is only kept.</summary>

@@ -139,6 +139,10 @@ namespace UnityEngine
 		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f); } }
 		public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
 		public static Color operator -(Color x, Color y) { return new Color(x.r - y.r, x.g - y.g, x.b - y.b, x.a - y.a); }
+		public static Color Lerp(Color a, Color b, float t) {
+			t = Mathf.Clamp01(t);
+			return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
+		}
 		public static bool operator ==(Color x, Color y) { return x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a; }
 		public static bool operator !=(Color x, Color y) { return !(x == y); }
 		public override bool Equals(object o) { return o is Color c && c == this; }

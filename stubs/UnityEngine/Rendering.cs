@@ -50,7 +50,7 @@ namespace UnityEngine
 		public static RenderTexture active { get; set; }
 		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
 	}
-	public class Sprite : Object { }
+	public class Sprite : Object { public Vector2 pivot { get; set; } }
 	public class Shader : Object { }
 
 	public class Material : Object

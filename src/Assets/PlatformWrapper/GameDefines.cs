@@ -9,6 +9,7 @@ public class GameDefines
 {
 	// 地图配置
 	public const int TILE_DEPTH_INTERVAL 				= 40;			//	地块深度
+	public const int TOTAL_USER_AREA 					= 12;			//	地图区域总数（HUD 在第 11 区前显示研究进度）
 
 	// 数据文件
 	public const string HOSPITAL_MAP_FILE 				= "Map/HospitalMap";

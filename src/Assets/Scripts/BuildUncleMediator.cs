@@ -1614,7 +1614,7 @@ public class BuildUncleMediator : BaseMediator
         m_ui.ShowTab("Main");
         for (int i = 0; i < uiTypes.Length; i++)
         {
-            GameObject curUIGO = m_ui.GetWidget(uiTypes[i]);
+            var curUIGO = m_ui.GetWidget(uiTypes[i]);
             curUIGO.SetEnable(uiType == uiTypes[i]);
         }
     }

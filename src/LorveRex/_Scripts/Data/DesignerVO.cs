@@ -1296,6 +1296,10 @@ public class MissionTriggerVO
         m_intParam = intParam;
     }
 
+    public MissionTriggerVO(long type, long intParam) : this((int)type, (int)intParam)
+    {
+    }
+
     public MissionTriggerVO(int type, int intParam, string strParam)
     {
         m_type = type;
@@ -1314,6 +1318,7 @@ public class SecretaryVO
     public Price m_price;               //花费
     public int m_ticketIndex;           //对应ticket的index
     public int m_animType;                  //助手工作的指向，向上，向下，向双方
+    public const float COST_TOOLTIP_SECRETARY = 100;   //钻石花费达到此值时先确认
     public SecretaryVO(int affair, float affairParam, float priceVal, string desc, int ticketIndex)
     {
         m_affair = affair;

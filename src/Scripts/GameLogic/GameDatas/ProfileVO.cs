@@ -465,6 +465,9 @@ public class ProfileVO
     }
     ObscuredInt _beggarTicket;
 
+    // 秘书券的下标（SecretaryVO.m_ticketIndex）
+    public const int TYPE_SHORT_SLEEP = (int)StorageHouseSecretaryType.ShortRest, TYPE_LONG_SLEEP = (int)StorageHouseSecretaryType.LongRest,
+        TYPE_SHORT_HARVEST = (int)StorageHouseSecretaryType.ShortRestore, TYPE_LONG_HARVEST = (int)StorageHouseSecretaryType.LongRestore;
     public  int[]  m_secretaryTicket;
         
     public int m_shortSleepTicket

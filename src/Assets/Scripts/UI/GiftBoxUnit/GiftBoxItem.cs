@@ -77,7 +77,7 @@ public class GiftBoxItem : MonoBehaviour
     /// 单选逻辑处理
     /// </summary>
     /// <param name="clickId"></param>
-    public void OnClickItem(string clickId)
+    public void OnClickItem(string clickId = null)
     {
         if (pxPatientGift.isLocked(m_id) || pxPatientGift.GetGiftNum(m_id) <= 0)
         {

@@ -90,7 +90,7 @@ public class BuildItem : MonoBehaviour
         }
     }
 
-    public void Set2(ItemGarnishVO i, int level, Texture2D t)
+    public void Set2(ItemGarnishVO i, int level, Texture2D t = null)
     {
         SaveDataProxy mSaveDataPxoxy = GameFacade.Instance.RetrieveProxy("proxy_save_data") as SaveDataProxy;
         BuildVO mBuildVO = mSaveDataPxoxy.m_allSavedata.m_buildVO;

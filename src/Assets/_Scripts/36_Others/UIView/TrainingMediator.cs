@@ -204,7 +204,7 @@ public class TrainingMediator : BaseMediator
 			ubtn.onClick.Add(new EventDelegate(()=> {
 				m_trainingVO = theTraining;
 				if(tv.m_costGem > 0){
-                    Price price = new Price(tv.m_costGem, PriceType.GEM);
+                    Price price = new Price(tv.m_costGem, Price.PriceType.GEM);
 
                     SendNotification("11-17", new MsgBoxInfo(Localization.Get("text_225"),
                         string.Format(Localization.Get("leo_263"), price.ToString()),
