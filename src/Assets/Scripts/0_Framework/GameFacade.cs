@@ -179,7 +179,7 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            
 		            RegisterMediator(new MaskMediator(GetUI("MaskUI")));
 		            RegisterMediator(new MapPlaceHolderMediator(GetUI("ScreenShotMask")));
-		            // RegisterMediator(new ScanerMediator(GetUI("ScanerUI"))); // joined by [ui-sickroom-doctor]
+		            RegisterMediator(new ScanerMediator(GetUI("ScanerUI")));
 		            RegisterMediator(new HudUIMediator(GetUI("HudUI")));
 		            RegisterMediator(new MessageBoxMediator(GetUI("MessageBoxUI")));
 		            // RegisterMediator(new SickroomOptionMediator(GetUI("SickroomOptionUI"))); // joined by [ui-sickroom-doctor]
