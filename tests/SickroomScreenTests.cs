@@ -30,4 +30,41 @@ public class SickroomScreenTests : GameTest
 		Assert.False(Shown("ScanerUI"));
 		Assert.Empty(Errors);
 	}
+
+	static GameObject OnMap(string name) {
+		return Object.FindObjectsOfType<StaticMapItem>().Select(s => s.gameObject).FirstOrDefault(g => g.name == name || g.name == name + "(Clone)");
+	}
+
+	/// <summary>A returning player whose first two sickrooms are unlocked; the sickroom's action bar open on Sickroom1.</summary>
+	void OpenRoom() {
+		TutorialDone();
+		Sickrooms.ChangeSickroomStatus(ROOM, SickroomStatusVO.UNLOCK);
+		Sickrooms.ChangeSickroomStatus("Sickroom2", SickroomStatusVO.UNLOCK);
+		UICamera.Tap(OnMap("SickroomCenter"));
+		Player.Run(0.3f);
+	}
+
+	[Fact]
+	public void TheActionBarBuildsSpeedsUpForGemsDispatchesAndGoesToTheNextRooms() {
+		OpenRoom();
+		Watch("11-09", "02-01");
+		Assert.True(Shown("OperateSickroomUI/Panel/btnBuilding"));
+		double coins = Profile.m_coin;
+		Tap("OperateSickroomUI/Panel/btnBuilding");
+		TapBox();
+		Assert.Equal(SickroomStatusVO.CONSTRUCTING, Sickrooms.GetSickroomStatusById(ROOM).m_status);
+		Assert.Equal(coins - Sickrooms.GetSickroomById(ROOM).m_buildingCoin, Profile.m_coin);
+		float gems = Profile.m_gem;
+		Tap("OperateSickroomUI/Panel/btnSpeedUp");
+		TapBox();
+		Assert.Equal(SickroomStatusVO.WORKING, Sickrooms.GetSickroomStatusById(ROOM).m_status);
+		Assert.True(Profile.m_gem < gems);
+		Tap("OperateSickroomUI/Panel/btnDispatchDoctor");
+		Assert.Equal(ROOM, Seen("11-09").Single().Type);
+		Tap("OperateSickroomUI/Panel/btnRight");
+		Assert.Equal("Sickroom2", Proxy<HospitalProxy>("proxy_hospital").CURRENT_SICKROOM);
+		Tap("OperateSickroomUI/Panel/btnLeft");
+		Assert.Equal(ROOM, Proxy<HospitalProxy>("proxy_hospital").CURRENT_SICKROOM);
+		Assert.Empty(Errors);
+	}
 }

@@ -182,7 +182,7 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            RegisterMediator(new ScanerMediator(GetUI("ScanerUI")));
 		            RegisterMediator(new HudUIMediator(GetUI("HudUI")));
 		            RegisterMediator(new MessageBoxMediator(GetUI("MessageBoxUI")));
-		            // RegisterMediator(new SickroomOptionMediator(GetUI("SickroomOptionUI"))); // joined by [ui-sickroom-doctor]
+		            RegisterMediator(new SickroomOptionMediator(GetUI("SickroomOptionUI")));
 		            // RegisterMediator(new DispatchDoctorMediator(GetUI("DispatchDoctorUI"))); // joined by [ui-sickroom-doctor]
 		            // RegisterMediator(new JobFairMediator(GetUI("JobFairUI"))); // joined by [ui-sickroom-doctor]
 		            // RegisterMediator(new BossRoomMediator(GetUI("BossRoomUI"))); // joined by [ui-sickroom-doctor]
@@ -193,7 +193,7 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            // RegisterMediator(new TimelineMediator(GetUI("TimelineUI"))); // joined by [ui-shop-story-share]
 		            // RegisterMediator(new StoryNodeDetailMediator(GetUI("StoryNodeDetailUI"))); // joined by [ui-shop-story-share]
 		            // RegisterMediator(new HelloPatientMediator(GetUI("HelloPatientUI"))); // joined by [ui-sickroom-doctor]
-		            // RegisterMediator(new OperateSickroomMediator(GetUI("OperateSickroomUI"))); // joined by [ui-sickroom-doctor]
+		            RegisterMediator(new OperateSickroomMediator(GetUI("OperateSickroomUI")));
 		            RegisterMediator(new GameMenuMediator(GetUI("GameMenu")));
 		            // RegisterMediator(new SickHistoryMediator(GetUI("SickHistory"))); // joined by [ui-sickroom-doctor]
 		            RegisterMediator(new GiftMsgBoxMediator(GetUI("GiftMessageBoxUI")));
@@ -202,7 +202,7 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            // RegisterMediator(new BeggarDealMediator(GetUI("BeggarDealUI"))); // joined by [ui-shop-story-share]
 		            // RegisterMediator(new QRScanMediator(GetUI("QRScan"))); // joined by [ui-shop-story-share]
 		            // RegisterMediator(new QRShowMediator(GetUI("QRShow"))); // joined by [ui-shop-story-share]
-		            // RegisterMediator(new SickroomListMediator(GetUI("SickroomListUI"))); // joined by [ui-sickroom-doctor]
+		            RegisterMediator(new SickroomListMediator(GetUI("SickroomListUI")));
 		            RegisterMediator(new SaverTransferMediator(GetUI("SaverTransferUI")));
 		            RegisterMediator(new LockedGameMediator(GetUI("LockedGameUI")));
 		            // RegisterMediator(new FindBeggarMediator(GetUI("FindBeggarUI"))); // joined by [ui-shop-story-share]
