@@ -67,4 +67,40 @@ public class SickroomScreenTests : GameTest
 		Assert.Equal(ROOM, Proxy<HospitalProxy>("proxy_hospital").CURRENT_SICKROOM);
 		Assert.Empty(Errors);
 	}
+
+	[Fact]
+	public void TheOptionsSwitchPlantsMusicAndAirConditioningOfATopLevelRoom() {
+		OpenRoom();
+		Sickrooms.ChangeSickroomStatus(ROOM, SickroomStatusVO.WORKING);
+		SickroomStatusVO room = Sickrooms.GetSickroomStatusById(ROOM);
+		room.m_level = 4;
+		Game.SendNotification("10-03", null, ROOM);
+		Tap("OperateSickroomUI/Panel/btnSickroomOption");
+		Assert.True(Shown("SickroomOptionUI"));
+		Assert.False(Ui("SickroomOptionUI/Panel/btnLevelUp").GetComponent<UIButton>().isEnabled);    // no level above 4
+		Tap("SickroomOptionUI/Panel/switchFlower");
+		Tap("SickroomOptionUI/Panel/switchMusic");
+		Tap("SickroomOptionUI/Panel/switchAircondition");
+		Assert.True(room.m_greenPlantsOn && room.m_musicOn && room.m_airconditionOn);
+		Tap("SickroomOptionUI/Panel/switchMusic");
+		Assert.False(room.m_musicOn);
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void TheSickroomListUpgradesARoomAfterTheConfirmAndJumpsToAnother() {
+		OpenRoom();
+		Sickrooms.ChangeSickroomStatus(ROOM, SickroomStatusVO.WORKING);
+		Tap("HudUI/btnMenu");
+		Tap("GameMenu/menuGrid/btnSickroom");
+		Tap("SickroomListUI/Panel/Container/Item0/btnUpgrade");
+		TapBox();
+		Assert.Equal(SickroomStatusVO.UPGRADING, Sickrooms.GetSickroomStatusById(ROOM).m_status);
+		Tap("SickroomListUI/Panel/btnArrowR");
+		Assert.True(Shown("SickroomListUI/Panel/Container/Item0/page2"));
+		Tap("SickroomListUI/Panel/Container/Item1/icon");
+		Assert.Equal("Sickroom2", Proxy<HospitalProxy>("proxy_hospital").CURRENT_SICKROOM);
+		Assert.False(Shown("SickroomListUI"));
+		Assert.Empty(Errors);
+	}
 }
