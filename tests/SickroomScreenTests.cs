@@ -103,4 +103,50 @@ public class SickroomScreenTests : GameTest
 		Assert.False(Shown("SickroomListUI"));
 		Assert.Empty(Errors);
 	}
+
+	[Fact]
+	public void TheJobFairBuysADoctorSlotAndHiresACandidateOfANewRound() {
+		TutorialDone();
+		DoctorProxy doctors = Proxy<DoctorProxy>("proxy_doctor");
+		int hired = doctors.HIRED_DOCTORS.Count;
+		TapMap("JobFair");
+		Tap("JobFairUI/Panel/btnRecruit");
+		RecruitProxy recruit = Proxy<RecruitProxy>("proxy_recruit");
+		Assert.Equal(Profile.m_candidateCount, recruit.APPLICANT.Count);
+		DoctorVO first = recruit.APPLICANT[0];
+		Assert.Equal(first.GetDisplayName(), Text("JobFairUI/Panel/Container/Item0/txtName"));
+		int slots = Profile.m_maxDoctor;
+		Proxy<ProfileProxy>("proxy_profile").AddGem(60);                        // a slot costs 60 gems
+		Tap("JobFairUI/Panel/btnExpandDoctor");
+		TapBox();
+		Assert.Equal(slots + 1, Profile.m_maxDoctor);
+		double coins = Profile.m_coin;
+		Tap("JobFairUI/Panel/Container/Item0/btnHire");
+		Assert.Equal(coins - first.m_hirePrice, Profile.m_coin);
+		Assert.Equal(hired + 1, doctors.HIRED_DOCTORS.Count);
+		Assert.Equal(0, first.m_workingStatues);                                // idle
+		Assert.DoesNotContain(first, recruit.APPLICANT);
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void TheJobFairRefusesAHireWhenTheDoctorListIsFullOrCoinsAreShort() {
+		TutorialDone();
+		TapMap("JobFair");
+		Tap("JobFairUI/Panel/btnRecruit");
+		RecruitProxy recruit = Proxy<RecruitProxy>("proxy_recruit");
+		int candidates = recruit.APPLICANT.Count;
+		Profile.m_maxDoctor = Proxy<DoctorProxy>("proxy_doctor").HIRED_DOCTORS.Count;
+		Tap("JobFairUI/Panel/Container/Item0/btnHire");
+		Player.Step();
+		Assert.Equal(Localization.Get("jobfair_full"), Text("MessageBoxUI/txtInfo"));
+		TapBox();
+		Profile.m_maxDoctor += 5;
+		Proxy<ProfileProxy>("proxy_profile").UpdateCoin(-(float)Profile.m_coin);
+		Tap("JobFairUI/Panel/Container/Item0/btnHire");
+		Player.Step();
+		Assert.Equal(string.Format(Localization.Get("jobfair_no_coin"), recruit.APPLICANT[0].m_hirePrice + GameDefines.COIN_NAME), Text("MessageBoxUI/txtInfo"));
+		Assert.Equal(candidates, recruit.APPLICANT.Count);
+		Assert.Empty(Errors);
+	}
 }

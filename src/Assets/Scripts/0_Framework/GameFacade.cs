@@ -184,7 +184,7 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            RegisterMediator(new MessageBoxMediator(GetUI("MessageBoxUI")));
 		            RegisterMediator(new SickroomOptionMediator(GetUI("SickroomOptionUI")));
 		            // RegisterMediator(new DispatchDoctorMediator(GetUI("DispatchDoctorUI"))); // joined by [ui-sickroom-doctor]
-		            // RegisterMediator(new JobFairMediator(GetUI("JobFairUI"))); // joined by [ui-sickroom-doctor]
+		            RegisterMediator(new JobFairMediator(GetUI("JobFairUI")));
 		            // RegisterMediator(new BossRoomMediator(GetUI("BossRoomUI"))); // joined by [ui-sickroom-doctor]
 		            RegisterMediator(new AnimationMediator(GetUI("AnimationPanel")));
 		            RegisterMediator(new SettingsMediator(GetUI("SettingsUI")));
