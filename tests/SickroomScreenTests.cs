@@ -149,4 +149,21 @@ public class SickroomScreenTests : GameTest
 		Assert.Equal(candidates, recruit.APPLICANT.Count);
 		Assert.Empty(Errors);
 	}
+
+	[Fact]
+	public void TheDesignerPageShowsADesignerAndClosesOnTheBackgroundTap() {
+		TutorialDone();
+		Watch("11-109");
+		Game.SendNotification("11-108");                                        // the designer billboard's tap (ClickBillboardCmd)
+		Player.Step();
+		Tap("DesignerUI/Panel/person1");
+		Assert.Equal("Made by the game team.", Text("DesignerUI/Panel/popm/popLabel"));
+		Tap("DesignerUI/Panel/pop");
+		Player.Run(0.5f);
+		Assert.False(Shown("DesignerUI/Panel/popm"));
+		Tap("DesignerUI/Panel/clickbg");
+		Assert.Single(Seen("11-109"));
+		Assert.False(Shown("DesignerUI"));
+		Assert.Empty(Errors);
+	}
 }

@@ -228,7 +228,7 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            // RegisterMediator(new MoneyWindowMediator(GetUI("MoneyWindowUI"))); // joined by [ui-shop-story-share]
 		            // RegisterMediator(new BuildUncleMediator(GetUI("BuildUncleUI"))); // joined by [ui-sickroom-doctor]
 		            // RegisterMediator(new MissionBarMediator(GetUI("MissionBarUI"))); // joined by [ui-shop-story-share]
-		            // RegisterMediator(new DesignerMediator(GetUI("DesignerUI"))); // joined by [ui-sickroom-doctor]
+		            RegisterMediator(new DesignerMediator(GetUI("DesignerUI")));
 		            // RegisterMediator(new GiftBoxMediator(GetUI("GiftBoxUI"))); // joined by [ui-sickroom-doctor]
 		            // RegisterMediator(new LotteryMediator(GetUI("LotteryUI"))); // joined by [ui-sickroom-doctor]
 		            // RegisterMediator(new ClothesMediator(GetUI("ClothesUI"))); // joined by [ui-sickroom-doctor]
