@@ -30,3 +30,11 @@ namespace Solrevio.HospitalMap { }
 namespace Tacticsoft { }
 namespace UI { }
 namespace GameLogic.BinaryConfig { }
+namespace Zealot.Common.Actions { }
+namespace Robust { }
+namespace SampleClassLibrary { }
+namespace DG.Tweening.Core { }
+namespace DG.Tweening.Plugins.Options { }
+namespace DY { }
+namespace SimpleFramework.Manager { }
+namespace Hospital { }
