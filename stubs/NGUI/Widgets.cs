@@ -40,13 +40,6 @@ public class UILabel : UIWidget
 	public int fontSize { get; set; } = 16;
 }
 
-/// <summary>Writes a label's text out letter by letter; nothing is drawn, so only the settings are kept.</summary>
-public class TypewriterEffect : MonoBehaviour
-{
-	public int charsPerSecond = 20;
-	public float fadeInTime;
-}
-
 /// <summary>A switch: a tap flips its value (before the other scripts on its object hear the tap).</summary>
 public class UIToggle : MonoBehaviour
 {
