@@ -23,3 +23,9 @@ namespace Parse { }
 namespace HedgehogTeam.EasyTouch { }
 namespace RealYou { }
 namespace Brarevel { }
+namespace UnityThreading { }
+namespace Kopio.JsonContracts { }
+namespace HospitalHandBook { }
+namespace Solrevio.HospitalMap { }
+namespace BestHTTP { }
+namespace com.ootii.Messages { }

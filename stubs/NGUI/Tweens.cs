@@ -153,4 +153,12 @@ public class TweenScale : UITweener
 
 	public Vector3 value { get { return transform.localScale; } set { transform.localScale = value; } }
 	protected override void OnUpdate(float factor, bool isFinished) { value = from + (to - from) * factor; }
+
+	public static TweenScale Begin(GameObject go, float duration, Vector3 scale) {
+		TweenScale comp = Begin<TweenScale>(go, duration);
+		comp.from = comp.value;
+		comp.to = scale;
+		if (duration <= 0f) { comp.Sample(1f, true); comp.enabled = false; }
+		return comp;
+	}
 }

@@ -34,6 +34,7 @@ public class UILabel : UIWidget
 	[SerializeField] string mText = "";
 	public string text { get { return mText; } set { mText = value ?? ""; } }
 	public UIFont bitmapFont { get; set; }
+	public bool applyGradient { get; set; }
 	public enum Overflow { ShrinkContent, ClampContent, ResizeFreely, ResizeHeight }
 	public Overflow overflowMethod { get; set; }
 }
@@ -88,7 +89,7 @@ public class UIProgressBar : MonoBehaviour
 
 public class UISlider : UIProgressBar { }
 
-public static class NGUIText
+public static partial class NGUIText
 {
 	/// <summary>The colour written as 6 hex digits (RRGGBB) at offset.</summary>
 	public static Color ParseColor(string text, int offset) {

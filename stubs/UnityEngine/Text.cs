@@ -6,6 +6,8 @@ namespace UnityEngine
 		public Material material { get; set; } = new Material();
 	}
 
+	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+
 	public class TextMesh : Component
 	{
 		public Font font { get; set; }

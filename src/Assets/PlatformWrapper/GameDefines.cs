@@ -204,6 +204,10 @@ public class GameDefines
 
 	public const float AD_SPEEDUP_TIME = 2 * 60 * 60; // 广告减少2小时
 	public const int SECONDS_PER_HOUR = 60 * 60;
+	public const int MAX_DAY_OF_WEEK = 7;
+	// talk typewriter: letters per second (East Asian, Western), fade-in of a letter, time a talk stays
+	public const int TW_EAST_WORDS_PER_SECOND = 20, TW_WEST_WORDS_PER_SECOND = 60;
+	public const float TW_WORDS_FADEIN_TIME = 0.15f, TW_TALK_HOLD_TIME = 1.5f;
 	public const string EVENT_CATEGORY_ACCOUNT = "Account";
 	public const string EVENT_CATEGORY_BEGGAR_DEAL = "BeggarDeal";
 	public const string EVENT_CATEGORY_CURRENCY = "Currency";

@@ -310,6 +310,7 @@ public class TimeCostVO
 /// </summary>
 public class IapItemVO
 {
+    public const int TYPE_GEM = 0, TYPE_GIFTPACK = 1, TYPE_TIME_LIMITED = 2;
     public string m_sku = string.Empty;
     public int m_type;
     public string m_smsId = string.Empty;                //短信计费Id
@@ -650,6 +651,12 @@ public class RedPacketVO
 [System.Serializable]
 public class RewardVO
 {
+    public const int TYPE_GEM = RewardType.REWARD_GEM, TYPE_BUTTER = RewardType.BUTTER;
+    public const int TYPE_CLOT = RewardType.UNLOCK_CLOTHING, TYPE_FACE = RewardType.UNLOCK_FACE, TYPE_ITEM = RewardType.Garnish;
+    // daily bonus kinds that no reward of this game's data has
+    public const int TYPE_RAND_BABY = 91, TYPE_RAND_GOOD_BABY = 92, TYPE_RAND_ULTIMATE_BABY = 93, TYPE_RAND_PREFERRED_BABY = 94;
+    public const int TYPE_SPECIFIED_SUPER_BABY = 95, TYPE_GOD_BABY = 96, TYPE_REAGENT = 97, TYPE_ALL_REAGENT = 98;
+    public const int TYPE_EQUIP_SUIT_PACKAGE = 99, TYPE_BABYCUBE = 100;
     public int m_rewardType;
     public int m_count;
     public LabelString m_target;               //目标NPC或者礼物
