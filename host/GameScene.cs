@@ -47,6 +47,9 @@ namespace Host
 			rightBottom.transform.localPosition = new Vector3(Screen.width / 2f, -Screen.height / 2f);
 			GameObject map = Child(hospital, "Map");
 			GameObject eastworldCamera = Inactive("EastWorldCamera");
+			// the East World camera's left-top and right-bottom corners (EastWorldMainMediator keeps the map inside them)
+			Child(eastworldCamera, "ELT").AddComponent<UIWidget>().transform.localPosition = new Vector3(-Screen.width / 2f, Screen.height / 2f);
+			Child(eastworldCamera, "ERB").AddComponent<UIWidget>().transform.localPosition = new Vector3(Screen.width / 2f, -Screen.height / 2f);
 			GameObject gestures = Inactive("GestureMgr");
 			GameObject root = Inactive("GameFacade");
 			new GameObject("KTPlay").AddComponent<KTPlay>();
@@ -77,7 +80,15 @@ namespace Host
 			facade.m_hospitalScene = hospital;
 			GameObject mask = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/UI/UI/MaskUI"), uiCamera.transform);
 			mask.name = "MaskUI";                 // the scene's own UI: always there, its masks on and off
-			facade.m_uiObjects = new[] { mask };
+			// the East World's map, seen through its camera, and its screen, whose panel holds the map (as the scene wires it)
+			GameObject eastMap = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/EastWorld/EastWorldMap"), eastworldCamera.transform);
+			eastMap.name = "EastWorldObjMgr";
+			GameObject eastUi = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/UI/UI/EastWorldMainUI"), uiCamera.transform);
+			eastUi.name = "EastWorldMainUI";
+			BaseAutoPanel eastPanel = eastUi.transform.Find("Panel").GetComponent<BaseAutoPanel>();
+			eastPanel.m_widgetNames.Add(eastMap.name);
+			eastPanel.m_widgets.Add(eastMap.GetComponent<BaseAutoWidget>());
+			facade.m_uiObjects = new[] { mask, eastUi };
 
 			foreach (GameObject go in new[] { uiCamera, eastworldCamera, gestures, root }) go.SetActive(true);
 			return facade;

@@ -233,7 +233,7 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            // RegisterMediator(new LotteryMediator(GetUI("LotteryUI"))); // joined by [ui-sickroom-doctor]
 		            // RegisterMediator(new ClothesMediator(GetUI("ClothesUI"))); // joined by [ui-sickroom-doctor]
 		            // RegisterMediator(new StudyBookMediator(GetUI("StudyBookUI"))); // joined by [ui-sickroom-doctor]
-		            // RegisterMediator(new EastWorldMainMediator(GetUI("EastWorldMainUI"))); // joined by [east-world]
+		            RegisterMediator(new EastWorldMainMediator(GetUI("EastWorldMainUI")));
 		            // RegisterMediator(new PuzzleMediator(GetUI("PuzzleUI"))); // joined by [east-world]
 		            // RegisterMediator(new EastWorldMissionMediator(GetUI("EastWorldMissionUI"))); // joined by [east-world]
 		            // RegisterMediator(new EastLeaderboardMediator(GetUI("EastLeaderboardUI"))); // joined by [east-world]
