@@ -38,4 +38,58 @@ public class EastWorldTests : GameTest
 		Assert.NotNull(Ui("HudUI/HospitalHudUI"));
 		Assert.Empty(Errors);
 	}
+
+	[Fact]
+	public void ACityWithItsRoadAndNoMissionShowsItsState() {
+		Enter();
+		East.EASTWORLDSAVE.m_roadStatus.Add("Road1");
+		East.EASTWORLDSAVE.m_missionStauts.RemoveAll(m => m.m_cityId == "1");
+		UICamera.Tap(GameObject.Find(Map + "City1"));
+		Player.Step();
+		Assert.Equal("Bamboo Town", Text("EastCityStateUI/Panel/Title"));
+		Assert.Equal("0/" + Text("EastCityStateUI/Panel/slideLabel").Split('/')[1], Text("EastCityStateUI/Panel/slideLabel"));
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void ARoadIsBuiltForCoinsAndButterAndItsTimeIsBoughtWithGems() {
+		Enter();
+		Profile.m_coin = 1000; Profile.m_researchPoint = 50;
+		UICamera.Tap(GameObject.Find(Map + "City1"));                          // its road is not built: the build screen asks
+		Player.Step();
+		Tap("EastWorldBuildUI/Panel/btnMoney");
+		Assert.Equal("500", Text("EastWorldBuildUI/Panel/moneyLabel"));
+		Tap("EastWorldBuildUI/Panel/btnOk2");
+		Assert.Equal((500, 30), ((int)Profile.m_coin, (int)Profile.m_researchPoint));
+		Assert.True(East.isBuildStatus("1"));
+		Assert.NotNull(GameObject.Find(Map + "City1/ebind/building"));
+		float gems = Profile.getGemNum(false);
+		UICamera.Tap(GameObject.Find(Map + "City1/ebind/building"));        // building: speed it up for gems
+		Player.Step();
+		Tap("EastWorldBuildUI/Panel/btnOk3");
+		TapBox();
+		Player.Run(1.5f);
+		Assert.Equal(gems - 1, Profile.getGemNum(false));                     // a minute left costs a gem
+		Assert.Contains("Road1", East.EASTWORLDSAVE.m_roadStatus);
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void TheEastShopSellsForCoinsButterOrGemsAndRefusesWhenShort() {
+		Enter();
+		Game.SendNotification("32-27");
+		Player.Step();
+		EastShopItemVO[] items = Enumerable.Range(0, 6)                       // the six items on the shelf, by their names
+			.Select(i => East.EastShopList.Single(v => (string)v.m_shopLabel == Text("EastShopUI/TabShop/txtName_" + i))).ToArray();
+		int coinItem = System.Array.FindIndex(items, i => i.m_costType == CostType.Coin);
+		Profile.m_coin = items[coinItem].m_costCount;
+		Watch("07-02", "11-17");
+		Tap("EastShopUI/TabShop/btnBuyItem_" + coinItem);
+		Assert.Equal(0, (int)Profile.m_coin);
+		Assert.Single(Seen("07-02"));
+		Tap("EastShopUI/TabShop/btnBuyItem_" + coinItem);                      // short now: refused with a message
+		Assert.Single(Seen("07-02"));
+		Assert.Single(Seen("11-17"));
+		Assert.Empty(Errors);
+	}
 }

@@ -238,13 +238,13 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            // RegisterMediator(new EastWorldMissionMediator(GetUI("EastWorldMissionUI"))); // joined by [east-world]
 		            // RegisterMediator(new EastLeaderboardMediator(GetUI("EastLeaderboardUI"))); // joined by [east-world]
 		            // RegisterMediator(new EastMissionStateMediator(GetUI("EastMissionStateUI"))); // joined by [east-world]
-		            // RegisterMediator(new EastCityStateMediator(GetUI("EastCityStateUI"))); // joined by [east-world]
-		            // RegisterMediator(new EastWorldBuildMediator(GetUI("EastWorldBuildUI"))); // joined by [east-world]
+		            RegisterMediator(new EastCityStateMediator(GetUI("EastCityStateUI")));
+		            RegisterMediator(new EastWorldBuildMediator(GetUI("EastWorldBuildUI")));
 		            // RegisterMediator(new SMSVerifyMediator(GetUI("mediator_sms_verify"))); // joined by [platform]
 		            RegisterMediator(new FreezeGameMediator(GetUI("mediator_freeze_game")));
 		            // RegisterMediator(new EastTutorialMediator(GetUI("EastTutorialUI"))); // joined by [east-world]
 		            // RegisterMediator(new ShioMediator(GetUI("ShioUI"))); // joined by [east-world]
-		            // RegisterMediator(new EastShopMediator(GetUI("EastShopUI"))); // joined by [east-world]
+		            RegisterMediator(new EastShopMediator(GetUI("EastShopUI")));
 		            // RegisterMediator(new PillBoxMediator(GetUI("PillBoxUI"))); // joined by [ui-sickroom-doctor]
 		            // RegisterMediator(new PurchaseChooseMediator(GetUI("PurchaseChooseUI"))); // joined by [ui-shop-story-share]
 		            
