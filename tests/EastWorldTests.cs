@@ -92,4 +92,32 @@ public class EastWorldTests : GameTest
 		Assert.Single(Seen("11-17"));
 		Assert.Empty(Errors);
 	}
+
+	[Fact]
+	public void TheEastTutorialRunsOnceStepByStep() {
+		Enter();                                                                // the first visit: step 0 talks
+		Assert.Equal("[5C5C5C]" + Localization.Get("et_1"), Text("EastTutorialUI/Panel/txtTalk"));
+		Player.Run(1f);
+		Tap("EastTutorialUI/Panel/clk");
+		Assert.Equal("1", East.EASTWORLDSAVE.m_tutorailStep);
+		Assert.Null(Ui("EastTutorialUI"));
+		Tap("HudUI/EastWorldHudUI/btnReturn");
+		Player.Run(1f);
+		Tap("HudUI/btnBigMap");                                                 // step 1 waits for its own check
+		Player.Run(1f);
+		Assert.Null(Ui("EastTutorialUI"));
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void TheEastLeaderboardRanksThePlayer() {
+		Enter();
+		Tap("HudUI/btnLeaderboard");
+		int rank = East.CurEastRank;
+		Assert.Equal(Localization.Get("ew_109").Replace("{0}", rank.ToString()).Replace("{1}", East.Contribution.ToString()),
+			Text("EastLeaderboardUI/TabLeaderboard/txtPlayerRankInfo"));
+		Assert.Equal(rank.ToString(), Text("EastLeaderboardUI/TabLeaderboard/labelNum7"));      // the player sits in row 7
+		Assert.Equal(Proxy<ProfileProxy>("proxy_profile").GetHospitalName(), Text("EastLeaderboardUI/TabLeaderboard/row7/txtName7"));
+		Assert.Empty(Errors);
+	}
 }

@@ -236,13 +236,13 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            RegisterMediator(new EastWorldMainMediator(GetUI("EastWorldMainUI")));
 		            // RegisterMediator(new PuzzleMediator(GetUI("PuzzleUI"))); // joined by [east-world]
 		            // RegisterMediator(new EastWorldMissionMediator(GetUI("EastWorldMissionUI"))); // joined by [east-world]
-		            // RegisterMediator(new EastLeaderboardMediator(GetUI("EastLeaderboardUI"))); // joined by [east-world]
+		            RegisterMediator(new EastLeaderboardMediator(GetUI("EastLeaderboardUI")));
 		            // RegisterMediator(new EastMissionStateMediator(GetUI("EastMissionStateUI"))); // joined by [east-world]
 		            RegisterMediator(new EastCityStateMediator(GetUI("EastCityStateUI")));
 		            RegisterMediator(new EastWorldBuildMediator(GetUI("EastWorldBuildUI")));
 		            // RegisterMediator(new SMSVerifyMediator(GetUI("mediator_sms_verify"))); // joined by [platform]
 		            RegisterMediator(new FreezeGameMediator(GetUI("mediator_freeze_game")));
-		            // RegisterMediator(new EastTutorialMediator(GetUI("EastTutorialUI"))); // joined by [east-world]
+		            RegisterMediator(new EastTutorialMediator(GetUI("EastTutorialUI")));
 		            // RegisterMediator(new ShioMediator(GetUI("ShioUI"))); // joined by [east-world]
 		            RegisterMediator(new EastShopMediator(GetUI("EastShopUI")));
 		            // RegisterMediator(new PillBoxMediator(GetUI("PillBoxUI"))); // joined by [ui-sickroom-doctor]
