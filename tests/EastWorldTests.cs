@@ -120,4 +120,23 @@ public class EastWorldTests : GameTest
 		Assert.Equal(Proxy<ProfileProxy>("proxy_profile").GetHospitalName(), Text("EastLeaderboardUI/TabLeaderboard/row7/txtName7"));
 		Assert.Empty(Errors);
 	}
+
+	[Fact]
+	public void ClusuAppearsOnHerTimeAndFallsToTaps() {
+		Enter();
+		East.EASTWORLDSAVE.m_nextClusuTime = Profile.m_time - 1;                  // her time has come
+		Player.Run(1.5f);
+		Transform point = GameObject.Find(Map + "ClusuPoint1").transform;
+		GameObject clusu = point.GetChild(0).gameObject;
+		for (int i = 0; i < 600 && clusu.GetComponent<ClusuBlood>().m_slider.value > 0; i++) {
+			UICamera.Tap(clusu);
+			Player.Step();
+		}
+		Assert.Equal(0f, clusu.GetComponent<ClusuBlood>().m_slider.value);
+		Player.Run(5f);
+		Assert.Equal(0, point.childCount);
+		Assert.Equal(1, East.KilledClusu);
+		Assert.True(East.EASTWORLDSAVE.m_nextClusuTime > Profile.m_time + 5 * 3600);  // the next one in 6 to 10 hours
+		Assert.Empty(Errors);
+	}
 }
