@@ -139,4 +139,23 @@ public class EastWorldTests : GameTest
 		Assert.True(East.EASTWORLDSAVE.m_nextClusuTime > Profile.m_time + 5 * 3600);  // the next one in 6 to 10 hours
 		Assert.Empty(Errors);
 	}
+
+	[Fact]
+	public void ShioPlaysHerLanternGameOnATapAndLeavesWhenSheReachesTheTop() {
+		Enter();
+		Game.SendNotification("33-22");                                         // Shio appears (her timer's sender is not in the scripts)
+		Player.Step();
+		Transform point = GameObject.Find(Map + "ShioPoint1").transform;
+		UICamera.Tap(point.GetChild(0).gameObject);
+		Player.Step();
+		Assert.NotNull(Ui("ShioUI"));
+		Watch("33-23");
+		Tap("ShioUI/Panel/btnJump");                                            // a jump reaches the top floor
+		Player.Run(12f);                                                        // her climb shown, then the game ends
+		Assert.True((bool)Seen("33-23").Single().Body);
+		Assert.Null(Ui("ShioUI"));
+		Assert.Equal(0, point.childCount);
+		Assert.Equal(1, East.KilledClusu);
+		Assert.Empty(Errors);
+	}
 }

@@ -243,7 +243,7 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            // RegisterMediator(new SMSVerifyMediator(GetUI("mediator_sms_verify"))); // joined by [platform]
 		            RegisterMediator(new FreezeGameMediator(GetUI("mediator_freeze_game")));
 		            RegisterMediator(new EastTutorialMediator(GetUI("EastTutorialUI")));
-		            // RegisterMediator(new ShioMediator(GetUI("ShioUI"))); // joined by [east-world]
+		            RegisterMediator(new ShioMediator(GetUI("ShioUI")));
 		            RegisterMediator(new EastShopMediator(GetUI("EastShopUI")));
 		            // RegisterMediator(new PillBoxMediator(GetUI("PillBoxUI"))); // joined by [ui-sickroom-doctor]
 		            // RegisterMediator(new PurchaseChooseMediator(GetUI("PurchaseChooseUI"))); // joined by [ui-shop-story-share]
