@@ -158,4 +158,24 @@ public class EastWorldTests : GameTest
 		Assert.Equal(1, East.KilledClusu);
 		Assert.Empty(Errors);
 	}
+
+	[Fact]
+	public void APuzzleShowsItsCollectedPiecesAndGivesEachGiftOnce() {
+		TutorialDone();
+		East.CollectNewPuzzlePiece(0, 0);
+		East.CollectNewPuzzlePiece(0, 2);                                       // two of four: the first gift is ready
+		Tap("HudUI/btnMenu");
+		Tap("GameMenu/menuGrid/btnPuzzle");
+		Assert.Equal("2", Text("PuzzleUI/Panel/ItemScrollView/PuzzleItem0/labelNum"));
+		Tap("PuzzleUI/Panel/ItemScrollView/PuzzleItem0");
+		Assert.Equal("Old Town Map (2/4)", Text("PuzzleUI/Panel/txtTitle"));
+		Assert.Equal(2, Enumerable.Range(1, 4).Count(i => Ui("PuzzleUI/Panel/f" + i).GetComponent<UISprite>().spriteName != ""));
+		double coins = Profile.m_coin;
+		Tap("PuzzleUI/Panel/btnGift1");
+		Player.Run(1f);
+		Assert.Equal(coins + 200, Profile.m_coin);
+		Assert.Null(Ui("PuzzleUI/Panel/btnGift1"));                               // given: the gift is gone
+		Assert.Equal(2, East.GetPuzzleGiftState(0, 1));
+		Assert.Empty(Errors);
+	}
 }

@@ -234,7 +234,7 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            // RegisterMediator(new ClothesMediator(GetUI("ClothesUI"))); // joined by [ui-sickroom-doctor]
 		            // RegisterMediator(new StudyBookMediator(GetUI("StudyBookUI"))); // joined by [ui-sickroom-doctor]
 		            RegisterMediator(new EastWorldMainMediator(GetUI("EastWorldMainUI")));
-		            // RegisterMediator(new PuzzleMediator(GetUI("PuzzleUI"))); // joined by [east-world]
+		            RegisterMediator(new PuzzleMediator(GetUI("PuzzleUI")));
 		            // RegisterMediator(new EastWorldMissionMediator(GetUI("EastWorldMissionUI"))); // joined by [east-world]
 		            RegisterMediator(new EastLeaderboardMediator(GetUI("EastLeaderboardUI")));
 		            // RegisterMediator(new EastMissionStateMediator(GetUI("EastMissionStateUI"))); // joined by [east-world]
