@@ -38,3 +38,8 @@ namespace DG.Tweening.Plugins.Options { }
 namespace DY { }
 namespace SimpleFramework.Manager { }
 namespace Hospital { }
+namespace UnityThreading { }
+namespace Kopio.JsonContracts { }
+namespace HospitalHandBook { }
+namespace BestHTTP { }
+namespace com.ootii.Messages { }

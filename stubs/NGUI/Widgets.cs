@@ -34,6 +34,7 @@ public class UILabel : UIWidget
 	[SerializeField] string mText = "";
 	public string text { get { return mText; } set { mText = value ?? ""; } }
 	public UIFont bitmapFont { get; set; }
+	public bool applyGradient { get; set; }
 	public enum Overflow { ShrinkContent, ClampContent, ResizeFreely, ResizeHeight }
 	public Overflow overflowMethod { get; set; }
 	public NGUIText.Alignment alignment { get; set; }
@@ -92,7 +93,7 @@ public class UIProgressBar : MonoBehaviour
 
 public class UISlider : UIProgressBar { }
 
-public static class NGUIText
+public static partial class NGUIText
 {
 	public enum Alignment { Automatic, Left, Center, Right, Justified }
 

@@ -233,18 +233,18 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            // RegisterMediator(new LotteryMediator(GetUI("LotteryUI"))); // joined by [ui-sickroom-doctor]
 		            // RegisterMediator(new ClothesMediator(GetUI("ClothesUI"))); // joined by [ui-sickroom-doctor]
 		            // RegisterMediator(new StudyBookMediator(GetUI("StudyBookUI"))); // joined by [ui-sickroom-doctor]
-		            // RegisterMediator(new EastWorldMainMediator(GetUI("EastWorldMainUI"))); // joined by [east-world]
-		            // RegisterMediator(new PuzzleMediator(GetUI("PuzzleUI"))); // joined by [east-world]
+		            RegisterMediator(new EastWorldMainMediator(GetUI("EastWorldMainUI")));
+		            RegisterMediator(new PuzzleMediator(GetUI("PuzzleUI")));
 		            // RegisterMediator(new EastWorldMissionMediator(GetUI("EastWorldMissionUI"))); // joined by [east-world]
-		            // RegisterMediator(new EastLeaderboardMediator(GetUI("EastLeaderboardUI"))); // joined by [east-world]
+		            RegisterMediator(new EastLeaderboardMediator(GetUI("EastLeaderboardUI")));
 		            // RegisterMediator(new EastMissionStateMediator(GetUI("EastMissionStateUI"))); // joined by [east-world]
-		            // RegisterMediator(new EastCityStateMediator(GetUI("EastCityStateUI"))); // joined by [east-world]
-		            // RegisterMediator(new EastWorldBuildMediator(GetUI("EastWorldBuildUI"))); // joined by [east-world]
+		            RegisterMediator(new EastCityStateMediator(GetUI("EastCityStateUI")));
+		            RegisterMediator(new EastWorldBuildMediator(GetUI("EastWorldBuildUI")));
 		            RegisterMediator(new SMSVerifyMediator(GetUI("mediator_sms_verify")));
 		            RegisterMediator(new FreezeGameMediator(GetUI("mediator_freeze_game")));
-		            // RegisterMediator(new EastTutorialMediator(GetUI("EastTutorialUI"))); // joined by [east-world]
-		            // RegisterMediator(new ShioMediator(GetUI("ShioUI"))); // joined by [east-world]
-		            // RegisterMediator(new EastShopMediator(GetUI("EastShopUI"))); // joined by [east-world]
+		            RegisterMediator(new EastTutorialMediator(GetUI("EastTutorialUI")));
+		            RegisterMediator(new ShioMediator(GetUI("ShioUI")));
+		            RegisterMediator(new EastShopMediator(GetUI("EastShopUI")));
 		            // RegisterMediator(new PillBoxMediator(GetUI("PillBoxUI"))); // joined by [ui-sickroom-doctor]
 		            // RegisterMediator(new PurchaseChooseMediator(GetUI("PurchaseChooseUI"))); // joined by [ui-shop-story-share]
 		            
