@@ -78,6 +78,7 @@ namespace Host
 			GameObject root = Inactive("GameFacade");
 			new GameObject("KTPlay").AddComponent<KTPlay>();
 			new GameObject("OfferWallMgr").AddComponent<OfferWallMgr>();
+			new GameObject("UICamera").AddComponent<Camera>().orthographicSize = 1f;     // the screen shots' camera, found by name: 720 pixels span 2 units
 
 			uiCamera.AddComponent<Camera>(); uiCamera.AddComponent<UICamera>();
 			Camera hc = hospitalCamera.AddComponent<Camera>(); hospitalCamera.AddComponent<UICamera>();

@@ -190,8 +190,8 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            RegisterMediator(new SettingsMediator(GetUI("SettingsUI")));
 		            // RegisterMediator(new TrainingMediator(GetUI("TrainingUI"))); // joined by [ui-sickroom-doctor]
 		            RegisterMediator(new TutorialMediator(GetUI("TutorialUI")));
-		            // RegisterMediator(new TimelineMediator(GetUI("TimelineUI"))); // joined by [ui-shop-story-share]
-		            // RegisterMediator(new StoryNodeDetailMediator(GetUI("StoryNodeDetailUI"))); // joined by [ui-shop-story-share]
+		            RegisterMediator(new TimelineMediator(GetUI("TimelineUI")));
+		            RegisterMediator(new StoryNodeDetailMediator(GetUI("StoryNodeDetailUI")));
 		            // RegisterMediator(new HelloPatientMediator(GetUI("HelloPatientUI"))); // joined by [ui-sickroom-doctor]
 		            // RegisterMediator(new OperateSickroomMediator(GetUI("OperateSickroomUI"))); // joined by [ui-sickroom-doctor]
 		            RegisterMediator(new GameMenuMediator(GetUI("GameMenu")));
@@ -200,7 +200,7 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            RegisterMediator(new ShopMediator(GetUI("ShopUI")));
 		            RegisterMediator(new LeaderboardMediator(GetUI("LeaderboardUI")));
 		            // RegisterMediator(new BeggarDealMediator(GetUI("BeggarDealUI"))); // joined by [ui-shop-story-share]
-		            // RegisterMediator(new QRScanMediator(GetUI("QRScan"))); // joined by [ui-shop-story-share]
+		            RegisterMediator(new QRScanMediator(GetUI("QRScan")));
 		            // RegisterMediator(new QRShowMediator(GetUI("QRShow"))); // joined by [ui-shop-story-share]
 		            // RegisterMediator(new SickroomListMediator(GetUI("SickroomListUI"))); // joined by [ui-sickroom-doctor]
 		            RegisterMediator(new SaverTransferMediator(GetUI("SaverTransferUI")));
@@ -213,13 +213,13 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            // RegisterMediator(new DoctorHandbookMediator(GetUI("DoctorHandbookUI"))); // joined by [ui-sickroom-doctor]
 		            // RegisterMediator(new DoctorHandBookDetailMediator(GetUI("DoctorHandbookDetailUI"))); // joined by [ui-sickroom-doctor]
 		            RegisterMediator(new MissionBoardMediator(GetUI("MissionBoardUI")));
-		            // RegisterMediator(new ShareAdMediator(GetUI("ShareAdUI"))); // joined by [ui-shop-story-share]
-		            // RegisterMediator(new ShowAdMediator(GetUI("ShowAdUI"))); // joined by [ui-shop-story-share]
-		            // RegisterMediator(new AchievementMediator(GetUI("AchievementUI"))); // joined by [ui-shop-story-share]
+		            RegisterMediator(new ShareAdMediator(GetUI("ShareAdUI")));
+		            RegisterMediator(new ShowAdMediator(GetUI("ShowAdUI")));
+		            RegisterMediator(new AchievementMediator(GetUI("AchievementUI")));
 		            // RegisterMediator(new TodayStarMediator(GetUI("TodayStarUI"))); // joined by [ui-shop-story-share]
 		            RegisterMediator(new ScreenEffectMediator(GetUI("mediator_screen_effect")));
-		            // RegisterMediator(new ShareBarMediator(GetUI("ShareBarUI"))); // joined by [ui-shop-story-share]
-		            // RegisterMediator(new SceneShotMediator(GetUI("SceneShotUI"))); // joined by [ui-shop-story-share]
+		            RegisterMediator(new ShareBarMediator(GetUI("ShareBarUI")));
+		            RegisterMediator(new SceneShotMediator(GetUI("SceneShotUI")));
 		            RegisterMediator(new ForceUpdateMediator(GetUI("mediator_force_update")));
 		            // RegisterMediator(new CutPeachMediator(GetUI("CutPeachUI"))); // joined by [ui-shop-story-share]
 		            RegisterMediator(new MobileInputMediator(GetUI("MobileInputUI")));
