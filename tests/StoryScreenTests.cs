@@ -14,6 +14,7 @@ public class StoryScreenTests : GameTest
 
 	public override void Dispose() {
 		WebCamTexture.ShowToCamera(new Color32[640 * 480], 640, 480);
+		Screen.orientation = ScreenOrientation.LandscapeLeft;
 		base.Dispose();
 		if (m_otherDevice != null) System.IO.Directory.Delete(m_otherDevice, true);
 	}
@@ -138,6 +139,60 @@ public class StoryScreenTests : GameTest
 		Assert.Equal("This QR code is not valid.", Text("MessageBoxUI/txtInfo"));   // the redeem server knows no such code
 		Assert.NotNull(Ui("QRScan/Panel"));                      // the scanner opens again for another try
 		Assert.Empty(Timeline.UNLOCKED_STORY_NODE);
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void AHandbillSharedToMomentsPutsUpAPoster() {
+		TutorialDone();
+		LocalizeMgr.SharedInstance.ChangeLanguage("PRC");        // a player in China: WeChat, QQ, Weibo
+		Watch("23-02", "11-71");
+		SickVO sick = Proxy<SickProxy>("proxy_sick").GetSickById("Sick1");
+		Game.SendNotification("23-01", sick);                    // the sickroom bar's share button
+		Screen.orientation = ScreenOrientation.Portrait;         // the handbill is upright (held sideways, a warning shows)
+		Game.SendNotification("11-68");
+		Player.Step();
+		Assert.Null(Ui("ShareAdUI/Panel/Warning"));
+		Assert.Equal("Cat Flu", Text("ShareAdUI/Panel/BackGround/sickName"));
+		Tap("ShareAdUI/Panel/btnShare");
+		Player.Step();
+		Assert.True(System.IO.File.Exists(Application.temporaryCachePath + "/Screenshot.jpg"));
+		Assert.Equal("fr", Ui("ShareBarUI/Panel/Container/ShareIcon0").GetComponent<UISprite>().spriteName);
+		UICamera.Tap(Ui("ShareBarUI/Panel/Container/ShareIcon0"));   // WeChat Moments: the share is handed on
+		Assert.Null(Ui("ShareBarUI/Panel"));
+		Player.Run(3f);                                          // the poster count rolls up
+		int poles = (int)Seen("23-02").Single().Body;
+		Assert.Equal(poles.ToString(), Text("ShowAdUI/Panel/board/txtNum"));
+		Assert.True(Proxy<PromotionProxy>("proxy_promotion").IsContainsSickAd("Sick1"));
+		Tap("ShowAdUI/Panel/ClickBg");
+		Assert.Single(Seen("11-71"));
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void TheHudCameraShotIsSharedFromTheSceneShotScreen() {
+		TutorialDone();
+		Watch("11-78");
+		Proxy<SickroomProxy>("proxy_sickroom").ChangeSickroomStatus("Sickroom1", SickroomStatusVO.WORKING);
+		DoctorProxy doctors = Proxy<DoctorProxy>("proxy_doctor");
+		Game.SendNotification("09-05", doctors.GetDoctorById(doctors.HIRED_DOCTORS[0]), "Sickroom1");   // a doctor at work
+		Player.Run(1f);
+		UICamera.Tap(Object.FindObjectsOfType<Patient>().First().gameObject);   // a patient: the HUD's camera button
+		Player.Step();
+		Tap("HudUI/CameraBtn");
+		Player.Run(1.5f);
+		Player.Step();
+		Assert.Equal(System.DateTime.Now.ToString("yyyy.M.d"), Text("SceneShotUI/Panel/TimeTxt"));
+		Tap("SceneShotUI/Panel/btnOk");
+		Player.Run(1f);
+		Assert.Equal("ST", Seen("11-78").Single().Body);
+		Assert.Equal(new[] { "fb", "tw" }, Ui("ShareBarUI/Panel/Container").GetComponentsInChildren<UISprite>().Select(s => s.spriteName));
+		UICamera.Tap(Ui("ShareBarUI/Panel/Container/ShareIcon1"));   // Twitter: no app here, the share ends cancelled
+		Assert.Null(Ui("ShareBarUI/Panel"));
+		Player.Run(0.1f);
+		Input.PressKey(KeyCode.Escape);
+		Player.Step();
+		Assert.Null(Ui("SceneShotUI/Panel"));
 		Assert.Empty(Errors);
 	}
 }
