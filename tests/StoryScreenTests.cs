@@ -77,8 +77,8 @@ public class StoryScreenTests : GameTest
 	}
 
 	/// <summary>The story node's QR as StoryNodeDetail shows it (18-05 GenStoryNodeQRCmd -> 11-40), as pixels.</summary>
-	Texture2D ShownQR(string node) {
-		Timeline.UnlockStoryNode(node);
+	Texture2D ShownQR() {
+		Timeline.UnlockStoryNode("StoryItem1");
 		Watch("11-40");
 		OpenTimeline();
 		Tap(TL + "nodeStory0");
@@ -120,7 +120,7 @@ public class StoryScreenTests : GameTest
 	[Fact]
 	public void AStoryNodesQRScannedOnAnotherDeviceUnlocksItThere() {
 		TutorialDone();
-		Texture2D qr = ShownQR("StoryItem1");
+		Texture2D qr = ShownQR();
 		OtherDevice();
 		Assert.False(Timeline.HasStoryUnlocked("StoryItem1"));
 		Scan(qr);
@@ -181,7 +181,6 @@ public class StoryScreenTests : GameTest
 		Player.Step();
 		Tap("HudUI/CameraBtn");
 		Player.Run(1.5f);
-		Player.Step();
 		Assert.Equal(System.DateTime.Now.ToString("yyyy.M.d"), Text("SceneShotUI/Panel/TimeTxt"));
 		Tap("SceneShotUI/Panel/btnOk");
 		Player.Run(1f);
