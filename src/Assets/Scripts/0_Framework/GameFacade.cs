@@ -199,17 +199,17 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            RegisterMediator(new GiftMsgBoxMediator(GetUI("GiftMessageBoxUI")));
 		            RegisterMediator(new ShopMediator(GetUI("ShopUI")));
 		            RegisterMediator(new LeaderboardMediator(GetUI("LeaderboardUI")));
-		            // RegisterMediator(new BeggarDealMediator(GetUI("BeggarDealUI"))); // joined by [ui-shop-story-share]
+		            RegisterMediator(new BeggarDealMediator(GetUI("BeggarDealUI")));
 		            // RegisterMediator(new QRScanMediator(GetUI("QRScan"))); // joined by [ui-shop-story-share]
 		            // RegisterMediator(new QRShowMediator(GetUI("QRShow"))); // joined by [ui-shop-story-share]
 		            // RegisterMediator(new SickroomListMediator(GetUI("SickroomListUI"))); // joined by [ui-sickroom-doctor]
 		            RegisterMediator(new SaverTransferMediator(GetUI("SaverTransferUI")));
 		            RegisterMediator(new LockedGameMediator(GetUI("LockedGameUI")));
-		            // RegisterMediator(new FindBeggarMediator(GetUI("FindBeggarUI"))); // joined by [ui-shop-story-share]
-		            // RegisterMediator(new GiftPackMediator(GetUI("GiftPackUI"))); // joined by [ui-shop-story-share]
+		            RegisterMediator(new FindBeggarMediator(GetUI("FindBeggarUI")));
+		            RegisterMediator(new GiftPackMediator(GetUI("GiftPackUI")));
 		            // RegisterMediator(new DoctorDetailMediator(GetUI("DoctorDetailUI"))); // joined by [ui-sickroom-doctor]
-		            // RegisterMediator(new DiscountMediator(GetUI("DiscountUI"))); // joined by [ui-shop-story-share]
-		            // RegisterMediator(new BillboardMediator(GetUI("BillboardUI"))); // joined by [ui-shop-story-share]
+		            RegisterMediator(new DiscountMediator(GetUI("DiscountUI")));
+		            RegisterMediator(new BillboardMediator(GetUI("BillboardUI")));
 		            // RegisterMediator(new DoctorHandbookMediator(GetUI("DoctorHandbookUI"))); // joined by [ui-sickroom-doctor]
 		            // RegisterMediator(new DoctorHandBookDetailMediator(GetUI("DoctorHandbookDetailUI"))); // joined by [ui-sickroom-doctor]
 		            RegisterMediator(new MissionBoardMediator(GetUI("MissionBoardUI")));
@@ -221,11 +221,11 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            // RegisterMediator(new ShareBarMediator(GetUI("ShareBarUI"))); // joined by [ui-shop-story-share]
 		            // RegisterMediator(new SceneShotMediator(GetUI("SceneShotUI"))); // joined by [ui-shop-story-share]
 		            RegisterMediator(new ForceUpdateMediator(GetUI("mediator_force_update")));
-		            // RegisterMediator(new CutPeachMediator(GetUI("CutPeachUI"))); // joined by [ui-shop-story-share]
+		            RegisterMediator(new CutPeachMediator(GetUI("CutPeachUI")));
 		            RegisterMediator(new MobileInputMediator(GetUI("MobileInputUI")));
 		            RegisterMediator(new LockGameInfoMediator(GetUI("mediator_lock_game_info")));
 		            RegisterMediator(new HugeInfoMediator(GetUI("mediator_huge_info")));
-		            // RegisterMediator(new MoneyWindowMediator(GetUI("MoneyWindowUI"))); // joined by [ui-shop-story-share]
+		            RegisterMediator(new MoneyWindowMediator(GetUI("MoneyWindowUI")));
 		            // RegisterMediator(new BuildUncleMediator(GetUI("BuildUncleUI"))); // joined by [ui-sickroom-doctor]
 		            RegisterMediator(new MissionBarMediator(GetUI("MissionBarUI")));
 		            // RegisterMediator(new DesignerMediator(GetUI("DesignerUI"))); // joined by [ui-sickroom-doctor]
@@ -246,7 +246,7 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            // RegisterMediator(new ShioMediator(GetUI("ShioUI"))); // joined by [east-world]
 		            // RegisterMediator(new EastShopMediator(GetUI("EastShopUI"))); // joined by [east-world]
 		            // RegisterMediator(new PillBoxMediator(GetUI("PillBoxUI"))); // joined by [ui-sickroom-doctor]
-		            // RegisterMediator(new PurchaseChooseMediator(GetUI("PurchaseChooseUI"))); // joined by [ui-shop-story-share]
+		            RegisterMediator(new PurchaseChooseMediator(GetUI("PurchaseChooseUI")));
 		            
 		            BridgeProxy bridge = RetrieveProxy("proxy_bridge") as BridgeProxy;
 		            bridge.UI_CAMERA = m_uiCamera;
