@@ -10,8 +10,9 @@ public class OfferScreenTests : GameTest
 {
 	ProfileVO Profile { get { return Proxy<ProfileProxy>("proxy_profile").PROFILE_VO; } }
 
-	static void TapMap(string item) {
-		UICamera.Tap(GameObject.Find("HospitalScene/Map/MapRegion-0/_items/" + item));
+	/// <summary>A tap on the active map object of that name (a clone's name ends in "(Clone)").</summary>
+	static void TapMap(string name) {
+		UICamera.Tap(Object.FindObjectsOfType<StaticMapItem>().Select(s => s.gameObject).First(g => g.name == name || g.name == name + "(Clone)"));
 		Player.Step();
 	}
 
@@ -117,5 +118,98 @@ public class OfferScreenTests : GameTest
 			vivo.IsActive = false;
 			Application.internetReachability = NetworkReachability.NotReachable;
 		}
+	}
+
+	[Fact]
+	public void TheBeggarTradesAndRefusesWhenShort() {
+		TutorialDone();
+		Watch("11-17");
+		ProfileProxy profile = Proxy<ProfileProxy>("proxy_profile");
+		Profile.m_beggarAppearTime = Profile.m_time;
+		Profile.m_beggarDealAvailable = true;
+		Profile.m_dealIds = new System.Collections.Generic.List<string> { "Beggar1", "Beggar2", "Beggar3" };
+		profile.UpdateCoin(50 - (float)Profile.m_coin);         // Beggar1 wants 100 coins for 10 butter
+		float butter = Profile.m_researchPoint;
+		Player.Run(10f);                                        // he is looked for every 10 s
+		TapMap("Beggar");
+		Assert.Equal(("100", "10"), (Text("BeggarDealUI/Panel/deal0/txtNumberPay0"), Text("BeggarDealUI/Panel/deal0/txtNumberGet0")));
+		Tap("BeggarDealUI/Panel/deal0");
+		Assert.Single(Seen("11-17"));                           // not enough coins
+		Assert.Equal(butter, Profile.m_researchPoint);
+		TapBox();
+
+		profile.UpdateCoin(100);
+		Player.Step();
+		TapMap("Beggar");
+		Tap("BeggarDealUI/Panel/deal0");
+		Assert.Equal(50, Profile.m_coin);
+		Assert.Equal(butter + 10, Profile.m_researchPoint);
+		Assert.Null(Ui("BeggarDealUI"));
+		Assert.False(Proxy<DealProxy>("proxy_deal").IsBeggarAppear());     // off until the next deal
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void FindBeggarSummonsHimForGemsOrATicket() {
+		TutorialDone();
+		Profile.m_beggarAppearTime = Profile.m_time + 36000;
+		Profile.m_beggarDealAvailable = true;
+		Profile.m_beggarTicket = 1;
+		Proxy<ProfileProxy>("proxy_profile").AddGem(10);
+		float gem = Profile.m_gem;
+		Player.Run(10f);
+		TapMap("Beggar");
+		Assert.Equal("1", Text("FindBeggarUI/Panel/btnPeterInstAppear/txtPeterTicketCount"));
+		Tap("FindBeggarUI/Panel/btnPromptPeter");               // 10 gems bring him 5 to 6 hours nearer
+		Assert.Equal(gem - 10, Profile.m_gem);
+		Assert.InRange(Proxy<DealProxy>("proxy_deal").APPEAR_REST_TIME, 36000 - 21600 - 10, 36000 - 18000);
+		Assert.NotNull(Ui("FindBeggarUI"));
+		Tap("FindBeggarUI/Panel/btnPeterInstAppear");           // the ticket: asked first
+		TapBox();
+		Player.Step();
+		Assert.Equal(0, Profile.m_beggarTicket);
+		Assert.Null(Ui("FindBeggarUI"));
+		Assert.NotNull(Ui("BeggarDealUI"));                     // here he is
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void TheBillboardShowsTheAnnouncementAndMarksItRead() {
+		TutorialDone();
+		float gem = Profile.m_gem;
+		RemoteConfig("m_announceNum:1\r\nm_announceText:{\"PRC\":\"Clinic opens late today\"}\r\nm_announceReward:[{\"m_rewardType\":3,\"m_count\":5}]");
+		Player.Run(1.5f);                                       // a new one pops up
+		Assert.Equal("Clinic opens late today", Text("BillboardUI/Panel/txtText"));
+		Assert.NotNull(Ui("HudUI/HospitalHudUI/btnGroup/btnBillboard"));
+		Tap("BillboardUI/Panel/btnOk");
+		Assert.Null(Ui("BillboardUI"));
+		Assert.Equal(gem + 5, Profile.m_gem);
+		Assert.False(Proxy<BillboardProxy>("proxy_billboard").HasNewAnnouncement());
+		CloseReward();
+		Assert.Null(Ui("HudUI/HospitalHudUI/btnGroup/btnBillboard"));        // nothing new
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void TheCutPeachGameIsPlayedWithSwipesAndGivesItsReward() {
+		TutorialDone();
+		Watch("07-02");
+		Player.Run(10f);
+		TapMap("NewYearMonkeyKing");
+		Player.Run(2f);
+		double coin = Profile.m_coin;
+		SwipeRecognizer swipe = GestureMgr.Instance.m_swipeReco;
+		swipe.Recognize(new SwipeGesture { Direction = FingerGestures.SwipeDirection.Down });     // the blade missed the peach
+		Player.Run(2.5f);
+		Assert.Equal("Ready1", Ui("CutPeachUI/Panel/PeachAnimation").GetComponent<Animator>().CurrentState);
+		for (int cut = 0; cut < 2; cut++) {
+			UICamera.DragOver(Ui("CutPeachUI/Panel/peach_notCut"));
+			swipe.Recognize(new SwipeGesture { Direction = FingerGestures.SwipeDirection.Down });
+			Player.Run(2.5f);
+		}
+		Assert.Equal("CutPeach", Seen("07-02").Single().Type);
+		Assert.Equal(coin + 88, Profile.m_coin);                 // a red packet of 88 coins
+		Assert.Null(Ui("CutPeachUI"));
+		Assert.Empty(Errors);
 	}
 }
