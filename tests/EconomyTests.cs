@@ -96,6 +96,7 @@ public class EconomyTests : GameTest
 	[Fact]
 	public void BeggarIsSummonedWithATicketOrTenGems() {
 		Watch("11-17", "01-12", "10-17");
+		Proxy<DealProxy>("proxy_deal").StartNewDeal(true);     // his deals, as the reward that brings him starts them
 		Profile.m_beggarTicket = 1;
 
 		Game.SendNotification("18-08", null, "true");       // the ticket: asks first

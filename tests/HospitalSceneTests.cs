@@ -133,6 +133,7 @@ public class HospitalSceneTests : GameTest
 		Watch("14-03", "11-84", "18-14", "11-38", "06-26");
 		Profile.m_dogAppearTime = Profile.m_beggarAppearTime = Profile.m_time;
 		Profile.m_beggarDealAvailable = Profile.m_spyDogAvailable = true;
+		Proxy<DealProxy>("proxy_deal").StartNewDeal(true);                     // his deals, as the reward that brings him starts them
 		Profile.m_troubleDisAppearTime = Profile.m_time;                        // a medical trouble is brewing
 		Player.Run(10f);                                                        // visitors are looked for every 10 s
 

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -18,9 +20,9 @@ public class OfferScreenTests : GameTest
 
 	/// <summary>The channel's remote config (its lines) is on the CDN and fetched.</summary>
 	void RemoteConfig(string lines) {
-		string cfg = System.IO.Path.Combine(m_dataPath, "servers", "cdn", GameChannelMgr.SharedInstance.RemoteConfigPath);
-		System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(cfg));
-		System.IO.File.WriteAllText(cfg, "m_announceText:{\"PRC\":\"\"}\r\n" + lines);
+		string cfg = Path.Combine(m_dataPath, "servers", "cdn", GameChannelMgr.SharedInstance.RemoteConfigPath);
+		Directory.CreateDirectory(Path.GetDirectoryName(cfg));
+		File.WriteAllText(cfg, "m_announceText:{\"PRC\":\"\"}\r\n" + lines);
 		Proxy<RemoteConfigProxy>("proxy_remote_config").Fetch();
 		Player.Step();
 	}
@@ -127,7 +129,7 @@ public class OfferScreenTests : GameTest
 		ProfileProxy profile = Proxy<ProfileProxy>("proxy_profile");
 		Profile.m_beggarAppearTime = Profile.m_time;
 		Profile.m_beggarDealAvailable = true;
-		Profile.m_dealIds = new System.Collections.Generic.List<string> { "Beggar1", "Beggar2", "Beggar3" };
+		Profile.m_dealIds = new List<string> { "Beggar1", "Beggar2", "Beggar3" };
 		profile.UpdateCoin(50 - (float)Profile.m_coin);         // Beggar1 wants 100 coins for 10 butter
 		float butter = Profile.m_researchPoint;
 		Player.Run(10f);                                        // he is looked for every 10 s
