@@ -183,12 +183,12 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            RegisterMediator(new HudUIMediator(GetUI("HudUI")));
 		            RegisterMediator(new MessageBoxMediator(GetUI("MessageBoxUI")));
 		            RegisterMediator(new SickroomOptionMediator(GetUI("SickroomOptionUI")));
-		            // RegisterMediator(new DispatchDoctorMediator(GetUI("DispatchDoctorUI"))); // joined by [ui-sickroom-doctor]
+		            RegisterMediator(new DispatchDoctorMediator(GetUI("DispatchDoctorUI")));
 		            RegisterMediator(new JobFairMediator(GetUI("JobFairUI")));
 		            // RegisterMediator(new BossRoomMediator(GetUI("BossRoomUI"))); // joined by [ui-sickroom-doctor]
 		            RegisterMediator(new AnimationMediator(GetUI("AnimationPanel")));
 		            RegisterMediator(new SettingsMediator(GetUI("SettingsUI")));
-		            // RegisterMediator(new TrainingMediator(GetUI("TrainingUI"))); // joined by [ui-sickroom-doctor]
+		            RegisterMediator(new TrainingMediator(GetUI("TrainingUI")));
 		            RegisterMediator(new TutorialMediator(GetUI("TutorialUI")));
 		            // RegisterMediator(new TimelineMediator(GetUI("TimelineUI"))); // joined by [ui-shop-story-share]
 		            // RegisterMediator(new StoryNodeDetailMediator(GetUI("StoryNodeDetailUI"))); // joined by [ui-shop-story-share]
@@ -207,11 +207,11 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            RegisterMediator(new LockedGameMediator(GetUI("LockedGameUI")));
 		            // RegisterMediator(new FindBeggarMediator(GetUI("FindBeggarUI"))); // joined by [ui-shop-story-share]
 		            // RegisterMediator(new GiftPackMediator(GetUI("GiftPackUI"))); // joined by [ui-shop-story-share]
-		            // RegisterMediator(new DoctorDetailMediator(GetUI("DoctorDetailUI"))); // joined by [ui-sickroom-doctor]
+		            RegisterMediator(new DoctorDetailMediator(GetUI("DoctorDetailUI")));
 		            // RegisterMediator(new DiscountMediator(GetUI("DiscountUI"))); // joined by [ui-shop-story-share]
 		            // RegisterMediator(new BillboardMediator(GetUI("BillboardUI"))); // joined by [ui-shop-story-share]
-		            // RegisterMediator(new DoctorHandbookMediator(GetUI("DoctorHandbookUI"))); // joined by [ui-sickroom-doctor]
-		            // RegisterMediator(new DoctorHandBookDetailMediator(GetUI("DoctorHandbookDetailUI"))); // joined by [ui-sickroom-doctor]
+		            RegisterMediator(new DoctorHandbookMediator(GetUI("DoctorHandbookUI")));
+		            RegisterMediator(new DoctorHandBookDetailMediator(GetUI("DoctorHandbookDetailUI")));
 		            RegisterMediator(new MissionBoardMediator(GetUI("MissionBoardUI")));
 		            // RegisterMediator(new ShareAdMediator(GetUI("ShareAdUI"))); // joined by [ui-shop-story-share]
 		            // RegisterMediator(new ShowAdMediator(GetUI("ShowAdUI"))); // joined by [ui-shop-story-share]

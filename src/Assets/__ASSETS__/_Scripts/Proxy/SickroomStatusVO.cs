@@ -34,7 +34,7 @@ public class SickroomStatusVO {
 	public bool m_newUnlock;
 
 	// 医生与病人
-	public string m_doctor;
+	public string m_doctor = string.Empty;
 	public float m_misdiagnosisRate;
 	public float m_patientNeedTime;
 	public float m_patientProcessTime;
