@@ -31,13 +31,119 @@ public class DoctorScreenTests : GameTest
 	public void ADoctorIsDispatchedToTheRoomAndCalledBack() {
 		OpenRoom(false);
 		Tap("OperateSickroomUI/Panel/btnDispatchDoctor");
-		Assert.True(Shown("DispatchDoctorUI"));
+		Assert.True(Shown("DispatchDoctorUI/Panel"));
 		Tap("DispatchDoctorUI/Panel/Container/Item0");
 		string id = Doctors.HIRED_DOCTORS[0];
 		Tap("DispatchDoctorUI/Panel/btnSelect");
 		Assert.Equal(id, Room.m_doctor);
 		Assert.Equal(DoctorStates.Office, Doctors.GetDoctorById(id).m_workingStatues);
 		Assert.False(Shown("DispatchDoctorUI"));
+		Tap("OperateSickroomUI/Panel/btnDispatchDoctor");                     // a room with a doctor opens his detail
+		Tap("DoctorDetailUI/Panel/btnReturn");                                  // which leads on to the dispatch
+		Tap("DispatchDoctorUI/Panel/btnUnselect");
+		Assert.Equal(string.Empty, Room.m_doctor);
+		Assert.Equal(DoctorStates.Idle, Doctors.GetDoctorById(id).m_workingStatues);
+		Assert.True(Errors.Count == 0, string.Join("\n", Errors));
+	}
+
+	[Fact]
+	public void TheDetailTrainsTheDoctorThroughTheTrainingScreen() {
+		DoctorVO doctor = OpenRoom(true);
+		Tap("OperateSickroomUI/Panel/btnDispatchDoctor");
+		Assert.Equal(doctor.GetDisplayName(), Text("DoctorDetailUI/Panel/txtName"));
+		Tap("DoctorDetailUI/Panel/btnTraining");
+		Assert.False(Shown("DoctorDetailUI"));
+		TrainingVO training = Doctors.TRAINING_LIST[0];
+		Assert.Equal(training.m_displayName, Text("TrainingUI/TabChooseTraining/Container/Item0/txtName"));
+		double coins = Profile.m_coin;
+		int popular = doctor.m_popular;
+		Tap("TrainingUI/TabChooseTraining/Container/Item0");
+		Assert.Equal(coins - training.m_costCoin, Profile.m_coin);
+		Assert.Equal(Profile.m_time, doctor.m_lastTrainingTime);
+		Assert.Equal(popular + Proxy<BridgeProxy>("proxy_bridge").POPULARITY_INC, doctor.m_popular);
+		Assert.True(Shown("TrainingUI/TabTraining"));
+		Player.Run(2.1f);                                                       // the progress bar fills
+		Assert.True(Shown("TrainingUI/TabTrainingResult"));
+		Player.Run(5f);                                                         // the results are shown one by one
+		Tap("TrainingUI/TabTrainingResult/btnConfirm");
+		Assert.False(Shown("TrainingUI"));
+		Assert.True(Shown("DoctorDetailUI/Panel/btnInRest"));                   // he rests now
+		Assert.False(Shown("DoctorDetailUI/Panel/btnTraining"));
+		Assert.True(Errors.Count == 0, string.Join("\n", Errors));
+	}
+
+	[Fact]
+	public void TheDetailSkipsTheTrainingCooldownForGems() {
+		DoctorVO doctor = OpenRoom(true);
+		doctor.m_lastTrainingTime = Profile.m_time;                             // trained just now
+		Proxy<ProfileProxy>("proxy_profile").AddGem(100);
+		float gems = Profile.m_gem;
+		int price = Proxy<ProfileProxy>("proxy_profile").GetTimeCost(Doctors.GetRestTrainingCooldownTime(doctor.m_id));
+		Tap("OperateSickroomUI/Panel/btnDispatchDoctor");
+		Tap("DoctorDetailUI/Panel/btnInRest");
+		TapBox();
+		Player.Step();
+		Assert.Equal(gems - price, Profile.m_gem);
+		Assert.True(Doctors.GetRestTrainingCooldownTime(doctor.m_id) <= 0);
+		Assert.True(Shown("DoctorDetailUI/Panel/btnTraining"));
+		Assert.False(Shown("DoctorDetailUI/Panel/btnInRest"));
+		Assert.True(Errors.Count == 0, string.Join("\n", Errors));
+	}
+
+	[Fact]
+	public void TheDetailFiresTheDoctorAfterTheConfirm() {
+		DoctorVO doctor = OpenRoom(true);
+		Tap("OperateSickroomUI/Panel/btnDispatchDoctor");
+		Tap("DoctorDetailUI/Panel/btnFire");
+		Assert.Equal(Localization.Get("text_215"), Text("MessageBoxUI/txtInfo"));
+		TapBox();
+		Assert.DoesNotContain(doctor.m_id, Doctors.HIRED_DOCTORS);
+		Assert.Equal(string.Empty, Room.m_doctor);
+		Assert.False(Shown("DoctorDetailUI"));
+		Assert.True(Errors.Count == 0, string.Join("\n", Errors));
+	}
+
+	[Fact]
+	public void ALockedDoctorIsNotFiredNorIsOneKeptOnCancel() {
+		DoctorVO doctor = OpenRoom(true);
+		Tap("OperateSickroomUI/Panel/btnDispatchDoctor");
+		Tap("DoctorDetailUI/Panel/lockDoctor");
+		Assert.True(doctor.m_isLock);
+		Tap("DoctorDetailUI/Panel/btnFire");
+		Assert.Equal(Localization.Get("leo_357"), Text("MessageBoxUI/txtInfo"));
+		TapBox();
+		Assert.True(Shown("DoctorDetailUI"));
+		Tap("DoctorDetailUI/Panel/unlockDoctor");
+		Tap("DoctorDetailUI/Panel/btnFire");
+		TapBox("btnCancel");
+		Player.Step();
+		Assert.Contains(doctor.m_id, Doctors.HIRED_DOCTORS);
+		Assert.True(Shown("DoctorDetailUI"));
+		Assert.True(Errors.Count == 0, string.Join("\n", Errors));
+	}
+
+	[Fact]
+	public void TheHandbookShowsAMetDoctorsDetailAndHidesTheOthers() {
+		TutorialDone();
+		DoctorVO met = Doctors.ALL_HIRED_UNHIRED_PURPLE_DOCTORS[0], other = Doctors.ALL_HIRED_UNHIRED_PURPLE_DOCTORS[1];
+		Doctors.HANDBOOK_DOCTORS.Add(met.m_uniqueID);                          // met earlier
+		Tap("HudUI/btnMenu");
+		Tap("GameMenu/menuGrid/btnDoctorHandbook");
+		Assert.Equal(met.GetDisplayName(), Text("DoctorHandbookUI/Panel/Container/Item0/uiname"));
+		Assert.Equal("? ? ?", Text("DoctorHandbookUI/Panel/Container/Item1/uiname"));
+		Tap("DoctorHandbookUI/Panel/Container/Item1");
+		Assert.False(Shown("DoctorHandbookDetailUI/Panel"));
+		Tap("DoctorHandbookUI/Panel/Container/Item0");
+		Assert.False(Shown("DoctorHandbookUI"));
+		Assert.Equal(met.GetDisplayName(), Text("DoctorHandbookDetailUI/Panel/txtName"));
+		Tap("DoctorHandbookDetailUI/Panel/btnReturn");
+		Player.Step();
+		Assert.False(Shown("DoctorHandbookDetailUI/Panel"));
+		Assert.True(Shown("DoctorHandbookUI"));
+		Input.PressKey(KeyCode.Escape);                                         // the back key closes it
+		Player.Run(0.1f);
+		Assert.False(Shown("DoctorHandbookUI"));
+		Assert.True(Shown("GameMenu"));
 		Assert.True(Errors.Count == 0, string.Join("\n", Errors));
 	}
 }
