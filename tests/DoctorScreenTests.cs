@@ -43,7 +43,7 @@ public class DoctorScreenTests : GameTest
 		Tap("DispatchDoctorUI/Panel/btnUnselect");
 		Assert.Equal(string.Empty, Room.m_doctor);
 		Assert.Equal(DoctorStates.Idle, Doctors.GetDoctorById(id).m_workingStatues);
-		Assert.True(Errors.Count == 0, string.Join("\n", Errors));
+		Assert.Empty(Errors);
 	}
 
 	[Fact]
@@ -69,7 +69,28 @@ public class DoctorScreenTests : GameTest
 		Assert.False(Shown("TrainingUI"));
 		Assert.True(Shown("DoctorDetailUI/Panel/btnInRest"));                   // he rests now
 		Assert.False(Shown("DoctorDetailUI/Panel/btnTraining"));
-		Assert.True(Errors.Count == 0, string.Join("\n", Errors));
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void ALockedTrainingIsNotChosenAndAGemTrainingAsksFirst() {
+		DoctorVO doctor = OpenRoom(true);
+		Tap("OperateSickroomUI/Panel/btnDispatchDoctor");
+		Tap("DoctorDetailUI/Panel/btnTraining");
+		Assert.True(Shown("TrainingUI/TabChooseTraining/Container/Item2/markLocked"));    // Training3 (2 gems) is locked
+		Tap("TrainingUI/TabChooseTraining/Container/Item2");
+		Player.Step();
+		Assert.False(Shown("MessageBoxUI/btnOK"));
+		Tap("TrainingUI/TabChooseTraining/btnCancel");
+		Doctors.UnlockTraining("Training3");
+		Tap("DoctorDetailUI/Panel/btnTraining");
+		Tap("TrainingUI/TabChooseTraining/Container/Item2");
+		Player.Step();
+		Assert.Equal(string.Format(Localization.Get("leo_263"), new Price(2, Price.PriceType.GEM)), Text("MessageBoxUI/txtInfo"));
+		TapBox("btnCancel");
+		Assert.Equal(0, doctor.m_lastTrainingTime);
+		Assert.True(Shown("TrainingUI/TabChooseTraining"));
+		Assert.Empty(Errors);
 	}
 
 	[Fact]
@@ -87,7 +108,7 @@ public class DoctorScreenTests : GameTest
 		Assert.True(Doctors.GetRestTrainingCooldownTime(doctor.m_id) <= 0);
 		Assert.True(Shown("DoctorDetailUI/Panel/btnTraining"));
 		Assert.False(Shown("DoctorDetailUI/Panel/btnInRest"));
-		Assert.True(Errors.Count == 0, string.Join("\n", Errors));
+		Assert.Empty(Errors);
 	}
 
 	[Fact]
@@ -100,7 +121,7 @@ public class DoctorScreenTests : GameTest
 		Assert.DoesNotContain(doctor.m_id, Doctors.HIRED_DOCTORS);
 		Assert.Equal(string.Empty, Room.m_doctor);
 		Assert.False(Shown("DoctorDetailUI"));
-		Assert.True(Errors.Count == 0, string.Join("\n", Errors));
+		Assert.Empty(Errors);
 	}
 
 	[Fact]
@@ -119,7 +140,7 @@ public class DoctorScreenTests : GameTest
 		Player.Step();
 		Assert.Contains(doctor.m_id, Doctors.HIRED_DOCTORS);
 		Assert.True(Shown("DoctorDetailUI"));
-		Assert.True(Errors.Count == 0, string.Join("\n", Errors));
+		Assert.Empty(Errors);
 	}
 
 	[Fact]
@@ -144,6 +165,6 @@ public class DoctorScreenTests : GameTest
 		Player.Run(0.1f);
 		Assert.False(Shown("DoctorHandbookUI"));
 		Assert.True(Shown("GameMenu"));
-		Assert.True(Errors.Count == 0, string.Join("\n", Errors));
+		Assert.Empty(Errors);
 	}
 }

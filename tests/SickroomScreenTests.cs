@@ -61,6 +61,8 @@ public class SickroomScreenTests : GameTest
 		Assert.True(Profile.m_gem < gems);
 		Tap("OperateSickroomUI/Panel/btnDispatchDoctor");
 		Assert.Equal(ROOM, Seen("11-09").Single().Type);
+		Input.PressKey(KeyCode.Escape);                                         // the dispatch screen closes
+		Player.Step();
 		Tap("OperateSickroomUI/Panel/btnRight");
 		Assert.Equal("Sickroom2", Proxy<HospitalProxy>("proxy_hospital").CURRENT_SICKROOM);
 		Tap("OperateSickroomUI/Panel/btnLeft");
