@@ -229,8 +229,8 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            // RegisterMediator(new BuildUncleMediator(GetUI("BuildUncleUI"))); // joined by [ui-sickroom-doctor]
 		            RegisterMediator(new MissionBarMediator(GetUI("MissionBarUI")));
 		            RegisterMediator(new DesignerMediator(GetUI("DesignerUI")));
-		            // RegisterMediator(new GiftBoxMediator(GetUI("GiftBoxUI"))); // joined by [ui-sickroom-doctor]
-		            // RegisterMediator(new LotteryMediator(GetUI("LotteryUI"))); // joined by [ui-sickroom-doctor]
+		            RegisterMediator(new GiftBoxMediator(GetUI("GiftBoxUI")));
+		            RegisterMediator(new LotteryMediator(GetUI("LotteryUI")));
 		            // RegisterMediator(new ClothesMediator(GetUI("ClothesUI"))); // joined by [ui-sickroom-doctor]
 		            // RegisterMediator(new StudyBookMediator(GetUI("StudyBookUI"))); // joined by [ui-sickroom-doctor]
 		            RegisterMediator(new EastWorldMainMediator(GetUI("EastWorldMainUI")));
