@@ -37,4 +37,52 @@ public class DecorationScreenTests : GameTest
 		Assert.Equal("0", Text(GIFT + "/numobj/num"));
 		Assert.Empty(Errors);
 	}
+
+	/// <summary>The pill box open on its list, as the drug shop's tap (DragShop.onClick) opens it, with 8 of Gift1.</summary>
+	PillProxy OpenPillBox() {
+		TutorialDone();
+		for (int i = 0; i < 8; i++) Gifts.AddGift("Gift1", false);
+		Game.SendNotification("05-06");
+		Player.Step();
+		return Proxy<PillProxy>("proxy_pill");
+	}
+
+	[Fact]
+	public void ThePillBoxResearchesAPillFromFourGiftsAndMakesItAgainFromItsFormula() {
+		PillProxy pills = OpenPillBox();
+		Tap("PillBoxUI/PillSelect/btnOk");
+		for (int i = 0; i < 4; i++) Tap("PillBoxUI/PillResearch/ScrollView1/Item0");
+		Assert.Equal("(4/4)", Text("PillBoxUI/PillResearch/formulaNumber"));
+		Tap("PillBoxUI/PillResearch/btnResearch");
+		Player.Run(2.5f);
+		Assert.Equal(4, Gifts.GetGiftNum("Gift1"));
+		PillVO pill = pills.GetPillList().Single(p => p.m_name == Text("PillBoxUI/PillResult/pillName"));
+		int count = pills.GetPillCount(pill.m_id);
+		Assert.Equal(count.ToString(), Text("PillBoxUI/PillResult/labelNum"));
+		Tap("PillBoxUI/PillResult/btnSave");
+		Assert.Equal(new[] { "Gift1", "Gift1", "Gift1", "Gift1" }, pills.GetPillFormula(pill.m_id));
+		Assert.False(Shown("PillBoxUI/PillSelect/btnOk"));                       // researching again waits
+		Tap("PillBoxUI/PillSelect/Scroll View/Item" + pills.GetPillList().IndexOf(pill));
+		Tap("PillBoxUI/PillResearch/btnMake");
+		Player.Run(2.5f);
+		Assert.Equal(0, Gifts.GetGiftNum("Gift1"));
+		Assert.Equal(count + int.Parse(Text("PillBoxUI/PillResult/labelNum")), pills.GetPillCount(pill.m_id));
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void ThePillResearchTimeIsSkippedForGems() {
+		PillProxy pills = OpenPillBox();
+		pills.SetResearchTime(Profile.m_time);                                    // researched just now
+		Game.SendNotification("05-06");
+		Player.Step();
+		float gems = Profile.m_gem;
+		Tap("PillBoxUI/PillSelect/btnInRest");
+		TapBox();
+		Player.Step();
+		Assert.True(Profile.m_gem < gems);
+		Assert.Equal(0, pills.GetResearchTime());
+		Assert.True(Shown("PillBoxUI/PillSelect"));
+		Assert.Empty(Errors);
+	}
 }

@@ -245,7 +245,7 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            RegisterMediator(new EastTutorialMediator(GetUI("EastTutorialUI")));
 		            RegisterMediator(new ShioMediator(GetUI("ShioUI")));
 		            RegisterMediator(new EastShopMediator(GetUI("EastShopUI")));
-		            // RegisterMediator(new PillBoxMediator(GetUI("PillBoxUI"))); // joined by [ui-sickroom-doctor]
+		            RegisterMediator(new PillBoxMediator(GetUI("PillBoxUI")));
 		            // RegisterMediator(new PurchaseChooseMediator(GetUI("PurchaseChooseUI"))); // joined by [ui-shop-story-share]
 		            
 		            BridgeProxy bridge = RetrieveProxy("proxy_bridge") as BridgeProxy;
