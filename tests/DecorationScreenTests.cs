@@ -85,4 +85,64 @@ public class DecorationScreenTests : GameTest
 		Assert.True(Shown("PillBoxUI/PillSelect"));
 		Assert.Empty(Errors);
 	}
+
+	BuildVO Build { get { return Proxy<SaveDataProxy>("proxy_save_data").m_allSavedata.m_buildVO; } }
+
+	static System.Collections.Generic.List<string> TileImages() {
+		return Object.FindObjectsOfType<Tile>().Select(t => t.GetComponentInChildren<SpriteRenderer>(true).sprite)
+			.Where(sprite => sprite != null).Select(sprite => sprite.name).ToList();
+	}
+
+	/// <summary>A returning player at decoration level 2 (the second corridor, road, lawn and gate unlocked) who taps
+	/// the BuildUncle on the map.</summary>
+	void OpenDecoration() {
+		TutorialDone();
+		Build.m_buildLevel = 1;
+		UICamera.Tap(GameObject.Find("HospitalScene/Map/MapRegion-0/_items/BuildUncle"));
+		Player.Run(0.3f);
+	}
+
+	[Fact]
+	public void TheBuildUnclePaysForANewCorridorAndTheMapKeepsItAfterARestart() {
+		OpenDecoration();
+		Proxy<ProfileProxy>("proxy_profile").UpdateCoin(1000);
+		Assert.True(Shown("BuildUncleUI/Main/MainUI"));
+		Tap("BuildUncleUI/Main/MainUI/BuildArea1");
+		Tap("BuildUncleUI/Main/Type1UI/Scroll View/Item1");                      // Corridor2, 500 coins
+		Tap("BuildUncleUI/Main/Type1UI/btnBuild");
+		Player.Run(0.3f);
+		Assert.True(Shown("BuildUncleUI/DownPanel"));
+		Assert.Contains("corridor_02", TileImages());                           // the map shows it before the player pays
+		double coins = Profile.m_coin;
+		Tap("BuildUncleUI/DownPanel/btnYes");
+		Assert.Equal(coins - 500, Profile.m_coin);
+		Assert.Equal("Corridor2", Build.m_corridor);
+		Assert.True(Shown("BuildUncleUI/Main/Type1UI"));
+		Quit();
+		Game.DestroyGame();
+		Start();
+		Assert.Contains("corridor_02", TileImages());
+		Assert.DoesNotContain("corridor_01", TileImages());
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void TheBuildUncleRefusesAGateTheCoinsDoNotCoverAndPutsTheOldOneBack() {
+		OpenDecoration();
+		Proxy<ProfileProxy>("proxy_profile").UpdateCoin(-(float)Profile.m_coin);
+		Tap("BuildUncleUI/Main/MainUI/BuildArea4");
+		Tap("BuildUncleUI/Main/Type1UI/Scroll View/Item1");                      // Gate2, 800 coins
+		Tap("BuildUncleUI/Main/Type1UI/btnBuild");
+		Player.Run(0.3f);
+		TileMap map = Proxy<HospitalProxy>("proxy_hospital").TILE_MAP;
+		ItemOnGrid gate = map.m_mapRegions.Select(r => r.m_hospitalGate).First(g => g != null);
+		Assert.StartsWith("Gate2", gate.m_staticItem.gameObject.name);           // tried on
+		Tap("BuildUncleUI/DownPanel/btnYes");
+		Player.Step();
+		Assert.Equal(string.Format(Localization.Get("lzl_wfjs"), new Price(800, 0).ToString()), Text("MessageBoxUI/txtInfo"));
+		Assert.StartsWith("Gate1", gate.m_staticItem.gameObject.name);
+		Assert.Equal(0, Profile.m_coin);
+		Assert.NotEqual("Gate2", Build.m_gate);
+		Assert.Empty(Errors);
+	}
 }

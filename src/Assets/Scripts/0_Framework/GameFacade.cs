@@ -226,7 +226,7 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            RegisterMediator(new LockGameInfoMediator(GetUI("mediator_lock_game_info")));
 		            RegisterMediator(new HugeInfoMediator(GetUI("mediator_huge_info")));
 		            // RegisterMediator(new MoneyWindowMediator(GetUI("MoneyWindowUI"))); // joined by [ui-shop-story-share]
-		            // RegisterMediator(new BuildUncleMediator(GetUI("BuildUncleUI"))); // joined by [ui-sickroom-doctor]
+		            RegisterMediator(new BuildUncleMediator(GetUI("BuildUncleUI")));
 		            RegisterMediator(new MissionBarMediator(GetUI("MissionBarUI")));
 		            RegisterMediator(new DesignerMediator(GetUI("DesignerUI")));
 		            RegisterMediator(new GiftBoxMediator(GetUI("GiftBoxUI")));
