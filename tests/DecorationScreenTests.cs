@@ -145,4 +145,26 @@ public class DecorationScreenTests : GameTest
 		Assert.NotEqual("Gate2", Build.m_gate);
 		Assert.Empty(Errors);
 	}
+
+	[Fact]
+	public void TheBuildUnclePlacesAPaidPlantOnTheSpotThePlayerTaps() {
+		OpenDecoration();
+		Proxy<ProfileProxy>("proxy_profile").UpdateCoin(1000);
+		Tap("BuildUncleUI/Main/MainUI/BuildArea5");
+		Tap("BuildUncleUI/Main/Type2UI/Scroll View2/Item1");                     // Plant1, 100 coins
+		Assert.Equal("100", Text("BuildUncleUI/Main/Type2UI/type2Price"));
+		Tap("BuildUncleUI/Main/Type2UI/btnBuild2");
+		ItemOnGrid spot = Proxy<HospitalProxy>("proxy_hospital").TILE_MAP.m_mapRegions.SelectMany(r => r.m_editableGarnishs)
+			.First(i => i.m_staticItemVO.m_width == 1);
+		Assert.True(spot.m_staticItem.transform.Find("BuildingTile1").gameObject.activeSelf);    // the free spots are marked
+		UICamera.Tap(spot.m_staticItem.gameObject);
+		Player.Step();
+		Assert.Equal("Plant1", spot.m_decoPrefabName);
+		double coins = Profile.m_coin;
+		Tap("BuildUncleUI/DownPanel/btnYes");
+		Assert.Equal(coins - 100, Profile.m_coin);
+		Assert.Contains(Build.m_item, i => i.x == spot.m_staticItemVO.m_x && i.y == spot.m_staticItemVO.m_y && i.name == "Plant1");
+		Assert.False(spot.m_staticItem.transform.Find("BuildingTile1").gameObject.activeSelf);
+		Assert.Empty(Errors);
+	}
 }
