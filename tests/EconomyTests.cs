@@ -216,6 +216,7 @@ public class EconomyTests : GameTest
 
 	[Fact]
 	public void ResearchingAPillUsesTheGiftsAndGivesPills() {
+		Game.RemoveMediator("PillBoxUI");                   // the command alone, without the pill box screen that sends it
 		Watch("05-09");
 		PatientGiftProxy gifts = Proxy<PatientGiftProxy>("proxy_patient_gift");
 		PillProxy pills = Proxy<PillProxy>("proxy_pill");
@@ -236,6 +237,7 @@ public class EconomyTests : GameTest
 
 	[Fact]
 	public void APillIsMadeFromItsFormulaOnly() {
+		Game.RemoveMediator("PillBoxUI");                   // the command alone, without the pill box screen that sends it
 		Watch("05-17");
 		PatientGiftProxy gifts = Proxy<PatientGiftProxy>("proxy_patient_gift");
 		PillProxy pills = Proxy<PillProxy>("proxy_pill");

@@ -138,6 +138,7 @@ public class ModelTests : GameTest
 
 	[Fact]
 	public void ResearchingAPillConsumesTheGiftsAndAddsAPill() {
+		Game.RemoveMediator("PillBoxUI");                   // the command alone, without the pill box screen that sends it
 		PillProxy pills = Proxy<PillProxy>("proxy_pill");
 		PatientGiftProxy gifts = Proxy<PatientGiftProxy>("proxy_patient_gift");
 		ProfileProxy profile = Proxy<ProfileProxy>("proxy_profile");
