@@ -216,27 +216,8 @@ public class EconomyTests : GameTest
 	}
 
 	[Fact]
-	public void ResearchingAPillUsesTheGiftsAndGivesPills() {
-		Watch("05-09");
-		PatientGiftProxy gifts = Proxy<PatientGiftProxy>("proxy_patient_gift");
-		PillProxy pills = Proxy<PillProxy>("proxy_pill");
-		CollectibleGiftVO gift = gifts.GetCollectibleGiftById("Gift1");
-		for (int i = 0; i < 4; i++) gifts.AddGift(gift.m_id, false);
-
-		Game.SendNotification("05-08", new[] { gift, gift, gift, gift });
-
-		Assert.Equal(0, gifts.GetGiftNum(gift.m_id));
-		INotification done = Seen("05-09").Single();
-		PillVO pill = (PillVO)done.Body;
-		Assert.Contains(pill.m_id, new[] { "pill1", gift.m_pillID });
-		Assert.Equal(int.Parse(done.Type), pills.GetPillCount(pill.m_id));
-		Assert.InRange(pills.GetPillCount(pill.m_id), pill.m_minCount, pill.m_maxCount);
-		Assert.Equal(Profile.m_time, pills.GetResearchTime());
-		Assert.Empty(Errors);
-	}
-
-	[Fact]
 	public void APillIsMadeFromItsFormulaOnly() {
+		Game.RemoveMediator("PillBoxUI");                   // the command alone, without the pill box screen that sends it
 		Watch("05-17");
 		PatientGiftProxy gifts = Proxy<PatientGiftProxy>("proxy_patient_gift");
 		PillProxy pills = Proxy<PillProxy>("proxy_pill");

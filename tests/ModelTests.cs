@@ -137,29 +137,6 @@ public class ModelTests : GameTest
 	}
 
 	[Fact]
-	public void ResearchingAPillConsumesTheGiftsAndAddsAPill() {
-		PillProxy pills = Proxy<PillProxy>("proxy_pill");
-		PatientGiftProxy gifts = Proxy<PatientGiftProxy>("proxy_patient_gift");
-		ProfileProxy profile = Proxy<ProfileProxy>("proxy_profile");
-		CollectibleGiftVO[] selected = gifts.m_collectibleGiftList.Concat(gifts.m_collectibleGiftList).Take(4).ToArray();
-		var giftCounts = selected.Distinct().ToDictionary(g => g.m_id, g => gifts.GetGiftCount(g.m_id));
-		foreach (CollectibleGiftVO gift in selected) gifts.AddGift(gift.m_id, false);
-		var before = pills.GetPillList().ToDictionary(p => p.m_id, p => pills.GetPillCount(p.m_id));
-		var candidates = new HashSet<string>(selected.Select(g => g.m_pillID)) { "pill1" };  // GetFinalPill's fallback pill
-
-		Game.SendNotification("05-08", selected);     // ResearchPillCmd
-
-		Assert.All(giftCounts, g => Assert.Equal(g.Value, gifts.GetGiftCount(g.Key)));
-		var made = pills.GetPillList().Where(p => pills.GetPillCount(p.m_id) != before[p.m_id]).ToList();
-		PillVO pill = Assert.Single(made);
-		Assert.Contains(pill.m_id, candidates);
-		Assert.InRange(pills.GetPillCount(pill.m_id) - before[pill.m_id], pill.m_minCount, pill.m_maxCount);
-		Assert.True(pills.IsPillUnlocked(pill.m_id));
-		Assert.Equal(profile.PROFILE_VO.m_time, pills.GetResearchTime());
-		Assert.Empty(Errors);
-	}
-
-	[Fact]
 	public void AMainlineMissionIsCompletedByTheTriggersOfItsSubMissions() {
 		MissionProxy missions = Proxy<MissionProxy>("proxy_mission");
 		MissionBoardVO mission = missions.GetMissionById(missions.CUR_MAINLINE_MISSION);

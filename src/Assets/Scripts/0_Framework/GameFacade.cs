@@ -226,11 +226,11 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            RegisterMediator(new LockGameInfoMediator(GetUI("mediator_lock_game_info")));
 		            RegisterMediator(new HugeInfoMediator(GetUI("mediator_huge_info")));
 		            RegisterMediator(new MoneyWindowMediator(GetUI("MoneyWindowUI")));
-		            // RegisterMediator(new BuildUncleMediator(GetUI("BuildUncleUI"))); // joined by [ui-sickroom-doctor]
+		            RegisterMediator(new BuildUncleMediator(GetUI("BuildUncleUI")));
 		            RegisterMediator(new MissionBarMediator(GetUI("MissionBarUI")));
 		            RegisterMediator(new DesignerMediator(GetUI("DesignerUI")));
-		            // RegisterMediator(new GiftBoxMediator(GetUI("GiftBoxUI"))); // joined by [ui-sickroom-doctor]
-		            // RegisterMediator(new LotteryMediator(GetUI("LotteryUI"))); // joined by [ui-sickroom-doctor]
+		            RegisterMediator(new GiftBoxMediator(GetUI("GiftBoxUI")));
+		            RegisterMediator(new LotteryMediator(GetUI("LotteryUI")));
 		            // RegisterMediator(new ClothesMediator(GetUI("ClothesUI"))); // joined by [ui-sickroom-doctor]
 		            // RegisterMediator(new StudyBookMediator(GetUI("StudyBookUI"))); // joined by [ui-sickroom-doctor]
 		            RegisterMediator(new EastWorldMainMediator(GetUI("EastWorldMainUI")));
@@ -245,7 +245,7 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            RegisterMediator(new EastTutorialMediator(GetUI("EastTutorialUI")));
 		            RegisterMediator(new ShioMediator(GetUI("ShioUI")));
 		            RegisterMediator(new EastShopMediator(GetUI("EastShopUI")));
-		            // RegisterMediator(new PillBoxMediator(GetUI("PillBoxUI"))); // joined by [ui-sickroom-doctor]
+		            RegisterMediator(new PillBoxMediator(GetUI("PillBoxUI")));
 		            RegisterMediator(new PurchaseChooseMediator(GetUI("PurchaseChooseUI")));
 		            
 		            BridgeProxy bridge = RetrieveProxy("proxy_bridge") as BridgeProxy;
