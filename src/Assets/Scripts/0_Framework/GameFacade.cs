@@ -185,7 +185,7 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            RegisterMediator(new SickroomOptionMediator(GetUI("SickroomOptionUI")));
 		            // RegisterMediator(new DispatchDoctorMediator(GetUI("DispatchDoctorUI"))); // joined by [ui-sickroom-doctor]
 		            RegisterMediator(new JobFairMediator(GetUI("JobFairUI")));
-		            // RegisterMediator(new BossRoomMediator(GetUI("BossRoomUI"))); // joined by [ui-sickroom-doctor]
+		            RegisterMediator(new BossRoomMediator(GetUI("BossRoomUI")));
 		            RegisterMediator(new AnimationMediator(GetUI("AnimationPanel")));
 		            RegisterMediator(new SettingsMediator(GetUI("SettingsUI")));
 		            // RegisterMediator(new TrainingMediator(GetUI("TrainingUI"))); // joined by [ui-sickroom-doctor]

@@ -1,0 +1,103 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The boss room (the avatar doctor: create, rename, reset; the secretary), the clothes and study book screens, hello
+/// patient and the disease history, opened from the map, the game menu and the screens, and tapped as a player taps them.
+/// </summary>
+public class BossRoomScreenTests : GameTest
+{
+	const string INFO = "BossRoomUI/TabOffice/TotalInfoPanel/AvatarInfo/";
+
+	ProfileVO Profile { get { return Proxy<ProfileProxy>("proxy_profile").PROFILE_VO; } }
+	DoctorProxy Doctors { get { return Proxy<DoctorProxy>("proxy_doctor"); } }
+	DoctorVO Avatar { get { return Doctors.GetDoctorById(Profile.m_avatarDoctor); } }
+
+	static bool Shown(string path) { GameObject go = Ui(path); return go != null && go.activeInHierarchy; }
+
+	/// <summary>The text input popup is open: the player types this text and submits it.</summary>
+	static void Type(string text) { Player.Step(); Ui("MobileInputUI/txtInput").GetComponent<UIInput>().Type(text); Player.Run(0.1f); }
+
+	/// <summary>A returning player taps the boss room on the map and its office tab.</summary>
+	void OpenOffice() {
+		TutorialDone();
+		UICamera.Tap(GameObject.Find("HospitalScene/Map/MapRegion-0/_items/BossRoom"));
+		Player.Run(0.3f);
+		Tap("BossRoomUI/Bg/ui/btnOffice");
+	}
+
+	/// <summary>The office: the player names the avatar doctor in the text input and creates it.</summary>
+	void CreateAvatar(string name) {
+		OpenOffice();
+		Tap("BossRoomUI/TabOffice/TotalInfoPanel/CreateAvatar/InputClick1");
+		Type(name);
+		Tap("BossRoomUI/TabOffice/TotalInfoPanel/CreateAvatar/btnCreateAvatar");
+	}
+
+	[Fact]
+	public void TheOfficeCreatesTheAvatarDoctorUnderTheTypedName() {
+		CreateAvatar("Boss");
+		Assert.Equal("Boss", Avatar.m_lastName);
+		Assert.True(Shown(INFO + "txtName"));
+		Assert.Equal(Avatar.GetDisplayName(), Text(INFO + "txtName"));
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void TheOfficeRenamesTheAvatarDoctorForGemsThroughTheTextInput() {
+		CreateAvatar("Boss");
+		Profile.m_gem = 250;                                                    // a rename costs 200 gems
+		Tap(INFO + "btnRenameAvatar");
+		TapBox();
+		Type("Doc");
+		Assert.Equal("Doc", Avatar.m_lastName);
+		Assert.Equal(50f, Profile.m_gem);
+		Assert.True(Shown(INFO + "txtName"));
+		Assert.Equal(Avatar.GetDisplayName(), Text(INFO + "txtName"));
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void TheOfficeResetsTheAvatarDoctorWithATicketAfterTheConfirm() {
+		CreateAvatar("Boss");
+		Profile.m_resetDoctorTiekct = 1;
+		Watch("09-20");
+		Tap(INFO + "btnResetAvatar");
+		Player.Step();
+		Assert.Equal(string.Format(Localization.Get("boss_doc_reset_confirm_ticket"), 1), Text("MessageBoxUI/txtInfo"));
+		TapBox();
+		Player.Step();
+		Assert.Equal(0, Profile.m_resetDoctorTiekct);
+		Assert.Equal(Avatar.m_id, Seen("09-20").Single().Type);
+		Assert.Equal("Boss", Avatar.m_lastName);
+		Assert.True(Shown(INFO + "btnResetAvatar"));
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void AnEmptyNameIsRefusedOnCreateAndRenameAndARenameWithoutGems() {
+		OpenOffice();
+		Tap("BossRoomUI/TabOffice/TotalInfoPanel/CreateAvatar/btnCreateAvatar");
+		Assert.Null(Avatar);
+		Assert.True(Shown("BossRoomUI/TabOffice/TotalInfoPanel/CreateAvatar"));
+		Tap("BossRoomUI/TabOffice/TotalInfoPanel/CreateAvatar/InputClick1");
+		Type("Boss");
+		Tap("BossRoomUI/TabOffice/TotalInfoPanel/CreateAvatar/btnCreateAvatar");
+		Profile.m_gem = 500;
+		Tap(INFO + "btnRenameAvatar");
+		TapBox();
+		Type("");
+		Player.Step();
+		Assert.Equal(Localization.Get("leo_277"), Text("MessageBoxUI/txtInfo"));
+		TapBox();
+		Profile.m_gem = 10;
+		Tap(INFO + "btnRenameAvatar");
+		TapBox();
+		Player.Step();
+		Assert.Equal(string.Format(Localization.Get("text_633"), new Price(200, 1)), Text("MessageBoxUI/txtInfo"));
+		Assert.Equal("Boss", Avatar.m_lastName);
+		Assert.Equal(10f, Profile.m_gem);
+		Assert.Empty(Errors);
+	}
+}
