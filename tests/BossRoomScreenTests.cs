@@ -100,4 +100,30 @@ public class BossRoomScreenTests : GameTest
 		Assert.Equal(10f, Profile.m_gem);
 		Assert.Empty(Errors);
 	}
+
+	[Fact]
+	public void TheClothesScreenBuysANewFaceForTheAvatarDoctorAfterTheConfirm() {
+		CreateAvatar("Boss");
+		Tap(INFO + "btnChangeClose");
+		Assert.True(Shown("ClothesUI"));
+		Profile.m_gem = 30;
+		Tap("ClothesUI/Panel/ClothInfo/btnClothBody");
+		Tap("ClothesUI/Panel/ClothInfo/ScrollView/Item0");                    // the first clothes are free
+		Assert.Equal("White Coat", Text("ClothesUI/Panel/ClothInfo/txtCurClothing"));
+		Tap("ClothesUI/Panel/ClothInfo/btnClothFace");
+		Tap("ClothesUI/Panel/ClothInfo/ScrollView/Item2");                    // the third face costs 20 gems
+		Assert.Equal("Cool Face", Text("ClothesUI/Panel/ClothInfo/txtCurFace"));
+		Assert.Equal("20", Text("ClothesUI/Panel/ClothInfo/txtFaceCost"));
+		Tap("ClothesUI/Panel/ClothInfo/btnClothSave");
+		TapBox();
+		TapBox();
+		Player.Step();
+		Assert.Equal(10f, Profile.m_gem);
+		Assert.Contains("FaceAvatar3", Doctors.UNLOCKED_FACE_LIST);
+		Assert.Equal("FaceAvatar3", Doctors.GetFaceByString(Avatar.m_face).m_id);
+		Assert.Equal("body_1", Avatar.m_avatarBody);
+		Assert.False(Shown("ClothesUI"));
+		Assert.True(Shown(INFO + "txtName"));
+		Assert.Empty(Errors);
+	}
 }

@@ -231,7 +231,7 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            RegisterMediator(new DesignerMediator(GetUI("DesignerUI")));
 		            // RegisterMediator(new GiftBoxMediator(GetUI("GiftBoxUI"))); // joined by [ui-sickroom-doctor]
 		            // RegisterMediator(new LotteryMediator(GetUI("LotteryUI"))); // joined by [ui-sickroom-doctor]
-		            // RegisterMediator(new ClothesMediator(GetUI("ClothesUI"))); // joined by [ui-sickroom-doctor]
+		            RegisterMediator(new ClothesMediator(GetUI("ClothesUI")));
 		            // RegisterMediator(new StudyBookMediator(GetUI("StudyBookUI"))); // joined by [ui-sickroom-doctor]
 		            RegisterMediator(new EastWorldMainMediator(GetUI("EastWorldMainUI")));
 		            RegisterMediator(new PuzzleMediator(GetUI("PuzzleUI")));
