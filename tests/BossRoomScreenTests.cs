@@ -126,4 +126,23 @@ public class BossRoomScreenTests : GameTest
 		Assert.True(Shown(INFO + "txtName"));
 		Assert.Empty(Errors);
 	}
+
+	[Fact]
+	public void TheStudyBookRaisesADoctorsPopularityWithAFruit() {
+		TutorialDone();
+		DoctorVO doctor = Doctors.GetDoctorById(Doctors.HIRED_DOCTORS[0]);
+		doctor.m_popularAdd = 0;
+		Profile.m_popularFruit = 1;
+		Game.SendNotification("11-116", doctor);                                // the doctor detail's study book button
+		Player.Step();
+		Tap("StudyBookUI/Panel/ScrollView/Item0");                              // the only food the player has comes first
+		Assert.Equal(Localization.Get("item_popular_fruit"), Text("StudyBookUI/Panel/FruitNode/FruitName"));
+		Tap("StudyBookUI/Panel/FruitNode/btnUse");
+		Player.Run(4f);
+		Assert.Equal(0, Profile.m_popularFruit);
+		Assert.InRange(doctor.m_popularAdd, 1, 5);
+		Assert.Equal(doctor.m_popular + " / " + (doctor.m_popularSlationary + doctor.m_popularAdd), Text("StudyBookUI/Panel/txtPopularValue"));
+		Assert.False(Shown("StudyBookUI/Panel/FruitNode"));
+		Assert.Empty(Errors);
+	}
 }

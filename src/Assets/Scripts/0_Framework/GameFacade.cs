@@ -232,7 +232,7 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            // RegisterMediator(new GiftBoxMediator(GetUI("GiftBoxUI"))); // joined by [ui-sickroom-doctor]
 		            // RegisterMediator(new LotteryMediator(GetUI("LotteryUI"))); // joined by [ui-sickroom-doctor]
 		            RegisterMediator(new ClothesMediator(GetUI("ClothesUI")));
-		            // RegisterMediator(new StudyBookMediator(GetUI("StudyBookUI"))); // joined by [ui-sickroom-doctor]
+		            RegisterMediator(new StudyBookMediator(GetUI("StudyBookUI")));
 		            RegisterMediator(new EastWorldMainMediator(GetUI("EastWorldMainUI")));
 		            RegisterMediator(new PuzzleMediator(GetUI("PuzzleUI")));
 		            // RegisterMediator(new EastWorldMissionMediator(GetUI("EastWorldMissionUI"))); // joined by [east-world]
