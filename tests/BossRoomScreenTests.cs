@@ -145,4 +145,29 @@ public class BossRoomScreenTests : GameTest
 		Assert.False(Shown("StudyBookUI/Panel/FruitNode"));
 		Assert.Empty(Errors);
 	}
+
+	[Fact]
+	public void HelloPatientOfANewlyScannedRoomLeadsToBuildingIt() {
+		TutorialDone();
+		SickroomProxy rooms = Proxy<SickroomProxy>("proxy_sickroom");
+		Profile.m_researchPoint = 20;
+		UICamera.Tap(GameObject.Find("HospitalScene/Map/MapRegion-0/_items/Scanner"));
+		Player.Run(0.3f);
+		Tap("ScanerUI/Panel/btnScan");
+		Player.Run(1f);
+		Tap("GiftMessageBoxUI/btnOk");                                          // "a new sickroom is unlocked"
+		Player.Run(1f);
+		UICamera.Tap(Object.FindObjectsOfType<Patient>().Single(p => p.m_isFirstPatient).gameObject);
+		Player.Step();
+		Assert.True(Shown("HelloPatientUI"));
+		SickroomVO room = rooms.GetSickroomById("Sickroom1");
+		Assert.Equal((string)Proxy<SickProxy>("proxy_sick").GetSickById(room.m_sickName).m_initTalk, Text("HelloPatientUI/Panel/txtTalk"));
+		Assert.Equal(room.m_buildingCoin.ToString(), Text("HelloPatientUI/Panel/btnBuild/txtCost"));
+		double coins = Profile.m_coin;
+		Tap("HelloPatientUI/Panel/btnBuild");
+		Assert.Equal(SickroomStatusVO.CONSTRUCTING, rooms.GetSickroomStatusById("Sickroom1").m_status);
+		Assert.Equal(coins - room.m_buildingCoin, Profile.m_coin);
+		Assert.False(Shown("HelloPatientUI"));
+		Assert.Empty(Errors);
+	}
 }

@@ -192,7 +192,7 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            RegisterMediator(new TutorialMediator(GetUI("TutorialUI")));
 		            // RegisterMediator(new TimelineMediator(GetUI("TimelineUI"))); // joined by [ui-shop-story-share]
 		            // RegisterMediator(new StoryNodeDetailMediator(GetUI("StoryNodeDetailUI"))); // joined by [ui-shop-story-share]
-		            // RegisterMediator(new HelloPatientMediator(GetUI("HelloPatientUI"))); // joined by [ui-sickroom-doctor]
+		            RegisterMediator(new HelloPatientMediator(GetUI("HelloPatientUI")));
 		            RegisterMediator(new OperateSickroomMediator(GetUI("OperateSickroomUI")));
 		            RegisterMediator(new GameMenuMediator(GetUI("GameMenu")));
 		            // RegisterMediator(new SickHistoryMediator(GetUI("SickHistory"))); // joined by [ui-sickroom-doctor]
