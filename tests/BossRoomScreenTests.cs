@@ -170,4 +170,28 @@ public class BossRoomScreenTests : GameTest
 		Assert.False(Shown("HelloPatientUI"));
 		Assert.Empty(Errors);
 	}
+
+	[Fact]
+	public void TheDiseaseHistoryPagesThroughTheFoundDiseasesSkippingLockedOnes() {
+		TutorialDone();
+		SickroomProxy rooms = Proxy<SickroomProxy>("proxy_sickroom");
+		rooms.ChangeSickroomStatus("Sickroom1", SickroomStatusVO.UNLOCK);
+		rooms.ChangeSickroomStatus("Sickroom3", SickroomStatusVO.UNLOCK);
+		Tap("HudUI/btnMenu");
+		Tap("GameMenu/menuGrid/btnSickHistory");
+		Assert.Equal("1. Common Ailments", Text("SickHistory/TabList/txtTitle"));
+		Tap("SickHistory/TabList/Card1");                                      // Hairball Cough: not found yet
+		Assert.True(Shown("SickHistory/TabList"));
+		Tap("SickHistory/TabList/Card0");
+		Assert.Equal("1.Cat Flu", Text("SickHistory/TabDetail/txtDetailTitle"));
+		Assert.False(Ui("SickHistory/TabDetail/btnPrior").GetComponent<UIButton>().isEnabled);
+		Tap("SickHistory/TabDetail/btnNext");
+		Assert.Equal("3.Whisker Wilt", Text("SickHistory/TabDetail/txtDetailTitle"));
+		Tap("SickHistory/TabDetail/btnPrior");
+		Assert.Equal("1.Cat Flu", Text("SickHistory/TabDetail/txtDetailTitle"));
+		Tap("SickHistory/TabDetail/btnBack");
+		Tap("SickHistory/TabList/LandscapeButtons/btnSickClassL1");                 // the device lies on its side
+		Assert.Equal("2. Odd Ailments", Text("SickHistory/TabList/txtTitle"));
+		Assert.Empty(Errors);
+	}
 }

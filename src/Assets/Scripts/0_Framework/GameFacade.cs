@@ -195,7 +195,7 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            RegisterMediator(new HelloPatientMediator(GetUI("HelloPatientUI")));
 		            RegisterMediator(new OperateSickroomMediator(GetUI("OperateSickroomUI")));
 		            RegisterMediator(new GameMenuMediator(GetUI("GameMenu")));
-		            // RegisterMediator(new SickHistoryMediator(GetUI("SickHistory"))); // joined by [ui-sickroom-doctor]
+		            RegisterMediator(new SickHistoryMediator(GetUI("SickHistory")));
 		            RegisterMediator(new GiftMsgBoxMediator(GetUI("GiftMessageBoxUI")));
 		            RegisterMediator(new ShopMediator(GetUI("ShopUI")));
 		            RegisterMediator(new LeaderboardMediator(GetUI("LeaderboardUI")));
