@@ -19,11 +19,12 @@ public class BossRoomScreenTests : GameTest
 	/// <summary>The text input popup is open: the player types this text and submits it.</summary>
 	static void Type(string text) { Player.Step(); Ui("MobileInputUI/txtInput").GetComponent<UIInput>().Type(text); Player.Run(0.1f); }
 
+	static void OpenBossRoom() { UICamera.Tap(GameObject.Find("HospitalScene/Map/MapRegion-0/_items/BossRoom")); Player.Run(0.3f); }
+
 	/// <summary>A returning player taps the boss room on the map and its office tab.</summary>
 	void OpenOffice() {
 		TutorialDone();
-		UICamera.Tap(GameObject.Find("HospitalScene/Map/MapRegion-0/_items/BossRoom"));
-		Player.Run(0.3f);
+		OpenBossRoom();
 		Tap("BossRoomUI/Bg/ui/btnOffice");
 	}
 
@@ -192,6 +193,27 @@ public class BossRoomScreenTests : GameTest
 		Tap("SickHistory/TabDetail/btnBack");
 		Tap("SickHistory/TabList/LandscapeButtons/btnSickClassL1");                 // the device lies on its side
 		Assert.Equal("2. Odd Ailments", Text("SickHistory/TabList/txtTitle"));
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void TheSecretaryNapsOnATicketAndRefusesADayOffWithoutGems() {
+		TutorialDone();
+		Profile.m_shortSleepTicket = 1;
+		Profile.m_gem = 10;
+		Watch("01-12");
+		OpenBossRoom();
+		Assert.Equal("1", Text("BossRoomUI/TabSecretariat/AffairItem0/txtRestTicket0"));
+		Tap("BossRoomUI/TabSecretariat/AffairItem0");                          // an hour's nap
+		Player.Run(1.5f);
+		Assert.Equal(0, Profile.m_shortSleepTicket);
+		Tap("MissionBarUI/Panel/btnClose");                                     // the nap ended a mission
+		Assert.False(Shown("BossRoomUI"));
+		OpenBossRoom();
+		Tap("BossRoomUI/TabSecretariat/AffairItem2");                          // a day off for 600 gems: confirm first
+		TapBox();
+		Assert.Equal("600", Seen("01-12").Single().Type);                       // "not enough gems"
+		Assert.Equal(10f, Profile.m_gem);
 		Assert.Empty(Errors);
 	}
 }
