@@ -185,17 +185,17 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            RegisterMediator(new SickroomOptionMediator(GetUI("SickroomOptionUI")));
 		            RegisterMediator(new DispatchDoctorMediator(GetUI("DispatchDoctorUI")));
 		            RegisterMediator(new JobFairMediator(GetUI("JobFairUI")));
-		            // RegisterMediator(new BossRoomMediator(GetUI("BossRoomUI"))); // joined by [ui-sickroom-doctor]
+		            RegisterMediator(new BossRoomMediator(GetUI("BossRoomUI")));
 		            RegisterMediator(new AnimationMediator(GetUI("AnimationPanel")));
 		            RegisterMediator(new SettingsMediator(GetUI("SettingsUI")));
 		            RegisterMediator(new TrainingMediator(GetUI("TrainingUI")));
 		            RegisterMediator(new TutorialMediator(GetUI("TutorialUI")));
 		            RegisterMediator(new TimelineMediator(GetUI("TimelineUI")));
 		            RegisterMediator(new StoryNodeDetailMediator(GetUI("StoryNodeDetailUI")));
-		            // RegisterMediator(new HelloPatientMediator(GetUI("HelloPatientUI"))); // joined by [ui-sickroom-doctor]
+		            RegisterMediator(new HelloPatientMediator(GetUI("HelloPatientUI")));
 		            RegisterMediator(new OperateSickroomMediator(GetUI("OperateSickroomUI")));
 		            RegisterMediator(new GameMenuMediator(GetUI("GameMenu")));
-		            // RegisterMediator(new SickHistoryMediator(GetUI("SickHistory"))); // joined by [ui-sickroom-doctor]
+		            RegisterMediator(new SickHistoryMediator(GetUI("SickHistory")));
 		            RegisterMediator(new GiftMsgBoxMediator(GetUI("GiftMessageBoxUI")));
 		            RegisterMediator(new ShopMediator(GetUI("ShopUI")));
 		            RegisterMediator(new LeaderboardMediator(GetUI("LeaderboardUI")));
@@ -231,8 +231,8 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            RegisterMediator(new DesignerMediator(GetUI("DesignerUI")));
 		            RegisterMediator(new GiftBoxMediator(GetUI("GiftBoxUI")));
 		            RegisterMediator(new LotteryMediator(GetUI("LotteryUI")));
-		            // RegisterMediator(new ClothesMediator(GetUI("ClothesUI"))); // joined by [ui-sickroom-doctor]
-		            // RegisterMediator(new StudyBookMediator(GetUI("StudyBookUI"))); // joined by [ui-sickroom-doctor]
+		            RegisterMediator(new ClothesMediator(GetUI("ClothesUI")));
+		            RegisterMediator(new StudyBookMediator(GetUI("StudyBookUI")));
 		            RegisterMediator(new EastWorldMainMediator(GetUI("EastWorldMainUI")));
 		            RegisterMediator(new PuzzleMediator(GetUI("PuzzleUI")));
 		            // RegisterMediator(new EastWorldMissionMediator(GetUI("EastWorldMissionUI"))); // joined by [east-world]
