@@ -23,3 +23,4 @@ namespace Parse { }
 namespace HedgehogTeam.EasyTouch { }
 namespace RealYou { }
 namespace Brarevel { }
+namespace OfflineNotifications { }

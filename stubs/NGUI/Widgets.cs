@@ -44,6 +44,14 @@ public class UIToggle : MonoBehaviour
 	public bool value { get; set; }
 
 	void OnClick() { if (enabled) value = !value; }
+
+	/// <summary>Sets the value (nothing listens to a toggle's change here, so notify has no one to tell).</summary>
+	public void Set(bool state, bool notify = true) { value = state; }
+}
+
+public static class NGUITools
+{
+	public static bool GetActive(Behaviour mb) { return mb != null && mb.enabled && mb.gameObject.activeInHierarchy; }
 }
 
 /// <summary>A text field. Type (not NGUI's) is the device keyboard: it writes the text and submits it.</summary>

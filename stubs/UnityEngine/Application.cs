@@ -12,6 +12,7 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.WriteLine(message); Application.Logged(message, LogType.Log); }
+		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); Application.Logged(message, LogType.Warning); }
 		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); Application.Logged(message, LogType.Error); }
 		public static void LogException(Exception exception) { Console.Error.WriteLine(exception); Application.Logged(exception, LogType.Exception); }

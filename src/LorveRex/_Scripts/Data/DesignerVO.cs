@@ -1401,6 +1401,7 @@ public class BindingResultVO
 /// </summary>
 public class WatchMsgVO
 {
+    public const int CONNECT = 0;
     public int m_id;
     public string m_data;
     public string m_time;

@@ -296,7 +296,7 @@ public class DebugTools : MonoBehaviour
 
 			else
 			{
-				profileProxy.SpendMoney(new Price((amount * -1), CurrencyType.DIAMOND));
+				profileProxy.SpendMoney(new Price((amount * -1), Price.PriceType.GEM));
 			}
 		}
 		catch (Exception e)
