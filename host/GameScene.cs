@@ -51,6 +51,10 @@ namespace Host
 			GameObject root = Inactive("GameFacade");
 			new GameObject("KTPlay").AddComponent<KTPlay>();
 			new GameObject("OfferWallMgr").AddComponent<OfferWallMgr>();
+			GameObject cheat = new GameObject("CheatDetectors");             // the inspector's detection events
+			CheatDetectors detectors = cheat.AddComponent<CheatDetectors>();
+			cheat.AddComponent<CodeStage.AntiCheat.Detectors.SpeedHackDetector>().detectionEvent.AddListener(detectors.DetectSpeedHack);
+			cheat.AddComponent<CodeStage.AntiCheat.Detectors.ObscuredCheatingDetector>().detectionEvent.AddListener(detectors.DetectObscuredCheating);
 
 			uiCamera.AddComponent<Camera>(); uiCamera.AddComponent<UICamera>();
 			Camera hc = hospitalCamera.AddComponent<Camera>(); hospitalCamera.AddComponent<UICamera>();

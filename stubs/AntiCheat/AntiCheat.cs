@@ -1,5 +1,6 @@
 // Stand-in for CodeStage Anti-Cheat Toolkit: the Obscured* types are plain values with the conversions and
-// operators the game uses (no memory encryption); ObscuredPrefs store through PlayerPrefs.
+// operators the game uses (no memory encryption); ObscuredPrefs store through PlayerPrefs; the detectors report only
+// when a test's own call says so.
 using System;
 using UnityEngine;
 
@@ -58,5 +59,25 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public static bool HasKey(string key) { return PlayerPrefs.HasKey(key); }
 		public static void DeleteKey(string key) { PlayerPrefs.DeleteKey(key); }
 		public static void Save() { PlayerPrefs.Save(); }
+	}
+}
+
+namespace CodeStage.AntiCheat.Detectors
+{
+	/// <summary>The speed hack detector: it never detects anything by itself; Report (not ACTk's) is a test's own call
+	/// that says it did, and its detection event goes out.</summary>
+	public class SpeedHackDetector : MonoBehaviour
+	{
+		public UnityEngine.Events.UnityEvent detectionEvent = new UnityEngine.Events.UnityEvent();
+
+		public void Report() { detectionEvent.Invoke(); }
+	}
+
+	/// <summary>The tampered-value detector; as SpeedHackDetector.</summary>
+	public class ObscuredCheatingDetector : MonoBehaviour
+	{
+		public UnityEngine.Events.UnityEvent detectionEvent = new UnityEngine.Events.UnityEvent();
+
+		public void Report() { detectionEvent.Invoke(); }
 	}
 }
