@@ -36,7 +36,15 @@ public class EventDelegate
 	}
 }
 
-public class UIButton : MonoBehaviour
+/// <summary>A button's look by state (nothing is drawn: the state is kept).</summary>
+public class UIButtonColor : MonoBehaviour
+{
+	public enum State { Normal, Hover, Pressed, Disabled }
+	[SerializeField] State mState;
+	public State state { get { return mState; } set { mState = value; } }
+}
+
+public class UIButton : UIButtonColor
 {
 	public static UIButton current;
 	public List<EventDelegate> onClick = new List<EventDelegate>();
@@ -58,11 +66,15 @@ public class UIEventTrigger : MonoBehaviour
 	public List<EventDelegate> onPress = new List<EventDelegate>();
 	public List<EventDelegate> onRelease = new List<EventDelegate>();
 	public List<EventDelegate> onDragStart = new List<EventDelegate>();
+	public List<EventDelegate> onDragOver = new List<EventDelegate>();
 
-	void OnClick() {
+	void OnClick() { fire(onClick); }
+	void OnDragOver(GameObject dragged) { fire(onDragOver); }
+
+	void fire(List<EventDelegate> list) {
 		if (current != null || !isActiveAndEnabled) return;
 		current = this;
-		try { EventDelegate.Execute(onClick); } finally { current = null; }
+		try { EventDelegate.Execute(list); } finally { current = null; }
 	}
 }
 
@@ -79,5 +91,13 @@ public class UICamera : MonoBehaviour
 		Input.SetTouch(seen != null ? (Vector2)seen.WorldToScreenPoint(go.transform.position) : Vector2.zero);
 		try { go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver); }
 		finally { Input.SetTouch(null); }
+	}
+
+	/// <summary>A finger dragged across the object (not an NGUI API: the touch screen of host/ and tests).</summary>
+	public static void DragOver(GameObject go) {
+		if (go == null || !go.activeInHierarchy) return;
+		UICamera cam = go.GetComponentInParent<UICamera>();
+		if (cam != null && !cam.enabled) return;
+		go.SendMessage("OnDragOver", null, SendMessageOptions.DontRequireReceiver);
 	}
 }

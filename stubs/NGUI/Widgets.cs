@@ -34,8 +34,11 @@ public class UILabel : UIWidget
 	[SerializeField] string mText = "";
 	public string text { get { return mText; } set { mText = value ?? ""; } }
 	public UIFont bitmapFont { get; set; }
+	public bool applyGradient { get; set; }
 	public enum Overflow { ShrinkContent, ClampContent, ResizeFreely, ResizeHeight }
 	public Overflow overflowMethod { get; set; }
+	public NGUIText.Alignment alignment { get; set; }
+	public int fontSize { get; set; } = 16;
 }
 
 /// <summary>A switch: a tap flips its value (before the other scripts on its object hear the tap).</summary>
@@ -44,9 +47,7 @@ public class UIToggle : MonoBehaviour
 	public bool value { get; set; }
 
 	void OnClick() { if (enabled) value = !value; }
-
-	/// <summary>Sets the value (nothing listens to a toggle's change here, so notify has no one to tell).</summary>
-	public void Set(bool state, bool notify = true) { value = state; }
+	public void Set(bool state, bool notify) { value = state; }
 }
 
 public static class NGUITools
@@ -91,15 +92,17 @@ public class UIInput : MonoBehaviour
 public class UIProgressBar : MonoBehaviour
 {
 	float mValue = 1f;
+	public UIWidget foregroundWidget;
 	public float value { get { return mValue; } set { mValue = Mathf.Clamp01(value); } }
 }
 
 public class UISlider : UIProgressBar { }
 
-public static class NGUIText
+public static partial class NGUIText
 {
+
 	/// <summary>The colour written as 6 hex digits (RRGGBB) at offset.</summary>
-	public static Color ParseColor(string text, int offset) {
+	public static Color ParseColor(string text, int offset = 0) {
 		int rgb = System.Convert.ToInt32(text.Substring(offset, 6), 16);
 		return new Color((rgb >> 16 & 0xFF) / 255f, (rgb >> 8 & 0xFF) / 255f, (rgb & 0xFF) / 255f);
 	}
@@ -128,8 +131,10 @@ public class UIRoot : MonoBehaviour
 public class UISprite : UIWidget
 {
 	[SerializeField] string mSpriteName;
+	[SerializeField] float mFillAmount = 1f;
 	public string spriteName { get { return mSpriteName; } set { mSpriteName = value; } }
 	public UIAtlas atlas { get; set; }
+	public float fillAmount { get { return mFillAmount; } set { mFillAmount = Mathf.Clamp01(value); } }
 }
 
 /// <summary>A sprite atlas (art).</summary>
@@ -177,6 +182,7 @@ public class UIGrid : MonoBehaviour
 public class UIScrollView : MonoBehaviour
 {
 	public void ResetPosition() { }
+	public void MoveRelative(Vector3 relative) { transform.localPosition += relative; }
 }
 
 /// <summary>Nothing is drawn, so a table has no layout to redo: repositionNow is only kept.</summary>

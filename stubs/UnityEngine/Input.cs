@@ -18,6 +18,8 @@ namespace UnityEngine
 		/// <summary>A finger lies on the screen only while UICamera.Tap (host/ and tests) delivers its tap.</summary>
 		public static Touch[] touches { get { return s_touches; } }
 		public static int touchCount { get { return s_touches.Length; } }
+		/// <summary>Where the finger lies, or the screen's corner when none does.</summary>
+		public static Vector3 mousePosition { get { return s_touches.Length > 0 ? (Vector3)s_touches[0].position : Vector3.zero; } }
 		internal static void SetTouch(Vector2? position) {
 			s_touches = position == null ? new Touch[0] : new[] { new Touch { position = position.Value, phase = TouchPhase.Ended } };
 		}

@@ -179,12 +179,12 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            
 		            RegisterMediator(new MaskMediator(GetUI("MaskUI")));
 		            RegisterMediator(new MapPlaceHolderMediator(GetUI("ScreenShotMask")));
-		            // RegisterMediator(new ScanerMediator(GetUI("ScanerUI"))); // joined by [ui-sickroom-doctor]
+		            RegisterMediator(new ScanerMediator(GetUI("ScanerUI")));
 		            RegisterMediator(new HudUIMediator(GetUI("HudUI")));
 		            RegisterMediator(new MessageBoxMediator(GetUI("MessageBoxUI")));
-		            // RegisterMediator(new SickroomOptionMediator(GetUI("SickroomOptionUI"))); // joined by [ui-sickroom-doctor]
+		            RegisterMediator(new SickroomOptionMediator(GetUI("SickroomOptionUI")));
 		            // RegisterMediator(new DispatchDoctorMediator(GetUI("DispatchDoctorUI"))); // joined by [ui-sickroom-doctor]
-		            // RegisterMediator(new JobFairMediator(GetUI("JobFairUI"))); // joined by [ui-sickroom-doctor]
+		            RegisterMediator(new JobFairMediator(GetUI("JobFairUI")));
 		            // RegisterMediator(new BossRoomMediator(GetUI("BossRoomUI"))); // joined by [ui-sickroom-doctor]
 		            RegisterMediator(new AnimationMediator(GetUI("AnimationPanel")));
 		            RegisterMediator(new SettingsMediator(GetUI("SettingsUI")));
@@ -193,16 +193,16 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            // RegisterMediator(new TimelineMediator(GetUI("TimelineUI"))); // joined by [ui-shop-story-share]
 		            // RegisterMediator(new StoryNodeDetailMediator(GetUI("StoryNodeDetailUI"))); // joined by [ui-shop-story-share]
 		            // RegisterMediator(new HelloPatientMediator(GetUI("HelloPatientUI"))); // joined by [ui-sickroom-doctor]
-		            // RegisterMediator(new OperateSickroomMediator(GetUI("OperateSickroomUI"))); // joined by [ui-sickroom-doctor]
+		            RegisterMediator(new OperateSickroomMediator(GetUI("OperateSickroomUI")));
 		            RegisterMediator(new GameMenuMediator(GetUI("GameMenu")));
 		            // RegisterMediator(new SickHistoryMediator(GetUI("SickHistory"))); // joined by [ui-sickroom-doctor]
 		            RegisterMediator(new GiftMsgBoxMediator(GetUI("GiftMessageBoxUI")));
-		            // RegisterMediator(new ShopMediator(GetUI("ShopUI"))); // joined by [ui-shop-story-share]
-		            // RegisterMediator(new LeaderboardMediator(GetUI("LeaderboardUI"))); // joined by [ui-shop-story-share]
+		            RegisterMediator(new ShopMediator(GetUI("ShopUI")));
+		            RegisterMediator(new LeaderboardMediator(GetUI("LeaderboardUI")));
 		            // RegisterMediator(new BeggarDealMediator(GetUI("BeggarDealUI"))); // joined by [ui-shop-story-share]
 		            // RegisterMediator(new QRScanMediator(GetUI("QRScan"))); // joined by [ui-shop-story-share]
 		            // RegisterMediator(new QRShowMediator(GetUI("QRShow"))); // joined by [ui-shop-story-share]
-		            // RegisterMediator(new SickroomListMediator(GetUI("SickroomListUI"))); // joined by [ui-sickroom-doctor]
+		            RegisterMediator(new SickroomListMediator(GetUI("SickroomListUI")));
 		            RegisterMediator(new SaverTransferMediator(GetUI("SaverTransferUI")));
 		            RegisterMediator(new LockedGameMediator(GetUI("LockedGameUI")));
 		            // RegisterMediator(new FindBeggarMediator(GetUI("FindBeggarUI"))); // joined by [ui-shop-story-share]
@@ -212,7 +212,7 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            // RegisterMediator(new BillboardMediator(GetUI("BillboardUI"))); // joined by [ui-shop-story-share]
 		            // RegisterMediator(new DoctorHandbookMediator(GetUI("DoctorHandbookUI"))); // joined by [ui-sickroom-doctor]
 		            // RegisterMediator(new DoctorHandBookDetailMediator(GetUI("DoctorHandbookDetailUI"))); // joined by [ui-sickroom-doctor]
-		            // RegisterMediator(new MissionBoardMediator(GetUI("MissionBoardUI"))); // joined by [ui-shop-story-share]
+		            RegisterMediator(new MissionBoardMediator(GetUI("MissionBoardUI")));
 		            // RegisterMediator(new ShareAdMediator(GetUI("ShareAdUI"))); // joined by [ui-shop-story-share]
 		            // RegisterMediator(new ShowAdMediator(GetUI("ShowAdUI"))); // joined by [ui-shop-story-share]
 		            // RegisterMediator(new AchievementMediator(GetUI("AchievementUI"))); // joined by [ui-shop-story-share]
@@ -227,24 +227,24 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            RegisterMediator(new HugeInfoMediator(GetUI("mediator_huge_info")));
 		            // RegisterMediator(new MoneyWindowMediator(GetUI("MoneyWindowUI"))); // joined by [ui-shop-story-share]
 		            // RegisterMediator(new BuildUncleMediator(GetUI("BuildUncleUI"))); // joined by [ui-sickroom-doctor]
-		            // RegisterMediator(new MissionBarMediator(GetUI("MissionBarUI"))); // joined by [ui-shop-story-share]
-		            // RegisterMediator(new DesignerMediator(GetUI("DesignerUI"))); // joined by [ui-sickroom-doctor]
+		            RegisterMediator(new MissionBarMediator(GetUI("MissionBarUI")));
+		            RegisterMediator(new DesignerMediator(GetUI("DesignerUI")));
 		            // RegisterMediator(new GiftBoxMediator(GetUI("GiftBoxUI"))); // joined by [ui-sickroom-doctor]
 		            // RegisterMediator(new LotteryMediator(GetUI("LotteryUI"))); // joined by [ui-sickroom-doctor]
 		            // RegisterMediator(new ClothesMediator(GetUI("ClothesUI"))); // joined by [ui-sickroom-doctor]
 		            // RegisterMediator(new StudyBookMediator(GetUI("StudyBookUI"))); // joined by [ui-sickroom-doctor]
-		            // RegisterMediator(new EastWorldMainMediator(GetUI("EastWorldMainUI"))); // joined by [east-world]
-		            // RegisterMediator(new PuzzleMediator(GetUI("PuzzleUI"))); // joined by [east-world]
+		            RegisterMediator(new EastWorldMainMediator(GetUI("EastWorldMainUI")));
+		            RegisterMediator(new PuzzleMediator(GetUI("PuzzleUI")));
 		            // RegisterMediator(new EastWorldMissionMediator(GetUI("EastWorldMissionUI"))); // joined by [east-world]
-		            // RegisterMediator(new EastLeaderboardMediator(GetUI("EastLeaderboardUI"))); // joined by [east-world]
+		            RegisterMediator(new EastLeaderboardMediator(GetUI("EastLeaderboardUI")));
 		            // RegisterMediator(new EastMissionStateMediator(GetUI("EastMissionStateUI"))); // joined by [east-world]
-		            // RegisterMediator(new EastCityStateMediator(GetUI("EastCityStateUI"))); // joined by [east-world]
-		            // RegisterMediator(new EastWorldBuildMediator(GetUI("EastWorldBuildUI"))); // joined by [east-world]
-		            // RegisterMediator(new SMSVerifyMediator(GetUI("mediator_sms_verify"))); // joined by [platform]
+		            RegisterMediator(new EastCityStateMediator(GetUI("EastCityStateUI")));
+		            RegisterMediator(new EastWorldBuildMediator(GetUI("EastWorldBuildUI")));
+		            RegisterMediator(new SMSVerifyMediator(GetUI("mediator_sms_verify")));
 		            RegisterMediator(new FreezeGameMediator(GetUI("mediator_freeze_game")));
-		            // RegisterMediator(new EastTutorialMediator(GetUI("EastTutorialUI"))); // joined by [east-world]
-		            // RegisterMediator(new ShioMediator(GetUI("ShioUI"))); // joined by [east-world]
-		            // RegisterMediator(new EastShopMediator(GetUI("EastShopUI"))); // joined by [east-world]
+		            RegisterMediator(new EastTutorialMediator(GetUI("EastTutorialUI")));
+		            RegisterMediator(new ShioMediator(GetUI("ShioUI")));
+		            RegisterMediator(new EastShopMediator(GetUI("EastShopUI")));
 		            // RegisterMediator(new PillBoxMediator(GetUI("PillBoxUI"))); // joined by [ui-sickroom-doctor]
 		            // RegisterMediator(new PurchaseChooseMediator(GetUI("PurchaseChooseUI"))); // joined by [ui-shop-story-share]
 		            

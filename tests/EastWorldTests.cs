@@ -1,0 +1,181 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The East World: the city map entered from the HUD, its cities, cars and state, and the East screens.
+/// </summary>
+public class EastWorldTests : GameTest
+{
+	EastWorldMissionProxy East { get { return Proxy<EastWorldMissionProxy>("proxy_eastworld_mission"); } }
+	ProfileVO Profile { get { return Proxy<ProfileProxy>("proxy_profile").PROFILE_VO; } }
+	const string Map = "EastWorldCamera/EastWorldObjMgr/";
+
+	/// <summary>A returning player whose East World is open (Sickroom13 built), entered from the HUD's big map.</summary>
+	void Enter() {
+		Proxy<SickroomProxy>("proxy_sickroom").ChangeSickroomStatus("Sickroom13", SickroomStatusVO.UNHARVEST);
+		TutorialDone();
+		Tap("HudUI/btnBigMap");
+		Player.Run(1f);
+	}
+
+	[Fact]
+	public void TheBigMapShowsTheCitiesCarsAndMissionsAndReturnLeadsBackToTheHospital() {
+		Enter();
+		Assert.True(East.m_isInEastWorld);
+		Assert.NotNull(Ui("HudUI/EastWorldHudUI/btnReturn"));
+		Assert.Equal("Bamboo Town", GameObject.Find(Map + "City1/ebind/cityName/txtName").GetComponent<TextMesh>().text);
+		Assert.NotEmpty(East.EASTWORLDSAVE.m_missionStauts);                   // the first mission points
+		Assert.NotNull(GameObject.Find(Map + "City1/ebind/Point") ?? GameObject.Find(Map + "City2/ebind/Point"));
+		Player.Run(3f);
+		Assert.InRange(Ui("EastWorldMainUI").transform.Cast<Transform>().Count(t => t.name.StartsWith("AiPath")), 1, 5);   // AI cars drive
+		Watch("33-01");
+		Tap("HudUI/EastWorldHudUI/btnReturn");
+		Player.Run(1f);
+		Assert.False(East.m_isInEastWorld);
+		Assert.Single(Seen("33-01"));
+		Assert.Null(Ui("EastWorldMainUI"));
+		Assert.NotNull(Ui("HudUI/HospitalHudUI"));
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void ACityWithItsRoadAndNoMissionShowsItsState() {
+		Enter();
+		East.EASTWORLDSAVE.m_roadStatus.Add("Road1");
+		East.EASTWORLDSAVE.m_missionStauts.RemoveAll(m => m.m_cityId == "1");
+		UICamera.Tap(GameObject.Find(Map + "City1"));
+		Player.Step();
+		Assert.Equal("Bamboo Town", Text("EastCityStateUI/Panel/Title"));
+		Assert.Equal("0/" + Text("EastCityStateUI/Panel/slideLabel").Split('/')[1], Text("EastCityStateUI/Panel/slideLabel"));
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void ARoadIsBuiltForCoinsAndButterAndItsTimeIsBoughtWithGems() {
+		Enter();
+		Profile.m_coin = 1000; Profile.m_researchPoint = 50;
+		UICamera.Tap(GameObject.Find(Map + "City1"));                          // its road is not built: the build screen asks
+		Player.Step();
+		Tap("EastWorldBuildUI/Panel/btnMoney");
+		Assert.Equal("500", Text("EastWorldBuildUI/Panel/moneyLabel"));
+		Tap("EastWorldBuildUI/Panel/btnOk2");
+		Assert.Equal((500, 30), ((int)Profile.m_coin, (int)Profile.m_researchPoint));
+		Assert.True(East.isBuildStatus("1"));
+		Assert.NotNull(GameObject.Find(Map + "City1/ebind/building"));
+		float gems = Profile.getGemNum(false);
+		UICamera.Tap(GameObject.Find(Map + "City1/ebind/building"));        // building: speed it up for gems
+		Player.Step();
+		Tap("EastWorldBuildUI/Panel/btnOk3");
+		TapBox();
+		Player.Run(1.5f);
+		Assert.Equal(gems - 1, Profile.getGemNum(false));                     // a minute left costs a gem
+		Assert.Contains("Road1", East.EASTWORLDSAVE.m_roadStatus);
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void TheEastShopSellsForCoinsButterOrGemsAndRefusesWhenShort() {
+		Enter();
+		Game.SendNotification("32-27");
+		Player.Step();
+		EastShopItemVO[] items = Enumerable.Range(0, 6)                       // the six items on the shelf, by their names
+			.Select(i => East.EastShopList.Single(v => (string)v.m_shopLabel == Text("EastShopUI/TabShop/txtName_" + i))).ToArray();
+		int coinItem = System.Array.FindIndex(items, i => i.m_costType == CostType.Coin);
+		Profile.m_coin = items[coinItem].m_costCount;
+		Watch("07-02", "11-17");
+		Tap("EastShopUI/TabShop/btnBuyItem_" + coinItem);
+		Assert.Equal(0, (int)Profile.m_coin);
+		Assert.Single(Seen("07-02"));
+		Tap("EastShopUI/TabShop/btnBuyItem_" + coinItem);                      // short now: refused with a message
+		Assert.Single(Seen("07-02"));
+		Assert.Single(Seen("11-17"));
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void TheEastTutorialRunsOnceStepByStep() {
+		Enter();                                                                // the first visit: step 0 talks
+		Assert.Equal("[5C5C5C]" + Localization.Get("et_1"), Text("EastTutorialUI/Panel/txtTalk"));
+		Player.Run(1f);
+		Tap("EastTutorialUI/Panel/clk");
+		Assert.Equal("1", East.EASTWORLDSAVE.m_tutorailStep);
+		Assert.Null(Ui("EastTutorialUI"));
+		Tap("HudUI/EastWorldHudUI/btnReturn");
+		Player.Run(1f);
+		Tap("HudUI/btnBigMap");                                                 // step 1 waits for its own check
+		Player.Run(1f);
+		Assert.Null(Ui("EastTutorialUI"));
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void TheEastLeaderboardRanksThePlayer() {
+		Enter();
+		Tap("HudUI/btnLeaderboard");
+		int rank = East.CurEastRank;
+		Assert.Equal(Localization.Get("ew_109").Replace("{0}", rank.ToString()).Replace("{1}", East.Contribution.ToString()),
+			Text("EastLeaderboardUI/TabLeaderboard/txtPlayerRankInfo"));
+		Assert.Equal(rank.ToString(), Text("EastLeaderboardUI/TabLeaderboard/labelNum7"));      // the player sits in row 7
+		Assert.Equal(Proxy<ProfileProxy>("proxy_profile").GetHospitalName(), Text("EastLeaderboardUI/TabLeaderboard/row7/txtName7"));
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void ClusuAppearsOnHerTimeAndFallsToTaps() {
+		Enter();
+		East.EASTWORLDSAVE.m_nextClusuTime = Profile.m_time - 1;                  // her time has come
+		Player.Run(1.5f);
+		Transform point = GameObject.Find(Map + "ClusuPoint1").transform;
+		GameObject clusu = point.GetChild(0).gameObject;
+		for (int i = 0; i < 600 && clusu.GetComponent<ClusuBlood>().m_slider.value > 0; i++) {
+			UICamera.Tap(clusu);
+			Player.Step();
+		}
+		Assert.Equal(0f, clusu.GetComponent<ClusuBlood>().m_slider.value);
+		Player.Run(5f);
+		Assert.Equal(0, point.childCount);
+		Assert.Equal(1, East.KilledClusu);
+		Assert.True(East.EASTWORLDSAVE.m_nextClusuTime > Profile.m_time + 5 * 3600);  // the next one in 6 to 10 hours
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void ShioPlaysHerLanternGameOnATapAndLeavesWhenSheReachesTheTop() {
+		Enter();
+		Game.SendNotification("33-22");                                         // Shio appears (her timer's sender is not in the scripts)
+		Player.Step();
+		Transform point = GameObject.Find(Map + "ShioPoint1").transform;
+		UICamera.Tap(point.GetChild(0).gameObject);
+		Player.Step();
+		Assert.NotNull(Ui("ShioUI"));
+		Watch("33-23");
+		Tap("ShioUI/Panel/btnJump");                                            // a jump reaches the top floor
+		Player.Run(12f);                                                        // her climb shown, then the game ends
+		Assert.True((bool)Seen("33-23").Single().Body);
+		Assert.Null(Ui("ShioUI"));
+		Assert.Equal(0, point.childCount);
+		Assert.Equal(1, East.KilledClusu);
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void APuzzleShowsItsCollectedPiecesAndGivesEachGiftOnce() {
+		TutorialDone();
+		East.CollectNewPuzzlePiece(0, 0);
+		East.CollectNewPuzzlePiece(0, 2);                                       // two of four: the first gift is ready
+		Tap("HudUI/btnMenu");
+		Tap("GameMenu/menuGrid/btnPuzzle");
+		Assert.Equal("2", Text("PuzzleUI/Panel/ItemScrollView/PuzzleItem0/labelNum"));
+		Tap("PuzzleUI/Panel/ItemScrollView/PuzzleItem0");
+		Assert.Equal("Old Town Map (2/4)", Text("PuzzleUI/Panel/txtTitle"));
+		Assert.Equal(2, Enumerable.Range(1, 4).Count(i => Ui("PuzzleUI/Panel/f" + i).GetComponent<UISprite>().spriteName != ""));
+		double coins = Profile.m_coin;
+		Tap("PuzzleUI/Panel/btnGift1");
+		Player.Run(1f);
+		Assert.Equal(coins + 200, Profile.m_coin);
+		Assert.Null(Ui("PuzzleUI/Panel/btnGift1"));                               // given: the gift is gone
+		Assert.Equal(2, East.GetPuzzleGiftState(0, 1));
+		Assert.Empty(Errors);
+	}
+}
