@@ -82,6 +82,10 @@ namespace Host
 			new GameObject("KTPlay").AddComponent<KTPlay>();
 			new GameObject("OfferWallMgr").AddComponent<OfferWallMgr>();
 			new GameObject("UICamera").AddComponent<Camera>().orthographicSize = 1f;     // the screen shots' camera, found by name: 720 pixels span 2 units
+			GameObject cheat = new GameObject("CheatDetectors");             // the inspector's detection events
+			CheatDetectors detectors = cheat.AddComponent<CheatDetectors>();
+			cheat.AddComponent<CodeStage.AntiCheat.Detectors.SpeedHackDetector>().detectionEvent.AddListener(detectors.DetectSpeedHack);
+			cheat.AddComponent<CodeStage.AntiCheat.Detectors.ObscuredCheatingDetector>().detectionEvent.AddListener(detectors.DetectObscuredCheating);
 
 			uiCamera.AddComponent<Camera>(); uiCamera.AddComponent<UICamera>();
 			Camera hc = hospitalCamera.AddComponent<Camera>(); hospitalCamera.AddComponent<UICamera>();

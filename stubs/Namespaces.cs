@@ -23,6 +23,7 @@ namespace Parse { }
 namespace HedgehogTeam.EasyTouch { }
 namespace RealYou { }
 namespace Brarevel { }
+namespace OfflineNotifications { }
 namespace Zealot.Common { }
 namespace Zealot.Repository { }
 namespace Zealot.GeneralSDK { }

@@ -50,6 +50,11 @@ public class UIToggle : MonoBehaviour
 	public void Set(bool state, bool notify) { value = state; }
 }
 
+public static class NGUITools
+{
+	public static bool GetActive(Behaviour mb) { return mb != null && mb.enabled && mb.gameObject.activeInHierarchy; }
+}
+
 /// <summary>A text field. Type (not NGUI's) is the device keyboard: it writes the text and submits it.</summary>
 public class UIInput : MonoBehaviour
 {
