@@ -95,8 +95,6 @@ public class UISlider : UIProgressBar { }
 
 public static partial class NGUIText
 {
-	public enum Alignment { Automatic, Left, Center, Right, Justified }
-
 	/// <summary>The colour written as 6 hex digits (RRGGBB) at offset.</summary>
 	public static Color ParseColor(string text, int offset = 0) {
 		int rgb = System.Convert.ToInt32(text.Substring(offset, 6), 16);
