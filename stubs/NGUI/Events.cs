@@ -1,5 +1,5 @@
-// Stand-in for NGUI's EventDelegate (a callback, or a target script and method name) and UIButton and UIEventTrigger,
-// whose onClick delegates fire on a tap.
+// Stand-in for NGUI's EventDelegate (a callback, or a target script and method name with its serialized argument) and
+// UIButton and UIEventTrigger, whose onClick delegates fire on a tap.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -11,6 +11,7 @@ public class EventDelegate
 
 	[SerializeField] MonoBehaviour mTarget;
 	[SerializeField] string mMethodName;
+	[SerializeField] Parameter[] mParameters;
 	Callback mCallback;
 	public bool oneShot;
 
@@ -20,10 +21,18 @@ public class EventDelegate
 	public bool Execute() {
 		if (mCallback != null) { mCallback(); return true; }
 		if (mTarget != null && !string.IsNullOrEmpty(mMethodName)) {
-			mTarget.SendMessage(mMethodName, null, SendMessageOptions.DontRequireReceiver);
+			object arg = mParameters != null && mParameters.Length > 0 ? mParameters[0].obj : null;
+			mTarget.SendMessage(mMethodName, arg, SendMessageOptions.DontRequireReceiver);
 			return true;
 		}
 		return false;
+	}
+
+	/// <summary>An argument set in the view (an object of it).</summary>
+	[Serializable]
+	public class Parameter
+	{
+		public UnityEngine.Object obj;
 	}
 
 	public static void Execute(List<EventDelegate> list) {
@@ -51,6 +60,8 @@ public class UIButton : UIButtonColor
 
 	public bool isEnabled { get { return enabled; } set { enabled = value; } }
 	public string normalSprite { get; set; }
+	public string hoverSprite { get; set; }
+	public string pressedSprite { get; set; }
 
 	protected void OnClick() {
 		if (current != null || !isEnabled) return;

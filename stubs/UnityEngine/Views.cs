@@ -96,7 +96,7 @@ namespace UnityEngine
 			if (!text.StartsWith("#")) return Resources.Load(text, type);
 			Transform t = text.Length == 1 ? root.transform : root.transform.Find(text.Substring(1));
 			if (t == null) throw new InvalidDataException("View reference not found: " + text);
-			if (type == typeof(GameObject)) return t.gameObject;
+			if (type == typeof(GameObject) || type == typeof(Object)) return t.gameObject;
 			if (type == typeof(Transform)) return t;
 			return t.gameObject.GetComponent(type);
 		}

@@ -856,7 +856,7 @@ public class DoctorProxy : Proxy
     }
 
     //对雇佣医生列表进行排序
-    public void SortDoctors(int sortType, string sickID, double needTime)
+    public void SortDoctors(int sortType, string sickID, double needTime = -1)
     {
         if (m_sortedDoctor == null)
         {

@@ -235,9 +235,9 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            // RegisterMediator(new StudyBookMediator(GetUI("StudyBookUI"))); // joined by [ui-sickroom-doctor]
 		            RegisterMediator(new EastWorldMainMediator(GetUI("EastWorldMainUI")));
 		            RegisterMediator(new PuzzleMediator(GetUI("PuzzleUI")));
-		            // RegisterMediator(new EastWorldMissionMediator(GetUI("EastWorldMissionUI"))); // joined by [east-world]
+		            RegisterMediator(new EastWorldMissionMediator(GetUI("EastWorldMissionUI")));
 		            RegisterMediator(new EastLeaderboardMediator(GetUI("EastLeaderboardUI")));
-		            // RegisterMediator(new EastMissionStateMediator(GetUI("EastMissionStateUI"))); // joined by [east-world]
+		            RegisterMediator(new EastMissionStateMediator(GetUI("EastMissionStateUI")));
 		            RegisterMediator(new EastCityStateMediator(GetUI("EastCityStateUI")));
 		            RegisterMediator(new EastWorldBuildMediator(GetUI("EastWorldBuildUI")));
 		            RegisterMediator(new SMSVerifyMediator(GetUI("mediator_sms_verify")));

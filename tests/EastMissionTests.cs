@@ -1,0 +1,89 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Home-visit missions of the East World: a mission chosen on the city map, doctors picked, the car sent; the mission's
+/// time passes, its result shows and its rewards are given; the doctor is out until then.
+/// </summary>
+public class EastMissionTests : GameTest
+{
+	EastWorldMissionProxy East { get { return Proxy<EastWorldMissionProxy>("proxy_eastworld_mission"); } }
+	ProfileVO Profile { get { return Proxy<ProfileProxy>("proxy_profile").PROFILE_VO; } }
+	DoctorVO Doctor(string id) { return Proxy<DoctorProxy>("proxy_doctor").GetDoctorById(id); }
+	const string Map = "EastWorldCamera/EastWorldObjMgr/", Ew = "EastWorldMissionUI/Panel/", St = "EastMissionStateUI/";
+	EastWorldMissionStatusVO m_mission;
+
+	/// <summary>A returning player with the East World open (its roads built, its tutorial done) taps the city of its
+	/// first mission on the big map.</summary>
+	void OpenMission() {
+		Proxy<SickroomProxy>("proxy_sickroom").ChangeSickroomStatus("Sickroom13", SickroomStatusVO.UNHARVEST);
+		TutorialDone();
+		East.EASTWORLDSAVE.m_tutorailStep = "3";
+		East.EASTWORLDSAVE.m_roadStatus.AddRange(new[] { "Road1", "Road2" });
+		Tap("HudUI/btnBigMap");
+		Player.Run(1f);
+		m_mission = East.EASTWORLDSAVE.m_missionStauts.Single();
+		TapCity();
+	}
+
+	void TapCity() {
+		UICamera.Tap(GameObject.Find(Map + East.GetCityById(m_mission.m_cityId).m_IconName));
+		Player.Step();
+	}
+
+	/// <summary>The mission's time passes (its car left that long ago), with the dice seeded.</summary>
+	void TimePasses(int seed) {
+		m_mission.m_startTime -= 3600;
+		Random.InitState(seed);
+		Player.Run(1.1f);
+	}
+
+	[Fact]
+	public void AMissionTakesTheFittestDoctorAndGivesItsResultAndRewardsOnceWhenDone() {
+		OpenMission();
+		Assert.Equal("Mission in Bamboo Town", Text(Ew + "missionMain/Title"));
+		Doctor("InitGiftDoctor2").m_strength = 100;                             // the mission (type 1, para 3) asks for strength
+		Tap(Ew + "missionMain/btnOk");
+		Tap(Ew + "missionChose/doctor1");
+		Tap(Ew + "missionDoctor/btnSortR");
+		Tap(Ew + "missionDoctor/btnSortR");                                       // sorted by strength: the strongest first
+		Assert.Equal("InitGiftDoctor2", Ui(Ew + "missionDoctor/Container/DoctorCardItem0").GetComponent<DoctorCardItem>().m_doctorId);
+		Tap(Ew + "missionDoctor/Container/DoctorCardItem0");
+		Tap(Ew + "missionDoctor/btnOk3");
+		Assert.Equal("90%", Text(Ew + "missionChose/successNumTxt"));
+		double coins = Profile.m_coin;
+		Watch("33-03", "32-11", "32-23", "07-02");
+		Tap(Ew + "missionChose/btnOk2");                                          // the car goes (the cheapest: 50 coins)
+		Assert.Single(Seen("33-03"));
+		Assert.Equal(coins - 50, Profile.m_coin);
+		Assert.Null(Ui("EastWorldMissionUI"));
+		Assert.Equal((2, 1), (m_mission.m_status, Doctor("InitGiftDoctor2").m_workingStatues));
+		Assert.True(East.isOutWorkInEast("InitGiftDoctor2"));                    // out in the East: the dispatch screen refuses him
+		TimePasses(5);                                                            // arrived, cured: done, a success
+		Assert.Equal(4, m_mission.m_status);
+		Assert.NotNull(GameObject.Find(Map + "City1/ebind/Gift1"));
+		TapCity();
+		Assert.Equal("The villagers cheer for your doctors.", Text(St + "missionComplete/lbText"));   // its photo, the first time
+		Tap(St + "missionComplete/btnNext");
+		Player.Run(6f);
+		Assert.Equal(Localization.Get("ew_127"), Text(St + "missionResult/lbResult"));
+		Assert.Equal("+ 22", Text(St + "missionResult/resultBoard/txtCoin"));
+		coins = Profile.m_coin;
+		Tap(St + "missionResult/btnGift1/Gift1");                                // its gift box
+		Tap(St + "missionGift/Gift2/btnBox");
+		Player.Run(1f);
+		Tap(St + "missionGift/btnOk");
+		Player.Run(1f);
+		Assert.Equal(new[] { "1:22", "2:2", "7:1", "7:1", "1:43" }, ((RewardVO[])Seen("07-02").Single().Body).Select(r => r.m_rewardType + ":" + r.m_count));
+		Assert.Equal(coins + 65, Profile.m_coin);
+		Assert.Null(Ui("EastMissionStateUI"));
+		Assert.Equal(0, Doctor("InitGiftDoctor2").m_workingStatues);             // back home
+		Assert.False(East.isOutWorkInEast("InitGiftDoctor2"));
+		Assert.Empty(East.EASTWORLDSAVE.m_missionStauts);
+		TapCity();                                                                // the result was shown once: the city shows its state
+		Assert.Equal((1, 1), (Seen("32-11").Count, Seen("32-23").Count));
+		Assert.NotNull(Ui("EastCityStateUI"));
+		Assert.Empty(Errors);
+	}
+}
