@@ -86,4 +86,62 @@ public class EastMissionTests : GameTest
 		Assert.NotNull(Ui("EastCityStateUI"));
 		Assert.Empty(Errors);
 	}
+
+	/// <summary>The player picks that doctor's card in the doctor list for the first seat.</summary>
+	void PickDoctor(string id) {
+		Tap(Ew + "missionChose/doctor1");
+		UICamera.Tap(Ui(Ew + "missionDoctor/Container").GetComponentsInChildren<DoctorCardItem>().Single(c => c.m_doctorId == id).gameObject);
+		Tap(Ew + "missionDoctor/btnOk3");
+	}
+
+	[Fact]
+	public void AFailedMissionShowsItsResultAndGivesTheSmallerRewards() {
+		OpenMission();
+		Tap(Ew + "missionMain/btnOk");
+		PickDoctor("InitGiftDoctor1");                                            // 18%: a weak doctor
+		Tap(Ew + "missionChose/btnOk2");
+		Watch("32-11", "07-02");
+		TimePasses(1);                                                            // a failure
+		TapCity();                                                                // no photo for it: the result straight away
+		Player.Run(5f);
+		Assert.Equal(Localization.Get("ew_128"), Text(St + "missionResult/lbResult"));
+		Assert.Null(Ui(St + "missionResult/btnGift1"));
+		int coin = East.GetRewardNum(m_mission, RewardType.KULU, false);
+		Assert.Equal("+ " + coin, Text(St + "missionResult/resultBoard/txtCoin"));
+		double coins = Profile.m_coin;
+		Tap(St + "missionResult/btnOk");
+		Assert.Empty(Seen("32-11"));
+		Assert.Equal(new[] { coin, East.GetRewardNum(m_mission, RewardType.BUTTER, false) }, ((RewardVO[])Seen("07-02").Single().Body).Select(r => r.m_count));
+		Assert.Equal(coins + coin, Profile.m_coin);
+		Assert.Equal(0, Doctor(m_mission.m_doctorInfoStr[0]).m_workingStatues);
+		Assert.Empty(East.EASTWORLDSAVE.m_missionStauts);
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void TheCarWaitsForADoctorAndTakesOneFromHisSickroomOnlyWhenThePlayerAgrees() {
+		OpenMission();
+		DoctorVO doctor = Doctor("InitGiftDoctor1");
+		Game.SendNotification("09-05", doctor, "Sickroom1");                     // he works in the first sickroom
+		Tap(Ew + "missionMain/btnOk");
+		Assert.False(Ui(Ew + "missionChose/btnOk2").GetComponent<UIButton>().isEnabled);   // no doctor yet: the car can't go
+		PickDoctor("InitGiftDoctor1");
+		Tap(Ew + "missionChose/btnOk2");
+		Assert.Equal(Localization.Get("ew_7"), Text("MessageBoxUI/txtInfo"));   // at work: he goes only if the player agrees
+		TapBox("btnCancel");
+		Player.Step();
+		Assert.Equal((1, 2), (m_mission.m_status, doctor.m_workingStatues));
+		Tap(Ew + "missionChose/btnOk2");
+		TapBox();
+		Player.Step();
+		Assert.Equal((2, 1), (m_mission.m_status, doctor.m_workingStatues));
+		Assert.Empty(Proxy<SickroomProxy>("proxy_sickroom").GetSickroomStatusById("Sickroom1").m_doctor);
+		m_mission.m_startTime -= m_mission.m_carTime + 1;                        // arrived: the cure goes on
+		Random.InitState(1);
+		Player.Run(1.1f);
+		TapCity();
+		Assert.Equal("18%", Text(St + "missionState/RateValue"));
+		Assert.True(Ui(St + "missionState/progressWorkTime").GetComponent<UISlider>().value < 0.1f);
+		Assert.Empty(Errors);
+	}
 }
