@@ -76,17 +76,16 @@ public class StoryScreenTests : GameTest
 		Assert.Empty(Errors);
 	}
 
-	/// <summary>The story node's QR as StoryNodeDetail shows it (18-05 GenStoryNodeQRCmd -> 11-40), as pixels.</summary>
+	/// <summary>The story node's QR as StoryNodeDetail has QRShow show it (18-05 GenStoryNodeQRCmd -> 11-40), as pixels.</summary>
 	Texture2D ShownQR() {
 		Timeline.UnlockStoryNode("StoryItem1");
-		Watch("11-40");
 		OpenTimeline();
 		Tap(TL + "nodeStory0");
 		Tap("StoryNodeDetailUI/Panel/btnShowQR");
 		TapBox();                                                // offline: the device's own clock
 		Player.Step();
-		string text = Seen("11-40").Single().Type;
-		return Antares.QRCode.QRCodeProcessor.Encode(text, 256, 256, Antares.QRCode.ErrorCorrectionLevel.L, "ISO-8859-1");
+		Assert.Equal("A Letter Home", Text("QRShow/Panel/storyUI/txtNodeName"));
+		return (Texture2D)Ui("QRShow/Panel/QRCode").GetComponent<UITexture>().mainTexture;
 	}
 
 	/// <summary>This device stops; another one, with a returning player, starts on its own data folder.</summary>

@@ -201,7 +201,7 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            RegisterMediator(new LeaderboardMediator(GetUI("LeaderboardUI")));
 		            RegisterMediator(new BeggarDealMediator(GetUI("BeggarDealUI")));
 		            RegisterMediator(new QRScanMediator(GetUI("QRScan")));
-		            // RegisterMediator(new QRShowMediator(GetUI("QRShow"))); // joined by [ui-shop-story-share]
+		            RegisterMediator(new QRShowMediator(GetUI("QRShow")));
 		            RegisterMediator(new SickroomListMediator(GetUI("SickroomListUI")));
 		            RegisterMediator(new SaverTransferMediator(GetUI("SaverTransferUI")));
 		            RegisterMediator(new LockedGameMediator(GetUI("LockedGameUI")));
@@ -216,7 +216,7 @@ public class GameFacade : MonoBehaviour, PureMVC.Interfaces.IFacade {
 		            RegisterMediator(new ShareAdMediator(GetUI("ShareAdUI")));
 		            RegisterMediator(new ShowAdMediator(GetUI("ShowAdUI")));
 		            RegisterMediator(new AchievementMediator(GetUI("AchievementUI")));
-		            // RegisterMediator(new TodayStarMediator(GetUI("TodayStarUI"))); // joined by [ui-shop-story-share]
+		            RegisterMediator(new TodayStarMediator(GetUI("TodayStarUI")));
 		            RegisterMediator(new ScreenEffectMediator(GetUI("mediator_screen_effect")));
 		            RegisterMediator(new ShareBarMediator(GetUI("ShareBarUI")));
 		            RegisterMediator(new SceneShotMediator(GetUI("SceneShotUI")));
