@@ -9,6 +9,11 @@ public class BulletinBoard : StaticMapItem
 
 	public override void onClick()
 	{
-		GameFacade.Instance.SendNotification("11-76");
+		AudioMgr.SharedInstance.PlayButtonClickSE();
+		BridgeProxy pxBridge = GameFacade.Instance.RetrieveProxy("proxy_bridge") as BridgeProxy;
+		if (!pxBridge.HAS_POPUP_UI && !pxBridge.IN_TUTORIAL)
+		{
+			GameFacade.Instance.SendNotification("11-76");
+		}
 	}
 }
