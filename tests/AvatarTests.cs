@@ -12,15 +12,8 @@ using Xunit;
 /// </summary>
 public class AvatarTests : GameTest
 {
-	readonly string m_friendPath = Path.Combine(Path.GetTempPath(), "hospital-tests", Guid.NewGuid().ToString("N"));
-
 	public AvatarTests() {
 		Watch("11-17", "01-12", "11-32", "11-40", "07-02", "09-20", "09-22", "09-24", "09-25", "18-12");
-	}
-
-	public override void Dispose() {
-		base.Dispose();
-		if (Directory.Exists(m_friendPath)) Directory.Delete(m_friendPath, true);
 	}
 
 	ProfileVO Profile { get { return Proxy<ProfileProxy>("proxy_profile").PROFILE_VO; } }
@@ -37,20 +30,6 @@ public class AvatarTests : GameTest
 		m_seen.Clear();
 		Game.SendNotification("18-03", netTime);
 		return Seen("11-40").Single().Type;
-	}
-
-	/// <summary>This device stops; a friend's device starts on its own data folder, with the same servers.</summary>
-	void StartFriendDevice() {
-		Quit();
-		Game.DestroyGame();
-		string servers = Path.Combine(m_dataPath, "servers");
-		foreach (string file in Directory.GetFiles(servers, "*", SearchOption.AllDirectories)) {
-			string copy = Path.Combine(m_friendPath, "servers", Path.GetRelativePath(servers, file));
-			Directory.CreateDirectory(Path.GetDirectoryName(copy));
-			File.Copy(file, copy);
-		}
-		Game = Host.GameScene.Start(m_friendPath);
-		Player.Run(0.5f);
 	}
 
 	[Fact]
@@ -172,7 +151,7 @@ public class AvatarTests : GameTest
 		avatar.m_lightColor = "FF0000";         // changed in the clothes screen after the QR was made
 		Doctors.SyncSelfAvatarDoctor(true);
 		Player.Run(2f);
-		StartFriendDevice();
+		StartOtherDevice();
 		int hired = Doctors.HIRED_DOCTORS.Count;
 		m_seen.Clear();
 
@@ -196,7 +175,7 @@ public class AvatarTests : GameTest
 		CreateAvatar("Boss");
 		string today = AvatarQR(DateTime.Now);
 		string yesterday = AvatarQR(DateTime.Now.AddDays(-1));
-		StartFriendDevice();
+		StartOtherDevice();
 		CreateAvatar("Friend");
 		string own = AvatarQR(DateTime.Now);
 		int doctors = Doctors.DOCTOR_LIST.Count;

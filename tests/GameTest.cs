@@ -16,16 +16,54 @@ public abstract class GameTest : IDisposable
 	protected GameFacade Game;
 	protected readonly List<INotification> m_seen = new List<INotification>();
 	protected readonly List<string> m_watched = new List<string>();
+	/// <summary>The data folder of the device the game runs on now.</summary>
+	protected string m_device;
+	readonly List<string> m_otherDevices = new List<string>();
 
 	protected GameTest() {
 		Application.logMessageReceived += onLog;
 		UnityEngine.Random.InitState(1);
+		m_device = m_dataPath;
 		Start();
 	}
 
 	protected void Start() {
-		Game = Host.GameScene.Start(m_dataPath);
+		Game = Host.GameScene.Start(m_device);
 		Player.Run(0.5f);
+	}
+
+	/// <summary>
+	/// Another device on the same servers: this device stops, the other starts on its own data folder, its CDN serving
+	/// remoteConfig (the channel's RemoteConfig lines) if given; returningPlayer: its first tutorial is done.
+	/// </summary>
+	protected void StartOtherDevice(string remoteConfig = null, bool returningPlayer = false) {
+		string servers = Path.Combine(m_device, "servers");
+		m_device = Path.Combine(Path.GetTempPath(), "hospital-tests", Guid.NewGuid().ToString("N"));
+		m_otherDevices.Add(m_device);
+		Quit();
+		Game.DestroyGame();
+		foreach (string file in Directory.GetFiles(servers, "*", SearchOption.AllDirectories)) {
+			string copy = Path.Combine(m_device, "servers", Path.GetRelativePath(servers, file));
+			Directory.CreateDirectory(Path.GetDirectoryName(copy));
+			File.Copy(file, copy);
+		}
+		if (remoteConfig != null) WriteRemoteConfig(remoteConfig);
+		Start();
+		if (returningPlayer) TutorialDone();
+	}
+
+	/// <summary>The CDN stand-in of this device serves the channel's remote config: these lines.</summary>
+	protected void WriteRemoteConfig(params string[] lines) {
+		string cfg = Path.Combine(m_device, "servers", "cdn", GameChannelMgr.SharedInstance.RemoteConfigPath);
+		Directory.CreateDirectory(Path.GetDirectoryName(cfg));
+		File.WriteAllText(cfg, "m_announceText:{\"PRC\":\"\"}\r\n" + string.Join("\r\n", lines));
+	}
+
+	/// <summary>The game fetches the remote config that the CDN serves.</summary>
+	protected void ServeRemoteConfig(params string[] lines) {
+		WriteRemoteConfig(lines);
+		Proxy<RemoteConfigProxy>("proxy_remote_config").Fetch();
+		Player.Step();
 	}
 
 	/// <summary>A returning player: the first tutorial was finished in an earlier session.</summary>
@@ -75,5 +113,6 @@ public abstract class GameTest : IDisposable
 		Game.DestroyGame();
 		Player.Reset(m_dataPath);
 		Directory.Delete(m_dataPath, true);
+		foreach (string other in m_otherDevices) if (Directory.Exists(other)) Directory.Delete(other, true);
 	}
 }

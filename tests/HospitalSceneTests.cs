@@ -149,10 +149,7 @@ public class HospitalSceneTests : GameTest
 		Assert.Null(OnMap("DogSpy"));
 		Assert.Null(OnMap("NewYearMonkeyKing"));
 
-		string cfg = Path.Combine(Application.persistentDataPath, "servers", "cdn", GameChannelMgr.SharedInstance.RemoteConfigPath);
-		Directory.CreateDirectory(Path.GetDirectoryName(cfg));
-		File.WriteAllText(cfg, "m_announceText:{\"PRC\":\"\"}\r\nm_remoteSwitcher:{\"MidAutumnFestival\":true,\"ChristmasStocking\":true}");
-		Proxy<RemoteConfigProxy>("proxy_remote_config").Fetch();               // the festivals are on
+		ServeRemoteConfig("m_remoteSwitcher:{\"MidAutumnFestival\":true,\"ChristmasStocking\":true}");     // the festivals are on
 		Profile.m_changeAppeaTime = Profile.m_christmasSockAppearTime = 0;
 		Player.Run(10f);
 		UICamera.Tap(OnMap("MidAutumnBitch"));

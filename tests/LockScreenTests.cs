@@ -11,15 +11,11 @@ using Xunit;
 /// </summary>
 public class LockScreenTests : GameTest
 {
-	string m_otherDevice;
-
 	ProfileVO Profile { get { return Proxy<ProfileProxy>("proxy_profile").PROFILE_VO; } }
 
 	/// <summary>The CDN stand-in serves these remote config lines; the game fetches them at its next start.</summary>
 	void ServeAndRestart(params string[] lines) {
-		string cfg = Path.Combine(m_dataPath, "servers", "cdn", GameChannelMgr.SharedInstance.RemoteConfigPath);
-		Directory.CreateDirectory(Path.GetDirectoryName(cfg));
-		File.WriteAllText(cfg, "m_announceText:{\"PRC\":\"\"}\r\n" + string.Join("\r\n", lines));
+		WriteRemoteConfig(lines);
 		Quit();
 		Start();
 	}
@@ -34,11 +30,6 @@ public class LockScreenTests : GameTest
 		Ui("SaverTransferUI/Panel/Download/inputCode").GetComponent<UIInput>().Type(code);
 		Tap("SaverTransferUI/Panel/Download/btnDownloadSaver");
 		Player.Run(1f);
-	}
-
-	public override void Dispose() {
-		base.Dispose();
-		if (m_otherDevice != null && Directory.Exists(m_otherDevice)) Directory.Delete(m_otherDevice, true);
 	}
 
 	[Fact]
@@ -66,15 +57,7 @@ public class LockScreenTests : GameTest
 		Assert.Equal(code, Text("LockedGameUI/Panel/txtCode"));      // the next start opens on the locked screen
 		Assert.Equal(2, Seen("11-50").Count);
 
-		m_otherDevice = Path.Combine(Path.GetTempPath(), "hospital-tests", Guid.NewGuid().ToString("N"));
-		Quit();
-		foreach (string file in Directory.GetFiles(Path.Combine(m_dataPath, "servers"), "*", SearchOption.AllDirectories)) {
-			string to = file.Replace(m_dataPath, m_otherDevice);
-			Directory.CreateDirectory(Path.GetDirectoryName(to));
-			File.Copy(file, to);
-		}
-		Game = Host.GameScene.Start(m_otherDevice);
-		Player.Run(0.5f);
+		StartOtherDevice();
 		Assert.NotEqual(coins, Profile.m_coin);
 		DownloadByCode(code);
 

@@ -18,15 +18,6 @@ public class OfferScreenTests : GameTest
 		Player.Step();
 	}
 
-	/// <summary>The channel's remote config (its lines) is on the CDN and fetched.</summary>
-	void RemoteConfig(string lines) {
-		string cfg = Path.Combine(m_dataPath, "servers", "cdn", GameChannelMgr.SharedInstance.RemoteConfigPath);
-		Directory.CreateDirectory(Path.GetDirectoryName(cfg));
-		File.WriteAllText(cfg, "m_announceText:{\"PRC\":\"\"}\r\n" + lines);
-		Proxy<RemoteConfigProxy>("proxy_remote_config").Fetch();
-		Player.Step();
-	}
-
 	/// <summary>The reward box closed, once it can be.</summary>
 	static void CloseReward() {
 		Player.Run(1f);
@@ -80,7 +71,7 @@ public class OfferScreenTests : GameTest
 	public void TheOfferAfterBuildingARoomGoesToBilling() {
 		TutorialDone();
 		Watch("11-45");
-		RemoteConfig("m_remoteText:{\"PopIapWindowID\":\"1\"}");     // the offer follows Sickroom1
+		ServeRemoteConfig("m_remoteText:{\"PopIapWindowID\":\"1\"}");     // the offer follows Sickroom1
 		SickroomProxy rooms = Proxy<SickroomProxy>("proxy_sickroom");
 		rooms.ChangeSickroomStatus("Sickroom1", SickroomStatusVO.UNLOCK);
 		Proxy<ProfileProxy>("proxy_profile").UpdateCoin(rooms.GetSickroomById("Sickroom1").m_buildingCoin * 2);
@@ -179,7 +170,7 @@ public class OfferScreenTests : GameTest
 	public void TheBillboardShowsTheAnnouncementAndMarksItRead() {
 		TutorialDone();
 		float gem = Profile.m_gem;
-		RemoteConfig("m_announceNum:1\r\nm_announceText:{\"PRC\":\"Clinic opens late today\"}\r\nm_announceReward:[{\"m_rewardType\":3,\"m_count\":5}]");
+		ServeRemoteConfig("m_announceNum:1\r\nm_announceText:{\"PRC\":\"Clinic opens late today\"}\r\nm_announceReward:[{\"m_rewardType\":3,\"m_count\":5}]");
 		Player.Run(1.5f);                                       // a new one pops up
 		Assert.Equal("Clinic opens late today", Text("BillboardUI/Panel/txtText"));
 		Assert.NotNull(Ui("HudUI/HospitalHudUI/btnGroup/btnBillboard"));

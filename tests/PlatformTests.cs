@@ -80,11 +80,7 @@ public class PlatformTests : GameTest
 			Assert.Single(Seen("11-17"));
 			TapBox("btnCancel");
 
-			string cfg = Path.Combine(m_dataPath, "servers", "cdn", GameChannelMgr.SharedInstance.RemoteConfigPath);
-			Directory.CreateDirectory(Path.GetDirectoryName(cfg));
-			File.WriteAllText(cfg, "m_announceText:{\"PRC\":\"\"}\r\nm_adWeightCfg:{\"Video\":[{\"UnityAds\":5},{\"Chartboost\":10}],\"Interstitial\":[]}\r\nm_remoteParam1:{\"AdCoolDownTimeSickroom\":0}");
-			Proxy<RemoteConfigProxy>("proxy_remote_config").Fetch();
-			Player.Step();
+			ServeRemoteConfig("m_adWeightCfg:{\"Video\":[{\"UnityAds\":5},{\"Chartboost\":10}],\"Interstitial\":[]}", "m_remoteParam1:{\"AdCoolDownTimeSickroom\":0}");
 			Advertisement.Fill();
 			Chartboost.Fill();
 			float rest = rooms.GetTheoryWorkingTime(ROOM) - rooms.GetSickroomStatusById(ROOM).m_processTime;

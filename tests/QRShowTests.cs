@@ -10,15 +10,12 @@ using Xunit;
 /// </summary>
 public class QRShowTests : GameTest
 {
-	readonly string m_friendPath = Path.Combine(Path.GetTempPath(), "hospital-tests", Guid.NewGuid().ToString("N"));
-
 	ProfileVO Profile { get { return Proxy<ProfileProxy>("proxy_profile").PROFILE_VO; } }
 	DoctorProxy Doctors { get { return Proxy<DoctorProxy>("proxy_doctor"); } }
 
 	public override void Dispose() {
 		WebCamTexture.ShowToCamera(new Color32[640 * 480], 640, 480);
 		base.Dispose();
-		if (Directory.Exists(m_friendPath)) Directory.Delete(m_friendPath, true);
 	}
 
 	/// <summary>The game stops and starts again on the same data folder (a returning player).</summary>
@@ -26,25 +23,6 @@ public class QRShowTests : GameTest
 		Quit();
 		Game.DestroyGame();
 		Start();
-	}
-
-	/// <summary>This device stops; a friend's device, a returning player, starts on its own data folder with the same servers.</summary>
-	void FriendDevice() {
-		Quit();
-		Game.DestroyGame();
-		string servers = Path.Combine(m_dataPath, "servers");
-		foreach (string file in Directory.GetFiles(servers, "*", SearchOption.AllDirectories)) {
-			string copy = Path.Combine(m_friendPath, "servers", Path.GetRelativePath(servers, file));
-			Directory.CreateDirectory(Path.GetDirectoryName(copy));
-			File.Copy(file, copy);
-		}
-		Game = Host.GameScene.Start(m_friendPath);
-		Player.Run(0.5f);
-		Profile.m_tutorialSetFinish[1] = 100;
-		Quit();
-		Game.DestroyGame();
-		Game = Host.GameScene.Start(m_friendPath);
-		Player.Run(0.5f);
 	}
 
 	[Fact]
@@ -58,7 +36,7 @@ public class QRShowTests : GameTest
 		Assert.Null(Ui("QRShow/Panel/storyUI"));
 		Color32[] qr = ((Texture2D)Ui("QRShow/Panel/QRCode").GetComponent<UITexture>().mainTexture).GetPixels32();
 
-		FriendDevice();
+		StartOtherDevice(returningPlayer: true);
 		Proxy<ProfileProxy>("proxy_profile").AddGem(60);        // room for a friend's doctor: a slot bought
 		Game.SendNotification("09-07");
 		TapBox();

@@ -13,7 +13,6 @@ using Xunit;
 public class SaveTests : GameTest
 {
 	readonly List<string> m_log = new List<string>();
-	readonly List<string> m_otherDevices = new List<string>();
 
 	public SaveTests() {
 		Watch("01-07", "01-08", "01-14", "01-16", "11-17", "11-31", "11-45", "11-50", "11-70", "17-01", "20-02", "20-04", "20-05");
@@ -22,35 +21,9 @@ public class SaveTests : GameTest
 
 	void onLog(string condition, string stackTrace, LogType type) { m_log.Add(condition); }
 
-	/// <summary>
-	/// Another device, on the same servers: this device stops, the other one starts on its own data folder; the CDN
-	/// serves it remoteConfig (lines of the channel's RemoteConfig file) if given.
-	/// </summary>
-	void StartOtherDevice(string remoteConfig = null) {
-		string other = Path.Combine(Path.GetTempPath(), "hospital-tests", Guid.NewGuid().ToString("N"));
-		m_otherDevices.Add(other);
-		Quit();
-		Game.DestroyGame();
-		CopyFolder(Path.Combine(Application.persistentDataPath, "servers"), Path.Combine(other, "servers"));
-		if (remoteConfig != null) {
-			string cfg = Path.Combine(other, "servers", "cdn", GameChannelMgr.SharedInstance.RemoteConfigPath);
-			Directory.CreateDirectory(Path.GetDirectoryName(cfg));
-			File.WriteAllText(cfg, remoteConfig);
-		}
-		Game = Host.GameScene.Start(other);
-		Player.Run(0.5f);
-	}
-
-	static void CopyFolder(string from, string to) {
-		foreach (string dir in Directory.GetDirectories(from, "*", SearchOption.AllDirectories)) Directory.CreateDirectory(dir.Replace(from, to));
-		Directory.CreateDirectory(to);
-		foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories)) File.Copy(file, file.Replace(from, to));
-	}
-
 	public override void Dispose() {
 		Application.logMessageReceived -= onLog;
 		base.Dispose();
-		foreach (string other in m_otherDevices) if (Directory.Exists(other)) Directory.Delete(other, true);
 	}
 
 	static string Text(INotification box) { return ((MsgBoxInfo)box.Body).m_info; }
@@ -84,7 +57,7 @@ public class SaveTests : GameTest
 		Assert.Equal(2, Seen("11-50").Count);       // after the upload, then at the start
 
 		// the save's version (this build's) is below the code's default minimum: the operator lowers it
-		StartOtherDevice("m_announceText:{\"PRC\":\"\"}\r\nm_remoteText:{\"MinSaverTransferVersion\":\"" + Application.version + "\"}");
+		StartOtherDevice("m_remoteText:{\"MinSaverTransferVersion\":\"" + Application.version + "\"}");
 		Assert.NotEqual(coins, Proxy<ProfileProxy>("proxy_profile").PROFILE_VO.m_coin);
 		m_seen.Clear();
 		Game.SendNotification("20-03", null, code);     // DownloadSaverCmd, as SaverTransferMediator sends it

@@ -10,13 +10,10 @@ public class StoryScreenTests : GameTest
 	ProfileVO Profile { get { return Proxy<ProfileProxy>("proxy_profile").PROFILE_VO; } }
 	TimelineProxy Timeline { get { return Proxy<TimelineProxy>("proxy_timeline"); } }
 
-	string m_otherDevice;
-
 	public override void Dispose() {
 		WebCamTexture.ShowToCamera(new Color32[640 * 480], 640, 480);
 		Screen.orientation = ScreenOrientation.LandscapeLeft;
 		base.Dispose();
-		if (m_otherDevice != null) System.IO.Directory.Delete(m_otherDevice, true);
 	}
 
 	const string ITEM = "AchievementUI/Panel/AchievementContainer/AchievementItem1/";     // "Unlock 1 sickroom."
@@ -88,20 +85,6 @@ public class StoryScreenTests : GameTest
 		return (Texture2D)Ui("QRShow/Panel/QRCode").GetComponent<UITexture>().mainTexture;
 	}
 
-	/// <summary>This device stops; another one, with a returning player, starts on its own data folder.</summary>
-	void OtherDevice() {
-		string other = m_otherDevice = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "hospital-tests", System.Guid.NewGuid().ToString("N"));
-		Quit();
-		Game.DestroyGame();
-		Game = Host.GameScene.Start(other);
-		Player.Run(0.5f);
-		Profile.m_tutorialSetFinish[1] = 100;
-		Quit();
-		Game.DestroyGame();
-		Game = Host.GameScene.Start(other);
-		Player.Run(0.5f);
-	}
-
 	/// <summary>The timeline's scan: the camera sees that picture until the scanner reads it.</summary>
 	void Scan(Texture2D picture) {
 		WebCamTexture.ShowToCamera(picture.GetPixels32(), picture.width, picture.height);
@@ -120,7 +103,7 @@ public class StoryScreenTests : GameTest
 	public void AStoryNodesQRScannedOnAnotherDeviceUnlocksItThere() {
 		TutorialDone();
 		Texture2D qr = ShownQR();
-		OtherDevice();
+		StartOtherDevice(returningPlayer: true);
 		Assert.False(Timeline.HasStoryUnlocked("StoryItem1"));
 		Scan(qr);
 		Assert.True(Timeline.HasStoryUnlocked("StoryItem1"));
