@@ -1,0 +1,66 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// A pill patient comes to the drug shop's spot, the player taps her on the map and gives her pills in the pill box.
+/// </summary>
+public class PillPatientTests : GameTest
+{
+	PillProxy Pills { get { return Proxy<PillProxy>("proxy_pill"); } }
+
+	/// <summary>A returning player with a white pill and two sunny pills; a pill patient comes (05-11, as the hospital's
+	/// tick sends it) to the drug shop's spot (a type-32 map item, which this map lacks) and the player taps her.</summary>
+	string TapPillPatient() {
+		TutorialDone();
+		Pills.AddPillCount(Pills.GetPillVO("pill1"), 1);
+		Pills.AddPillCount(Pills.GetPillVO("pill3"), 2);
+		Pills.AddSpot(new WaittingArea(10, 10, 0f));
+		Game.SendNotification("05-11");
+		Player.Step();
+		StaticMapItem patient = Object.FindObjectsOfType<StaticMapItemGroup>().Single(s => Pills.GetPatientIDBySMI(s) != "");
+		string id = Pills.GetPatientIDBySMI(patient);
+		Assert.Equal("Patient2", id);                                            // seeded: severity 32 of depression
+		UICamera.Tap(patient.gameObject);
+		Player.Step();
+		return id;
+	}
+
+	[Fact]
+	public void APillPatientIsCuredWithPillsAndHerGiftIsGiven() {
+		string id = TapPillPatient();
+		Watch("07-02");
+		Assert.Equal(32, Pills.GetPillPatientStatue(id).severity);
+		Tap("PillBoxUI/PillPatient/ScrollView1/Item1");                          // a sunny pill: 20 against depression
+		Assert.Equal("+20", Text("PillBoxUI/PillPatient/healNumber"));
+		Assert.Equal(1, Pills.GetPillCount("pill3"));
+		Tap("PillBoxUI/PillPatient/ScrollView1/Item1");
+		Assert.Equal(0, Pills.GetPillCount("pill3"));
+		Player.Run(0.1f);
+		Assert.Null(Pills.GetPillPatientStatue(id));                             // cured: gone from the map and the save
+		Assert.DoesNotContain(Object.FindObjectsOfType<StaticMapItemGroup>(), s => Pills.GetPatientIDBySMI(s) != "");
+		Tap("PillBoxUI/PillPatient/Gift");
+		Assert.Null(Ui("PillBoxUI"));
+		Tap("EastMissionStateUI/missionGift/Gift2/btnBox");
+		Player.Run(1f);
+		Tap("EastMissionStateUI/missionGift/btnOk");
+		Assert.Single((RewardVO[])Seen("07-02").Single().Body);
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void AWeakPillLeavesThePatientSickAndNoGiftComes() {
+		string id = TapPillPatient();
+		Watch("32-15");
+		Tap("PillBoxUI/PillPatient/ScrollView1/Item0");                          // a white pill: 5 against depression
+		Assert.Equal(27, Pills.GetPillPatientStatue(id).severity);
+		Assert.Equal(0, Pills.GetPillCount("pill1"));
+		Assert.Null(Ui("PillBoxUI/PillPatient/Gift"));                           // hidden: no gift yet
+		Input.PressKey(KeyCode.Escape);
+		Player.Step();
+		Assert.Null(Ui("PillBoxUI"));
+		Assert.Empty(Seen("32-15"));
+		Assert.NotNull(Pills.GetPillPatientStatue(id));
+		Assert.Empty(Errors);
+	}
+}
