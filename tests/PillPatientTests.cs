@@ -63,4 +63,25 @@ public class PillPatientTests : GameTest
 		Assert.NotNull(Pills.GetPillPatientStatue(id));
 		Assert.Empty(Errors);
 	}
+
+	static void TapMap(string name) { UICamera.Tap(GameObject.Find("HospitalScene/Map/MapRegion-0/_items/" + name)); Player.Run(0.3f); }
+
+	[Fact]
+	public void TheScannerRefusesAScanWhenResearchPointsAreShort() {
+		TutorialDone();
+		ProfileVO profile = Proxy<ProfileProxy>("proxy_profile").PROFILE_VO;
+		profile.m_researchPoint = 14;                                           // the first scan costs 15
+		Watch("07-01");
+		TapMap("Scanner");
+		Assert.Equal(string.Format(Localization.Get("text_93"), GameDefines.BUTTER_NAME), Text("ScanerUI/Panel/labelNoEnoughButter"));
+		Assert.Equal("14 / 15", Text("ScanerUI/Panel/txtProgressScan"));
+		Assert.False(Ui("ScanerUI/Panel/btnScan").GetComponent<UIButton>().isEnabled);
+		Tap("ScanerUI/Panel/btnScan");
+		Player.Run(0.5f);
+		Assert.Empty(Seen("07-01"));
+		Assert.Equal(SickroomStatusVO.DONT_UNLOCK, Proxy<SickroomProxy>("proxy_sickroom").GetSickroomStatusById("Sickroom1").m_status);
+		Assert.Equal(14, profile.m_researchPoint);
+		Assert.True(Ui("ScanerUI").activeInHierarchy);
+		Assert.Empty(Errors);
+	}
 }
