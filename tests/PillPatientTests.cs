@@ -3,7 +3,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// A pill patient comes to the drug shop's spot, the player taps her on the map and gives her pills in the pill box.
+/// The rest of the sickroom and pill jobs: a pill patient cured in the pill box, the scanner refusing a scan, the
+/// sickroom options upgrading a room.
 /// </summary>
 public class PillPatientTests : GameTest
 {
@@ -82,6 +83,25 @@ public class PillPatientTests : GameTest
 		Assert.Equal(SickroomStatusVO.DONT_UNLOCK, Proxy<SickroomProxy>("proxy_sickroom").GetSickroomStatusById("Sickroom1").m_status);
 		Assert.Equal(14, profile.m_researchPoint);
 		Assert.True(Ui("ScanerUI").activeInHierarchy);
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void TheSickroomOptionsUpgradeTheRoomAfterTheConfirm() {
+		TutorialDone();
+		SickroomProxy rooms = Proxy<SickroomProxy>("proxy_sickroom");
+		rooms.ChangeSickroomStatus("Sickroom1", SickroomStatusVO.WORKING);
+		UICamera.Tap(Object.FindObjectsOfType<StaticMapItem>().First(s => s.gameObject.name.StartsWith("SickroomCenter")).gameObject);
+		Player.Run(0.3f);
+		Tap("OperateSickroomUI/Panel/btnSickroomOption");
+		Price cost = rooms.GetLevelUpCost("Sickroom1");
+		Assert.Equal(System.Math.Round(cost._value).ToString(), Text("SickroomOptionUI/Panel/txtLevelCost"));
+		double coins = Proxy<ProfileProxy>("proxy_profile").PROFILE_VO.m_coin;
+		Tap("SickroomOptionUI/Panel/btnLevelUp");
+		TapBox();
+		Player.Step();
+		Assert.Equal(SickroomStatusVO.UPGRADING, rooms.GetSickroomStatusById("Sickroom1").m_status);
+		Assert.Equal(coins - cost._value, Proxy<ProfileProxy>("proxy_profile").PROFILE_VO.m_coin);
 		Assert.Empty(Errors);
 	}
 }
