@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 /// <summary>
 /// 医院装修（存档数据）：地砖、道路、草坪、大门、摆件与背景音乐
@@ -80,21 +81,11 @@ public class BuildVO
     public void refreshRedPointNum()
     {
         HospitalProxy hospitalProxy = HOSPITAL_PROXY;
-        newcorridor = 0;
-        foreach (ReplaceableGarnishVO vo in hospitalProxy.AvailableCorridor)
-            if (isNew(vo.m_id, vo.m_unlockLevel)) newcorridor++;
-        newroad = 0;
-        foreach (ReplaceableGarnishVO vo in hospitalProxy.AvailableRoad)
-            if (isNew(vo.m_id, vo.m_unlockLevel)) newroad++;
-        newlawn = 0;
-        foreach (ReplaceableGarnishVO vo in hospitalProxy.AvailableLawn)
-            if (isNew(vo.m_id, vo.m_unlockLevel)) newlawn++;
-        newgate = 0;
-        foreach (ItemGarnishVO vo in hospitalProxy.AvailableGate)
-            if (isNew(vo.m_id, vo.m_unlockLevel)) newgate++;
-        newitem = 0;
-        foreach (ItemGarnishVO vo in hospitalProxy.AvailableMapItem)
-            if (isNew(vo.m_id, vo.m_unlockLevel)) newitem++;
+        newcorridor = hospitalProxy.AvailableCorridor.Count(vo => isNew(vo.m_id, vo.m_unlockLevel));
+        newroad = hospitalProxy.AvailableRoad.Count(vo => isNew(vo.m_id, vo.m_unlockLevel));
+        newlawn = hospitalProxy.AvailableLawn.Count(vo => isNew(vo.m_id, vo.m_unlockLevel));
+        newgate = hospitalProxy.AvailableGate.Count(vo => isNew(vo.m_id, vo.m_unlockLevel));
+        newitem = hospitalProxy.AvailableMapItem.Count(vo => isNew(vo.m_id, vo.m_unlockLevel));
     }
 
     protected bool isNew(string id, int unlockLevel)

@@ -12,9 +12,7 @@ public class TweenPositionEx : UITweener
 
 	protected override void OnUpdate(float factor, bool isFinished)
 	{
-		transform.localPosition = factor < peakTime
-			? Vector3.Lerp(from, peak, factor / peakTime)
-			: Vector3.Lerp(peak, to, (factor - peakTime) / (1f - peakTime));
+		transform.localPosition = TweenScaleEx.Bounce(from, peak, to, peakTime, factor);
 	}
 
 	public static TweenPositionEx Begin(GameObject go, float duration, Vector3 peak, Vector3 to, float peakTime)

@@ -12,7 +12,13 @@ public class TweenScaleEx : UITweener
 
 	protected override void OnUpdate(float factor, bool isFinished)
 	{
-		transform.localScale = factor < peakTime
+		transform.localScale = Bounce(from, peak, to, peakTime, factor);
+	}
+
+	/// <summary>The value at factor: from to peak until peakTime, then peak to to.</summary>
+	public static Vector3 Bounce(Vector3 from, Vector3 peak, Vector3 to, float peakTime, float factor)
+	{
+		return factor < peakTime
 			? Vector3.Lerp(from, peak, factor / peakTime)
 			: Vector3.Lerp(peak, to, (factor - peakTime) / (1f - peakTime));
 	}
