@@ -92,7 +92,7 @@ namespace Host
 			ObjectActiveController oac = hospitalCamera.AddComponent<ObjectActiveController>();
 			oac.m_leftTop = leftTop.transform;
 			oac.m_rightBottom = rightBottom.transform;
-			eastworldCamera.AddComponent<Camera>(); eastworldCamera.AddComponent<UICamera>();
+			eastworldCamera.AddComponent<Camera>().enabled = false; eastworldCamera.AddComponent<UICamera>().enabled = false;     // on in East World
 			HospitalScene scene = hospital.AddComponent<HospitalScene>();
 			scene.m_camera = hc;
 			scene.m_map = map.AddComponent<TileMap>();

@@ -103,6 +103,15 @@ public class DecorationScreenTests : GameTest
 	}
 
 	[Fact]
+	public void BackClosesTheDecorationScreenAsItsCloseClipDoes() {
+		OpenDecoration();
+		Assert.True(Shown("BuildUncleUI/Main/MainUI"));
+		Host.Program.Do("back");
+		Assert.Null(Ui("BuildUncleUI"));                                        // hidden: nothing on it takes a tap
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
 	public void TheBuildUnclePaysForANewCorridorAndTheMapKeepsItAfterARestart() {
 		OpenDecoration();
 		Proxy<ProfileProxy>("proxy_profile").UpdateCoin(1000);

@@ -33,6 +33,9 @@ public class DoctorScreenTests : GameTest
 		Tap("OperateSickroomUI/Panel/btnDispatchDoctor");
 		Assert.True(Shown("DispatchDoctorUI/Panel"));
 		Tap("DispatchDoctorUI/Panel/Container/Item0");
+		Tap("DispatchDoctorUI/Panel/Container/Item0");                          // a second tap on the chosen card: his detail
+		Assert.True(Shown("DoctorDetailUI"));
+		Tap("DoctorDetailUI/Panel/btnReturn");
 		string id = Doctors.HIRED_DOCTORS[0];
 		Tap("DispatchDoctorUI/Panel/btnSelect");
 		Assert.Equal(id, Room.m_doctor);

@@ -18,11 +18,6 @@ public class EconomyTests : GameTest
 		profile.AddGem(gems);
 	}
 
-	public override void Dispose() {
-		Application.internetReachability = NetworkReachability.NotReachable;
-		base.Dispose();
-	}
-
 	[Fact]
 	public void RewardsGiveCoinsGemsButterAndADoctor() {
 		Watch("11-32");
@@ -186,6 +181,7 @@ public class EconomyTests : GameTest
 		string sku = iap.ITEM_LIST[0].m_sku;
 		float gem = Profile.m_gem;
 
+		Application.internetReachability = NetworkReachability.NotReachable;
 		Game.SendNotification("15-01", null, sku);          // offline: a message, no purchase
 		Assert.Single(Seen("11-17"));
 		Assert.Null(iap.CURSKU);

@@ -103,6 +103,17 @@ public abstract class GameTest : IDisposable
 
 	protected List<INotification> Seen(string name) { return m_seen.Where(n => n.Name == name).ToList(); }
 
+	/// <summary>A PNG file of that picture held before the device camera (host/'s camera), or put where the gallery's user
+	/// picks it (gallery).</summary>
+	protected void ShowPicture(Color32[] pixels, int width, int height, string to = "camera") {
+		BigGustave.PngBuilder png = BigGustave.PngBuilder.Create(width, height, true);
+		for (int i = 0; i < pixels.Length; i++)
+			png.SetPixel(new BigGustave.Pixel(pixels[i].r, pixels[i].g, pixels[i].b, pixels[i].a, false), i % width, height - 1 - i / width);
+		string file = Path.Combine(m_device, "picture.png");
+		File.WriteAllBytes(file, png.Save());
+		Host.Program.Do(to + " " + file);
+	}
+
 	void onLog(string condition, string stackTrace, LogType type) {
 		if (type == LogType.Error || type == LogType.Exception) Errors.Add(condition);
 	}
@@ -110,6 +121,8 @@ public abstract class GameTest : IDisposable
 	public virtual void Dispose() {
 		foreach (string name in m_watched) PureMVC.Core.View.Instance.RemoveObserver(name, this);
 		Application.logMessageReceived -= onLog;
+		WebCamTexture.ShowToCamera(new Color32[640 * 480], 640, 480);       // nothing before the camera, nothing to pick
+		AndroidCamera.Picked = null;
 		Game.DestroyGame();
 		Player.Reset(m_dataPath);
 		Directory.Delete(m_dataPath, true);

@@ -108,18 +108,17 @@ public class HospitalSceneTests : GameTest
 		GestureMgr gestures = GestureMgr.Instance;
 		Camera camera = Hospital.MAP_CAMERA;
 		Vector3 before = camera.transform.localPosition;
-		gestures.m_dragReco.Recognize(new DragGesture { DeltaMove = new Vector2(10f, 0f), StartTime = Time.time + 1f });
+		Host.Program.Do("drag 10 0");
 		Assert.Equal(before.x - 20f, camera.transform.localPosition.x, 3);      // a drag of 10 at scale 1 pans 20
-		for (int i = 0; i < 100; i++)                                           // a long swipe to the left
-			gestures.m_dragReco.Recognize(new DragGesture { DeltaMove = new Vector2(-40f, 0f), StartTime = Time.time + 1f });
+		for (int i = 0; i < 100; i++) Host.Program.Do("drag -40 0");           // a long swipe to the left
 		Vector3 edge = camera.transform.localPosition;
 		Assert.True(edge.x > Hospital.TILE_MAP.m_mapRegions[0].m_topVertex.x);
-		gestures.m_dragReco.Recognize(new DragGesture { DeltaMove = new Vector2(-40f, 0f), StartTime = Time.time + 1f });
+		Host.Program.Do("drag -40 0");
 		Assert.Equal(edge.x, camera.transform.localPosition.x, 1);              // held at the map's right corner
 
-		gestures.m_pinchReco.Recognize(new PinchGesture { Delta = -300f });    // fingers closing: zoom out by 1
+		Host.Program.Do("pinch -300");                                          // fingers closing: zoom out by 1
 		Assert.Equal(2f, camera.orthographicSize, 3);
-		gestures.m_pinchReco.Recognize(new PinchGesture { Delta = -30000f });
+		Host.Program.Do("pinch -30000");
 		HospitalScene scene = Game.m_hospitalScene.GetComponent<HospitalScene>();
 		Assert.Equal(scene.m_maxScale, camera.orthographicSize, 3);
 		gestures.m_tapReco.Recognize(new TapGesture());                         // a double tap zooms back in

@@ -93,7 +93,6 @@ public class OfferScreenTests : GameTest
 		PELTARO.IAPSDKInfo vivo = PELTARO.IAPManager.instance.GetSDKInfo(PELTARO.IAPSDKEnum.VivoIAPSDKInfo);
 		vivo.IsActive = true;                                   // a vivo build
 		try {
-			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			float gem = Profile.m_gem;
 			Tap("HudUI/btnShop");                               // (a restore check on opening)
 			Watch("11-45", "11-123");
@@ -109,7 +108,6 @@ public class OfferScreenTests : GameTest
 			Assert.Empty(Errors);
 		} finally {
 			vivo.IsActive = false;
-			Application.internetReachability = NetworkReachability.NotReachable;
 		}
 	}
 
@@ -191,13 +189,11 @@ public class OfferScreenTests : GameTest
 		TapMap("NewYearMonkeyKing");
 		Player.Run(2f);
 		double coin = Profile.m_coin;
-		SwipeRecognizer swipe = GestureMgr.Instance.m_swipeReco;
-		swipe.Recognize(new SwipeGesture { Direction = FingerGestures.SwipeDirection.Down });     // the blade missed the peach
+		Host.Program.Do("swipe down UI Root/Camera/CutPeachUI/Panel");            // the blade missed the peach
 		Player.Run(2.5f);
 		Assert.Equal("Ready1", Ui("CutPeachUI/Panel/PeachAnimation").GetComponent<Animator>().CurrentState);
 		for (int cut = 0; cut < 2; cut++) {
-			UICamera.DragOver(Ui("CutPeachUI/Panel/peach_notCut"));
-			swipe.Recognize(new SwipeGesture { Direction = FingerGestures.SwipeDirection.Down });
+			Host.Program.Do("swipe down UI Root/Camera/CutPeachUI/Panel/peach_notCut");
 			Player.Run(2.5f);
 		}
 		Assert.Equal("CutPeach", Seen("07-02").Single().Type);

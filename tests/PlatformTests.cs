@@ -74,29 +74,25 @@ public class PlatformTests : GameTest
 		rooms.ChangeSickroomStatus(ROOM, SickroomStatusVO.WORKING);
 		DoctorProxy doctors = Proxy<DoctorProxy>("proxy_doctor");
 		Game.SendNotification("09-05", doctors.GetDoctorById(doctors.HIRED_DOCTORS[0]), ROOM);
-		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-		try {
-			Game.SendNotification("06-04", null, ROOM);          // no network fills: the gem offer
-			Assert.Single(Seen("11-17"));
-			TapBox("btnCancel");
+		Game.SendNotification("06-04", null, ROOM);          // no network fills: the gem offer
+		Assert.Single(Seen("11-17"));
+		TapBox("btnCancel");
 
-			ServeRemoteConfig("m_adWeightCfg:{\"Video\":[{\"UnityAds\":5},{\"Chartboost\":10}],\"Interstitial\":[]}", "m_remoteParam1:{\"AdCoolDownTimeSickroom\":0}");
-			Advertisement.Fill();
-			Chartboost.Fill();
-			float rest = rooms.GetTheoryWorkingTime(ROOM) - rooms.GetSickroomStatusById(ROOM).m_processTime;
-			Game.SendNotification("06-04", null, ROOM);
-			Assert.Equal("Chartboost", Seen("17-01").Select(n => (EventsInfo)n.Body).Last(e => e.m_action == "VideoAdStart").m_label);
-			Assert.Empty(Seen("06-11"));                         // the video plays
-			Player.Run(AdVideo.LENGTH + 0.5f);
-			Assert.Equal(Mathf.Min(rest + 148f, 7200f), (float)Assert.Single(Seen("06-11")).Body, 1);
+		ServeRemoteConfig("m_adWeightCfg:{\"Video\":[{\"UnityAds\":5},{\"Chartboost\":10}],\"Interstitial\":[]}", "m_remoteParam1:{\"AdCoolDownTimeSickroom\":0}");
+		Advertisement.Fill();
+		Chartboost.Fill();
+		float rest = rooms.GetTheoryWorkingTime(ROOM) - rooms.GetSickroomStatusById(ROOM).m_processTime;
+		Game.SendNotification("06-04", null, ROOM);
+		Assert.Equal("Chartboost", Seen("17-01").Select(n => (EventsInfo)n.Body).Last(e => e.m_action == "VideoAdStart").m_label);
+		Assert.Empty(Seen("06-11"));                         // the video plays
+		Player.Run(AdVideo.LENGTH + 0.5f);
+		Assert.Equal(Mathf.Min(rest + 148f, 7200f), (float)Assert.Single(Seen("06-11")).Body, 1);
 
-			Game.SendNotification("06-04", null, ROOM);          // the next network in weight order
-			Assert.Equal("UnityAds", Seen("17-01").Select(n => (EventsInfo)n.Body).Last(e => e.m_action == "VideoAdStart").m_label);
-			Player.Run(AdVideo.LENGTH + 0.5f);
-			Assert.Equal(2, Seen("06-11").Count);
-			Assert.Single(Seen("11-17"));
-		}
-		finally { Application.internetReachability = NetworkReachability.NotReachable; }
+		Game.SendNotification("06-04", null, ROOM);          // the next network in weight order
+		Assert.Equal("UnityAds", Seen("17-01").Select(n => (EventsInfo)n.Body).Last(e => e.m_action == "VideoAdStart").m_label);
+		Player.Run(AdVideo.LENGTH + 0.5f);
+		Assert.Equal(2, Seen("06-11").Count);
+		Assert.Single(Seen("11-17"));
 		Assert.Empty(Errors);
 	}
 }

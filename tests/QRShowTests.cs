@@ -13,11 +13,6 @@ public class QRShowTests : GameTest
 	ProfileVO Profile { get { return Proxy<ProfileProxy>("proxy_profile").PROFILE_VO; } }
 	DoctorProxy Doctors { get { return Proxy<DoctorProxy>("proxy_doctor"); } }
 
-	public override void Dispose() {
-		WebCamTexture.ShowToCamera(new Color32[640 * 480], 640, 480);
-		base.Dispose();
-	}
-
 	/// <summary>The game stops and starts again on the same data folder (a returning player).</summary>
 	void Restart() {
 		Quit();
@@ -40,12 +35,11 @@ public class QRShowTests : GameTest
 		Proxy<ProfileProxy>("proxy_profile").AddGem(60);        // room for a friend's doctor: a slot bought
 		Game.SendNotification("09-07");
 		TapBox();
-		WebCamTexture.ShowToCamera(qr, 256, 256);
+		ShowPicture(qr, 256, 256);
 		Proxy<TimelineProxy>("proxy_timeline").UnlockTimeline();
 		Tap("HudUI/btnMenu");
 		Tap("GameMenu/menuGrid/btnTimeline");
 		Tap("TimelineUI/Panel/btnScanQR");
-		TapBox();                                                // offline: the device's own clock
 		Player.Step();
 		for (int i = 0; i < 100 && Ui("QRScan/Panel") != null; i++) { System.Threading.Thread.Sleep(20); Player.Run(0.5f); }
 		Player.Run(2f);
@@ -64,7 +58,6 @@ public class QRShowTests : GameTest
 		Tap("GameMenu/menuGrid/btnTimeline");
 		Tap("TimelineUI/Panel/Container/TimelineItem0/nodeStory0");
 		Tap("StoryNodeDetailUI/Panel/btnShowQR");
-		TapBox();
 		Player.Step();
 		Assert.Null(Ui("StoryNodeDetailUI/Panel/btnShowQR"));    // hidden behind the QR
 		Tap("QRShow/Panel/btnOk");                               // share: a shot of the screen

@@ -237,14 +237,10 @@ public class SaveTests : GameTest
 		Game.SendNotification("09-23", BillboardType.SodaWorld);      // GooglePlay: AllowSodaWorldAD is off
 		Assert.Empty(Seen("11-17"));
 
-		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-		try {
-			Game.SendNotification("09-23", BillboardType.MovieAD);
-			Assert.Single(Seen("11-17"));
-			TapBox();
-			Player.Run(1f);
-		}
-		finally { Application.internetReachability = NetworkReachability.NotReachable; }
+		Game.SendNotification("09-23", BillboardType.MovieAD);
+		Assert.Single(Seen("11-17"));
+		TapBox();
+		Player.Run(1f);
 
 		Assert.Equal(Localization.Get("text_628"), Text(Seen("11-17").Last()));
 		Assert.Equal(gems, profile.PROFILE_VO.m_gem);

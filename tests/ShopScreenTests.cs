@@ -9,16 +9,10 @@ public class ShopScreenTests : GameTest
 {
 	ProfileVO Profile { get { return Proxy<ProfileProxy>("proxy_profile").PROFILE_VO; } }
 
-	public override void Dispose() {
-		Application.internetReachability = NetworkReachability.NotReachable;
-		base.Dispose();
-	}
-
 	[Fact]
 	public void TheShopListsItemsAndABuyStaysUnpaid() {
 		TutorialDone();
 		Watch("15-01", "11-45", "07-02");
-		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		IAPProxy iap = Proxy<IAPProxy>("proxy_iap");
 		float gem = Profile.m_gem;
 		Tap("HudUI/btnShop");

@@ -11,7 +11,6 @@ public class StoryScreenTests : GameTest
 	TimelineProxy Timeline { get { return Proxy<TimelineProxy>("proxy_timeline"); } }
 
 	public override void Dispose() {
-		WebCamTexture.ShowToCamera(new Color32[640 * 480], 640, 480);
 		Screen.orientation = ScreenOrientation.LandscapeLeft;
 		base.Dispose();
 	}
@@ -79,22 +78,22 @@ public class StoryScreenTests : GameTest
 		OpenTimeline();
 		Tap(TL + "nodeStory0");
 		Tap("StoryNodeDetailUI/Panel/btnShowQR");
-		TapBox();                                                // offline: the device's own clock
 		Player.Step();
 		Assert.Equal("A Letter Home", Text("QRShow/Panel/storyUI/txtNodeName"));
 		return (Texture2D)Ui("QRShow/Panel/QRCode").GetComponent<UITexture>().mainTexture;
 	}
 
-	/// <summary>The timeline's scan: the camera sees that picture until the scanner reads it.</summary>
-	void Scan(Texture2D picture) {
-		WebCamTexture.ShowToCamera(picture.GetPixels32(), picture.width, picture.height);
+	/// <summary>The timeline's scan: the camera sees that picture until the scanner reads it, or the player picks it
+	/// from the gallery.</summary>
+	void Scan(Texture2D picture, bool fromGallery = false) {
+		ShowPicture(picture.GetPixels32(), picture.width, picture.height, fromGallery ? "gallery" : "camera");
 		Timeline.UnlockTimeline();
 		OpenTimeline();
 		Tap("TimelineUI/Panel/btnScanQR");
-		TapBox();
 		Player.Step();
 		Assert.NotNull(Ui("QRScan/Panel/CameraTex"));
 		Watch("11-43");
+		if (fromGallery) Tap("QRScan/Panel/btnImage");
 		for (int i = 0; i < 100 && Seen("11-43").Count == 0; i++) { System.Threading.Thread.Sleep(20); Player.Run(0.5f); }
 		Assert.Single(Seen("11-43"));                            // the scanner read a code and closed
 	}
@@ -115,7 +114,7 @@ public class StoryScreenTests : GameTest
 	public void APictureThatIsNoQROfThisGameIsRefused() {
 		TutorialDone();
 		Watch("18-06");
-		Scan(Antares.QRCode.QRCodeProcessor.Encode("https://example.com/hello", 256, 256, Antares.QRCode.ErrorCorrectionLevel.L, "ISO-8859-1"));
+		Scan(Antares.QRCode.QRCodeProcessor.Encode("https://example.com/hello", 256, 256, Antares.QRCode.ErrorCorrectionLevel.L, "ISO-8859-1"), true);
 		Player.Run(1f);
 		Assert.Empty(Seen("18-06"));
 		Assert.Equal("This QR code is not valid.", Text("MessageBoxUI/txtInfo"));   // the redeem server knows no such code
@@ -125,23 +124,24 @@ public class StoryScreenTests : GameTest
 	}
 
 	[Fact]
-	public void AHandbillSharedToMomentsPutsUpAPoster() {
+	public void AHandbillSharedFromTheSickroomPutsUpAPoster() {
 		TutorialDone();
-		LocalizeMgr.SharedInstance.ChangeLanguage("PRC");        // a player in China: WeChat, QQ, Weibo
 		Watch("23-02", "11-71");
-		SickVO sick = Proxy<SickProxy>("proxy_sick").GetSickById("Sick1");
-		Game.SendNotification("23-01", sick);                    // the sickroom bar's share button
+		Proxy<SickroomProxy>("proxy_sickroom").ChangeSickroomStatus("Sickroom1", SickroomStatusVO.WORKING);
+		Host.Program.Do("tap HospitalScene/Map/MapRegion-0/_items/SickroomCenter");
+		Player.Run(0.3f);
 		Screen.orientation = ScreenOrientation.Portrait;         // the handbill is upright (held sideways, a warning shows)
-		Game.SendNotification("11-68");
+		Tap("OperateSickroomUI/Panel/btnSendAd");
 		Player.Step();
 		Assert.Null(Ui("ShareAdUI/Panel/Warning"));
 		Assert.Equal("Cat Flu", Text("ShareAdUI/Panel/BackGround/sickName"));
 		Tap("ShareAdUI/Panel/btnShare");
 		Player.Step();
 		Assert.True(System.IO.File.Exists(Application.temporaryCachePath + "/Screenshot.jpg"));
-		Assert.Equal("fr", Ui("ShareBarUI/Panel/Container/ShareIcon0").GetComponent<UISprite>().spriteName);
-		UICamera.Tap(Ui("ShareBarUI/Panel/Container/ShareIcon0"));   // WeChat Moments: the share is handed on
+		Assert.Equal("fb", Ui("ShareBarUI/Panel/Container/ShareIcon0").GetComponent<UISprite>().spriteName);
+		UICamera.Tap(Ui("ShareBarUI/Panel/Container/ShareIcon0"));   // Facebook: the share completes
 		Assert.Null(Ui("ShareBarUI/Panel"));
+		TapBox();                                                // "shared"
 		Player.Run(3f);                                          // the poster count rolls up
 		int poles = (int)Seen("23-02").Single().Body;
 		Assert.Equal(poles.ToString(), Text("ShowAdUI/Panel/board/txtNum"));

@@ -2,6 +2,7 @@
 // UIButton and UIEventTrigger, whose onClick delegates fire on a tap.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 [Serializable]
@@ -89,16 +90,26 @@ public class UIEventTrigger : MonoBehaviour
 	}
 }
 
-/// <summary>NGUI's event camera. Tap (not an NGUI API: the touch screen of host/ and tests) sends OnClick to an object,
-/// unless the UICamera above it is disabled (the game blocks input that way); while it does, a finger lies on the
-/// screen where the object is seen (by its UI camera, or else the main camera).</summary>
+/// <summary>NGUI's event camera. Tap (not an NGUI API: the touch screen of host/ and tests) sends OnClick to an object
+/// that a tap reaches; while it does, a finger lies on the screen where the object is seen.</summary>
 public class UICamera : MonoBehaviour
 {
+	/// <summary>Not NGUI's: the camera that sees the object, the UICamera above it, else the main camera's.</summary>
+	static UICamera Seeing(GameObject go) {
+		return go.GetComponentInParent<UICamera>() ?? FindObjectsOfType<UICamera>().FirstOrDefault(c => c.gameObject.tag == "MainCamera");
+	}
+
+	/// <summary>Not NGUI's: a tap reaches an active object unless the camera that sees it is off or blocks input (the
+	/// game blocks input by disabling its UICamera).</summary>
+	public static bool Reaches(GameObject go) {
+		if (go == null || !go.activeInHierarchy) return false;
+		UICamera cam = Seeing(go);
+		return cam == null || cam.enabled && cam.GetComponent<Camera>().enabled;
+	}
+
 	public static void Tap(GameObject go) {
-		if (go == null || !go.activeInHierarchy) return;
-		UICamera cam = go.GetComponentInParent<UICamera>();
-		if (cam != null && !cam.enabled) return;
-		Camera seen = cam != null ? cam.GetComponent<Camera>() : Camera.main;
+		if (!Reaches(go)) return;
+		Camera seen = Seeing(go)?.GetComponent<Camera>() ?? Camera.main;
 		Input.SetTouch(seen != null ? (Vector2)seen.WorldToScreenPoint(go.transform.position) : Vector2.zero);
 		try { go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver); }
 		finally { Input.SetTouch(null); }
@@ -106,9 +117,6 @@ public class UICamera : MonoBehaviour
 
 	/// <summary>A finger dragged across the object (not an NGUI API: the touch screen of host/ and tests).</summary>
 	public static void DragOver(GameObject go) {
-		if (go == null || !go.activeInHierarchy) return;
-		UICamera cam = go.GetComponentInParent<UICamera>();
-		if (cam != null && !cam.enabled) return;
-		go.SendMessage("OnDragOver", null, SendMessageOptions.DontRequireReceiver);
+		if (Reaches(go)) go.SendMessage("OnDragOver", null, SendMessageOptions.DontRequireReceiver);
 	}
 }

@@ -41,13 +41,24 @@ public class UILabel : UIWidget
 	public int fontSize { get; set; } = 16;
 }
 
-/// <summary>A switch: a tap flips its value (before the other scripts on its object hear the tap).</summary>
+/// <summary>A switch: a tap flips its value (before the other scripts on its object hear the tap). In a group (not 0)
+/// one active toggle is on: turning one on turns the others off, and a tap does not turn the one that is on off.</summary>
 public class UIToggle : MonoBehaviour
 {
-	public bool value { get; set; }
+	public int group;
+	bool mIsActive;
+
+	public bool value {
+		get { return mIsActive; }
+		set { if (group == 0 || value) Set(value, true); }
+	}
 
 	void OnClick() { if (enabled) value = !value; }
-	public void Set(bool state, bool notify) { value = state; }
+	public void Set(bool state, bool notify) {
+		if (state && group != 0)
+			foreach (UIToggle other in FindObjectsOfType<UIToggle>()) if (other != this && other.group == group) other.mIsActive = false;
+		mIsActive = state;
+	}
 }
 
 public static class NGUITools

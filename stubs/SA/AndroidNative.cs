@@ -1,6 +1,6 @@
 // Stand-in for Stan's Assets Android Native plugin (SA.Common.Pattern.Singleton, AndroidCamera, AndroidImagePickResult,
 // AndroidToast, AndroidNotificationManager): the calls are accepted and show nothing; there is no toast or notification
-// tray, and the gallery is empty (a picked image comes back as not picked).
+// tray, and the gallery's user picks the picture that host/ or a test put there (none: nothing is picked).
 using UnityEngine;
 
 namespace SA.Common.Pattern
@@ -23,17 +23,22 @@ namespace SA.Common.Pattern
 
 public class AndroidCamera : SA.Common.Pattern.Singleton<AndroidCamera>
 {
+	/// <summary>Not SA's: the picture the gallery's user picks.</summary>
+	public static Texture2D Picked;
 	public event System.Action<AndroidImagePickResult> OnImagePicked;
 	public void SaveImageToGallery(Texture2D image, string name) { }
+	/// <summary>Each pick loads the picture into a new texture.</summary>
 	public void GetImageFromGallery() {
-		if (OnImagePicked != null) OnImagePicked(new AndroidImagePickResult());
+		Texture2D image = Picked == null ? null : new Texture2D(Picked.width, Picked.height);
+		image?.SetPixels32(Picked.GetPixels32());
+		if (OnImagePicked != null) OnImagePicked(new AndroidImagePickResult { Image = image });
 	}
 }
 
 public class AndroidImagePickResult
 {
 	public bool IsSucceeded { get { return Image != null; } }
-	public Texture2D Image { get; private set; }
+	public Texture2D Image { get; internal set; }
 }
 
 public static class AndroidToast

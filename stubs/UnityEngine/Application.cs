@@ -1,5 +1,6 @@
 // Stand-in for Unity's Debug, Time, Application, Screen, SystemInfo and PlayerPrefs, and the script attributes.
-// The device is an offline Android phone; its data folder (persistentDataPath) is set by the frame driver.
+// The device is an Android phone on Wi-Fi (the game's servers are their stand-ins, see WWW); its data folder
+// (persistentDataPath) is set by the frame driver.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -55,8 +56,8 @@ namespace UnityEngine
 		public static string version { get; set; } = "1.0";
 		public static string bundleIdentifier { get { return "com.example.hospital"; } }
 		public static ApplicationSandboxType sandboxType { get { return ApplicationSandboxType.Unknown; } }
-		/// <summary>The device is offline unless a test says otherwise.</summary>
-		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.NotReachable;
+		/// <summary>The device is on Wi-Fi (a fresh device is) unless a test says otherwise.</summary>
+		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static int targetFrameRate { get; set; } = -1;
 		public static void Quit() { Player.QuitRequested = true; }
 		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }

@@ -35,6 +35,7 @@ namespace UnityEngine
 			s_roots.Clear(); s_coroutines.Clear(); s_invokes.Clear(); s_destroyQueue.Clear(); s_sceneLoads.Clear();
 			time = 0f; deltaTime = 0f; frameCount = 0; QuitRequested = false;
 			Input.Reset();
+			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			Application.SetDataPath(dataPath);
 		}
 

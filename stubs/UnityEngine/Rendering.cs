@@ -176,10 +176,15 @@ namespace UnityEngine
 		public AnimatorCullingMode cullingMode { get; set; }
 		/// <summary>The animator's controller: art, so a blank placeholder.</summary>
 		public RuntimeAnimatorController runtimeAnimatorController { get; set; } = new RuntimeAnimatorController();
+		/// <summary>Not Unity's: the states whose clip ends with the object hidden, as the view's controller has them.</summary>
+		public string[] m_hidingStates = new string[0];
 		/// <summary>The state last played.</summary>
 		public string CurrentState { get; private set; }
-		public void Play(string stateName) { CurrentState = stateName; }
-		public void Play(string stateName, int layer, float normalizedTime) { CurrentState = stateName; }
+		public void Play(string stateName) {
+			CurrentState = stateName;
+			if (Array.IndexOf(m_hidingStates, stateName) >= 0) gameObject.SetActive(false);
+		}
+		public void Play(string stateName, int layer, float normalizedTime) { Play(stateName); }
 		public void SetBool(string name, bool value) { m_params[name] = value; }
 		public bool GetBool(string name) { return m_params.TryGetValue(name, out object v) && (bool)v; }
 		public void SetInteger(string name, int value) { m_params[name] = value; }

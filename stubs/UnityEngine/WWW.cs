@@ -1,6 +1,6 @@
 // Stand-in for Unity's WWW: no network. A request to an address that Servers routes to a server stand-in gets that
-// server's answer in the next frame, as over a network; any other address ends with an error as on an offline
-// device. A file:// address reads the local file, as on a device.
+// server's answer in the next frame, as over a network; any other address ends with a network error (its host
+// can't be reached). A file:// address reads the local file, as on a device.
 using System;
 using System.IO;
 using System.Text;

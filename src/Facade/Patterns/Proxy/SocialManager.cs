@@ -3,8 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
-/// Sharing to social apps (ShareSDK). No social app or share SDK is on this device: a share request is accepted and
-/// ends as cancelled, showing nothing.
+/// Sharing to social apps (ShareSDK), a plain stand-in of the social networks: a share request goes nowhere, shows
+/// nothing and completes.
 /// </summary>
 public class SocialManager : PELTARO.SingletonMonoBehaviourClass<SocialManager>
 {
@@ -26,7 +26,7 @@ public class SocialManager : PELTARO.SingletonMonoBehaviourClass<SocialManager>
 		m_reqID++;
 		if (m_shareHandler != null)
 		{
-			m_shareHandler(m_reqID, SocialResponseState.Cancel, type, new Hashtable());
+			m_shareHandler(m_reqID, SocialResponseState.Success, type, new Hashtable());
 		}
 	}
 }
