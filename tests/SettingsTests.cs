@@ -54,7 +54,7 @@ public class SettingsTests : GameTest
 		Assert.True(Row("SubBgInfo", "btnWechat").activeSelf);                 // the Chinese channels' links
 		Assert.False(facebook.activeSelf);
 		Tap(Row("SubBgAdSpeed", "btnAdSettingRight"));
-		Assert.Equal("广告：关", Row("SubBgAdSpeed", "txtAdSetting").GetComponent<UILabel>().text);
+		Assert.Equal("广告：开", Row("SubBgAdSpeed", "txtAdSetting").GetComponent<UILabel>().text);
 		Assert.Empty(Errors);
 	}
 
@@ -63,8 +63,8 @@ public class SettingsTests : GameTest
 		Watch("11-86", "18-07", "07-02");
 		float gem = Proxy<ProfileProxy>("proxy_profile").PROFILE_VO.m_gem;
 		Open();
-		Tap(Row("SubBgRedeem", "RedeemInputer"));
 		UIInput input = Row("SubBgRedeem", "RedeemInputer/txtRedeemCode").GetComponent<UIInput>();
+		Tap(Row("SubBgRedeem", "RedeemInputer"));
 		Assert.Same(input, Seen("11-86").Single().Body);
 		Type("welcomegems");
 		Assert.Equal("welcomegems", input.value);
