@@ -83,7 +83,7 @@ public class MissionBoardMediator : BaseMediator
 	protected void refreshUI()
 	{
 		MissionBoardVO main = m_pxMission.GetMissionById(m_pxMission.CUR_MAINLINE_MISSION);
-		m_ui.GetWidget("txtMainName").SetValue(main == null ? Localization.Get("text_610") : (string)main.m_displayName);
+		m_ui.GetWidget("txtMainName").SetValue(main == null ? string.Empty : (string)main.m_displayName);
 		setSubMissions(main, "");
 		m_ui.GetWidget("btnFetchMain").SetEnable(main != null && m_pxMission.IsMissionFinish(main.m_id));
 		refreshUrgency();
@@ -98,7 +98,9 @@ public class MissionBoardMediator : BaseMediator
 		setSubMissions(urgency, "Urgency");
 		m_ui.GetWidget("btnFetchUrgency").SetEnable(urgency != null && m_pxMission.IsMissionFinish(urgency.m_id));
 		m_ui.GetWidget("btnStartUrgency").SetEnable(waiting);
-		m_ui.GetWidget("txtUrgencyTime").SetValue(waiting ? GameUtils.GetTimeString(m_pxMission.GetNextUrgencyMissionRestTime()) : string.Empty);
+		int hour, min, sec;
+		GameUtils.SecondToTimeFormat(m_pxMission.GetNextUrgencyMissionRestTime(), out hour, out min, out sec);
+		m_ui.GetWidget("txtUrgencyTime").SetValue(waiting ? GameUtils.GetTimeString(sec, min, hour) : string.Empty);
 	}
 
 	protected void setSubMissions(MissionBoardVO vo, string prefix)
