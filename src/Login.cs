@@ -32,7 +32,7 @@ public class Login : MonoBehaviour
     void Start()
     {
         if (Loading.m_autoLoad == 0 && LoginMgr.instance.loginDone)
-            m_loading.GetComponent<Loading>().LoadGame();
+            startLoad();
         else
             LoginMgr.instance.Init();
     }

@@ -124,7 +124,7 @@ public class LockScreenTests : GameTest
 		Assert.True(Proxy<SaverSyncProxy>("proxy_saver_sync").IS_FREEZE);
 
 		Tap("mediator_freeze_game/Panel/btnNewGame");
-		Player.Run(1f);
+		Player.Run(7f);
 		Assert.Single(Seen("01-15"));
 		Assert.NotSame(Game, GameFacade.Instance);      // StartNewGameCmd reloaded the game
 		Game = GameFacade.Instance;

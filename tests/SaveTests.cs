@@ -123,7 +123,7 @@ public class SaveTests : GameTest
 		Assert.Single(Seen("01-16"));
 		profile.UpdateCoin(1000);
 		save.Save();        // disabled: the save stays as the command left it
-		Player.Run(1f);
+		Player.Run(7f);
 
 		Assert.NotSame(Game, GameFacade.Instance);      // reloaded (TimeManagerMediator) from that save
 		Game = GameFacade.Instance;
