@@ -58,7 +58,7 @@ public class SMSVerifyMediator : BaseMediator, ILoginCustomUI
                 break;
             case MsgEnums.MSG_TURN_BACK:
                 {
-                    if (m_getCodeCooldown == 0)
+                    if (m_isShow && m_getCodeCooldown == 0)
                     {
                         returnUI(MsgEnums.MSG_OFF_SMS_VERIFY_UI, true);
                         Close.Invoke();

@@ -4,7 +4,7 @@ using PureMVC.Interfaces;
 
 // The text input popup (11-86 with the caller's UIInput): the device keyboard writes into txtInput; on submit the text
 // goes into the caller's input and the popup closes (11-87), where the caller reads and checks it. Back closes it
-// with the caller's text unchanged.
+// with the caller's text unchanged. The caller's screen hides while it shows (11-99, 11-98): back closes only the popup.
 public class MobileInputMediator : BaseMediator
 {
     protected UIInput m_target;
@@ -30,6 +30,7 @@ public class MobileInputMediator : BaseMediator
         {
             case "11-86":
                 m_target = notification.Body as UIInput;
+                SendNotification("11-99", null, CALLER_UI);
                 showUI(true, true);
                 UIInput input = m_ui.GetWidget<UIInput>("txtInput");
                 input.value = m_target.value;
@@ -37,7 +38,7 @@ public class MobileInputMediator : BaseMediator
                 input.onSubmit.Add(new EventDelegate(onSubmit));
                 break;
             case "01-08":
-                returnUI("11-87");
+                close(true);
                 break;
             default:
                 break;
@@ -57,6 +58,21 @@ public class MobileInputMediator : BaseMediator
             return;
         }
         m_target.value = UIInput.current.value;
-        returnUI("11-87", false);
+        close(false);
+    }
+
+    protected string CALLER_UI
+    {
+        get { return m_target.GetComponentInParent<TabPanel>().name; }
+    }
+
+    protected void close(bool playSoundEffect)
+    {
+        if (!m_isShow)
+        {
+            return;
+        }
+        returnUI("11-87", playSoundEffect);
+        SendNotification("11-98", null, CALLER_UI);
     }
 }

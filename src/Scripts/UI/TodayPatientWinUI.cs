@@ -36,7 +36,7 @@ public class TodayStarItem : UnityEngine.MonoBehaviour
 
 	public DoctorUI doctorUI;
 
-	public int mindex;
+	public static int mindex;
 
 	private List<DoctorVO> mDoctorList = new List<DoctorVO>();
 
