@@ -77,8 +77,7 @@ public class EastWorldTests : GameTest
 	[Fact]
 	public void TheEastShopSellsForCoinsButterOrGemsAndRefusesWhenShort() {
 		Enter();
-		Game.SendNotification("32-27");
-		Player.Step();
+		Tap("HudUI/EastWorldHudUI/btnEastShop");
 		EastShopItemVO[] items = Enumerable.Range(0, 6)                       // the six items on the shelf, by their names
 			.Select(i => East.EastShopList.Single(v => (string)v.m_shopLabel == Text("EastShopUI/TabShop/txtName_" + i))).ToArray();
 		int coinItem = System.Array.FindIndex(items, i => i.m_costType == CostType.Coin);

@@ -1090,6 +1090,7 @@ public class HudUIMediator : BaseMediator {
 			m_ui.GetWidget<Transform>("carInfoBoard").localPosition = new Vector3(0,-165,0);
 			BackHospital();
 		});
+		m_ui.GetWidget ("btnEastShop").SetButtonCallback (() => SendNotification ("32-27"));
 		UISprite spBtnL = m_ui.GetWidget<UISprite> ("btnLeaderboard");
 		spBtnL.atlas = Resources.Load<UIAtlas> ("Atlas/EastWorldAtlas");
 		spBtnL.spriteName = "top_2";
