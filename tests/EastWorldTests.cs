@@ -142,8 +142,9 @@ public class EastWorldTests : GameTest
 	[Fact]
 	public void ShioPlaysHerLanternGameOnATapAndLeavesWhenSheReachesTheTop() {
 		Enter();
-		Game.SendNotification("33-22");                                         // Shio appears (her timer's sender is not in the scripts)
-		Player.Step();
+		East.EASTWORLDSAVE.m_numClusu = 1;                                      // Clusu fell before: Shio takes her turn
+		East.EASTWORLDSAVE.m_nextClusuTime = Profile.m_time - 1;                  // and her time has come
+		Player.Run(1.5f);
 		Transform point = GameObject.Find(Map + "ShioPoint1").transform;
 		UICamera.Tap(point.GetChild(0).gameObject);
 		Player.Step();
@@ -154,7 +155,7 @@ public class EastWorldTests : GameTest
 		Assert.True((bool)Seen("33-23").Single().Body);
 		Assert.Null(Ui("ShioUI"));
 		Assert.Equal(0, point.childCount);
-		Assert.Equal(1, East.KilledClusu);
+		Assert.Equal(2, East.KilledClusu);
 		Assert.Empty(Errors);
 	}
 

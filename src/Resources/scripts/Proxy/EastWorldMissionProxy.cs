@@ -903,7 +903,7 @@ public class EastWorldMissionProxy : Proxy
         if(m_isInEastWorld && timeNow >= m_eastWorldStatusVO.m_nextClusuTime)
         {
             bSpecialEventAppear = true;
-            SendNotification("33-20");
+            SendNotification(m_eastWorldStatusVO.m_numClusu % 2 == 0 ? "33-20" : "33-22");
         }
 
     }
