@@ -85,9 +85,8 @@ public class MenuTests : GameTest
 		Talk(3);
 		Tap("HudUI/HospitalHudUI/btnLifeTree");                                 // the scanner opens (11-01)
 		Assert.True(Shown("TutorialUI/clk_scan"));
-		Game.SendNotification("07-01");                                         // the scanner's Scan (07-01, 13-06)
-		Game.SendNotification("13-06");
-		Player.Step();
+		Player.Run(2f);                                                         // the scanner waits for the player
+		Tap("ScanerUI/Panel/btnScan");
 		Assert.False(Shown("TutorialUI/clk_scan"));                             // the scan hides the step
 		Assert.Contains("A new sickroom is unlocked!", Ui("GiftMessageBoxUI/txtInfo").GetComponent<UILabel>().text);
 		double coins = Profile.m_coin;

@@ -295,6 +295,7 @@ namespace UnityEngine
 				if (c is Transform || c.m_destroyed) continue;
 				Component n = (Component)Activator.CreateInstance(c.GetType(), true);
 				n.m_gameObject = go;
+				if (c is Behaviour b) ((Behaviour)n).enabled = b.enabled;
 				go.m_components.Add(n);
 				map[c] = n;
 			}
