@@ -101,6 +101,7 @@ namespace UnityEngine
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.m_gameObject = this;
 			m_components.Add(c);
+			Player.Added(c);
 			if (activeInHierarchy) Player.Wake(c);
 			return c;
 		}

@@ -32,7 +32,7 @@ namespace UnityEngine
 		/// <summary>Forgets every object and timer: a fresh device with its data folder at dataPath.</summary>
 		public static void Reset(string dataPath) {
 			foreach (GameObject go in s_roots.ToArray()) DestroyNow(go);
-			s_roots.Clear(); s_coroutines.Clear(); s_invokes.Clear(); s_destroyQueue.Clear(); s_sceneLoads.Clear();
+			s_roots.Clear(); s_framed.Clear(); s_coroutines.Clear(); s_invokes.Clear(); s_destroyQueue.Clear(); s_sceneLoads.Clear();
 			time = 0f; deltaTime = 0f; frameCount = 0; QuitRequested = false;
 			Input.Reset();
 			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
@@ -45,7 +45,8 @@ namespace UnityEngine
 			deltaTime = dt;
 			time += dt;
 			// the scripts of this frame: one created during it starts and updates from the next frame on
-			MonoBehaviour[] live = Live();
+			s_framed.RemoveAll(b => b.m_destroyed);
+			MonoBehaviour[] live = s_framed.ToArray();
 			foreach (MonoBehaviour b in live) {
 				if (!b.m_started && Running(b)) {
 					b.m_started = true;
@@ -100,6 +101,16 @@ namespace UnityEngine
 				for (int i = children.Count - 1; i >= 0; i--) stack.Push(children[i].gameObject);
 			}
 		}
+		/// <summary>A script made in the scene: the frames keep it if its type has a Start, Update or LateUpdate to run.</summary>
+		internal static void Added(Component c) {
+			if (!(c is MonoBehaviour b)) return;
+			Type type = b.GetType();
+			if (!s_framedTypes.TryGetValue(type, out bool framed))
+				s_framedTypes[type] = framed = FindMethod(type, "Start") != null || FindMethod(type, "Update") != null || FindMethod(type, "LateUpdate") != null;
+			if (framed) s_framed.Add(b);
+		}
+		static readonly Dictionary<Type, bool> s_framedTypes = new Dictionary<Type, bool>();
+		static readonly List<MonoBehaviour> s_framed = new List<MonoBehaviour>();     // in the order they were made
 		static bool Running(MonoBehaviour b) { return !b.m_destroyed && b.isActiveAndEnabled; }
 		static MonoBehaviour[] Live() { return SceneObjects().SelectMany(g => g.m_components.OfType<MonoBehaviour>()).ToArray(); }
 
@@ -297,6 +308,7 @@ namespace UnityEngine
 				n.m_gameObject = go;
 				if (c is Behaviour b) ((Behaviour)n).enabled = b.enabled;
 				go.m_components.Add(n);
+				Added(n);
 				map[c] = n;
 			}
 			foreach (Transform child in src.transform.m_children) {
