@@ -38,11 +38,12 @@ public class DecorationScreenTests : GameTest
 		Assert.Empty(Errors);
 	}
 
-	/// <summary>The pill box open on its list, as the drug shop's tap (DragShop.onClick) opens it, with 8 of Gift1.</summary>
+	/// <summary>A returning player with 8 of Gift1 and a drug shop on the map taps it: the pill box opens on its list.</summary>
 	PillProxy OpenPillBox() {
+		Build.m_item.Add(new GridItemVO(9, 2, "DragShop", "NULL"));
 		TutorialDone();
 		for (int i = 0; i < 8; i++) Gifts.AddGift("Gift1", false);
-		Game.SendNotification("05-06");
+		UICamera.Tap(GameObject.Find("HospitalScene/Map/DragShop(Clone)"));
 		Player.Step();
 		return Proxy<PillProxy>("proxy_pill");
 	}
@@ -74,7 +75,7 @@ public class DecorationScreenTests : GameTest
 	public void ThePillResearchTimeIsSkippedForGems() {
 		PillProxy pills = OpenPillBox();
 		pills.SetResearchTime(Profile.m_time);                                    // researched just now
-		Game.SendNotification("05-06");
+		UICamera.Tap(GameObject.Find("HospitalScene/Map/DragShop(Clone)"));
 		Player.Step();
 		float gems = Profile.m_gem;
 		Tap("PillBoxUI/PillSelect/btnInRest");

@@ -10,18 +10,18 @@ public class PillPatientTests : GameTest
 {
 	PillProxy Pills { get { return Proxy<PillProxy>("proxy_pill"); } }
 
-	/// <summary>A returning player with a white pill and two sunny pills; a pill patient comes (05-11, as the hospital's
-	/// tick sends it) to the drug shop's spot (a type-32 map item, which this map lacks) and the player taps her.</summary>
+	/// <summary>A returning player with a drug shop on the map, a white pill and two sunny pills; a pill patient comes to
+	/// a pill patients' spot of the map by herself (the hospital's tick) and the player taps her.</summary>
 	string TapPillPatient() {
+		Proxy<SaveDataProxy>("proxy_save_data").m_allSavedata.m_buildVO.m_item.Add(new GridItemVO(9, 2, "DragShop", "NULL"));
 		TutorialDone();
 		Pills.AddPillCount(Pills.GetPillVO("pill1"), 1);
 		Pills.AddPillCount(Pills.GetPillVO("pill3"), 2);
-		Pills.AddSpot(new WaittingArea(10, 10, 0f));
-		Game.SendNotification("05-11");
-		Player.Step();
+		Player.Run(10f);
 		StaticMapItem patient = Object.FindObjectsOfType<StaticMapItemGroup>().Single(s => Pills.GetPatientIDBySMI(s) != "");
 		string id = Pills.GetPatientIDBySMI(patient);
-		Assert.Equal("Patient2", id);                                            // seeded: severity 32 of depression
+		Assert.Equal("Patient2", id);                                            // seeded: severity 24 of depression
+		Assert.Equal(17, Pills.GetPillPatientStatue(id).y);                      // on a pill patients' spot (type 32)
 		UICamera.Tap(patient.gameObject);
 		Player.Step();
 		return id;
@@ -31,7 +31,7 @@ public class PillPatientTests : GameTest
 	public void APillPatientIsCuredWithPillsAndHerGiftIsGiven() {
 		string id = TapPillPatient();
 		Watch("07-02");
-		Assert.Equal(32, Pills.GetPillPatientStatue(id).severity);
+		Assert.Equal(24, Pills.GetPillPatientStatue(id).severity);
 		Tap("PillBoxUI/PillPatient/ScrollView1/Item1");                          // a sunny pill: 20 against depression
 		Assert.Equal("+20", Text("PillBoxUI/PillPatient/healNumber"));
 		Assert.Equal(1, Pills.GetPillCount("pill3"));
@@ -54,7 +54,7 @@ public class PillPatientTests : GameTest
 		string id = TapPillPatient();
 		Watch("32-15");
 		Tap("PillBoxUI/PillPatient/ScrollView1/Item0");                          // a white pill: 5 against depression
-		Assert.Equal(27, Pills.GetPillPatientStatue(id).severity);
+		Assert.Equal(19, Pills.GetPillPatientStatue(id).severity);
 		Assert.Equal(0, Pills.GetPillCount("pill1"));
 		Assert.Null(Ui("PillBoxUI/PillPatient/Gift"));                           // hidden: no gift yet
 		Input.PressKey(KeyCode.Escape);
