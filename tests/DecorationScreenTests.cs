@@ -177,4 +177,34 @@ public class DecorationScreenTests : GameTest
 		Assert.False(spot.m_staticItem.transform.Find("BuildingTile1").gameObject.activeSelf);
 		Assert.Empty(Errors);
 	}
+
+	[Fact]
+	public void TheBuildUncleBuildsAStatueAndPlacesItOnTheStatueSpot() {
+		OpenDecoration();
+		ProfileProxy profile = Proxy<ProfileProxy>("proxy_profile");
+		profile.UpdateCoin(1000);
+		profile.UpdateButter(10);
+		Tap("BuildUncleUI/Main/MainUI/BuildArea6");
+		Tap("BuildUncleUI/Main/Type3UI/Scroll View3/Item1");                     // Cat Hero, not built yet
+		Assert.False(Ui("BuildUncleUI/Main/Type3UI/btnBuild3").GetComponent<UIButton>().isEnabled);
+		Tap("BuildUncleUI/Main/Type3UI/btnResearch3");
+		double coins = Profile.m_coin;
+		var points = Profile.m_researchPoint;
+		Tap("BuildUncleUI/Main/StDetailUI/btnD1");                               // built: 300 coins, 10 research points
+		Assert.Equal((coins - 300, points - 10), (Profile.m_coin, Profile.m_researchPoint));
+		Tap("BuildUncleUI/Main/StDetailUI/btnDBack");
+		Tap("BuildUncleUI/Main/Type3UI/Scroll View3/Item1");
+		Tap("BuildUncleUI/Main/Type3UI/btnBuild3");
+		Player.Run(0.3f);
+		ItemOnGrid spot = Proxy<HospitalProxy>("proxy_hospital").TILE_MAP.m_mapRegions.SelectMany(r => r.m_editableGarnishs)
+			.Single(i => i.m_staticItemVO.m_type == 31);
+		UICamera.Tap(spot.m_staticItem.gameObject);
+		Player.Step();
+		Assert.Equal("Statue1", spot.m_decoPrefabName);
+		Tap("BuildUncleUI/DownPanel/btnYes");
+		Assert.Equal(coins - 400, Profile.m_coin);                               // placed for 100 more
+		Assert.Contains(Build.m_item, i => i.x == spot.m_staticItemVO.m_x && i.y == spot.m_staticItemVO.m_y && i.name == "Statue1");
+		Assert.NotNull(GameObject.Find("HospitalScene/Map/Statue1(Clone)"));
+		Assert.Empty(Errors);
+	}
 }
