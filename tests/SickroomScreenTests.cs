@@ -153,16 +153,19 @@ public class SickroomScreenTests : GameTest
 	}
 
 	[Fact]
-	public void TheDesignerPageShowsADesignerAndClosesOnTheBackgroundTap() {
+	public void TheDesignerPageShowsEachDesignerAndClosesOnTheBackgroundTap() {
 		TutorialDone();
 		Watch("11-109");
 		Game.SendNotification("11-108");                                        // the designer billboard's tap (ClickBillboardCmd)
 		Player.Step();
-		Tap("DesignerUI/Panel/person1");
-		Assert.Equal("Made by the game team.", Text("DesignerUI/Panel/popm/popLabel"));
-		Tap("DesignerUI/Panel/pop");
-		Player.Run(0.5f);
-		Assert.False(Shown("DesignerUI/Panel/popm"));
+		string[] descs = { "Made by the game team.", "Drew the sickrooms.", "Drew the doctors.", "Drew the patients.", "Drew the decorations." };
+		for (int i = 1; i <= 5; i++) {
+			Tap("DesignerUI/Panel/person" + i);
+			Assert.Equal(descs[i - 1], Text("DesignerUI/Panel/popm/popLabel"));
+			Tap("DesignerUI/Panel/pop");
+			Player.Run(0.5f);
+			Assert.False(Shown("DesignerUI/Panel/popm"));
+		}
 		Tap("DesignerUI/Panel/clickbg");
 		Assert.Single(Seen("11-109"));
 		Assert.False(Shown("DesignerUI"));
