@@ -34,7 +34,7 @@ public abstract class GameTest : IDisposable
 
 	/// <summary>
 	/// Another device on the same servers: this device stops, the other starts on its own data folder, its CDN serving
-	/// remoteConfig (the channel's RemoteConfig lines) if given; returningPlayer: its first tutorial is done.
+	/// the channel's remote config with the remoteConfig line if given; returningPlayer: its first tutorial is done.
 	/// </summary>
 	protected void StartOtherDevice(string remoteConfig = null, bool returningPlayer = false) {
 		string servers = Path.Combine(m_device, "servers");
@@ -52,11 +52,12 @@ public abstract class GameTest : IDisposable
 		if (returningPlayer) TutorialDone();
 	}
 
-	/// <summary>The CDN stand-in of this device serves the channel's remote config: these lines.</summary>
+	/// <summary>The CDN stand-in of this device serves the channel's remote config as shipped, with these lines after
+	/// (a line's field replaces the shipped one).</summary>
 	protected void WriteRemoteConfig(params string[] lines) {
-		string cfg = Path.Combine(m_device, "servers", "cdn", GameChannelMgr.SharedInstance.RemoteConfigPath);
+		string path = GameChannelMgr.SharedInstance.RemoteConfigPath, cfg = Path.Combine(m_device, "servers", "cdn", path);
 		Directory.CreateDirectory(Path.GetDirectoryName(cfg));
-		File.WriteAllText(cfg, "m_announceText:{\"PRC\":\"\"}\r\n" + string.Join("\r\n", lines));
+		File.WriteAllText(cfg, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Servers", "cdn", path)) + string.Join("\r\n", lines));
 	}
 
 	/// <summary>The game fetches the remote config that the CDN serves.</summary>
@@ -66,9 +67,12 @@ public abstract class GameTest : IDisposable
 		Player.Step();
 	}
 
-	/// <summary>A returning player: the first tutorial was finished in an earlier session.</summary>
-	protected void TutorialDone() {
+	/// <summary>A returning player: the first tutorial was finished in an earlier session, and the announcement read unless
+	/// readAnnouncement is false.</summary>
+	protected void TutorialDone(bool readAnnouncement = true) {
 		Proxy<ProfileProxy>("proxy_profile").PROFILE_VO.m_tutorialSetFinish[1] = 100;
+		if (readAnnouncement)
+			Proxy<SaveDataProxy>("proxy_save_data").m_allSavedata.m_newstAnnoucementNum = Proxy<BillboardProxy>("proxy_billboard").CUR_ANNOUNCEMENT.m_num;
 		Quit();
 		Game.DestroyGame();
 		Start();

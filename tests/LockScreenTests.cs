@@ -34,7 +34,6 @@ public class LockScreenTests : GameTest
 
 	[Fact]
 	public void AnUploadedSaveShowsItsCodeLocksThisCopyAndAnotherDevicePlaysItByTheCode() {
-		ServeAndRestart("m_remoteSwitcher:{\"AllowSMSLogin5\":false}", "m_remoteText:{\"MinSaverTransferVersion\":\"" + Application.version + "\"}");
 		Proxy<ProfileProxy>("proxy_profile").UpdateCoin(4321);
 		double coins = Profile.m_coin;
 		Watch("20-01", "11-50");
@@ -65,19 +64,14 @@ public class LockScreenTests : GameTest
 		Game = GameFacade.Instance;
 		Assert.Equal(coins, Profile.m_coin);
 		Assert.False(Proxy<SaverTransferProxy>("proxy_saver_transfer").IS_GAME_LOCKED);
+		DownloadByCode(code);                                   // the code works once
+		Assert.Equal(Localization.Get("text_504"), Text("MessageBoxUI/txtInfo"));
 		Assert.Empty(Errors);
 	}
 
 	[Fact]
-	public void UploadWaitsForSmsLoginAndAWrongOrEmptyCodeIsRefused() {
+	public void AWrongOrEmptyCodeIsRefused() {
 		Watch("11-17", "20-03");
-		Open("11-48");
-		Tap("SaverTransferUI/Panel/ChooseMe/btnWantUpload");      // AllowSMSLogin5 is on unless the remote config says not
-		Assert.Equal(Localization.Get("brarevel_337"), ((MsgBoxInfo)Assert.Single(Seen("11-17")).Body).m_info);
-		Assert.Null(Ui("SaverTransferUI/Panel/Upload"));
-		TapBox();
-		m_seen.Clear();
-
 		DownloadByCode("");
 		Assert.Empty(Seen("20-03"));
 		Assert.Equal(Localization.Get("text_660"), ((MsgBoxInfo)Assert.Single(Seen("11-17")).Body).m_info);

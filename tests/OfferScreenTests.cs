@@ -71,12 +71,11 @@ public class OfferScreenTests : GameTest
 	public void TheOfferAfterBuildingARoomGoesToBilling() {
 		TutorialDone();
 		Watch("11-45");
-		ServeRemoteConfig("m_remoteText:{\"PopIapWindowID\":\"1\"}");     // the offer follows Sickroom1
 		SickroomProxy rooms = Proxy<SickroomProxy>("proxy_sickroom");
-		rooms.ChangeSickroomStatus("Sickroom1", SickroomStatusVO.UNLOCK);
-		Proxy<ProfileProxy>("proxy_profile").UpdateCoin(rooms.GetSickroomById("Sickroom1").m_buildingCoin * 2);
+		rooms.ChangeSickroomStatus("Sickroom2", SickroomStatusVO.UNLOCK);
+		Proxy<ProfileProxy>("proxy_profile").UpdateCoin(rooms.GetSickroomById("Sickroom2").m_buildingCoin * 2);
 		float gem = Profile.m_gem;
-		Game.SendNotification("06-02", null, "Sickroom1");     // the sickroom screen's Build
+		Game.SendNotification("06-02", null, "Sickroom2");     // the sickroom screen's Build: the channel's offer follows Sickroom2
 		Player.Step();
 		Assert.Equal("New Player Pack is on sale!", Text("MoneyWindowUI/Panel/txtInfo"));
 		Assert.Equal(Proxy<IAPProxy>("proxy_iap").GetItemBySku("com.peltaro.ch.giftpack2").m_priceDisplay, Text("MoneyWindowUI/Panel/btnPurchase/txtNewPrice"));
@@ -166,11 +165,10 @@ public class OfferScreenTests : GameTest
 
 	[Fact]
 	public void TheBillboardShowsTheAnnouncementAndMarksItRead() {
-		TutorialDone();
+		TutorialDone(readAnnouncement: false);
 		float gem = Profile.m_gem;
-		ServeRemoteConfig("m_announceNum:1\r\nm_announceText:{\"PRC\":\"Clinic opens late today\"}\r\nm_announceReward:[{\"m_rewardType\":3,\"m_count\":5}]");
-		Player.Run(1.5f);                                       // a new one pops up
-		Assert.Equal("Clinic opens late today", Text("BillboardUI/Panel/txtText"));
+		Player.Run(1.5f);                                       // the channel's announcement pops up
+		Assert.Equal("The hospital is open! Cure patients, collect their gifts and build new sickrooms.", Text("BillboardUI/Panel/txtText"));
 		Assert.NotNull(Ui("HudUI/HospitalHudUI/btnGroup/btnBillboard"));
 		Tap("BillboardUI/Panel/btnOk");
 		Assert.Null(Ui("BillboardUI"));

@@ -38,60 +38,14 @@ public class SaveTests : GameTest
 	}
 
 	[Fact]
-	public void AnUploadedSaveLocksThisDeviceAndAnotherDeviceAppliesItByItsCode() {
-		ProfileProxy profile = Proxy<ProfileProxy>("proxy_profile");
-		profile.UpdateCoin(4321);
-		double coins = profile.PROFILE_VO.m_coin;
-		Proxy<DoctorProxy>("proxy_doctor").AddIdleDoctor(GameUtils.CreateRandomDoctor());
-		var doctors = Proxy<DoctorProxy>("proxy_doctor").HIRED_DOCTORS.OrderBy(d => d).ToList();
-
-		string code = UploadAndLock();
-		Assert.Contains(Seen("17-01"), n => ((EventsInfo)n.Body).m_action == GameDefines.EVENT_NAME_UPLOAD_SAVE && ((EventsInfo)n.Body).m_label == code);
-		Assert.Single(Seen("01-14"));
-		Assert.True(Proxy<SaverTransferProxy>("proxy_saver_transfer").IS_GAME_LOCKED);
-		Assert.Equal(code, profile.PROFILE_VO.m_cloudSaverCode);
-		Assert.Equal(SystemInfo.deviceUniqueIdentifier, profile.PROFILE_VO.m_uploadSaverDevices.Last());
-		Quit();
-		Start();        // the locked game stays locked: the hospital opens on the locked-game screen
-		Assert.True(Proxy<SaverTransferProxy>("proxy_saver_transfer").IS_GAME_LOCKED);
-		Assert.Equal(2, Seen("11-50").Count);       // after the upload, then at the start
-
-		// the save's version (this build's) is below the code's default minimum: the operator lowers it
-		StartOtherDevice("m_remoteText:{\"MinSaverTransferVersion\":\"" + Application.version + "\"}");
-		Assert.NotEqual(coins, Proxy<ProfileProxy>("proxy_profile").PROFILE_VO.m_coin);
-		m_seen.Clear();
-		Game.SendNotification("20-03", null, code);     // DownloadSaverCmd, as SaverTransferMediator sends it
-		Player.Run(1f);
-
-		Assert.Equal(code, Assert.Single(Seen("20-05")).Body);
-		Assert.Single(Seen("01-16"));
-		Assert.Empty(Seen("20-04"));
-		Assert.Contains(Seen("17-01"), n => ((EventsInfo)n.Body).m_action == "FinishDownloadSave");
-		Assert.NotSame(Game, GameFacade.Instance);      // TimeManagerMediator reloaded the game on 01-16: it plays the uploaded save
-		Game = GameFacade.Instance;
-		Assert.Equal(coins, Proxy<ProfileProxy>("proxy_profile").PROFILE_VO.m_coin);
-		Assert.Equal(doctors, Proxy<DoctorProxy>("proxy_doctor").HIRED_DOCTORS.OrderBy(d => d).ToList());
-
-		Game.SendNotification("20-03", null, code);     // the code works once
-		Player.Run(1f);
-		Assert.Equal(Localization.Get("text_504"), Assert.Single(Seen("20-04")).Type);
-		Assert.Empty(Errors);
-	}
-
-	[Fact]
-	public void AnUnknownCodeOrASaveBelowTheMinimumTransferVersionIsRefused() {
+	public void ASaveBelowTheRemoteMinimumTransferVersionIsRefusedAndItsCodeKept() {
 		Proxy<ProfileProxy>("proxy_profile").UpdateCoin(4321);
 		string code = UploadAndLock();
-		StartOtherDevice();
+		StartOtherDevice("m_remoteText:{\"MinSaverTransferVersion\":\"1.0.8\"}");     // saves of this build are now too old
 		double coins = Proxy<ProfileProxy>("proxy_profile").PROFILE_VO.m_coin;
 		m_seen.Clear();
 
-		Game.SendNotification("20-03", null, "nosuchcode");
-		Player.Run(1f);
-		Assert.Equal(Localization.Get("text_660"), Assert.Single(Seen("20-04")).Type);
-		Assert.Empty(Seen("20-05"));
-
-		Game.SendNotification("20-03", null, code);     // found, but the save is older than MinSaverTransferVersion's default
+		Game.SendNotification("20-03", null, code);     // DownloadSaverCmd finds the save, below MinSaverTransferVersion
 		Player.Run(1f);
 		Assert.Single(Seen("20-05"));
 		Assert.Equal(Localization.Get("text_676"), Text(Assert.Single(Seen("11-17"))));

@@ -27,7 +27,8 @@ public static class Servers
 
 	/// <summary>
 	/// Routes every server address the game's code names to a stand-in; their state is kept under
-	/// dataFolder/servers, so a second start sees it. The CDN serves the files in dataFolder/servers/cdn.
+	/// dataFolder/servers, so a second start sees it. The CDN serves the files in dataFolder/servers/cdn, else those in
+	/// Servers/cdn beside the program.
 	/// Gift codes come from Servers/RedeemCodes.json beside the program, if there, and from AddRedeemCode.
 	/// </summary>
 	public static void InstallAll(string dataFolder) {
@@ -41,7 +42,7 @@ public static class Servers
 			Route(address + "/functions/redeem", redeem);
 		}
 		Route("https://gameserver.example/cloudcode/gettime", new TimeServer());
-		Route("https://gamecdn.example", new CdnServer(Path.Combine(folder, "cdn")));
+		Route("https://gamecdn.example", new CdnServer(Path.Combine(folder, "cdn"), Path.Combine(AppContext.BaseDirectory, "Servers", "cdn")));
 		string codes = Path.Combine(AppContext.BaseDirectory, "Servers", "RedeemCodes.json");
 		if (File.Exists(codes))
 			foreach (JObject row in JArray.Parse(File.ReadAllText(codes)).Cast<JObject>())

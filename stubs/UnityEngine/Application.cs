@@ -52,8 +52,8 @@ namespace UnityEngine
 		public static string dataPath { get { return AppContext.BaseDirectory; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
-		/// <summary>The app's version as built.</summary>
-		public static string version { get; set; } = "1.0";
+		/// <summary>The app's version as built (the lowest that ApplyDownloadSaverCmd takes a transferred save from).</summary>
+		public static string version { get; set; } = "1.0.7";
 		public static string bundleIdentifier { get { return "com.example.hospital"; } }
 		public static ApplicationSandboxType sandboxType { get { return ApplicationSandboxType.Unknown; } }
 		/// <summary>The device is on Wi-Fi (a fresh device is) unless a test says otherwise.</summary>
