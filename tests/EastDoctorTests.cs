@@ -41,7 +41,7 @@ public class EastDoctorTests : GameTest
 		Tap(Ew + "missionChose/btnOk2");                                          // the car leaves with him
 		Tap("HudUI/EastWorldHudUI/btnReturn");
 		Player.Run(1f);
-		Tap("MissionBarUI/Panel/btnClose");                                     // the mission guidance bar closed
+		Tap("MissionBoardUI/Panel/btnClose");                                   // the board of the mission done (its room built) closed
 		Dispatch();
 		Assert.Equal(Localization.Get("ew_35"), Text("MessageBoxUI/txtInfo"));   // out in the East: refused
 		TapBox();
@@ -61,6 +61,7 @@ public class EastDoctorTests : GameTest
 		Tap("HudUI/EastWorldHudUI/btnReturn");
 		Player.Run(1f);
 		Tap("GiftMessageBoxUI/btnOk");                                          // its rewards shown at home
+		Tap("MissionBoardUI/Panel/btnClose");                                   // the board again
 		Assert.False(East.isOutWorkInEast(Doc));
 		Dispatch();
 		Assert.Equal(Doc, Rooms.GetSickroomStatusById("Sickroom1").m_doctor);

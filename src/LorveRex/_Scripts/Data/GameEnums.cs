@@ -13,6 +13,7 @@ public class GameEnums
     // mission types of the mission boards (MissionBoardVO.m_missions): the numbers MissionTriggerVO carries
     public static class MissionType
     {
+        public const int BUILD_SICKROOM = 1;    // BuildingSickroomCmd: a sickroom was built
         public const int FIRST_DOCTOR = 4;      // HireDoctorCmd: a doctor was hired
     }
 

@@ -314,11 +314,13 @@ public class MissionProxy : Proxy
 		return list;
 	}
 
-	// 状态类子任务的当前值 (第一个医生: 已雇用医生数), 其它类型只由 22-01 累计, 返回 -1
+	// 状态类子任务的当前值 (第一个医生: 已雇用医生数; 建病房: 已建病房数), 其它类型只由 22-01 累计, 返回 -1
 	protected int getStatusValue(int type)
 	{
 		if (type == GameEnums.MissionType.FIRST_DOCTOR)
 			return (Facade.RetrieveProxy("proxy_doctor") as DoctorProxy).HIRED_DOCTORS.Count;
+		if (type == GameEnums.MissionType.BUILD_SICKROOM)
+			return (Facade.RetrieveProxy("proxy_sickroom") as SickroomProxy).SICKROOM_STATUS_LIST.FindAll(s => s.m_status >= SickroomStatusVO.CONSTRUCTING).Count;
 		return -1;
 	}
 }
