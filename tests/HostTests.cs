@@ -25,4 +25,22 @@ public class HostTests : GameTest
 		Assert.Empty(Seen(MsgEnums.MSG_CLOSE_CARINFO));
 		Assert.Empty(Errors);
 	}
+
+	[Fact]
+	public void AWaitIsTimeOnTheDeviceSoItsRoomsWorkAndItsClockGoesOnAfterARestart() {
+		TutorialDone();
+		SickroomProxy rooms = Proxy<SickroomProxy>("proxy_sickroom");
+		rooms.ChangeSickroomStatus("Sickroom1", SickroomStatusVO.WORKING);
+		DoctorProxy doctors = Proxy<DoctorProxy>("proxy_doctor");
+		Game.SendNotification("09-05", doctors.GetDoctorById(doctors.HIRED_DOCTORS[0]), "Sickroom1");
+		System.DateTime before = System.DateTime.Now;
+		Host.Program.Do("wait 3600");
+		Assert.Equal(1, (System.DateTime.Now - before).TotalHours, 2);
+		Assert.Equal(SickroomStatusVO.HARVEST, rooms.GetSickroomStatusById("Sickroom1").m_status);     // the room's work is done
+		Quit();
+		Game.DestroyGame();
+		Start();
+		Assert.Null(Ui("mediator_lock_game_info/Panel"));                       // no time-cheat lock
+		Assert.All(Errors, e => Assert.Equal("out cache", e));                  // as the game logs a waiting line's each step
+	}
 }

@@ -1,5 +1,6 @@
 // Stand-in for the game's time server ("https://gameserver.example/cloudcode/gettime", TimeManagerMediator): answers
-// the present UTC time as a JSON date, read from this machine's clock.
+// the present UTC time as a JSON date, read from the world's clock (the device clock stand-in, which moves on with the
+// frames).
 using System;
 using System.Text;
 using Newtonsoft.Json;

@@ -105,7 +105,7 @@ namespace UnityEngine
 				? JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(FilePath))
 				: new Dictionary<string, object>();
 		}
-		public static void Save() { File.WriteAllText(FilePath, JsonConvert.SerializeObject(s_values)); }
+		public static void Save() { File.WriteAllText(FilePath, JsonConvert.SerializeObject(s_values)); DeviceClock.Save(); }
 
 		public static bool HasKey(string key) { return s_values.ContainsKey(key); }
 		public static void DeleteKey(string key) { s_values.Remove(key); }

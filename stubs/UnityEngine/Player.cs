@@ -37,6 +37,7 @@ namespace UnityEngine
 			Input.Reset();
 			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			Application.SetDataPath(dataPath);
+			DeviceClock.Start(Application.persistentDataPath);
 		}
 
 		/// <summary>Runs one frame of dt seconds.</summary>
@@ -44,6 +45,7 @@ namespace UnityEngine
 			frameCount++;
 			deltaTime = dt;
 			time += dt;
+			DeviceClock.Advance(dt);
 			// the scripts of this frame: one created during it starts and updates from the next frame on
 			s_framed.RemoveAll(b => b.m_destroyed);
 			MonoBehaviour[] live = s_framed.ToArray();
