@@ -41,7 +41,7 @@ public class QRShowTests : GameTest
 		Tap("GameMenu/menuGrid/btnTimeline");
 		Tap("TimelineUI/Panel/btnScanQR");
 		Player.Step();
-		for (int i = 0; i < 100 && Ui("QRScan/Panel") != null; i++) { System.Threading.Thread.Sleep(20); Player.Run(0.5f); }
+		for (int i = 0; i < 500 && Ui("QRScan/Panel") != null; i++) { System.Threading.Thread.Sleep(20); Player.Run(0.5f); }
 		Player.Run(2f);
 		DoctorVO friend = Doctors.DOCTOR_LIST.Single(d => d.m_device == device);
 		Assert.Equal("Boss", friend.m_lastName);

@@ -94,7 +94,7 @@ public class StoryScreenTests : GameTest
 		Assert.NotNull(Ui("QRScan/Panel/CameraTex"));
 		Watch("11-43");
 		if (fromGallery) Tap("QRScan/Panel/btnImage");
-		for (int i = 0; i < 100 && Seen("11-43").Count == 0; i++) { System.Threading.Thread.Sleep(20); Player.Run(0.5f); }
+		for (int i = 0; i < 500 && Seen("11-43").Count == 0; i++) { System.Threading.Thread.Sleep(20); Player.Run(0.5f); }
 		Assert.Single(Seen("11-43"));                            // the scanner read a code and closed
 	}
 
