@@ -6,13 +6,15 @@ using UnityEngine;
 
 namespace Host
 {
-	/// <summary>The renderer's stand-in: the labels and buttons that a tap reaches, each with its object path.</summary>
+	/// <summary>The renderer's stand-in: the labels, text inputs and buttons that a tap reaches, each with its object path.</summary>
 	public static class Screenshot
 	{
 		public static string Text() {
 			StringBuilder sb = new StringBuilder();
 			foreach (UILabel label in Object.FindObjectsOfType<UILabel>().Where(l => l.enabled && l.alpha > 0f && l.text.Length > 0 && UICamera.Reaches(l.gameObject)))
 				sb.Append("label  ").Append(Path(label.transform)).Append(": ").AppendLine(label.text.Replace("\n", " "));
+			foreach (UIInput input in Object.FindObjectsOfType<UIInput>().Where(i => UICamera.Reaches(i.gameObject)))
+				sb.Append("input  ").Append(Path(input.transform)).Append(": ").AppendLine(input.value);
 			foreach (Component button in Object.FindObjectsOfType<UIButton>().Cast<Component>().Concat(Object.FindObjectsOfType<UIEventTrigger>()).Where(b => UICamera.Reaches(b.gameObject)))
 				sb.Append("button ").AppendLine(Path(button.transform));
 			return sb.ToString();

@@ -65,6 +65,7 @@ public class EastMissionTests : GameTest
 		Assert.NotNull(GameObject.Find(Map + "City1/ebind/Gift1"));
 		TapCity();
 		Assert.Equal("The villagers cheer for your doctors.", Text(St + "missionComplete/lbText"));   // its photo, the first time
+		Assert.Equal(Localization.Get("ew_127") + "-Well Done", Text(St + "missionComplete/lbTitle"));
 		Tap(St + "missionComplete/btnNext");
 		Player.Run(6f);
 		Assert.Equal(Localization.Get("ew_127"), Text(St + "missionResult/lbResult"));

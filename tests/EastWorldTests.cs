@@ -57,20 +57,34 @@ public class EastWorldTests : GameTest
 		Profile.m_coin = 1000; Profile.m_researchPoint = 50;
 		UICamera.Tap(GameObject.Find(Map + "City1"));                          // its road is not built: the build screen asks
 		Player.Step();
-		Tap("EastWorldBuildUI/Panel/btnMoney");
-		Assert.Equal("500", Text("EastWorldBuildUI/Panel/moneyLabel"));
-		Tap("EastWorldBuildUI/Panel/btnOk2");
+		Tap("EastWorldBuildUI/Panel/buildAsk/btnMoney");
+		Assert.Equal("500", Text("EastWorldBuildUI/Panel/buildMoney/moneyLabel"));
+		Tap("EastWorldBuildUI/Panel/buildMoney/btnOk2");
 		Assert.Equal((500, 30), ((int)Profile.m_coin, (int)Profile.m_researchPoint));
 		Assert.True(East.isBuildStatus("1"));
 		Assert.NotNull(GameObject.Find(Map + "City1/ebind/building"));
 		float gems = Profile.getGemNum(false);
 		UICamera.Tap(GameObject.Find(Map + "City1/ebind/building"));        // building: speed it up for gems
 		Player.Step();
-		Tap("EastWorldBuildUI/Panel/btnOk3");
+		Tap("EastWorldBuildUI/Panel/buildBuilding/btnOk3");
 		TapBox();
 		Player.Run(1.5f);
 		Assert.Equal(gems - 1, Profile.getGemNum(false));                     // a minute left costs a gem
 		Assert.Contains("Road1", East.EASTWORLDSAVE.m_roadStatus);
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void TheCityIsAskedToBuildItsRoadForFreeAndSaysWhetherItWill() {
+		Enter();
+		Game.SendNotification("09-12", null, "Boss");                          // the boss room's "create my doctor"
+		UICamera.Tap(GameObject.Find(Map + "City1"));
+		Player.Step();
+		Tap("EastWorldBuildUI/Panel/buildAsk/btnOk");                          // the avatar doctor applies
+		Assert.Null(Ui("EastWorldBuildUI/Panel/buildAsk"));
+		Player.Run(2.5f);
+		Assert.Contains(Text("EastWorldBuildUI/Panel/buildApply/applyInfo"), new[] { Localization.Get("ew_19"), Localization.Get("ew_20") });
+		Assert.True(East.isBuildCD());                                          // the next try waits
 		Assert.Empty(Errors);
 	}
 

@@ -111,6 +111,21 @@ public class OfferScreenTests : GameTest
 	}
 
 	[Fact]
+	public void TheBeggarsTutorialOffersItsVipDeal() {
+		TutorialDone();
+		Profile.m_tutorialSetFinish[4] = 100;                                   // the avatar doctor's tutorial is done
+		Game.SendNotification("07-02", new[] { new RewardVO(RewardType.NEW_DEAL, 1) });
+		Player.Run(1f);
+		Tap("GiftMessageBoxUI/btnOk");
+		Tap("TutorialUI/clk_talk_6");
+		Tap("TutorialUI/clk_talk_7");
+		Player.Run(10f);
+		TapMap("Beggar");
+		Assert.Equal(("1", "30"), (Text("BeggarDealUI/Panel/deal2/txtNumberPay2"), Text("BeggarDealUI/Panel/deal2/txtNumberGet2")));
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
 	public void TheBeggarTradesAndRefusesWhenShort() {
 		TutorialDone();
 		Watch("11-17");

@@ -1031,7 +1031,7 @@ public class EastMissionStateMediator : BaseMediator
         if (resultVO.m_resultType == 1)
         {
             string rType = bSuccess ? Localization.Get("ew_127") : Localization.Get("ew_128");
-            title = string.Format("{0}-{1}", title, resultVO.m_title);
+            title = string.Format("{0}-{1}", rType, resultVO.m_title);
         }
 
         setResultTitle(title, titleColor);
