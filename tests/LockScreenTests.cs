@@ -37,6 +37,7 @@ public class LockScreenTests : GameTest
 		Proxy<ProfileProxy>("proxy_profile").UpdateCoin(4321);
 		double coins = Profile.m_coin;
 		Watch("20-01", "11-50");
+		Host.Program.Do("wait 7200");                          // played two hours on this device first
 
 		Open("11-48");
 		Assert.Null(Ui("SaverTransferUI/Panel/Upload/btnUploadSaver"));
@@ -64,6 +65,7 @@ public class LockScreenTests : GameTest
 		Game = GameFacade.Instance;
 		Assert.Equal(coins, Profile.m_coin);
 		Assert.False(Proxy<SaverTransferProxy>("proxy_saver_transfer").IS_GAME_LOCKED);
+		Assert.Null(Ui("mediator_lock_game_info/Panel"));      // the second device's clock is the world's: no time-cheat lock
 		DownloadByCode(code);                                   // the code works once
 		Assert.Equal(Localization.Get("text_504"), Text("MessageBoxUI/txtInfo"));
 		Assert.Empty(Errors);
