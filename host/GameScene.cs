@@ -87,7 +87,8 @@ namespace Host
 			cheat.AddComponent<CodeStage.AntiCheat.Detectors.SpeedHackDetector>().detectionEvent.AddListener(detectors.DetectSpeedHack);
 			cheat.AddComponent<CodeStage.AntiCheat.Detectors.ObscuredCheatingDetector>().detectionEvent.AddListener(detectors.DetectObscuredCheating);
 
-			uiCamera.AddComponent<Camera>(); uiCamera.AddComponent<UICamera>();
+			Camera ui = uiCamera.AddComponent<Camera>(); uiCamera.AddComponent<UICamera>();
+			ui.orthographicSize = 1f; ui.depth = 1f;     // NGUI's camera: 720 pixels span 2 units; drawn above the maps, its colliders take a touch first
 			Camera hc = hospitalCamera.AddComponent<Camera>(); hospitalCamera.AddComponent<UICamera>();
 			ObjectActiveController oac = hospitalCamera.AddComponent<ObjectActiveController>();
 			oac.m_leftTop = leftTop.transform;
@@ -106,7 +107,7 @@ namespace Host
 			gm.m_swipeReco = gestures.AddComponent<SwipeRecognizer>();
 
 			GameFacade facade = root.AddComponent<GameFacade>();
-			facade.m_uiCamera = uiCamera.GetComponent<Camera>();
+			facade.m_uiCamera = ui;
 			facade.m_hospitalCamera = hc;
 			facade.m_eastworldCamera = eastworldCamera.GetComponent<Camera>();
 			facade.m_hospitalScene = hospital;

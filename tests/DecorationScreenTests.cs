@@ -75,6 +75,7 @@ public class DecorationScreenTests : GameTest
 	public void ThePillResearchTimeIsSkippedForGems() {
 		PillProxy pills = OpenPillBox();
 		pills.SetResearchTime(Profile.m_time);                                    // researched just now
+		Host.Program.Do("back");                                                  // the box closed and opened again
 		UICamera.Tap(GameObject.Find("HospitalScene/Map/DragShop(Clone)"));
 		Player.Step();
 		float gems = Profile.m_gem;
@@ -167,6 +168,7 @@ public class DecorationScreenTests : GameTest
 		ItemOnGrid spot = Proxy<HospitalProxy>("proxy_hospital").TILE_MAP.m_mapRegions.SelectMany(r => r.m_editableGarnishs)
 			.First(i => i.m_staticItemVO.m_width == 1);
 		Assert.True(spot.m_staticItem.transform.Find("BuildingTile1").gameObject.activeSelf);    // the free spots are marked
+		Tap("BuildUncleUI/DownPanel/btnYes");                                   // nothing placed yet: Yes's collider is off
 		UICamera.Tap(spot.m_staticItem.gameObject);
 		Player.Step();
 		Assert.Equal("Plant1", spot.m_decoPrefabName);

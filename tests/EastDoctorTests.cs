@@ -27,6 +27,7 @@ public class EastDoctorTests : GameTest
 	public void ADoctorOutInTheEastIsRefusedAtHomeUntilTheMissionIsOver() {
 		Rooms.ChangeSickroomStatus("Sickroom13", SickroomStatusVO.UNHARVEST);
 		TutorialDone();
+		Tap("MissionBoardUI/Panel/btnClose");                                   // the board of the mission done (its room built) closed
 		Rooms.ChangeSickroomStatus("Sickroom1", SickroomStatusVO.WORKING);
 		East.EASTWORLDSAVE.m_tutorailStep = "3";
 		East.EASTWORLDSAVE.m_roadStatus.AddRange(new[] { "Road1", "Road2" });
@@ -41,7 +42,6 @@ public class EastDoctorTests : GameTest
 		Tap(Ew + "missionChose/btnOk2");                                          // the car leaves with him
 		Tap("HudUI/EastWorldHudUI/btnReturn");
 		Player.Run(1f);
-		Tap("MissionBoardUI/Panel/btnClose");                                   // the board of the mission done (its room built) closed
 		Dispatch();
 		Assert.Equal(Localization.Get("ew_35"), Text("MessageBoxUI/txtInfo"));   // out in the East: refused
 		TapBox();
@@ -56,11 +56,17 @@ public class EastDoctorTests : GameTest
 		Tap("HudUI/btnBigMap");
 		Player.Run(1f);
 		TapCity(m);
-		Player.Run(5f);
-		Tap("EastMissionStateUI/missionResult/btnOk");                           // its result seen: he is back
+		Tap("EastMissionStateUI/missionComplete/btnNext");                       // its photo
+		Player.Run(6f);
+		Tap("EastMissionStateUI/missionResult/btnGift1/Gift1");                  // its result seen, its gift box opened: he is back
+		Tap("EastMissionStateUI/missionGift/Gift2/btnBox");
+		Player.Run(1f);
+		Tap("EastMissionStateUI/missionGift/btnOk");
+		Player.Run(1f);
 		Tap("HudUI/EastWorldHudUI/btnReturn");
 		Player.Run(1f);
 		Tap("GiftMessageBoxUI/btnOk");                                          // its rewards shown at home
+		Player.Run(1f);
 		Tap("MissionBoardUI/Panel/btnClose");                                   // the board again
 		Assert.False(East.isOutWorkInEast(Doc));
 		Dispatch();

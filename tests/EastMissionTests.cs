@@ -19,6 +19,7 @@ public class EastMissionTests : GameTest
 	void OpenMission() {
 		Proxy<SickroomProxy>("proxy_sickroom").ChangeSickroomStatus("Sickroom13", SickroomStatusVO.UNHARVEST);
 		TutorialDone();
+		Tap("MissionBoardUI/Panel/btnClose");                                   // the board of the mission done (its room built) closed
 		East.EASTWORLDSAVE.m_tutorailStep = "3";
 		East.EASTWORLDSAVE.m_roadStatus.AddRange(new[] { "Road1", "Road2" });
 		Tap("HudUI/btnBigMap");
@@ -76,8 +77,8 @@ public class EastMissionTests : GameTest
 		Player.Run(1f);
 		Tap(St + "missionGift/btnOk");
 		Player.Run(1f);
-		Assert.Equal(new[] { "1:22", "2:2", "7:1", "7:1", "1:43" }, ((RewardVO[])Seen("07-02").Single().Body).Select(r => r.m_rewardType + ":" + r.m_count));
-		Assert.Equal(coins + 65, Profile.m_coin);
+		Assert.Equal(new[] { "1:22", "2:2", "7:1", "7:1", "54:0" }, ((RewardVO[])Seen("07-02").Single().Body).Select(r => r.m_rewardType + ":" + r.m_count));
+		Assert.Equal(coins + 22, Profile.m_coin);                                // the box held a piece of the first puzzle
 		Assert.Null(Ui("EastMissionStateUI"));
 		Assert.Equal(0, Doctor("InitGiftDoctor2").m_workingStatues);             // back home
 		Assert.False(East.isOutWorkInEast("InitGiftDoctor2"));

@@ -11,12 +11,15 @@ public class EastWorldTests : GameTest
 	ProfileVO Profile { get { return Proxy<ProfileProxy>("proxy_profile").PROFILE_VO; } }
 	const string Map = "EastWorldCamera/EastWorldObjMgr/";
 
-	/// <summary>A returning player whose East World is open (Sickroom13 built), entered from the HUD's big map.</summary>
-	void Enter() {
+	/// <summary>A returning player whose East World is open (Sickroom13 built), entered from the HUD's big map; its first
+	/// tutorial talk read unless readTutorial is false.</summary>
+	void Enter(bool readTutorial = true) {
 		Proxy<SickroomProxy>("proxy_sickroom").ChangeSickroomStatus("Sickroom13", SickroomStatusVO.UNHARVEST);
 		TutorialDone();
+		Tap("MissionBoardUI/Panel/btnClose");                                   // the board of the mission done (its room built) closed
 		Tap("HudUI/btnBigMap");
 		Player.Run(1f);
+		if (readTutorial) Tap("EastTutorialUI/Panel/clk");
 	}
 
 	[Fact]
@@ -108,7 +111,7 @@ public class EastWorldTests : GameTest
 
 	[Fact]
 	public void TheEastTutorialRunsOnceStepByStep() {
-		Enter();                                                                // the first visit: step 0 talks
+		Enter(false);                                                           // the first visit: step 0 talks
 		Assert.Equal("[5C5C5C]" + Localization.Get("et_1"), Text("EastTutorialUI/Panel/txtTalk"));
 		Player.Run(1f);
 		Tap("EastTutorialUI/Panel/clk");

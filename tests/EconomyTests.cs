@@ -261,7 +261,7 @@ public class EconomyTests : GameTest
 
 	[Fact]
 	public void CheckMissionShowsTheCurrentMainlineSubMission() {
-		TutorialDone();
+		TutorialDone(closeGuidance: false);
 		Watch("22-08", "11-100", "11-102");
 		MissionProxy missions = Proxy<MissionProxy>("proxy_mission");
 		string mission = missions.CUR_MAINLINE_MISSION;

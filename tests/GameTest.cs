@@ -68,14 +68,18 @@ public abstract class GameTest : IDisposable
 	}
 
 	/// <summary>A returning player: the first tutorial was finished in an earlier session, and the announcement read unless
-	/// readAnnouncement is false.</summary>
-	protected void TutorialDone(bool readAnnouncement = true) {
+	/// readAnnouncement is false; the mission guidance that the start pops (its mask covers the map) is closed unless
+	/// closeGuidance is false.</summary>
+	protected void TutorialDone(bool readAnnouncement = true, bool closeGuidance = true) {
 		Proxy<ProfileProxy>("proxy_profile").PROFILE_VO.m_tutorialSetFinish[1] = 100;
 		if (readAnnouncement)
 			Proxy<SaveDataProxy>("proxy_save_data").m_allSavedata.m_newstAnnoucementNum = Proxy<BillboardProxy>("proxy_billboard").CUR_ANNOUNCEMENT.m_num;
 		Quit();
 		Game.DestroyGame();
 		Start();
+		if (!closeGuidance) return;
+		Player.Run(2f);
+		if (Ui("MissionBarUI/Panel") != null) Tap("MissionBarUI/Panel/btnClose");
 	}
 
 	/// <summary>The app goes to the background and stops, as host/'s quit does.</summary>

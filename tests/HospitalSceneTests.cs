@@ -136,15 +136,24 @@ public class HospitalSceneTests : GameTest
 		Profile.m_troubleDisAppearTime = Profile.m_time;                        // a medical trouble is brewing
 		Player.Run(10f);                                                        // visitors are looked for every 10 s
 
+		TapBox();                                                               // the trouble's warning read
 		UICamera.Tap(OnMap("DogSpy"));
 		Assert.Single(Seen("14-03"));                                           // CatchSpyDogCmd
-		UICamera.Tap(OnMap("NewYearMonkeyKing"));
 		UICamera.Tap(OnMap("Beggar"));
 		Assert.Single(Seen("11-38"));                                           // his deal
+		Player.Step();
+		Tap("BeggarDealUI/Panel/btnCancel");                                    // its screen covers the map: closed first
 		UICamera.Tap(OnMap("MedicalTrouble"));
 		Assert.Single(Seen("06-26"));                                           // a blow
+		UICamera.Tap(OnMap("NewYearMonkeyKing"));
 		Player.Run(2f);
-		Assert.Single(Seen("11-84"));                                           // the Monkey King's game
+		Assert.Single(Seen("11-84"));                                           // the Monkey King's game, played out
+		for (int cut = 0; cut < 2; cut++) {
+			Host.Program.Do("swipe down UI Root/Camera/CutPeachUI/Panel/peach_notCut");
+			Player.Run(2.5f);
+		}
+		Player.Run(1f);
+		Tap("GiftMessageBoxUI/btnOk");                                          // its red packet
 		Assert.Null(OnMap("DogSpy"));
 		Assert.Null(OnMap("NewYearMonkeyKing"));
 

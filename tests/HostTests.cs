@@ -15,6 +15,7 @@ public class HostTests : GameTest
 		Quit();
 		Game.DestroyGame();
 		Start();
+		Tap("MissionBoardUI/Panel/btnClose");                                   // the board of the mission done (the rooms built) closed
 		Watch("02-01", MsgEnums.MSG_CLOSE_CARINFO);
 		string screen = Host.Screenshot.Text();
 		Assert.Contains("button HospitalScene/Map/MapRegion-0/_items/SickroomCenter[2]\n", screen);

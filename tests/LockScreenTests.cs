@@ -52,6 +52,9 @@ public class LockScreenTests : GameTest
 		Assert.False(string.IsNullOrEmpty(code));
 		Assert.Equal(code, Text("LockedGameUI/Panel/txtCode"));
 		Assert.Null(Ui("SaverTransferUI/Panel"));
+		UICamera.Tap(GameObject.Find("HospitalScene/Map/MapRegion-0/_items/MissionBoard"));     // the lock screen takes the touch
+		Player.Step();
+		Assert.Null(Ui("MissionBoardUI/Panel"));
 		Quit();
 		Start();
 		Assert.Equal(code, Text("LockedGameUI/Panel/txtCode"));      // the next start opens on the locked screen

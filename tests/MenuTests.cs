@@ -98,6 +98,7 @@ public class MenuTests : GameTest
 		UICamera.Tap(Object.FindObjectsOfType<Patient>().Single(p => p.m_isFirstPatient).gameObject);   // 05-04
 		Player.Step();
 		Assert.True(Shown("TutorialUI/clk_build_sickroom"));
+		Tap("HelloPatientUI/Panel/btnBuild");
 
 		DoctorProxy doctors = Proxy<DoctorProxy>("proxy_doctor");
 		Game.SendNotification("09-05", doctors.GetDoctorById(doctors.HIRED_DOCTORS[0]), "Sickroom1");   // ... the dispatch screen's send

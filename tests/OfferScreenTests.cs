@@ -67,22 +67,35 @@ public class OfferScreenTests : GameTest
 		Assert.Empty(Errors);
 	}
 
-	[Fact]
-	public void TheOfferAfterBuildingARoomGoesToBilling() {
+	/// <summary>A returning player builds Sickroom2: the channel's offer follows it.</summary>
+	void BuildSickroom2() {
 		TutorialDone();
-		Watch("11-45");
 		SickroomProxy rooms = Proxy<SickroomProxy>("proxy_sickroom");
 		rooms.ChangeSickroomStatus("Sickroom2", SickroomStatusVO.UNLOCK);
 		Proxy<ProfileProxy>("proxy_profile").UpdateCoin(rooms.GetSickroomById("Sickroom2").m_buildingCoin * 2);
-		float gem = Profile.m_gem;
-		Game.SendNotification("06-02", null, "Sickroom2");     // the sickroom screen's Build: the channel's offer follows Sickroom2
+		Game.SendNotification("06-02", null, "Sickroom2");     // the sickroom screen's Build
 		Player.Step();
+	}
+
+	[Fact]
+	public void TheOfferAfterBuildingARoomGoesToBilling() {
+		BuildSickroom2();
+		Watch("11-45");
+		float gem = Profile.m_gem;
 		Assert.Equal("New Player Pack is on sale!", Text("MoneyWindowUI/Panel/txtInfo"));
 		Assert.Equal(Proxy<IAPProxy>("proxy_iap").GetItemBySku("com.peltaro.ch.giftpack2").m_priceDisplay, Text("MoneyWindowUI/Panel/btnPurchase/txtNewPrice"));
 		Tap("MoneyWindowUI/Panel/btnPurchase");
 		Assert.Single(Seen("11-45"));
 		Assert.Null(Ui("MoneyWindowUI"));
 		Assert.Equal(gem, Profile.m_gem);
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void TheOfferAfterBuildingARoomClosesOnItsCloseButtonsPress() {
+		BuildSickroom2();
+		Tap("MoneyWindowUI/Panel/btnClose");                   // a tap's press closes it (its onPress)
+		Assert.Null(Ui("MoneyWindowUI"));
 		Assert.Empty(Errors);
 	}
 

@@ -80,7 +80,7 @@ public class ShopScreenTests : GameTest
 
 	[Fact]
 	public void TheMissionBarShowsTheStepAndCloses() {
-		TutorialDone();
+		TutorialDone(closeGuidance: false);
 		Player.Run(2.5f);                                   // the start's guidance
 		Assert.Equal("Build 1 sickroom(s)", Text("MissionBarUI/Panel/txtMission"));
 		Assert.Equal("0/1", Text("MissionBarUI/Panel/txtProgress"));

@@ -1,5 +1,5 @@
 // Stand-in for NGUI's EventDelegate (a callback, or a target script and method name with its serialized argument) and
-// UIButton and UIEventTrigger, whose onClick delegates fire on a tap.
+// UIButton and UIEventTrigger, whose delegates fire on a tap (press, release, click).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -80,6 +80,7 @@ public class UIEventTrigger : MonoBehaviour
 	public List<EventDelegate> onDragStart = new List<EventDelegate>();
 	public List<EventDelegate> onDragOver = new List<EventDelegate>();
 
+	void OnPress(bool pressed) { fire(pressed ? onPress : onRelease); }
 	void OnClick() { fire(onClick); }
 	void OnDragOver(GameObject dragged) { fire(onDragOver); }
 
@@ -90,8 +91,9 @@ public class UIEventTrigger : MonoBehaviour
 	}
 }
 
-/// <summary>NGUI's event camera. Tap (not an NGUI API: the touch screen of host/ and tests) sends OnClick to an object
-/// that a tap reaches; while it does, a finger lies on the screen where the object is seen.</summary>
+/// <summary>NGUI's event camera. Tap (not an NGUI API: the touch screen of host/ and tests) sends a tap's touch to an
+/// object that a tap reaches, OnPress(true), OnPress(false) and OnClick in NGUI's order, each while the object is still
+/// active; while it does, a finger lies on the screen where the object is seen.</summary>
 public class UICamera : MonoBehaviour
 {
 	/// <summary>Not NGUI's: the camera that sees the object, the UICamera above it, else the main camera's.</summary>
@@ -99,19 +101,43 @@ public class UICamera : MonoBehaviour
 		return go.GetComponentInParent<UICamera>() ?? FindObjectsOfType<UICamera>().FirstOrDefault(c => c.gameObject.tag == "MainCamera");
 	}
 
-	/// <summary>Not NGUI's: a tap reaches an active object unless the camera that sees it is off or blocks input (the
-	/// game blocks input by disabling its UICamera).</summary>
+	/// <summary>Not NGUI's: a tap reaches an active object unless its own collider is off (NGUI's raycast hits only
+	/// enabled colliders), the camera that sees it is off or blocks input (the game blocks input by disabling its
+	/// UICamera), or a camera drawn above that one takes every touch.</summary>
 	public static bool Reaches(GameObject go) {
 		if (go == null || !go.activeInHierarchy) return false;
+		Collider2D own = go.GetComponent<Collider2D>();
+		if (own != null && !own.enabled) return false;
 		UICamera cam = Seeing(go);
-		return cam == null || cam.enabled && cam.GetComponent<Camera>().enabled;
+		return cam == null || cam.enabled && cam.GetComponent<Camera>().enabled && Cover(cam.GetComponent<Camera>()) == null;
 	}
 
+	/// <summary>Not NGUI's: an enabled collider of an enabled UICamera drawn above the camera (a higher depth) whose box
+	/// covers that camera's whole screen (a popup's mask), or null: its raycast takes the touch first.</summary>
+	static GameObject Cover(Camera seen) {
+		foreach (UICamera ui in FindObjectsOfType<UICamera>()) {
+			Camera c = ui.GetComponent<Camera>();
+			if (!ui.enabled || !c.enabled || c.depth <= seen.depth) continue;
+			Vector2 corner = c.ScreenToWorldPoint(Vector3.zero), other = c.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height));
+			Collider2D cover = ui.GetComponentsInChildren<Collider2D>().FirstOrDefault(box => box.enabled && Physics2D.Holds(box.transform, corner) && Physics2D.Holds(box.transform, other));
+			if (cover != null) return cover.gameObject;
+		}
+		return null;
+	}
+
+	/// <summary>A tap on the object; where a cover lies above it, the cover takes the tap.</summary>
 	public static void Tap(GameObject go) {
-		if (!Reaches(go)) return;
+		if (go == null || !go.activeInHierarchy) return;
 		Camera seen = Seeing(go)?.GetComponent<Camera>() ?? Camera.main;
-		Input.SetTouch(seen != null ? (Vector2)seen.WorldToScreenPoint(go.transform.position) : Vector2.zero);
-		try { go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver); }
+		Vector2 finger = seen != null ? (Vector2)seen.WorldToScreenPoint(go.transform.position) : Vector2.zero;
+		if (seen != null) go = Cover(seen) ?? go;
+		if (!Reaches(go)) return;
+		Input.SetTouch(finger);
+		try {
+			if (go.activeInHierarchy) go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+			if (go.activeInHierarchy) go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+			if (go.activeInHierarchy) go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+		}
 		finally { Input.SetTouch(null); }
 	}
 

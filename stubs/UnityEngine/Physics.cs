@@ -14,7 +14,7 @@ namespace UnityEngine
 			return Object.FindObjectsOfType<Collider2D>().Where(c => c.isActiveAndEnabled && Holds(c.transform, point)).ToArray();
 		}
 
-		static bool Holds(Transform t, Vector2 point) {
+		internal static bool Holds(Transform t, Vector2 point) {
 			Vector3 half = t.lossyScale * 0.5f;
 			return Mathf.Abs(point.x - t.position.x) <= Mathf.Abs(half.x) && Mathf.Abs(point.y - t.position.y) <= Mathf.Abs(half.y);
 		}

@@ -1,6 +1,6 @@
 // Stand-in for Unity prefabs: a view file `<path>.prefab` under Resources (JSON) describes the object tree that
 // Resources.Load<GameObject> returns as an asset (nothing runs on it until it is instantiated):
-//   { "name": "X", "active": true, "layer": 5,
+//   { "name": "X", "active": true, "layer": 5, "position": [0, 0], "scale": [4000, 4000],
 //     "components": [ { "type": "UILabel", "enabled": true, "fields": { "text": "Hi", "m_target": "#Child/Sub" } } ],
 //     "children": [ { "name": "Child", ... } ] }
 // A field or property is set by name. A value for a UnityEngine.Object field is a reference: "#path" is the object at
@@ -41,6 +41,7 @@ namespace UnityEngine
 			go.m_activeSelf = (bool?)json["active"] ?? true;
 			go.layer = (int?)json["layer"] ?? 0;
 			if (json["position"] is JArray p) go.transform.localPosition = new Vector3((float)p[0], (float)p[1], p.Count > 2 ? (float)p[2] : 0f);
+			if (json["scale"] is JArray s) go.transform.localScale = new Vector3((float)s[0], (float)s[1], 1f);
 			foreach (JObject c in json["components"]?.Children<JObject>() ?? Enumerable.Empty<JObject>()) {
 				Component comp = (Component)Activator.CreateInstance(TypeOf((string)c["type"]), true);
 				comp.m_gameObject = go;
