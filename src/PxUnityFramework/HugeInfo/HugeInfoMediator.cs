@@ -27,6 +27,7 @@ public class HugeInfoMediator : BaseMediator
         {
             case "11-90":
                 showUI(true, true);
+                m_ui.GetWidget("txtInfo").SetValue(Localization.Get("about_info"));
                 m_ui.GetWidget("btnClose").SetButtonCallback(() => { returnUI("11-91"); });
                 break;
             case "01-08":
