@@ -135,7 +135,7 @@ public class EastShopMediator : BaseMediator
         if (isGemNotEnough || isCoinNotEnough)
         {
             MsgBoxInfo msgBoxInf = new MsgBoxInfo(Localization.Get("text_225")
-                        , string.Format(Localization.Get("text_309"), GameUtils.GetMoneyUnitText(shopItem.m_costCount)));
+                        , string.Format(Localization.Get("text_309"), GameUtils.GetMoneyUnitText((4 - shopItem.m_costType) % 3)));    // its cost type is a reward type (coin 1, butter 2, gem 3)
 
             if (isGemNotEnough)
             {
