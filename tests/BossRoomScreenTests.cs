@@ -46,6 +46,28 @@ public class BossRoomScreenTests : GameTest
 	}
 
 	[Fact]
+	public void TheMyDoctorTutorialPlayedAsItsBubblesLeadEndsInTheOfficeWhereTheAvatarDoctorIsCreated() {
+		TutorialDone();
+		Proxy<SickroomProxy>("proxy_sickroom").ChangeSickroomStatus("Sickroom1", SickroomStatusVO.WORKING);   // built in the first tutorial
+		UICamera.Tap(GameObject.Find("HospitalScene/Map/MapRegion-0/_items/MissionBoard"));
+		Player.Run(0.3f);
+		Tap("MissionBoardUI/Panel/btnFetchMain");                               // the next mission asks for doctors: the tutorial starts
+		Player.Run(1f);
+		Tap("GiftMessageBoxUI/btnOk");
+		foreach (string step in new[] { "TutorialUI/clk_talk_10", "MissionBoardUI/Panel/btnClose", "HudUI/btnMenu",
+			"GameMenu/menuGrid/btnBossOffice", "BossRoomUI/Bg/ui/btnOffice", "BossRoomUI/TabOffice/TotalInfoPanel/CreateAvatar/InputClick1" }) {
+			Tap(step);
+			Player.Run(0.3f);
+		}
+		Type("Boss");
+		Tap("TutorialUI/clk_talk_11");                                          // the last bubble ends the tutorial
+		Assert.Equal(100, Profile.m_tutorialSetFinish[4]);
+		Tap("BossRoomUI/TabOffice/TotalInfoPanel/CreateAvatar/btnCreateAvatar");
+		Assert.Equal("Boss", Avatar.m_lastName);
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
 	public void TheOfficeRenamesTheAvatarDoctorForGemsThroughTheTextInput() {
 		CreateAvatar("Boss");
 		Profile.m_gem = 250;                                                    // a rename costs 200 gems

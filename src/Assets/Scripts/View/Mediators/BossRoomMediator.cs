@@ -43,7 +43,7 @@ public class BossRoomMediator : BaseMediator
             MsgEnums.MSG_RESET_DOCTOR_DONE,
             MsgEnums.MSG_RENAME_AVATAR_DOCTOR_DONE,
             MsgEnums.MSG_OFF_MOBILE_INPUT_UI,
-            MsgEnums.MSG_END_TUTORIAL,
+            MsgEnums.MSG_START_TUTORIAL,
             MsgEnums.MSG_RECEIVE_NETWORK_TIME,
             MsgEnums.MSG_TURN_BACK,
             MsgEnums.MSG_OFF_CLOTHES_UI
@@ -229,7 +229,7 @@ public class BossRoomMediator : BaseMediator
                     }
                 }
                 break;
-            case MsgEnums.MSG_END_TUTORIAL:
+            case MsgEnums.MSG_START_TUTORIAL:
                 if (m_isShow)
                 {
                     if (!m_isHide)
