@@ -65,6 +65,18 @@ public class PillPatientTests : GameTest
 		Assert.Empty(Errors);
 	}
 
+	/// <summary>A returning player with a drug shop lets fifteen hours pass (a frame a second): pill patients come one to
+	/// five hours apart, up to three, each to a spot of her own.</summary>
+	[Fact]
+	public void ThreePillPatientsComeInTimeAndWaitOnTheMapsThreeSpots() {
+		Proxy<SaveDataProxy>("proxy_save_data").m_allSavedata.m_buildVO.m_item.Add(new GridItemVO(9, 2, "DragShop", "NULL"));
+		TutorialDone();
+		Player.Run(15 * 3600f, 1f);
+		var waiting = Object.FindObjectsOfType<StaticMapItemGroup>().Where(s => Pills.GetPatientIDBySMI(s) != "");
+		Assert.Equal(3, waiting.Select(s => (s.GRID_X, s.GRID_Y)).Distinct().Count());
+		Assert.Empty(Errors);
+	}
+
 	static void TapMap(string name) { UICamera.Tap(GameObject.Find("HospitalScene/Map/MapRegion-0/_items/" + name)); Player.Run(0.3f); }
 
 	[Fact]
