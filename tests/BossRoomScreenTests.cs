@@ -195,11 +195,11 @@ public class BossRoomScreenTests : GameTest
 	}
 
 	[Fact]
-	public void TheDiseaseHistoryPagesThroughTheFoundDiseasesSkippingLockedOnes() {
+	public void TheDiseaseHistoryShowsEachDistrictsFoundDiseasesUnderTheirRoomNumbers() {
 		TutorialDone();
 		SickroomProxy rooms = Proxy<SickroomProxy>("proxy_sickroom");
 		rooms.ChangeSickroomStatus("Sickroom1", SickroomStatusVO.UNLOCK);
-		rooms.ChangeSickroomStatus("Sickroom3", SickroomStatusVO.UNLOCK);
+		rooms.ChangeSickroomStatus("Sickroom7", SickroomStatusVO.UNLOCK);
 		Tap("HudUI/btnMenu");
 		Tap("GameMenu/menuGrid/btnSickHistory");
 		Assert.Equal("1. Common Ailments", Text("SickHistory/TabList/txtTitle"));
@@ -208,13 +208,11 @@ public class BossRoomScreenTests : GameTest
 		Tap("SickHistory/TabList/Card0");
 		Assert.Equal("1.Cat Flu", Text("SickHistory/TabDetail/txtDetailTitle"));
 		Assert.False(Ui("SickHistory/TabDetail/btnPrior").GetComponent<UIButton>().isEnabled);
-		Tap("SickHistory/TabDetail/btnNext");
-		Assert.Equal("3.Whisker Wilt", Text("SickHistory/TabDetail/txtDetailTitle"));
-		Tap("SickHistory/TabDetail/btnPrior");
-		Assert.Equal("1.Cat Flu", Text("SickHistory/TabDetail/txtDetailTitle"));
 		Tap("SickHistory/TabDetail/btnBack");
 		Tap("SickHistory/TabList/LandscapeButtons/btnSickClassL1");                 // the device lies on its side
 		Assert.Equal("2. Odd Ailments", Text("SickHistory/TabList/txtTitle"));
+		Tap("SickHistory/TabList/Card0");                                      // district 2's first room is Sickroom7
+		Assert.Equal("7.Whisker Wilt", Text("SickHistory/TabDetail/txtDetailTitle"));
 		Assert.Empty(Errors);
 	}
 

@@ -36,8 +36,8 @@ public class HospitalSceneTests : GameTest
 
 		Assert.Equal(new[] { "01-03", "04-01", "13-01", "09-26" }, m_seen.Select(n => n.Name));     // the tutorial before missions
 		TileMap map = Hospital.TILE_MAP;
-		Assert.Single(map.m_mapRegions);                                        // region 0 is open, region 1 waits
-		foreach (string room in new[] { "Sickroom1", "Sickroom2", "Sickroom3", "Sickroom13" })
+		Assert.Single(map.m_mapRegions);                                        // region 0 is open, regions 1 and 2 wait
+		foreach (string room in new[] { "Sickroom1", "Sickroom2", "Sickroom7", "Sickroom13" })
 			Assert.True(Game.HasMediator("mediator_sickroom_" + room));
 		var center = Game.RetrieveMediator("mediator_sickroom_Sickroom1") as SickroomMediator;
 		Assert.Equal((3, 3), (center.SICKROOM_CENTER_X, center.SICKROOM_CENTER_Y));

@@ -2,8 +2,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The main mission chain played on from its "build" mission: its last mission opens district 2, whose last sickroom
-/// opens the East World.
+/// The main mission chain played on from its "build" mission: its last mission opens district 2, whose sickness opens
+/// district 3, whose first sickroom (Sickroom13, six rooms a district) opens the East World.
 /// </summary>
 public class ProgressTests : GameTest
 {
@@ -35,14 +35,14 @@ public class ProgressTests : GameTest
 	}
 
 	[Fact]
-	public void TheLastSickroomOfDistrictTwoOpensTheEastWorld() {
+	public void TheFirstSickroomOfDistrictThreeOpensTheEastWorld() {
 		TutorialDone();
 		Game.SendNotification("07-02", new[] { new RewardVO(RewardType.UNLOCK_MAP_REGION, 2) });     // Town Celebrity's reward
 		CloseGift();
 		TapBox();                                                               // its story event and its gift
 		CloseGift();
 		Tap("MissionBarUI/Panel/btnClose");                                     // the mission's hint
-		foreach (int rp in new[] { 80, 120 }) {                                 // Leaf3, then Leaf4
+		foreach (int rp in new[] { 80, 120 }) {                                 // Leaf3 (Sickroom7 and district 3), then Leaf4
 			Profile.m_researchPoint = rp;
 			TapMap("MapRegion-0/_items/Scanner");
 			Tap("ScanerUI/Panel/btnScan");
@@ -50,7 +50,7 @@ public class ProgressTests : GameTest
 		}
 		Assert.Null(Ui("HudUI/btnBigMap"));
 		Profile.m_coin = 2000;
-		TapMap("MapRegion-1/_items/SickroomCenter[2]");
+		TapMap("MapRegion-2/_items/SickroomCenter");
 		Assert.Equal("13.Tail Centre  Lv.1", Text("OperateSickroomUI/Panel/txtSickroomName"));
 		Tap("OperateSickroomUI/Panel/btnBuilding");
 		TapBox();
@@ -58,6 +58,8 @@ public class ProgressTests : GameTest
 		Tap("HudUI/btnBigMap");
 		Player.Run(1f);
 		Assert.NotNull(Ui("EastTutorialUI"));
+		Player.Run(2f);
+		Assert.Equal(2, Proxy<EastWorldMissionProxy>("proxy_eastworld_mission").EASTWORLDSAVE.m_missionStauts.Count);   // district 3's pace: two home visits
 		Assert.Empty(Errors);
 	}
 }

@@ -150,16 +150,16 @@ public class SickroomTests : GameTest
 	public void InstantFinishesWithoutGemsOfferTheShopAndChangeNothing() {
 		var boxes = Watch("11-17");
 		var short_ = Watch("01-12");
-		Game.SendNotification("07-02", new[] { new RewardVO(RewardType.UNLOCK_MAP_REGION, 2) });  // a mission's reward opens Sickroom3's region
+		Game.SendNotification("07-02", new[] { new RewardVO(RewardType.UNLOCK_MAP_REGION, 2) });  // a mission's reward opens Sickroom7's region
 		Assert.Single(boxes);
 		TapBox();                           // its story event
 		SetGems(0);
 		Sickrooms.ChangeSickroomStatus("Sickroom2", SickroomStatusVO.CONSTRUCTING);
 		WorkingRoom();
-		Sickrooms.ChangeSickroomStatus("Sickroom3", SickroomStatusVO.UPGRADING);
+		Sickrooms.ChangeSickroomStatus("Sickroom7", SickroomStatusVO.UPGRADING);
 		string before = string.Join(";", Sickrooms.SICKROOM_STATUS_LIST.Select(s => s.m_id + s.m_status + s.m_processTime + s.m_level));
 
-		foreach (var job in new[] { ("06-03", "Sickroom2"), ("06-04", ROOM), ("06-14", "Sickroom3") }) {
+		foreach (var job in new[] { ("06-03", "Sickroom2"), ("06-04", ROOM), ("06-14", "Sickroom7") }) {
 			Game.SendNotification(job.Item1, null, job.Item2);
 			TapBox();
 			TapBox("btnCancel");            // no shop
@@ -191,7 +191,7 @@ public class SickroomTests : GameTest
 	public void UpgradeIsRefusedForABusyOrTopRoomOrWithoutCoins() {
 		var boxes = Watch("11-17");
 		Sickrooms.ChangeSickroomStatus("Sickroom2", SickroomStatusVO.UPGRADING);
-		Sickrooms.ChangeSickroomStatus("Sickroom3", SickroomStatusVO.CONSTRUCTING);
+		Sickrooms.ChangeSickroomStatus("Sickroom7", SickroomStatusVO.CONSTRUCTING);
 		Sickrooms.ChangeSickroomStatus("Sickroom13", SickroomStatusVO.WORKING);
 		Status("Sickroom13").m_level = 4;
 		WorkingRoom();
@@ -199,7 +199,7 @@ public class SickroomTests : GameTest
 		double coins = Profile.m_coin;
 		string before = string.Join(";", Sickrooms.SICKROOM_STATUS_LIST.Select(s => s.m_id + s.m_status + s.m_level));
 
-		foreach (string room in new[] { "Sickroom2", "Sickroom3", "Sickroom13", ROOM })
+		foreach (string room in new[] { "Sickroom2", "Sickroom7", "Sickroom13", ROOM })
 			Game.SendNotification("06-08", null, room);
 
 		Assert.Equal(new[] { Localization.Get("text_209"), Localization.Get("text_210"), Localization.Get("text_211"),
