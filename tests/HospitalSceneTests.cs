@@ -169,6 +169,18 @@ public class HospitalSceneTests : GameTest
 	}
 
 	[Fact]
+	public void TheFourBenchVisitorsEachFindASpotOfTheirOwn() {
+		Profile.m_dogAppearTime = Profile.m_time;
+		Profile.m_spyDogAvailable = true;
+		ServeRemoteConfig("m_remoteSwitcher:{\"MidAutumnFestival\":true,\"ChristmasStocking\":true}");
+		Profile.m_changeAppeaTime = Profile.m_christmasSockAppearTime = 0;
+		Player.Run(10f);
+		foreach (string visitor in new[] { "DogSpy", "NewYearMonkeyKing", "MidAutumnBitch", "ChristmasSock" })
+			Assert.NotNull(OnMap(visitor));
+		Assert.Empty(Errors);                                                   // the map holds a spot for each
+	}
+
+	[Fact]
 	public void TheHudShowsCoinsGemsAndButterAndItsButtonsSendTheirNotifications() {
 		Watch("11-28", "11-34", "11-01");
 		UILabel txtCoin = GameObject.Find("UI Root/Camera/HudUI/txtCoin").GetComponent<UILabel>();
