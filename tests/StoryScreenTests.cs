@@ -72,6 +72,21 @@ public class StoryScreenTests : GameTest
 		Assert.Empty(Errors);
 	}
 
+	[Fact]
+	public void PetersStoryDealGivesHisNoteThatTheTimelineShows() {
+		TutorialDone();
+		Random.InitState(3);
+		Proxy<DealProxy>("proxy_deal").StartNewDeal(true);      // Peter is here, his third deal his story (Beggar4)
+		Host.Program.Do("tap HospitalScene/Map/MapRegion-0/_items/Beggar");
+		Tap("BeggarDealUI/Panel/deal2");                         // 50 coins for a note
+		Assert.True(Timeline.HasStoryUnlocked("StoryItem3"));
+		Player.Run(1f);
+		Tap("GiftMessageBoxUI/btnOk");
+		OpenTimeline();
+		Assert.Equal("Peter's Note", Text("TimelineUI/Panel/Container/TimelineItem1/nodeStory0/txtStoryNode0"));
+		Assert.Empty(Errors);
+	}
+
 	/// <summary>The story node's QR as StoryNodeDetail has QRShow show it (18-05 GenStoryNodeQRCmd -> 11-40), as pixels.</summary>
 	Texture2D ShownQR() {
 		Timeline.UnlockStoryNode("StoryItem1");
