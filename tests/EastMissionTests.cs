@@ -145,4 +145,41 @@ public class EastMissionTests : GameTest
 		Assert.True(Ui(St + "missionState/progressWorkTime").GetComponent<UISlider>().value < 0.1f);
 		Assert.Empty(Errors);
 	}
+
+	/// <summary>A returning player with the East World open enters it from the HUD and reads its first tutorial talk;
+	/// Clusu's time comes and she is beaten by taps.</summary>
+	void BeatClusu() {
+		Proxy<SickroomProxy>("proxy_sickroom").ChangeSickroomStatus("Sickroom13", SickroomStatusVO.UNHARVEST);
+		TutorialDone();
+		Tap("MissionBoardUI/Panel/btnClose");
+		Tap("HudUI/btnBigMap");
+		Player.Run(1f);
+		Tap("EastTutorialUI/Panel/clk");
+		East.EASTWORLDSAVE.m_nextClusuTime = Profile.m_time - 1;                 // her time has come
+		Player.Run(1.5f);
+		GameObject clusu = GameObject.Find(Map + "ClusuPoint1/Clusu(Clone)");
+		while (clusu.GetComponent<ClusuBlood>().m_slider.value > 0) { UICamera.Tap(clusu); Player.Step(); }
+		Player.Run(5f);
+	}
+
+	/// <summary>The gift box of the gift screen opened and its gift taken.</summary>
+	void TakeGift() {
+		Tap(St + "missionGift/Gift2/btnBox");
+		Player.Run(1f);
+		Tap(St + "missionGift/btnOk");
+		Player.Run(1f);
+	}
+
+	[Fact]
+	public void BeatenClusuShowsHerResultAndLeavesAStatueMaterial() {
+		BeatClusu();
+		Assert.Equal("Clusu Runs Away", Text(St + "missionComplete/lbTitle"));
+		Watch("07-02");
+		Tap(St + "missionComplete/btnNext");
+		TakeGift();
+		Assert.Equal(new[] { "61:1" }, ((RewardVO[])Seen("07-02").Single().Body).Select(r => r.m_rewardType + ":" + r.m_count));
+		Assert.Equal(1, East.MaterialDropped.m_numBlueprintPiece2);            // the blueprint of Cat Hero's second level
+		Assert.Null(Ui("EastMissionStateUI"));
+		Assert.Empty(Errors);
+	}
 }
