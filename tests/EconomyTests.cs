@@ -310,4 +310,34 @@ public class EconomyTests : GameTest
 		Assert.Single(Seen("10-21"));
 		Assert.Empty(Errors);
 	}
+
+	[Fact]
+	public void PatientsGiftsGivePuzzlePiecesTillThePuzzleIsWholeAndItsGiftsAreTaken() {
+		TutorialDone();
+		EastWorldMissionProxy east = Proxy<EastWorldMissionProxy>("proxy_eastworld_mission");
+		for (int i = 0; i < 15; i++) Proxy<PatientGiftProxy>("proxy_patient_gift").AddGift("Gift1", false);   // a day's gifts of cured patients
+		Tap("HudUI/btnMenu");
+		Tap("GameMenu/menuGrid/btnGiftBox");
+		for (int i = 0; i < 15 && !east.GetPuzzleCollectAll(0); i++) {
+			Tap("GiftBoxUI/Panel/Scroll View/Item0");                             // selects it, then uses it
+			Tap("GiftBoxUI/Panel/Scroll View/Item0");
+			Tap("LotteryUI/Panel/btnOpen");
+			Tap("LotteryUI/Panel/btnOk");
+			Player.Run(1f);
+			Tap("GiftMessageBoxUI/btnOk");
+		}
+		Assert.True(east.GetPuzzleCollectAll(0));
+		Input.PressKey(KeyCode.Escape);
+		Player.Step();
+		Tap("HudUI/btnMenu");
+		Tap("GameMenu/menuGrid/btnPuzzle");
+		Tap("PuzzleUI/Panel/ItemScrollView/PuzzleItem0");
+		Assert.Equal("Old Town Map (4/4)", Text("PuzzleUI/Panel/txtTitle"));
+		double coins = Profile.m_coin;
+		float butter = Profile.m_researchPoint;
+		Tap("PuzzleUI/Panel/btnGift1");
+		Tap("PuzzleUI/Panel/btnGift2");                                           // its gift for all four pieces
+		Assert.Equal((coins + 200, butter + 20), (Profile.m_coin, Profile.m_researchPoint));
+		Assert.Empty(Errors);
+	}
 }
