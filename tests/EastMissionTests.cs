@@ -158,7 +158,7 @@ public class EastMissionTests : GameTest
 		East.EASTWORLDSAVE.m_nextClusuTime = Profile.m_time - 1;                 // her time has come
 		Player.Run(1.5f);
 		GameObject clusu = GameObject.Find(Map + "ClusuPoint1/Clusu(Clone)");
-		while (clusu.GetComponent<ClusuBlood>().m_slider.value > 0) { UICamera.Tap(clusu); Player.Step(); }
+		for (int i = 0; i < 600 && clusu.GetComponent<ClusuBlood>().m_slider.value > 0; i++) { UICamera.Tap(clusu); Player.Step(); }
 		Player.Run(5f);
 	}
 
@@ -180,6 +180,27 @@ public class EastMissionTests : GameTest
 		Assert.Equal(new[] { "61:1" }, ((RewardVO[])Seen("07-02").Single().Body).Select(r => r.m_rewardType + ":" + r.m_count));
 		Assert.Equal(1, East.MaterialDropped.m_numBlueprintPiece2);            // the blueprint of Cat Hero's second level
 		Assert.Null(Ui("EastMissionStateUI"));
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void ShioTakesTheTurnAfterClusuAndHerGameGivesHerPrize() {
+		BeatClusu();
+		Tap(St + "missionComplete/btnNext");
+		TakeGift();
+		Tap("GiftMessageBoxUI/btnOk");
+		East.EASTWORLDSAVE.m_nextClusuTime = Profile.m_time - 1;                 // the next special event's time has come
+		Player.Run(1.5f);
+		UICamera.Tap(GameObject.Find(Map + "ShioPoint1/Shio(Clone)"));
+		Player.Step();
+		Tap("ShioUI/Panel/btnJump");                                            // a jump reaches the top floor
+		Player.Run(12f);                                                        // her climb shown, then her prize
+		Assert.Null(Ui("ShioUI"));
+		Watch("07-02");
+		TakeGift();
+		Assert.Contains(((RewardVO[])Seen("07-02").Single().Body).Single().m_rewardType,                 // a book (202506)
+			new[] { RewardType.POPULAR_SCROLL_SMALL, RewardType.INTELLEGENT_SCROLL_SMALL, RewardType.STRENGTH_SCROLL_SMALL });
+		Assert.Equal(2, East.KilledClusu);
 		Assert.Empty(Errors);
 	}
 }
