@@ -146,6 +146,28 @@ public class EastMissionTests : GameTest
 		Assert.Empty(Errors);
 	}
 
+	[Fact]
+	public void ASpecialPatientMetOnAMissionIsCuredByTheRightCureAndGivesAGift() {
+		foreach (string room in new[] { "Sickroom1", "Sickroom2" })                // the rooms the cures come from
+			Proxy<SickroomProxy>("proxy_sickroom").ChangeSickroomStatus(room, SickroomStatusVO.UNLOCK);
+		OpenMission();
+		Tap(Ew + "missionMain/btnOk");
+		PickDoctor("InitGiftDoctor1");
+		Tap(Ew + "missionChose/btnOk2");
+		TimePasses(9);                                                            // a special patient was met there
+		Assert.True(m_mission.m_bSpecialPtFound);
+		TapCity();
+		Tap(St + "missionPatient/btnCure1");                                    // the cure that fits (as the dice fell)
+		Tap(St + "missionPatient/btnOk");
+		Player.Run(6f);
+		Assert.Equal("Cured", Text(St + "missionComplete/lbTitle"));
+		Watch("07-02");
+		Tap(St + "missionComplete/btnNext");
+		TakeGift();
+		Assert.Single(Seen("07-02"));
+		Assert.Empty(Errors);
+	}
+
 	/// <summary>A returning player with the East World open enters it from the HUD and reads its first tutorial talk;
 	/// Clusu's time comes and she is beaten by taps.</summary>
 	void BeatClusu() {
