@@ -77,6 +77,7 @@ public class StoryScreenTests : GameTest
 		TutorialDone();
 		Random.InitState(3);
 		Proxy<DealProxy>("proxy_deal").StartNewDeal(true);      // Peter is here, his third deal his story (Beggar4)
+		Tap("MissionBoardUI/Panel/btnClose");
 		Host.Program.Do("tap HospitalScene/Map/MapRegion-0/_items/Beggar");
 		Tap("BeggarDealUI/Panel/deal2");                         // 50 coins for a note
 		Assert.True(Timeline.HasStoryUnlocked("StoryItem3"));
