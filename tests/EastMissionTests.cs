@@ -211,6 +211,7 @@ public class EastMissionTests : GameTest
 		Tap(St + "missionComplete/btnNext");
 		TakeGift();
 		Tap("GiftMessageBoxUI/btnOk");
+		Tap("MissionBoardUI/Panel/btnClose");                                   // the done mission that the box's close showed
 		East.EASTWORLDSAVE.m_nextClusuTime = Profile.m_time - 1;                 // the next special event's time has come
 		Player.Run(1.5f);
 		UICamera.Tap(GameObject.Find(Map + "ShioPoint1/Shio(Clone)"));
