@@ -146,4 +146,85 @@ public class EastMissionTests : GameTest
 		Assert.True(Ui(St + "missionState/progressWorkTime").GetComponent<UISlider>().value < 0.1f);
 		Assert.Empty(Errors);
 	}
+
+	[Fact]
+	public void ASpecialPatientMetOnAMissionIsCuredByTheRightCureAndGivesAGift() {
+		foreach (string room in new[] { "Sickroom1", "Sickroom2" })                // the rooms the cures come from
+			Proxy<SickroomProxy>("proxy_sickroom").ChangeSickroomStatus(room, SickroomStatusVO.UNLOCK);
+		OpenMission();
+		Tap(Ew + "missionMain/btnOk");
+		PickDoctor("InitGiftDoctor1");
+		Tap(Ew + "missionChose/btnOk2");
+		TimePasses(9);                                                            // a special patient was met there
+		Assert.True(m_mission.m_bSpecialPtFound);
+		TapCity();
+		Tap(St + "missionPatient/btnCure1");                                    // the cure that fits (as the dice fell)
+		Tap(St + "missionPatient/btnOk");
+		Player.Run(6f);
+		Assert.Equal("Cured", Text(St + "missionComplete/lbTitle"));
+		Watch("07-02");
+		Tap(St + "missionComplete/btnNext");
+		TakeGift();
+		Assert.Single(Seen("07-02"));
+		Assert.Empty(Errors);
+	}
+
+	/// <summary>A returning player with the East World open enters it from the HUD and reads its first tutorial talk;
+	/// Clusu's time comes and she is beaten by taps.</summary>
+	void BeatClusu() {
+		Proxy<SickroomProxy>("proxy_sickroom").ChangeSickroomStatus("Sickroom13", SickroomStatusVO.UNHARVEST);
+		TutorialDone();
+		Tap("MissionBoardUI/Panel/btnClose");
+		Tap("HudUI/btnBigMap");
+		Player.Run(1f);
+		Tap("EastTutorialUI/Panel/clk");
+		East.EASTWORLDSAVE.m_nextClusuTime = Profile.m_time - 1;                 // her time has come
+		Player.Run(1.5f);
+		GameObject clusu = GameObject.Find(Map + "ClusuPoint1/Clusu(Clone)");
+		for (int i = 0; i < 600 && clusu.GetComponent<ClusuBlood>().m_slider.value > 0; i++) { UICamera.Tap(clusu); Player.Step(); }
+		Player.Run(5f);
+	}
+
+	/// <summary>The gift box of the gift screen opened and its gift taken.</summary>
+	void TakeGift() {
+		Tap(St + "missionGift/Gift2/btnBox");
+		Player.Run(1f);
+		Tap(St + "missionGift/btnOk");
+		Player.Run(1f);
+	}
+
+	[Fact]
+	public void BeatenClusuShowsHerResultAndLeavesAStatueMaterial() {
+		BeatClusu();
+		Assert.Equal("Clusu Runs Away", Text(St + "missionComplete/lbTitle"));
+		Watch("07-02");
+		Tap(St + "missionComplete/btnNext");
+		TakeGift();
+		Assert.Equal(new[] { "61:1" }, ((RewardVO[])Seen("07-02").Single().Body).Select(r => r.m_rewardType + ":" + r.m_count));
+		Assert.Equal(1, East.MaterialDropped.m_numBlueprintPiece2);            // the blueprint of Cat Hero's second level
+		Assert.Null(Ui("EastMissionStateUI"));
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void ShioTakesTheTurnAfterClusuAndHerGameGivesHerPrize() {
+		BeatClusu();
+		Tap(St + "missionComplete/btnNext");
+		TakeGift();
+		Tap("GiftMessageBoxUI/btnOk");
+		Tap("MissionBoardUI/Panel/btnClose");                                   // the done mission that the box's close showed
+		East.EASTWORLDSAVE.m_nextClusuTime = Profile.m_time - 1;                 // the next special event's time has come
+		Player.Run(1.5f);
+		UICamera.Tap(GameObject.Find(Map + "ShioPoint1/Shio(Clone)"));
+		Player.Step();
+		Tap("ShioUI/Panel/btnJump");                                            // a jump reaches the top floor
+		Player.Run(12f);                                                        // her climb shown, then her prize
+		Assert.Null(Ui("ShioUI"));
+		Watch("07-02");
+		TakeGift();
+		Assert.Contains(((RewardVO[])Seen("07-02").Single().Body).Single().m_rewardType,                 // a book (202506)
+			new[] { RewardType.POPULAR_SCROLL_SMALL, RewardType.INTELLEGENT_SCROLL_SMALL, RewardType.STRENGTH_SCROLL_SMALL });
+		Assert.Equal(2, East.KilledClusu);
+		Assert.Empty(Errors);
+	}
 }
