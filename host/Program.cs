@@ -9,7 +9,7 @@ namespace Host
 	/// <summary>
 	/// Starts the game and reads typed input as a device's touch screen would deliver it:
 	/// tap &lt;object path&gt;, type &lt;object path&gt; &lt;text&gt;, swipe &lt;direction&gt; &lt;object path&gt;,
-	/// drag &lt;dx&gt; &lt;dy&gt;, pinch &lt;delta&gt;, camera &lt;PNG file&gt;, gallery &lt;PNG file&gt;, back, wait &lt;seconds&gt;, screen, quit.
+	/// drag &lt;dx&gt; &lt;dy&gt;, drag &lt;object path&gt; onto &lt;object path&gt;, pinch &lt;delta&gt;, camera &lt;PNG file&gt;, gallery &lt;PNG file&gt;, back, wait &lt;seconds&gt;, screen, quit.
 	/// </summary>
 	public static class Program
 	{
@@ -19,7 +19,7 @@ namespace Host
 			GameScene.Launch(data);
 			Player.Run(1f);
 			Console.WriteLine("the sign-in screen: tap UI Root/Camera/Login/Buttons/btnLogin (sign in) or .../btnGuest (guest)");
-			Console.WriteLine("ready: tap <path> | type <path> <text> | swipe <direction> <path> | drag <dx> <dy> | pinch <delta> | camera <png> | gallery <png> | back | wait <seconds> | screen | quit");
+			Console.WriteLine("ready: tap <path> | type <path> <text> | swipe <direction> <path> | drag <dx> <dy> | drag <path> onto <path> | pinch <delta> | camera <png> | gallery <png> | back | wait <seconds> | screen | quit");
 			string line;
 			while (!Player.QuitRequested && (line = Console.ReadLine()) != null)
 				if (!Do(line)) return 0;
@@ -44,8 +44,14 @@ namespace Host
 			case "swipe":
 				Swipe(numbers[0], rest.Substring(numbers[0].Length).Trim());
 				break;
-			case "drag":     // a finger drags across the screen by (dx, dy) pixels
-				foreach (DragRecognizer r in UnityEngine.Object.FindObjectsOfType<DragRecognizer>())
+			case "drag":     // a finger drags across the screen by (dx, dy) pixels, or one object onto another
+				int onto = rest.IndexOf(" onto ");
+				if (onto >= 0) {
+					string from = rest.Substring(0, onto), to = rest.Substring(onto + 6);
+					if (Screenshot.Find(from) == null || Screenshot.Find(to) == null) Console.WriteLine("no active object " + (Screenshot.Find(from) == null ? from : to));
+					else { UICamera.Drag(Screenshot.Find(from), Screenshot.Find(to)); Player.Step(); }
+				}
+				else foreach (DragRecognizer r in UnityEngine.Object.FindObjectsOfType<DragRecognizer>())
 					r.Recognize(new DragGesture { DeltaMove = new Vector2(Number(numbers[0]), Number(numbers.Last())) });
 				break;
 			case "pinch":    // two fingers move apart (a positive delta, in pixels) or together

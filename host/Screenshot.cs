@@ -6,18 +6,35 @@ using UnityEngine;
 
 namespace Host
 {
-	/// <summary>The renderer's stand-in: the labels, text inputs and buttons that a tap reaches, each with its object path.</summary>
+	/// <summary>The renderer's stand-in: the labels, images, text inputs and buttons that a tap reaches, each with its object
+	/// path; an image with where it stands on the screen (pixels from the lower left corner), its turn (degrees
+	/// anticlockwise) and tint when it has them, and the name of the sprite or texture it shows.</summary>
 	public static class Screenshot
 	{
 		public static string Text() {
 			StringBuilder sb = new StringBuilder();
 			foreach (UILabel label in Object.FindObjectsOfType<UILabel>().Where(l => l.enabled && l.alpha > 0f && l.text.Length > 0 && UICamera.Reaches(l.gameObject)))
 				sb.Append("label  ").Append(Path(label.transform)).Append(": ").AppendLine(label.text.Replace("\n", " "));
+			foreach (UIWidget image in Object.FindObjectsOfType<UIWidget>().Where(w => w.enabled && w.alpha > 0f && Shown(w) != null && UICamera.Reaches(w.gameObject))) {
+				Camera seen = image.GetComponentInParent<Camera>() ?? Camera.main;
+				Vector3 at = seen.WorldToScreenPoint(image.transform.position);
+				int turn = Mathf.RoundToInt(image.transform.rotation.eulerAngles.z) % 360;
+				Color32 c = image.color;
+				sb.Append("image  ").Append(Path(image.transform)).Append(" at ").Append(Mathf.RoundToInt(at.x)).Append(",").Append(Mathf.RoundToInt(at.y))
+					.Append(turn != 0 ? " turned " + turn : "").Append(c.r < 255 || c.g < 255 || c.b < 255 ? $" tinted {c.r:X2}{c.g:X2}{c.b:X2}" : "")
+					.Append(": ").AppendLine(Shown(image));
+			}
 			foreach (UIInput input in Object.FindObjectsOfType<UIInput>().Where(i => UICamera.Reaches(i.gameObject)))
 				sb.Append("input  ").Append(Path(input.transform)).Append(": ").AppendLine(input.value);
 			foreach (Component button in Object.FindObjectsOfType<UIButton>().Cast<Component>().Concat(Object.FindObjectsOfType<UIEventTrigger>()).Where(b => UICamera.Reaches(b.gameObject)))
 				sb.Append("button ").AppendLine(Path(button.transform));
 			return sb.ToString();
+		}
+
+		/// <summary>The name of the sprite or texture that the widget shows, or null.</summary>
+		static string Shown(UIWidget w) {
+			string name = w is UISprite s ? s.spriteName : w is UITexture t ? t.mainTexture?.name : (w as UI2DSprite)?.sprite2D?.name;
+			return string.IsNullOrEmpty(name) ? null : name;
 		}
 
 		/// <summary>The object's path: a name that earlier active objects beside it also bear gets its place among them

@@ -186,13 +186,49 @@ public class EastWorldTests : GameTest
 		Assert.Equal("2", Text("PuzzleUI/Panel/ItemScrollView/PuzzleItem0/labelNum"));
 		Tap("PuzzleUI/Panel/ItemScrollView/PuzzleItem0");
 		Assert.Equal("Old Town Map (2/4)", Text("PuzzleUI/Panel/txtTitle"));
-		Assert.Equal(2, Enumerable.Range(1, 4).Count(i => Ui("PuzzleUI/Panel/f" + i).GetComponent<UISprite>().spriteName != ""));
+		var shown = Pieces();
+		Assert.Equal(2, shown.Count);
+		Host.Program.Do("tap UI Root/Camera/PuzzleUI/Panel/PuzzleBoard_4/f" + shown.Keys.First());
+		Host.Program.Do("drag UI Root/Camera/PuzzleUI/Panel/PuzzleBoard_4/f" + shown.Keys.First() + " onto UI Root/Camera/PuzzleUI/Panel/PuzzleBoard_4/f" + shown.Keys.Last());
+		Assert.Equal(shown, Pieces());                                          // not whole yet: its pieces don't move or turn
+		Assert.Null(Ui("PuzzleUI/Panel/RotBoard"));
 		double coins = Profile.m_coin;
 		Tap("PuzzleUI/Panel/btnGift1");
 		Player.Run(1f);
 		Assert.Equal(coins + 200, Profile.m_coin);
 		Assert.Null(Ui("PuzzleUI/Panel/btnGift1"));                               // given: the gift is gone
 		Assert.Equal(2, East.GetPuzzleGiftState(0, 1));
+		Assert.Empty(Errors);
+	}
+
+	/// <summary>The first puzzle's pieces as the screen shows them: by board slot, the piece it holds and its turn.</summary>
+	static System.Collections.Generic.Dictionary<int, (int piece, int turn)> Pieces() {
+		return System.Text.RegularExpressions.Regex.Matches(Host.Screenshot.Text(), @"image  UI Root/Camera/PuzzleUI/Panel/PuzzleBoard_4/f(\d) at \S+(?: turned (\d+))?: puzzle_1_(\d)")
+			.ToDictionary(m => int.Parse(m.Groups[1].Value), m => (int.Parse(m.Groups[3].Value), m.Groups[2].Success ? int.Parse(m.Groups[2].Value) : 0));
+	}
+
+	[Fact]
+	public void AWholePuzzleIsPutTogetherByTapsAndDragsAndGivesItsLastGift() {
+		TutorialDone();
+		for (int piece = 0; piece < 4; piece++) East.CollectNewPuzzlePiece(0, piece);
+		const string Board = "UI Root/Camera/PuzzleUI/Panel/PuzzleBoard_4/f";
+		foreach (string tap in new[] { "HudUI/btnMenu", "GameMenu/menuGrid/btnPuzzle", "PuzzleUI/Panel/ItemScrollView/PuzzleItem0" }) Host.Program.Do("tap UI Root/Camera/" + tap);
+		var before = Pieces();
+		Host.Program.Do("drag " + Board + "1 onto UI Root/Camera/PuzzleUI/Panel/txtTitle");
+		Assert.Equal(before, Pieces());                                         // dropped off the pieces: nothing moves
+		for (int slot = 1; slot <= 4; slot++) {
+			int from = Pieces().Single(p => p.Value.piece == slot).Key;
+			if (from != slot) Host.Program.Do("drag " + Board + from + " onto " + Board + slot);
+			if (Pieces()[slot].turn == 0) continue;
+			Host.Program.Do("tap " + Board + slot);                              // its turning board
+			while (Pieces()[slot].turn != 0) Host.Program.Do("tap UI Root/Camera/PuzzleUI/Panel/RotBoard/RightRot");
+		}
+		Assert.NotNull(Ui("PuzzleUI/Panel/glow_4"));
+		Assert.True(East.GetPuzzleDone(0));
+		float gems = Profile.m_gem;
+		Host.Program.Do("tap UI Root/Camera/PuzzleUI/Panel/btnGift3");
+		Host.Program.Do("wait 1");
+		Assert.Equal(gems + 5, Profile.m_gem);
 		Assert.Empty(Errors);
 	}
 }

@@ -1,5 +1,5 @@
 // Stand-in for NGUI's EventDelegate (a callback, or a target script and method name with its serialized argument) and
-// UIButton and UIEventTrigger, whose delegates fire on a tap (press, release, click).
+// UIButton and UIEventTrigger, whose delegates fire on a tap (press, release, click) and a drag (start, over, end).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -79,10 +79,13 @@ public class UIEventTrigger : MonoBehaviour
 	public List<EventDelegate> onRelease = new List<EventDelegate>();
 	public List<EventDelegate> onDragStart = new List<EventDelegate>();
 	public List<EventDelegate> onDragOver = new List<EventDelegate>();
+	public List<EventDelegate> onDragEnd = new List<EventDelegate>();
 
 	void OnPress(bool pressed) { fire(pressed ? onPress : onRelease); }
 	void OnClick() { fire(onClick); }
+	void OnDragStart() { fire(onDragStart); }
 	void OnDragOver(GameObject dragged) { fire(onDragOver); }
+	void OnDragEnd() { fire(onDragEnd); }
 
 	void fire(List<EventDelegate> list) {
 		if (current != null || !isActiveAndEnabled) return;
@@ -137,6 +140,25 @@ public class UICamera : MonoBehaviour
 			if (go.activeInHierarchy) go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 			if (go.activeInHierarchy) go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 			if (go.activeInHierarchy) go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+		}
+		finally { Input.SetTouch(null); }
+	}
+
+	/// <summary>A finger drags the object onto another (not an NGUI API: the touch screen of host/ and tests): it presses
+	/// the object and starts its drag, moves to where the other is seen (a frame passes) and drags over it, then lifts: the
+	/// object's release and drag end, in NGUI's order.</summary>
+	public static void Drag(GameObject go, GameObject onto) {
+		if (!Reaches(go) || onto == null) return;
+		Camera seen = Seeing(onto)?.GetComponent<Camera>() ?? Camera.main;
+		try {
+			Input.SetTouch(seen.WorldToScreenPoint(go.transform.position));
+			go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+			go.SendMessage("OnDragStart", null, SendMessageOptions.DontRequireReceiver);
+			Input.SetTouch(seen.WorldToScreenPoint(onto.transform.position));
+			Player.Step();
+			if (Reaches(onto)) onto.SendMessage("OnDragOver", go, SendMessageOptions.DontRequireReceiver);
+			go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+			go.SendMessage("OnDragEnd", null, SendMessageOptions.DontRequireReceiver);
 		}
 		finally { Input.SetTouch(null); }
 	}
