@@ -17,7 +17,7 @@ namespace DG.Tweening
 		readonly float m_duration;
 		float m_elapsed;
 		bool m_inited;
-		bool m_paused;
+		internal bool m_paused;
 
 		internal Tweener(Transform target, Vector3[] points, float duration) {
 			m_target = target;
@@ -66,6 +66,8 @@ namespace DG.Tweening
 		void Update() {
 			for (int i = m_tweens.Count - 1; i >= 0; i--)
 				if (m_tweens[i].Step(Time.deltaTime)) m_tweens.RemoveAt(i);
+			// as DOTween, which skips a paused tween, the frames let go of a runner left with paused ones only
+			if (m_tweens.Count > 0 && m_tweens.TrueForAll(t => t.m_paused)) Destroy(this);
 		}
 	}
 
