@@ -149,7 +149,7 @@ public class EastMissionTests : GameTest
 
 	[Fact]
 	public void ASpecialPatientMetOnAMissionIsCuredByTheRightCureAndGivesAGift() {
-		foreach (string room in new[] { "Sickroom1", "Sickroom2" })                // the rooms the cures come from
+		foreach (string room in new[] { "Sickroom2", "Sickroom7" })                // the rooms the cures come from, with 13
 			Proxy<SickroomProxy>("proxy_sickroom").ChangeSickroomStatus(room, SickroomStatusVO.UNLOCK);
 		OpenMission();
 		Tap(Ew + "missionMain/btnOk");
@@ -158,6 +158,7 @@ public class EastMissionTests : GameTest
 		TimePasses(9);                                                            // a special patient was met there
 		Assert.True(m_mission.m_bSpecialPtFound);
 		TapCity();
+		Assert.Equal(3, new[] { 1, 2, 3 }.Select(i => Text(St + "missionPatient/btnCure" + i + "/choise" + i)).Distinct().Count());
 		Tap(St + "missionPatient/btnCure1");                                    // the cure that fits (as the dice fell)
 		Tap(St + "missionPatient/btnOk");
 		Player.Run(6f);

@@ -46,6 +46,8 @@ public class SettingsTests : GameTest
 		Watch("01-18");
 		Open();
 		GameObject facebook = Row("SubBgInfo", "btnFacebook");
+		Game.SendNotification("11-17", new MsgBoxInfo("", "", null, () => { }));   // a box in English first
+		TapBox();
 		Tap(Row("SubBgLanguage", "btnLangPRC"));
 
 		Assert.Single(Seen("01-18"));
@@ -55,6 +57,9 @@ public class SettingsTests : GameTest
 		Assert.False(facebook.activeSelf);
 		Tap(Row("SubBgAdSpeed", "btnAdSettingRight"));
 		Assert.Equal("广告：开", Row("SubBgAdSpeed", "txtAdSetting").GetComponent<UILabel>().text);
+		Game.SendNotification("11-17", new MsgBoxInfo("", "", null, () => { }));
+		Player.Step();
+		Assert.Equal(("确定", "取消"), (Text("MessageBoxUI/btnOK/txtOK"), Text("MessageBoxUI/btnCancel/txtCancel")));
 		Assert.Empty(Errors);
 	}
 

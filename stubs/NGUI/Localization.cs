@@ -1,5 +1,5 @@
-// Stand-in for NGUI's Localization (the `Localization` CSV resource: a KEY column, then one column a language)
-// and the CSV reader it uses (ByteReader, BetterList).
+// Stand-in for NGUI's Localization (the `Localization` CSV resource: a KEY column, then one column a language),
+// the CSV reader it uses (ByteReader, BetterList) and UILocalize (a view's label that reads its key's text).
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
@@ -65,6 +65,14 @@ public static class Localization
 		}
 		return fallback ?? key;
 	}
+}
+
+/// <summary>A label that a view localizes: its text is its key's text in the current language when it comes on.</summary>
+public class UILocalize : MonoBehaviour
+{
+	public string key;
+
+	void OnEnable() { GetComponent<UILabel>().text = Localization.Get(key); }
 }
 
 public class BetterList<T>

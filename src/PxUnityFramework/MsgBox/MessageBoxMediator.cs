@@ -3,14 +3,13 @@ using System.Collections.Generic;
 using PureMVC.Interfaces;
 
 // The message box (11-17 with a MsgBoxInfo): title, text, OK and, when the sender gives a cancel callback or caption,
-// Cancel. Each button closes the box (11-18) and then runs its callback; a box sent while one shows waits its turn.
+// Cancel, captioned as the sender says or in the player's language. Each button closes the box (11-18) and then runs
+// its callback; a box sent while one shows waits its turn.
 public class MessageBoxMediator : BaseMediator
 {
     protected bool m_isInit;
     protected MsgBoxInfo m_msgBoxInfo;
     protected List<MsgBoxInfo> m_msgBoxArray;
-    protected string m_okText;
-    protected string m_cancelText;
 
     public MessageBoxMediator(GameObject viewComponent) :
         base("MessageBoxUI", viewComponent)
@@ -69,8 +68,6 @@ public class MessageBoxMediator : BaseMediator
 
         m_ui.GetWidget("btnOK").SetButtonCallback(onOk);
         m_ui.GetWidget("btnCancel").SetButtonCallback(onCancel);
-        m_okText = m_ui.GetWidget("txtOK").GetText();
-        m_cancelText = m_ui.GetWidget("txtCancel").GetText();
 
         m_isInit = true;
     }
@@ -95,9 +92,15 @@ public class MessageBoxMediator : BaseMediator
     {
         m_ui.GetWidget("txtTitle").SetValue(mbi.m_title);
         m_ui.GetWidget("txtInfo").SetValue(mbi.m_info);
-        m_ui.GetWidget("txtOK").SetValue(mbi.m_okText ?? m_okText);
-        m_ui.GetWidget("txtCancel").SetValue(mbi.m_cancelText ?? m_cancelText);
+        m_ui.GetWidget("txtOK").SetValue(mbi.m_okText ?? defaultText("txtOK"));
+        m_ui.GetWidget("txtCancel").SetValue(mbi.m_cancelText ?? defaultText("txtCancel"));
         m_ui.GetWidget("btnCancel").SetEnable(mbi.m_cancelCallback != null || !string.IsNullOrEmpty(mbi.m_cancelText));
+    }
+
+    /// <summary>A button's own caption: the text of its label's key in the current language.</summary>
+    protected string defaultText(string label)
+    {
+        return Localization.Get(m_ui.GetWidget<UILocalize>(label).key);
     }
 
     protected void onOk()
