@@ -11,7 +11,14 @@ namespace Host
 	/// anticlockwise) and tint when it has them, and the name of the sprite or texture it shows.</summary>
 	public static class Screenshot
 	{
+		static GameObject[] s_roots;     // the scene's roots while Text lists them
+
 		public static string Text() {
+			s_roots = Level(null).ToArray();
+			try { return List(); } finally { s_roots = null; }
+		}
+
+		static string List() {
 			StringBuilder sb = new StringBuilder();
 			foreach (UILabel label in Object.FindObjectsOfType<UILabel>().Where(l => l.enabled && l.alpha > 0f && l.text.Length > 0 && UICamera.Reaches(l.gameObject)))
 				sb.Append("label  ").Append(Path(label.transform)).Append(": ").AppendLine(label.text.Replace("\n", " "));
@@ -59,7 +66,7 @@ namespace Host
 
 		/// <summary>The active objects below parent (the scene's roots for null), in order.</summary>
 		static IEnumerable<GameObject> Level(Transform parent) {
-			return parent == null ? Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).Select(t => t.gameObject)
+			return parent == null ? s_roots ?? Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).Select(t => t.gameObject)
 				: parent.Cast<Transform>().Select(t => t.gameObject).Where(g => g.activeInHierarchy);
 		}
 	}

@@ -218,8 +218,7 @@ public class EastMissionTests : GameTest
 		Player.Run(1.5f);
 		UICamera.Tap(GameObject.Find(Map + "ShioPoint1/Shio(Clone)"));
 		Player.Step();
-		Tap("ShioUI/Panel/btnJump");                                            // a jump reaches the top floor
-		Player.Run(12f);                                                        // her climb shown, then her prize
+		ClimbShio();                                                            // her climb to the top, then her prize
 		Assert.Null(Ui("ShioUI"));
 		Watch("07-02");
 		TakeGift();

@@ -156,23 +156,43 @@ public class EastWorldTests : GameTest
 		Assert.Empty(Errors);
 	}
 
-	[Fact]
-	public void ShioPlaysHerLanternGameOnATapAndLeavesWhenSheReachesTheTop() {
+	/// <summary>Shio's turn (Clusu fell before) has come on the big map: a tap on her opens her lantern game.</summary>
+	Transform OpenShio() {
 		Enter();
-		East.EASTWORLDSAVE.m_numClusu = 1;                                      // Clusu fell before: Shio takes her turn
-		East.EASTWORLDSAVE.m_nextClusuTime = Profile.m_time - 1;                  // and her time has come
+		East.EASTWORLDSAVE.m_numClusu = 1;
+		East.EASTWORLDSAVE.m_nextClusuTime = Profile.m_time - 1;
 		Player.Run(1.5f);
 		Transform point = GameObject.Find(Map + "ShioPoint1").transform;
-		UICamera.Tap(point.GetChild(0).gameObject);
-		Player.Step();
+		Host.Program.Do("tap " + Host.Screenshot.Path(point.GetChild(0)));
 		Assert.NotNull(Ui("ShioUI"));
-		Watch("33-23");
-		Tap("ShioUI/Panel/btnJump");                                            // a jump reaches the top floor
-		Player.Run(12f);                                                        // her climb shown, then the game ends
+		Watch("33-23", "32-15");
+		return point;
+	}
+
+	[Fact]
+	public void ShioClimbsFromLanternToLanternToTheTopAndLeaves() {
+		Transform point = OpenShio();
+		Host.Program.Do("tap UI Root/Camera/ShioUI/Panel/btnJump");
+		Host.Program.Do("wait 1");
+		Host.Program.Do("tap UI Root/Camera/ShioUI/Panel/btnJump");            // in the air, no lantern in reach: no jump
+		Host.Program.Do("wait 2");
+		Assert.Contains("ShioUI/Game/Back/Shio at 640,90: shio", Host.Screenshot.Text());    // one jump falls short of the top
+		Assert.Empty(Seen("33-23"));
+		ClimbShio();
 		Assert.True((bool)Seen("33-23").Single().Body);
-		Assert.Null(Ui("ShioUI"));
+		Assert.Equal(new[] { "202506" }, Seen("32-15").Single().Body);           // her prize
 		Assert.Equal(0, point.childCount);
 		Assert.Equal(2, East.KilledClusu);
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
+	public void ShioLeftOnTheGroundWhenHerTimeRunsOutGivesNoPrize() {
+		OpenShio();
+		Host.Program.Do("wait 185");
+		Assert.False((bool)Seen("33-23").Single().Body);
+		Assert.Empty(Seen("32-15"));
+		Assert.Null(Ui("ShioUI"));
 		Assert.Empty(Errors);
 	}
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using PureMVC.Interfaces;
 using UnityEngine;
 
@@ -120,6 +121,22 @@ public abstract class GameTest : IDisposable
 		string file = Path.Combine(m_device, "picture.png");
 		File.WriteAllBytes(file, png.Save());
 		Host.Program.Do(to + " " + file);
+	}
+
+	/// <summary>Shio's lantern climb played from the host's screen: on the ground (where she first stands) she jumps when
+	/// a lantern of the lowest row (180 pixels above her) is near the middle; in the air, from a lantern in reach
+	/// (tinted) that she is not below. It goes on till her game ends (ShioUI closes) or its 3 minutes have passed.</summary>
+	protected static void ClimbShio() {
+		const string Back = @"image  UI Root/Camera/ShioUI/Game/Back/";
+		for (int i = 0, ground = -1; i < 1900 && Ui("ShioUI") != null; i++) {
+			string screen = Host.Screenshot.Text();
+			Match shio = Regex.Match(screen, Back + @"Shio at (\d+),(-?\d+)");
+			int y = int.Parse(shio.Groups[2].Value);
+			if (ground < 0) ground = y;
+			bool jump = Regex.Matches(screen, Back + @"Lantern\d+/lantern at (\d+),(-?\d+)( tinted)?").Any(l =>
+				l.Groups[3].Success ? int.Parse(l.Groups[2].Value) <= y + 10 : y <= ground && int.Parse(l.Groups[2].Value) == y + 180 && Math.Abs(int.Parse(l.Groups[1].Value) - 640) < 225);
+			Host.Program.Do(jump ? "tap UI Root/Camera/ShioUI/Panel/btnJump" : "wait 0.1");
+		}
 	}
 
 	void onLog(string condition, string stackTrace, LogType type) {
