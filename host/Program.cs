@@ -48,8 +48,9 @@ namespace Host
 				int onto = rest.IndexOf(" onto ");
 				if (onto >= 0) {
 					string from = rest.Substring(0, onto), to = rest.Substring(onto + 6);
-					if (Screenshot.Find(from) == null || Screenshot.Find(to) == null) Console.WriteLine("no active object " + (Screenshot.Find(from) == null ? from : to));
-					else { UICamera.Drag(Screenshot.Find(from), Screenshot.Find(to)); Player.Step(); }
+					GameObject dragged = Screenshot.Find(from), target = Screenshot.Find(to);
+					if (dragged == null || target == null) Console.WriteLine("no active object " + (dragged == null ? from : to));
+					else { UICamera.Drag(dragged, target); Player.Step(); }
 				}
 				else foreach (DragRecognizer r in UnityEngine.Object.FindObjectsOfType<DragRecognizer>())
 					r.Recognize(new DragGesture { DeltaMove = new Vector2(Number(numbers[0]), Number(numbers.Last())) });
