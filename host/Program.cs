@@ -87,7 +87,11 @@ namespace Host
 			return true;
 		}
 
-		static float Number(string text) { return float.Parse(text, CultureInfo.InvariantCulture); }
+		static float Number(string text) {
+			if (float.TryParse(text, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out float n)) return n;
+			Console.WriteLine("not a number " + text);
+			return 0f;
+		}
 
 		/// <summary>The device keyboard writes the text into the active UIInput at the path (the longest one that is an
 		/// object: object names may hold spaces) and submits it.</summary>

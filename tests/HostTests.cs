@@ -34,6 +34,7 @@ public class HostTests : GameTest
 		rooms.ChangeSickroomStatus("Sickroom1", SickroomStatusVO.WORKING);
 		DoctorProxy doctors = Proxy<DoctorProxy>("proxy_doctor");
 		Game.SendNotification("09-05", doctors.GetDoctorById(doctors.HIRED_DOCTORS[0]), "Sickroom1");
+		Assert.True(Host.Program.Do("wait an hour"));                           // a mistyped number: the host goes on
 		System.DateTime before = System.DateTime.Now;
 		Host.Program.Do("wait 3600");
 		Assert.Equal(1, (System.DateTime.Now - before).TotalHours, 2);
