@@ -1288,9 +1288,9 @@ public class DoctorProxy : Proxy
 
         dv.CheckDoctorProperty();
 
-        if (dv.m_popular <= dv.GetFinalPopular()) return false;
-        if (dv.m_intellect <= dv.GetFinalIntellect()) return false;
-        if (dv.m_strength <= dv.GetFinalStrength()) return false;
+        if (dv.m_popular < dv.GetFinalPopular()) return false;
+        if (dv.m_intellect < dv.GetFinalIntellect()) return false;
+        if (dv.m_strength < dv.GetFinalStrength()) return false;
         return true;
     }
 
