@@ -234,12 +234,14 @@ public class AvatarTests : GameTest
 		Game.SendNotification("18-06", DateTime.Now, new SwapStoryNodeVO { m_storyNodeId = "StoryItem1" }.ToText());
 		Game.SendNotification("18-06", DateTime.Now,        // the text with an expiry day, made yesterday
 			EncryptTool.Encryptor("StoryItem3&" + DateTime.UtcNow.AddDays(-1).Ticks));
+		Game.SendNotification("18-05", DateTime.Now.AddDays(-1), "StoryItem3");   // the game's own QR of the node, made yesterday
+		Game.SendNotification("18-06", DateTime.Now, Seen("11-40").Single().Type);
 
 		Assert.Equal(unlocked, timeline.UNLOCKED_STORY_NODE.Count);
 		Assert.False(timeline.HasStoryUnlocked("StoryItem3"));
-		Assert.Equal(new[] { "text_336", "text_336", "text_339", "text_646" }.Select(Localization.Get),
+		Assert.Equal(new[] { "text_336", "text_336", "text_339", "text_646", "text_646" }.Select(Localization.Get),
 			Seen("11-17").Select(n => ((MsgBoxInfo)n.Body).m_info));
-		Assert.Equal(new[] { "false", "false", "false", "false" }, Seen("18-12").Select(n => n.Type));
+		Assert.Equal(new[] { "false", "false", "false", "false", "false" }, Seen("18-12").Select(n => n.Type));
 		Assert.Empty(Errors);
 	}
 

@@ -15,7 +15,7 @@ public class SwapStoryNodeVO
 
     public string ToText()
     {
-        string originText = this.m_storyNodeId;
+        string originText = this.m_storyNodeId + "&" + this.m_expireTime.Ticks;
         return EncryptTool.Encryptor(originText);//字符本身就是压缩和加密的，不需要在做处理
     }
 
