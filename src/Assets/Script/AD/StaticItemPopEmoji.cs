@@ -21,6 +21,8 @@ public class StaticItemPopEmoji : MonoBehaviour
 
     RandomCardStack m_cardStack;
 
+    GameObject goEmoji;
+
     int m_gameUILayer;
 
     void Awake()
@@ -41,6 +43,16 @@ public class StaticItemPopEmoji : MonoBehaviour
     void Start () 
     {	
 	}
+
+    void OnDisable()
+    {
+        if (goEmoji != null)
+        {
+            ObjectPool.SharedInstance.DestroyGO(goEmoji);
+            goEmoji = null;
+            ALLOW_POP = true;
+        }
+    }
 	
 	// Update is called once per frame
 	void Update () 
@@ -123,7 +135,7 @@ public class StaticItemPopEmoji : MonoBehaviour
 
 		AudioMgr.SharedInstance.PlayButtonPopTalkSE();
 
-        GameObject goEmoji = null;
+        goEmoji = null;
         int randIndex = m_cardStack.NextValue;
         
         if (randIndex < m_emojis.Length)
@@ -266,6 +278,7 @@ public class StaticItemPopEmoji : MonoBehaviour
             ObjectPool.SharedInstance.DestroyGO(goEmoji);
         }
         
+        goEmoji = null;
         ALLOW_POP = true;
     }
 
