@@ -114,7 +114,7 @@ public class PuzzleController : MonoBehaviour
 
         GameObject.Destroy((mDragedTR as Transform).gameObject);
         mDragedTR = null;
-        pm.onPuzzleDragEnd(curDragInIndex);
+        pm.onPuzzleDragEnd(goalInt);
         curSelectIndex = 0;
         curDragInIndex = 0;
     }
