@@ -87,7 +87,7 @@ namespace PELTARO
 
 			Tapjoy.SetDebugEnabled (true);
 			Tapjoy.Connect(tapjoySDKInfo.SDK_Key);
-			mInited = false;
+			mInited = true;
 		}
 
 		public override string ProviderName {
