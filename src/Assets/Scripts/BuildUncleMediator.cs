@@ -1280,7 +1280,7 @@ public class BuildUncleMediator : BaseMediator
                                     ),
                                     () =>
                                     {
-                                        if (m_currentBuildItem.m_gemCost <= m_pxProfile.PROFILE_VO.getGemNum(false))
+                                        if (p._value <= m_pxProfile.PROFILE_VO.getGemNum(false))
                                         {
                                             if (m_currentBuildItem.m_music != null)
                                             {
