@@ -57,6 +57,7 @@ public class AutoDisable : MonoBehaviour {
 		}
 		dis.Delay = delay;
 		dis.Target = obj;
+		dis.enabled = true;
 		dis.Init();
 	}
 
