@@ -44,6 +44,7 @@ public class LabelString
 		set
 		{
             m_string = value;
+            m_savedLocalizeString = string.Empty;
 		}
 	}
 
@@ -118,7 +119,7 @@ public class LabelString
 	{
 		if (obj == null || !(obj is LabelString))
 			return false;
-		return this.m_string.Equals((obj as LabelString).m_string);
+		return string.Equals(this.m_string, (obj as LabelString).m_string);
 	}
 	
 	public override int GetHashCode()
