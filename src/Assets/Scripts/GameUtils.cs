@@ -1111,7 +1111,7 @@ public class GameUtils : MonoBehaviour
 		}
 		else
 		{
-			SetUI2DTrans(go.transform, 0f);
+			SetUI2DTrans(go.transform, -0.8f);
 		}
 	}
 
