@@ -14,6 +14,7 @@ public class ShowAdMediator : BaseMediator {
 
 	protected int m_curPunishID;
 	protected int m_curPunishResult;
+	protected EventDelegate m_clickBgDelegate;
 
 	public ShowAdMediator(GameObject viewComponent) : base("ShowAdUI", viewComponent) 
 	{
@@ -69,10 +70,14 @@ public class ShowAdMediator : BaseMediator {
 
 	protected System.Collections.IEnumerator setUI() 
 	{
-		m_ui.GetWidget<UIEventTrigger>("ClickBg").onClick.Add(new EventDelegate(delegate() {
+		if (m_clickBgDelegate != null) {
+			m_ui.GetWidget<UIEventTrigger>("ClickBg").onClick.Remove(m_clickBgDelegate);
+		}
+		m_clickBgDelegate = new EventDelegate(delegate() {
 
 			SendNotification("01-08");
-		}));
+		});
+		m_ui.GetWidget<UIEventTrigger>("ClickBg").onClick.Add(m_clickBgDelegate);
 
 		int poleCount;
 		if (IS_DAY_TIME) {
