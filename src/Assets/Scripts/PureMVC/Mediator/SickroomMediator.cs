@@ -470,6 +470,7 @@ public class SickroomMediator : BaseMediator
             if (m_sickroomDoctorEffect != null)
             {
                 ObjectPool.SharedInstance.DestroyGO(m_sickroomDoctorEffect);
+                m_sickroomDoctorEffect = null;
             }
         }
 
