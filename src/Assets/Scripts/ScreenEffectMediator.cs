@@ -83,9 +83,9 @@ public class ScreenEffectMediator : BaseMediator
 	/// </summary>
 	protected void checkBeatEffect(bool b)
 	{
-		Touch touch = Input.touches[0];
-		float _x = touch.position.x;
-		float _y = touch.position.y;
+		Vector3 touchPos = Input.touchCount > 0 ? (Vector3)Input.touches[0].position : Input.mousePosition;
+		float _x = touchPos.x;
+		float _y = touchPos.y;
 		showBeatEffect(_x, _y, b);
 	}
 
