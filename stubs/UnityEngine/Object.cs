@@ -198,7 +198,6 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(string methodName, object value) {
 			MethodInfo m = Player.FindMethod(GetType(), methodName);
 			if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-			if (m.IsGenericMethodDefinition) m = m.MakeGenericMethod(m.GetGenericArguments().Select(a => a.GetGenericParameterConstraints().FirstOrDefault() ?? typeof(object)).ToArray());
 			Coroutine c = Player.StartCoroutine(this, (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }));
 			if (c != null) c.m_method = methodName;
 			return c;

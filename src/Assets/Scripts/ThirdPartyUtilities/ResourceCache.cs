@@ -120,17 +120,17 @@ public class ResourceCache : MonoBehaviour {
 
     public void LoadResourceAsync<T>(string path, bool needCache, Action<T> callback) where T : UnityEngine.Object {
         if (!needCache) {
-            StartCoroutine("StartLoadResourceAsync", new AsyncData(path, (result) => {
+            StartCoroutine(StartLoadResourceAsync<T>(new AsyncData(path, (result) => {
                 if (callback != null) {
                     callback(result as T);
                 }
-            }));
+            })));
         } else {
             string key = path + "_" + typeof(T).Name;
             // 先查找队列
             if (!m_cacheList.ContainsKey(key)) {
                 // 加载
-                StartCoroutine("StartLoadResourceAsync", new AsyncData(path, (result) => {
+                StartCoroutine(StartLoadResourceAsync<T>(new AsyncData(path, (result) => {
                     if(result == null) {
                         if (callback != null) {
                             callback(null);
@@ -143,7 +143,7 @@ public class ResourceCache : MonoBehaviour {
                             callback(m_cacheList[key] as T);
                         }
                     }
-                }));
+                })));
 
                return;
             }
