@@ -199,7 +199,7 @@ public class SickroomCardItem : MonoBehaviour
 					m_roomCost.text = roomCost.ToString();
 				}
 
-				int finalCoinIncome = Mathf.RoundToInt(m_pxSickroom.GetPerPatientIncome(sv.m_id) * scale) - roomCost;
+				int finalCoinIncome = Mathf.RoundToInt(m_pxSickroom.GetPerPatientIncome(sv.m_id) * scale) + roomCost;
 				if (isEastAsia)
 				{
 					m_coinIncome.text = finalCoinIncome.ToString() + GameDefines.COIN_NAME;
