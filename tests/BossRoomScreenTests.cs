@@ -46,6 +46,23 @@ public class BossRoomScreenTests : GameTest
 	}
 
 	[Fact]
+	public void AStoryNodeScannedInTheOfficeASecondTimeTodayIsRefusedAndTheOfficeComesBack() {
+		CreateAvatar("Boss");
+		Profile.m_maxDoctor++;                                                  // room for a friend's doctor
+		Profile.m_lastScanStoryNodeTime = Profile.m_time;                        // a story node scanned today
+		string code = new SwapStoryNodeVO { m_storyNodeId = "StoryItem1", m_expireTime = System.DateTime.UtcNow }.ToText();
+		Texture2D qr = Antares.QRCode.QRCodeProcessor.Encode(code, 256, 256, Antares.QRCode.ErrorCorrectionLevel.L, "ISO-8859-1");
+		ShowPicture(qr.GetPixels32(), qr.width, qr.height);
+		Tap(INFO + "btnQRScan");
+		for (int i = 0; i < 500 && Ui("MessageBoxUI/txtInfo") == null; i++) { System.Threading.Thread.Sleep(20); Player.Run(0.5f); }
+		Assert.False(Shown(INFO + "btnQRScan"));
+		TapBox();
+		Player.Run(1f);
+		Assert.True(Shown(INFO + "btnQRScan"));
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
 	public void TheMyDoctorTutorialPlayedAsItsBubblesLeadEndsInTheOfficeWhereTheAvatarDoctorIsCreated() {
 		TutorialDone();
 		Proxy<SickroomProxy>("proxy_sickroom").ChangeSickroomStatus("Sickroom1", SickroomStatusVO.WORKING);   // built in the first tutorial

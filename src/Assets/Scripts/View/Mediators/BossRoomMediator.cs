@@ -632,6 +632,7 @@ public class BossRoomMediator : BaseMediator
             {
                 if (GameUtils.IsToday(m_pxProfile.PROFILE_VO.m_lastScanStoryNodeTime))
                 {
+                    m_inScan = false;
                     SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get(StringTableDefine.StringTable1CommonTips),
                         Localization.Get(StringTableDefine.StringTable1ScanStoryNodeTodayCap)));
                 }
@@ -653,6 +654,7 @@ public class BossRoomMediator : BaseMediator
         {
             if (GameUtils.IsStoryNodeCode(code))
             {
+                m_inScan = false;
                 SendNotification(MsgEnums.MSG_ON_MESSAGE_BOX, new MsgBoxInfo(Localization.Get(StringTableDefine.StringTable1CommonTips),
                     Localization.Get(StringTableDefine.StringTable1ScanStoryNodeOffline)));
             }
