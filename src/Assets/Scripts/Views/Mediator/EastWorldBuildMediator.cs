@@ -266,11 +266,16 @@ public class EastWorldBuildMediator : BaseMediator
         float step = 0.03f;
         int count = (int)(time / step);
         float all = 0;
+        CityInfoVO applyCity = n_cityInfo;
         for (int i = 0; i < count; i++)
         {
             all += 1f / count;
             m_ui.GetWidget<UISlider>("slide2").value = all;
             yield return new WaitForSeconds(time / count);
+        }
+        if (n_cityInfo != applyCity)
+        {
+            yield break;
         }
         m_ui.GetWidget("slideLabel2").SetEnable(false);
         FreeBuild();
