@@ -55,6 +55,7 @@ public class DecorationScreenTests : GameTest
 		for (int i = 0; i < 4; i++) Tap("PillBoxUI/PillResearch/ScrollView1/Item0");
 		Assert.Equal("(4/4)", Text("PillBoxUI/PillResearch/formulaNumber"));
 		Tap("PillBoxUI/PillResearch/btnResearch");
+		Tap("PillBoxUI/PillResearch/PillItem1");                                 // a formula slot tapped while researching: kept
 		Player.Run(2.5f);
 		Assert.Equal(4, Gifts.GetGiftNum("Gift1"));
 		PillVO pill = pills.GetPillList().Single(p => p.m_name == Text("PillBoxUI/PillResult/pillName"));

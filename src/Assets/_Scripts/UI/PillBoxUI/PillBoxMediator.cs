@@ -22,6 +22,8 @@ public class PillBoxMediator : BaseMediator
 
     protected string m_curDropID;
 
+    protected bool m_isResearching;
+
     protected enum UIType
     {
         Hide = -1,
@@ -279,6 +281,7 @@ public class PillBoxMediator : BaseMediator
     {
 		this.showWindowType(UIType.PillResearch);
 		m_curMakePill = null;
+		m_isResearching = false;
 		for (int i = 0; i < m_curSelectGift.Length; i++) {
 			m_curSelectGift [i] = null;	
 		}
@@ -310,7 +313,7 @@ public class PillBoxMediator : BaseMediator
 		for (int i = 1; i <= 4; i++) {
 			int index = i - 1;
 			bContainer.GetWidget ("PillItem" + i).SetTriggerCallback (() => {
-				if(m_curMakePill != null)
+				if(m_curMakePill != null || m_isResearching)
 				{
 					return;
 				}
@@ -468,6 +471,7 @@ public class PillBoxMediator : BaseMediator
 	public IEnumerator _PillResearch(bool bMake)
 	{
 		BaseContainer bContainer = m_ui.GetPanel (TAB_PILL_RESEARCH);
+		m_isResearching = true;
 
 		bContainer.GetWidget ("btnResearch").SetEnable (false);
 		bContainer.GetWidget ("btnMake").SetEnable (false);
@@ -502,6 +506,7 @@ public class PillBoxMediator : BaseMediator
 		else {
 			GameFacade.Instance.SendNotification ("05-08", m_curSelectGift);
 		}
+		m_isResearching = false;
 	}
 
 	//使用现存配方进行配置药剂
