@@ -37,6 +37,11 @@ public class ChristmasSockProxy : Proxy
 	public void RestartSock ()
 	{
 		m_profileVO.m_christmasSockAppearTime = m_profileVO.m_time + Random.Range (3400, 3600);
+		if (m_area != null)
+		{
+			m_area._inUse = false;
+			m_area = null;
+		}
 	}
 
 	public void AddSpot(WaittingArea wa)
