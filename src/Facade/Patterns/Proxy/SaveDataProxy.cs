@@ -127,7 +127,7 @@ public class SaveDataProxy : Proxy
     public string GetSaverGameVersion(byte[] saver)
     {
         AllSaveData allSavedata = deserializeSaver(saver);
-        if (string.IsNullOrEmpty(allSavedata.m_gameVersion))
+        if (allSavedata == null || string.IsNullOrEmpty(allSavedata.m_gameVersion))
         {
             return "1.0.0";
         }
