@@ -45,7 +45,7 @@ public class SickroomScreen : StaticMapItemGroup
                 {
                     m_txtTimer.text = GameUtils.GetTimeString(0, 0, 0, day);
                 }
-                else if (hour > 1)
+                else if (hour > 1 || day > 0)
                 {
                     m_txtTimer.text = GameUtils.GetTimeString(0, 0, hour + day * 24, 0);
                 }
@@ -130,7 +130,7 @@ public class SickroomScreen : StaticMapItemGroup
                 {
                     m_txtTimer.text = GameUtils.GetTimeString(0, 0, 0, day);
                 }
-                else if (hour > 1)
+                else if (hour > 1 || day > 0)
                 {
                     m_txtTimer.text = GameUtils.GetTimeString(0, 0, hour + day * 24, 0);
                 }
