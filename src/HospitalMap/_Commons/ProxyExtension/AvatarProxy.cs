@@ -140,6 +140,7 @@ public class AvatarProxy : Proxy
         DoctorProxy doctorProxy = GameFacade.Instance.RetrieveProxy("proxy_doctor") as DoctorProxy;
         if (saveDataProxy.m_allSavedata.m_haveSeeClothingGroupsId == null || saveDataProxy.m_allSavedata.m_haveSeeClothingGroupsId.Count == 0)
         {
+            saveDataProxy.m_allSavedata.m_haveSeeClothingGroupsId = saveDataProxy.m_allSavedata.m_haveSeeClothingGroupsId ?? new List<string>();
             foreach (ClothingGroupVO one in doctorProxy.AVAILABLE_CLOTHING_GROUP_LIST)
             {
 				saveDataProxy.m_allSavedata.m_haveSeeClothingGroupsId.Add(one.m_id);
@@ -147,6 +148,7 @@ public class AvatarProxy : Proxy
         }
         if (saveDataProxy.m_allSavedata.m_haveSeeFaceAvatarsId == null || saveDataProxy.m_allSavedata.m_haveSeeFaceAvatarsId.Count == 0)
         {
+            saveDataProxy.m_allSavedata.m_haveSeeFaceAvatarsId = saveDataProxy.m_allSavedata.m_haveSeeFaceAvatarsId ?? new List<string>();
             foreach (FaceAvatarVO one in doctorProxy.AVAILABLE_FACE_LIST)
             {
 				saveDataProxy.m_allSavedata.m_haveSeeFaceAvatarsId.Add(one.m_id);
