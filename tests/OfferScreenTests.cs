@@ -208,6 +208,17 @@ public class OfferScreenTests : GameTest
 	}
 
 	[Fact]
+	public void AnAnnouncementWithoutARewardIsMarkedReadToo() {
+		WriteRemoteConfig("m_announceReward:[]");
+		TutorialDone(readAnnouncement: false);
+		Player.Run(1.5f);
+		Tap("BillboardUI/Panel/btnOk");
+		Assert.False(Proxy<BillboardProxy>("proxy_billboard").HasNewAnnouncement());
+		Assert.Null(Ui("HudUI/HospitalHudUI/btnGroup/btnBillboard"));
+		Assert.Empty(Errors);
+	}
+
+	[Fact]
 	public void TheCutPeachGameIsPlayedWithSwipesAndGivesItsReward() {
 		TutorialDone();
 		Watch("07-02");

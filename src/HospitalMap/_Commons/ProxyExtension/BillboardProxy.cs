@@ -90,12 +90,13 @@ public class BillboardProxy : Proxy
     /// </summary>
     public void ConfirmAnnouncement()
     {
-        if (m_affiche.m_rewards != null && m_saveData.m_newstAnnoucementNum < m_affiche.m_num)
+        if (m_saveData.m_newstAnnoucementNum < m_affiche.m_num)
         {
             m_saveData.m_newstAnnoucementNum = m_affiche.m_num;
 
             // 做过一次公告留底
-            SendNotification ("07-02", m_affiche.m_rewards, "Billboard");
+            if (m_affiche.m_rewards != null)
+                SendNotification ("07-02", m_affiche.m_rewards, "Billboard");
 
             SendNotification("10-20");
         }
