@@ -195,9 +195,14 @@ public class QRScanMediator : BaseMediator
     protected System.Collections.IEnumerator resizeCamera()
     {
         //iPhone7会出现宽高为16x16的贴图，需要等到尺寸大于16才能正常使用
-        while((m_camTex.width == 16 && m_camTex.height == 16) || (m_camTex.width == 512 && m_camTex.height == 512))
+        while(m_camTex != null && ((m_camTex.width == 16 && m_camTex.height == 16) || (m_camTex.width == 512 && m_camTex.height == 512)))
         {
             yield return new WaitForSeconds(0.3f);
+        }
+
+        if(m_camTex == null)
+        {
+            yield break;
         }
         
         try
@@ -235,7 +240,7 @@ public class QRScanMediator : BaseMediator
     {
         UITexture texture = m_ui.GetWidget<UITexture>("CameraTex");
         texture.mainTexture = null;
-		if(m_camAvailable)
+		if(m_camTex != null)
 		{
 	        m_camTex.Stop();
 	        m_camAvailable = false;
