@@ -114,7 +114,7 @@ public class EventProxy : PureMVC.Patterns.Proxy {
         if (!m_eventCondictionDic.ContainsKey(type))
             return;
 
-        List<string> checkEvents = m_eventCondictionDic[type];
+        List<string> checkEvents = new List<string>(m_eventCondictionDic[type]);
         for(int i = 0; i < checkEvents.Count; ++i)
         {
             var gce = GetEventById(checkEvents[i]);
