@@ -855,7 +855,7 @@ namespace PELTARO
             if (!mainSDKinfo.IsActive) { Debug.Log("main loginsdk error"); OnBindOrTransfer("err_relogin"); yield break; }
 
             Debug.Log("LoginManager _bindOrTransfer");
-            if (!IsLogin()) { OnBind("err_relogin"); yield break; }
+            if (!IsLogin()) { OnBindOrTransfer("err_relogin"); yield break; }
             Debug.Log("拉起绑定");
 
             Hashtable returnData = null;
