@@ -106,6 +106,9 @@ public class DoSecretaryAffairCmd : SimpleCommand {
         pxProfile.SpendMoney(sv.m_price);
         SendNotification("17-01", new EventsInfo("UseGem=>AutoHarvest", sv.m_price.ToString(), (int)sv.m_price._value));    // Event
       }
+      else {
+        return;
+      }
       if (sv.m_affairParam < 10) {
         foreach (string sickroomId in pxSickroom.UNLOCKED_SICKROOMS) {
           SickroomStatusVO sickroomStatus = pxSickroom.GetSickroomStatusById(sickroomId);
