@@ -165,7 +165,7 @@ public class IAPProxy : Proxy
 
         foreach(string sku in jsonData.Keys)
         {
-            if (jsonData[sku].m_priceValue == 0 || jsonData[sku].m_paramInt != m_itemDic[sku].m_paramInt)
+            if (!m_itemDic.ContainsKey(sku) || jsonData[sku].m_priceValue == 0 || jsonData[sku].m_paramInt != m_itemDic[sku].m_paramInt)
             {
                 continue;
             }
