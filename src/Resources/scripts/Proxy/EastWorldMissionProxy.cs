@@ -1281,7 +1281,7 @@ public class EastWorldMissionProxy : Proxy
         GetCityStatusLevelByName(_name, out min, out max, 0);
 
         int max1 = 0;
-        GetCityStatusLevelByName(_name, out max1, out max, 0);
+        GetCityStatusLevelByName(_name, out max1, out max, 1);
 
         return max1 > min;
     }
@@ -1857,6 +1857,7 @@ public class EastWorldMissionProxy : Proxy
         {
             if (m_listLeaderboardRanks[i] > 0)
             {
+                m_rankNotUsed.Add(m_listLeaderboardRanks[i]);
                 m_listLeaderboardRanks[i] = 0;
             }
         }
