@@ -21,8 +21,8 @@ public class FoundationTests : Device
 		string code = NumberConvert.ConvertTo62(1234567890L, 8);
 
 		Assert.Equal(8, code.Length);
-		Assert.StartsWith("0", code);
-		Assert.Equal(1234567890m, NumberConvert.Convert62toNumber(code.TrimStart('0')));
+		Assert.StartsWith("A", code);
+		Assert.Equal(1234567890m, NumberConvert.Convert62toNumber(code));
 		Assert.Equal(12, NumberConvert.FindInt("lv12"));
 		Assert.Equal(3.5f, NumberConvert.FindFloat("x3.5s"));
 	}

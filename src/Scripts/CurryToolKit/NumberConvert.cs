@@ -27,7 +27,7 @@ public class NumberConvert {
 
         while (str.Length < length)
         {
-            str = '0' + str;
+            str = X62[0] + str;
         }
 
         return str;
