@@ -77,12 +77,12 @@ public class ObjectPool : MonoBehaviour {
         {
             objectPool = m_uiGameObjectPool;
         }
-        else if(layer == "Hospital")
+        else if(layer == "Hospital" || layer == "EastWorld")
         {
             objectPool = m_sceneGameObjectPool;
         }
         Stack<GameObject> pool = null;
-        if (objectPool.TryGetValue(path, out pool) && pool.Count > 0) {
+        if (objectPool != null && objectPool.TryGetValue(path, out pool) && pool.Count > 0) {
             go = pool.Pop();
             go.SetActive(true);
             if (parent != null)
@@ -155,6 +155,8 @@ public class ObjectPool : MonoBehaviour {
         Stack<GameObject> pool = null;
         if (objectPool.TryGetValue(path, out pool) && pool.Count > 0) {
             go = pool.Pop();
+            go.SetActive(true);
+            go.transform.parent = null;
             go.SendMessage("onPoolReset", SendMessageOptions.DontRequireReceiver);
             GoExtraInfo extra = go.GetComponent<GoExtraInfo>();
             if (extra != null)
@@ -200,6 +202,11 @@ public class ObjectPool : MonoBehaviour {
         {
             objectPool = m_sceneGameObjectPool;
             pool = m_sceneContainer;
+        }
+        if (objectPool == null)
+        {
+            Destroy(go);
+            return false;
         }
 
         Stack<GameObject> stack = null;
