@@ -18,6 +18,7 @@ public class PathCache
     public Dictionary<WaittingArea, Dictionary<WaittingArea, PathInfo>> pathDstCache = new Dictionary<WaittingArea, Dictionary<WaittingArea, PathInfo>>();
     public List<WaittingArea> SickRoomWA = new List<WaittingArea>();
     public Dictionary<WaittingArea, PathInfo> pathDstSickRoom = new Dictionary<WaittingArea, PathInfo>();
+    private Dictionary<WaittingArea, WaittingArea> pathDstSickRoomSrc = new Dictionary<WaittingArea, WaittingArea>();
     public List<PathCache> clearPathList = new List<PathCache>();
 
     /// <summary>
@@ -81,12 +82,14 @@ public class PathCache
         }
         if(SickRoomWA.Contains(dst))
         {
-            if(pathDstSickRoom.ContainsKey(dst))
+            WaittingArea cachedSrc;
+            if(pathDstSickRoom.ContainsKey(dst) && pathDstSickRoomSrc.TryGetValue(dst, out cachedSrc) && cachedSrc == src)
             {
                 return pathDstSickRoom[dst];
             }
             PathInfo info = AStar.GetPath(map, src._x, src._y, dst._x, dst._y);
-            pathDstSickRoom.Add(dst, info);
+            pathDstSickRoom[dst] = info;
+            pathDstSickRoomSrc[dst] = src;
             return info;
         }
         Debug.LogError("out cache");
