@@ -34,6 +34,8 @@ public class EastDoctorTests : GameTest
 		Tap("HudUI/btnBigMap");
 		Player.Run(1f);
 		EastWorldMissionStatusVO m = East.EASTWORLDSAVE.m_missionStauts.Single();
+		m.m_missionPara = "3";                                                    // its draws pinned: it asks for strength, the shortest cure
+		m.m_cureTime = 0;
 		TapCity(m);
 		Tap(Ew + "missionMain/btnOk");
 		Tap(Ew + "missionChose/doctor1");

@@ -25,6 +25,8 @@ public class EastMissionTests : GameTest
 		Tap("HudUI/btnBigMap");
 		Player.Run(1f);
 		m_mission = East.EASTWORLDSAVE.m_missionStauts.Single();
+		m_mission.m_missionPara = "3";                                          // its draws pinned: it asks for strength, the shortest cure
+		m_mission.m_cureTime = 0;
 		TapCity();
 	}
 
@@ -100,7 +102,7 @@ public class EastMissionTests : GameTest
 	public void AFailedMissionShowsItsResultAndGivesTheSmallerRewards() {
 		OpenMission();
 		Tap(Ew + "missionMain/btnOk");
-		PickDoctor("InitGiftDoctor1");                                            // 18%: a weak doctor
+		PickDoctor("InitGiftDoctor1");                                            // 28%: a weak doctor
 		Tap(Ew + "missionChose/btnOk2");
 		Watch("32-11", "07-02");
 		TimePasses(1);                                                            // a failure
@@ -142,7 +144,7 @@ public class EastMissionTests : GameTest
 		Random.InitState(1);
 		Player.Run(1.1f);
 		TapCity();
-		Assert.Equal("18%", Text(St + "missionState/RateValue"));
+		Assert.Equal("28%", Text(St + "missionState/RateValue"));
 		Assert.True(Ui(St + "missionState/progressWorkTime").GetComponent<UISlider>().value < 0.1f);
 		Assert.Empty(Errors);
 	}
@@ -201,8 +203,8 @@ public class EastMissionTests : GameTest
 		Watch("07-02");
 		Tap(St + "missionComplete/btnNext");
 		TakeGift();
-		Assert.Equal(new[] { "61:1" }, ((RewardVO[])Seen("07-02").Single().Body).Select(r => r.m_rewardType + ":" + r.m_count));
-		Assert.Equal(1, East.MaterialDropped.m_numBlueprintPiece2);            // the blueprint of Cat Hero's second level
+		Assert.Equal(new[] { "67:2" }, ((RewardVO[])Seen("07-02").Single().Body).Select(r => r.m_rewardType + ":" + r.m_count));
+		Assert.Equal(2, East.MaterialDropped.m_numMaterialWood);               // two pieces of wood (the other half of her drops: a blueprint piece)
 		Assert.Null(Ui("EastMissionStateUI"));
 		Assert.Empty(Errors);
 	}

@@ -17,10 +17,11 @@ public class PillPatientTests : GameTest
 		TutorialDone();
 		Pills.AddPillCount(Pills.GetPillVO("pill1"), 1);
 		Pills.AddPillCount(Pills.GetPillVO("pill3"), 2);
+		Random.InitState(1);
 		Player.Run(10f);
 		StaticMapItem patient = Object.FindObjectsOfType<StaticMapItemGroup>().Single(s => Pills.GetPatientIDBySMI(s) != "");
 		string id = Pills.GetPatientIDBySMI(patient);
-		Assert.Equal("Patient2", id);                                            // seeded: severity 24 of depression
+		Assert.Equal("Patient2", id);                                            // seeded: severity 35 of depression
 		Assert.Equal(17, Pills.GetPillPatientStatue(id).y);                      // on a pill patients' spot (type 32)
 		UICamera.Tap(patient.gameObject);
 		Player.Step();
@@ -31,7 +32,7 @@ public class PillPatientTests : GameTest
 	public void APillPatientIsCuredWithPillsAndHerGiftIsGiven() {
 		string id = TapPillPatient();
 		Watch("07-02");
-		Assert.Equal(24, Pills.GetPillPatientStatue(id).severity);
+		Assert.Equal(35, Pills.GetPillPatientStatue(id).severity);
 		Tap("PillBoxUI/PillPatient/ScrollView1/Item1");                          // a sunny pill: 20 against depression
 		Assert.Equal("+20", Text("PillBoxUI/PillPatient/healNumber"));
 		Assert.Equal(1, Pills.GetPillCount("pill3"));
@@ -54,7 +55,7 @@ public class PillPatientTests : GameTest
 		string id = TapPillPatient();
 		Watch("32-15");
 		Tap("PillBoxUI/PillPatient/ScrollView1/Item0");                          // a white pill: 5 against depression
-		Assert.Equal(19, Pills.GetPillPatientStatue(id).severity);
+		Assert.Equal(30, Pills.GetPillPatientStatue(id).severity);
 		Assert.Equal(0, Pills.GetPillCount("pill1"));
 		Assert.Null(Ui("PillBoxUI/PillPatient/Gift"));                           // hidden: no gift yet
 		Input.PressKey(KeyCode.Escape);

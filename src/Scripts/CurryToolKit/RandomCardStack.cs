@@ -31,7 +31,7 @@ public class RandomCardStack
         {
             ScriptTool.Range(0, StackMax, (int value) =>
             {
-                m_cardStack.Insert(Random.Range(0, m_cardStack.Count), value);
+                m_cardStack.Insert(Random.Range(0, m_cardStack.Count + 1), value);
             });
         });
         if (!init && StackMax > 0)
