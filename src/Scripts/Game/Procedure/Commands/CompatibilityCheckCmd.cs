@@ -1063,7 +1063,7 @@ public class CompatibilityCheckCmd : SimpleCommand
 			}
 		}
 		
-		if (missionProxy.isMainlineMissionFinish("MainMissionBoard11") || missionProxy.isMainlineMissionFinish("MainMissionBoard14") && sickroomProxy.GetSickroomStatusById("Sickroom35").m_status==(int)SickroomStatus.Closed) {
+		if ((missionProxy.isMainlineMissionFinish("MainMissionBoard11") || missionProxy.isMainlineMissionFinish("MainMissionBoard14")) && sickroomProxy.GetSickroomStatusById("Sickroom35").m_status==(int)SickroomStatus.Closed) {
 			sickroomProxy.ChangeSickroomStatus("Sickroom35", (int)SickroomStatus.Closing);
 			SendNotification("06-01");
 		}
