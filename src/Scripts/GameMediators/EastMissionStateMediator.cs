@@ -1096,6 +1096,16 @@ public class EastMissionStateMediator : BaseMediator
             }
             curDropList.Add(dropGroup);
         }
+        if (curDropList.Count == 0)
+        {
+            if (curRewardList != null && curRewardList.Count > 0)
+            {
+                SendNotification("07-02", curRewardList.ToArray());
+            }
+            curRewardList = null;
+            returnUI("32-16", true);
+            return;
+        }
         refreshGift(curDropList[curDropList.Count - 1]);
     }
 
