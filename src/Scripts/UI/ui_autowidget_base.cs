@@ -92,7 +92,7 @@ public class BaseAutoPanel : BaseContainer
 		}
 		foreach (BaseAutoWidget extraWidget in m_extraWidgets)
 		{
-			extraWidget.SetEnable(enable);
+			extraWidget.SetEventEnable(enable);
 		}
 	}
 
