@@ -22,7 +22,8 @@ public class AnimationTransTool : MonoBehaviour
         {
             SpriteRenderer r = renderCom[i];
             Vector3 target = new Vector3(0, 0, -0.2f * r.sortingOrder) + cur;
-            Vector3 localTarget = r.gameObject.transform.InverseTransformPoint(target);
+            Transform parent = r.gameObject.transform.parent;
+            Vector3 localTarget = parent != null ? parent.InverseTransformPoint(target) : target;
             r.gameObject.transform.localPosition = localTarget;
             renderCom[i].sortingOrder = 0;
         }
