@@ -921,6 +921,10 @@ public class AchievementProxy : Proxy
     {
         if (m_achievementState == null || m_achievementState.Count == 0)
         {
+            if (m_achievementState == null)
+            {
+                m_achievementState = new List<AchievementVO>();
+            }
             for (int i = 0; i < m_achievementSettings.Count; i++)
             {
                 AchievementVO _achievementVo = new AchievementVO();
@@ -1191,7 +1195,7 @@ public class AchievementProxy : Proxy
                 }
                 else if (level > 0 && level < 3)
                 {
-                    return m_achievementSettings[i].m_googleplayID[level];
+                    return m_achievementSettings[i].m_googleplayID[level - 1];
                 }
                 else if (level == 3)
                 {
