@@ -252,11 +252,11 @@ public class WatchProxy : Proxy
             for (int i = 0; i < arr.Count; i++)
             {
                 var bool1 = bool.Parse(arr[i].ToString());
-                if ((m_watchSaveVO.m_roomBuild == null || bool1 != m_watchSaveVO.m_roomBuild[i]) && bool1 && !list.Contains(i))
+                if ((m_watchSaveVO.m_roomBuild == null || i >= m_watchSaveVO.m_roomBuild.Length || bool1 != m_watchSaveVO.m_roomBuild[i]) && bool1 && !list.Contains(i))
                 {
                     list.Add(i);
                 }
-                if (m_watchSaveVO.m_roomBuild != null)
+                if (m_watchSaveVO.m_roomBuild != null && i < m_watchSaveVO.m_roomBuild.Length)
                 {
                     Debug.Log("watch saveroom build :"+i);
                     m_watchSaveVO.m_roomBuild[i] = bool1;
