@@ -88,6 +88,8 @@ public class MoneyWindowMediator : BaseMediator
 
         bool hasDiscount = false;
 
+        m_pxProfile.PROFILE_VO.m_noworder = m_pxProfile.PROFILE_VO.m_noworder % array.Length;
+
         for (int i = 0; i < array.Length; i++)
         {
             useful = false;
