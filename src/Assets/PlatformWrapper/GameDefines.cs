@@ -502,11 +502,11 @@ public class Price
 				{
 					return ChineseNumberConvert.ToNumber(v, 0) + GameDefines.COIN_NAME;
 				}
-			case 1:
+			case PriceType.GEM:
 				{
 					return ChineseNumberConvert.ToNumber(v, 0) + GameDefines.GEM_UNIT_NAME + GameDefines.GEM_NAME;
 				}
-			case 2:
+			case PriceType.BUTTER:
 				{
 					return ChineseNumberConvert.ToNumber(v, 0) + GameDefines.BUTTER_UNIT_NAME + GameDefines.BUTTER_NAME;
 				}
@@ -519,11 +519,11 @@ public class Price
 				{
 					return ChineseNumberConvert.ToNumber(v, 0) + " " + GameDefines.COIN_NAME;
 				}
-			case 1:
+			case PriceType.GEM:
 				{
 					return ChineseNumberConvert.ToNumber(v, 0) + " " + GameDefines.GEM_NAME;
 				}
-			case 2:
+			case PriceType.BUTTER:
 				{
 					return ChineseNumberConvert.ToNumber(v, 0) + " " + GameDefines.BUTTER_NAME;
 				}
