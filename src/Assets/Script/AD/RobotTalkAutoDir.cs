@@ -21,7 +21,7 @@ public class RobotTalkAutoDir : MonoBehaviour
 
     void OnEnable()
     {
-        Test(true);
+        UpdateOrientation(true);
         var str = TalkStrings[Random.Range(0, TalkStrings.Length)];
         foreach(var label in TalkLabels)
         {
@@ -31,10 +31,10 @@ public class RobotTalkAutoDir : MonoBehaviour
 
     void LateUpdate()
     {
-        Test();
+        UpdateOrientation();
     }
 
-    void Test(bool force = false)
+    void UpdateOrientation(bool force = false)
     {
         if(force)
         {
