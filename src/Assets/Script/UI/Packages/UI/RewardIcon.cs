@@ -66,10 +66,10 @@ public class RewardIcon : MonoBehaviour
             m_txtBadge.gameObject.SetActive(false);
         }
         //藏品类奖励不显示徽标
-        if (reward.m_rewardType == 53
-            || reward.m_rewardType == 54
-            || reward.m_rewardType == 55
-            || reward.m_rewardType == 56
+        if (reward.m_rewardType == RewardType.MATERIAL_REWARD_SMALL
+            || reward.m_rewardType == RewardType.MATERIAL_REWARD_MIDDLE
+            || reward.m_rewardType == RewardType.MATERIAL_REWARD_BIG
+            || reward.m_rewardType == RewardType.SPECIAL_DOCTOR_RANDOM_PROP
         )
         {
             m_txtBadge.gameObject.SetActive(false);
