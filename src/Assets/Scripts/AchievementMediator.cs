@@ -50,8 +50,8 @@ public class AchievementMediator : BaseMediator {
                     m_pxAchievement.SyncAchievementsToGC();
                     if (GameChannelMgr.SharedInstance.AllowGameCenter || GameChannelMgr.SharedInstance.AllowGooglePlayGameServises)
                     {
-                        UIButton gamecenterBtn = m_ui.GetWidget<UIButton>("btnGameCenter").gameObject.GetComponent<UIButton>();
-                        UIButton googleplayBtn = m_ui.GetWidget<UIButton>("btnGooglePlay").gameObject.GetComponent<UIButton>();
+                        UIButton gamecenterBtn = m_ui.GetWidget<UIButton>("btnGameCenter");
+                        UIButton googleplayBtn = m_ui.GetWidget<UIButton>("btnGooglePlay");
                         gamecenterBtn.onClick.Clear();
                         googleplayBtn.onClick.Clear();
                         gamecenterBtn.onClick.Add(new EventDelegate(onClickGameCenter));
@@ -69,10 +69,10 @@ public class AchievementMediator : BaseMediator {
                     }
                     else
                     {
-                        UIButton gamecenterBtn = m_ui.GetWidget<UIButton>("btnGameCenter").gameObject.GetComponent<UIButton>();
+                        UIButton gamecenterBtn = m_ui.GetWidget<UIButton>("btnGameCenter");
                         gamecenterBtn.gameObject.SetActive(false);
 
-                        UIButton googleplayBtn = m_ui.GetWidget<UIButton>("btnGooglePlay").gameObject.GetComponent<UIButton>();
+                        UIButton googleplayBtn = m_ui.GetWidget<UIButton>("btnGooglePlay");
                         googleplayBtn.gameObject.SetActive(false);
                     }
 
