@@ -121,13 +121,13 @@ public class AchievementMediator : BaseMediator {
                     {
                         m_pxAchievement.ProcessAchievement(8, vo.m_intParam);
                     }
-                    else if (vo.m_type == 11)
+                    else if (vo.m_type == MissionTriggerType.TimelineEvent)
                     {
-                        m_pxAchievement.ProcessAchievement(9, 1);
+                        m_pxAchievement.ProcessAchievement((int)MissionType.UNLOCK_STORY_NODE, 1);
                     }
                     else if (vo.m_type == 1)
                     {
-                        m_pxAchievement.ProcessAchievement(11, 1);
+                        m_pxAchievement.ProcessAchievement((int)MissionType.SICKROOM_RESEARCH, 1);
                     }
                 }
                 break;
@@ -168,7 +168,7 @@ public class AchievementMediator : BaseMediator {
                 break;
                 
             case "05-03":
-                m_pxAchievement.ProcessAchievement(10, 1);
+                m_pxAchievement.ProcessAchievement((int)MissionType.SICKROOM_DIAMOND_USER, 1);
                 break;
             case "24-01":
                 m_pxAchievement.ProcessAchievement(15, 1);
@@ -183,7 +183,7 @@ public class AchievementMediator : BaseMediator {
                 string sickroomName = notification.Type;
                 if (m_pxSickroom.GetSickroomStar(sickroomName) == 3)
                 {
-                    m_pxAchievement.ProcessAchievement(12, 1);
+                    m_pxAchievement.ProcessAchievement((int)MissionType.X_SICKROOM_3_STAR_NUM, 1);
                 }
                 break;
             case "01-08":
