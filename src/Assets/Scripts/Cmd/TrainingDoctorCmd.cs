@@ -25,7 +25,7 @@ public class TrainingDoctorCmd : SimpleCommand
         }
         else
         {
-            cost._unit = 1;
+            cost._unit = Price.PriceType.GEM;
             cost._value = trainingVO.m_costGem;
         }
         if (GameUtils.CheckIfMoneyInsufficient(
@@ -154,7 +154,7 @@ public class TrainingDoctorCmd : SimpleCommand
 
         SendNotification(MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo(GameDefines.EVENT_NAME_TRAINING, trainingVO.m_id));
         SendNotification(MsgEnums.MSG_MISSION_TRIGGER, new MissionTriggerVO(MissionTriggerType.TrainingDoctor, doctorVO.m_id));
-        if(cost._unit == 1)
+        if(cost._unit == Price.PriceType.GEM)
         {
             SendNotification(MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo(GameDefines.EVENT_NAME_USEGEM_TRAINING, cost._value.ToString(), (int)cost._value));
         }
