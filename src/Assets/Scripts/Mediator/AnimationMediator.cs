@@ -96,13 +96,13 @@ public class AnimationMediator : BaseMediator
 
         HudUIMediator hudui = Facade.RetrieveMediator("HudUI") as HudUIMediator;
         Vector3 dest = Vector3.zero;
-        if(m_pxBridge.DROP_ITEM_TYPE == 0)
+        if(m_pxBridge.DROP_ITEM_TYPE == (int)FlyObjType.Coin)
             dest = hudui.GetCoinIconWorldPosition();
-        else if(m_pxBridge.DROP_ITEM_TYPE == 1)
+        else if(m_pxBridge.DROP_ITEM_TYPE == (int)FlyObjType.Rp)
             dest = hudui.GetRPIconWorldPosition();
-        else if (m_pxBridge.DROP_ITEM_TYPE == 2)
+        else if (m_pxBridge.DROP_ITEM_TYPE == (int)FlyObjType.Story)
             dest = hudui.GetMenuWorldPosition();
-        else if (m_pxBridge.DROP_ITEM_TYPE == 3)
+        else if (m_pxBridge.DROP_ITEM_TYPE == (int)FlyObjType.Gift)
             dest = hudui.GetMenuWorldPosition();
         dest = m_viewObject.transform.worldToLocalMatrix.MultiplyPoint(dest);
 
