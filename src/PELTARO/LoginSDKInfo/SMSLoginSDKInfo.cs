@@ -17,7 +17,7 @@ namespace PELTARO
         public SMSLoginSDKInfo()
             : base(LoginSDKEnum.SMSLoginSDKInfo)
         {
-            this.AvailablePlatform = 3;
+            this.AvailablePlatform = (int)(BuildPlatform.Android | BuildPlatform.iOS);
             AvailableType = (int)EnvironmentEnum.Domestic;
         }
 

@@ -34,7 +34,7 @@ namespace PELTARO
         public YiJieLoginSDKInfo()
             : base(LoginSDKEnum.YiJieLoginSDKInfo)
         {
-            this.AvailablePlatform = 2;
+            this.AvailablePlatform = (int)BuildPlatform.Android;
             AvailableType = (int)EnvironmentEnum.Domestic;
         }
 

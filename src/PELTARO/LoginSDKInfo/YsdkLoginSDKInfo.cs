@@ -11,7 +11,7 @@ namespace PELTARO
         public YsdkLoginSDKInfo()
             : base(LoginSDKEnum.YsdkLoginSDKInfo)
         {
-            this.AvailablePlatform = 2;
+            this.AvailablePlatform = (int)BuildPlatform.Android;
             AvailableType = (int)EnvironmentEnum.Domestic;
         }
 

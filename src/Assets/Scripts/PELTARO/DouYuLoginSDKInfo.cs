@@ -11,7 +11,7 @@ namespace PELTARO
         public DouYuLoginSDKInfo()
             : base(LoginSDKEnum.DouYuLoginSDKInfo)
         {
-            this.AvailablePlatform = 2;
+            this.AvailablePlatform = (int)BuildPlatform.Android;
             AvailableType = (int)EnvironmentEnum.Domestic;
         }
 

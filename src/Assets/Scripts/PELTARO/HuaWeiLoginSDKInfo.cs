@@ -28,7 +28,7 @@ namespace PELTARO
         public HuaWeiLoginSDKInfo()
             : base(LoginSDKEnum.HuaWeiLoginSDKInfo)
         {
-            this.AvailablePlatform = 2;
+            this.AvailablePlatform = (int)BuildPlatform.Android;
             AvailableType = (int)EnvironmentEnum.Domestic;
         }
 

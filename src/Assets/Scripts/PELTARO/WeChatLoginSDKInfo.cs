@@ -12,7 +12,7 @@ namespace PELTARO
         public WeChatLoginSDKInfo()
             : base(LoginSDKEnum.WeChatLoginSDKInfo)
         {
-            this.AvailablePlatform = 2;
+            this.AvailablePlatform = (int)BuildPlatform.Android;
             AvailableType = (int)EnvironmentEnum.Domestic;
         }
 
