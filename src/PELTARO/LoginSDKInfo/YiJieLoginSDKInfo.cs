@@ -119,14 +119,12 @@ namespace PELTARO
 
         public override string GetToken(Hashtable data = null)
         {
-            var sid = JsonConvert.SerializeObject(new Dictionary<string, string>
+            return JsonConvert.SerializeObject(new Dictionary<string, string>
             {
                 {"channelid", channelId},
                 {"channeluserid", m_userid},
                 {"token", token},
             });
-
-            return sid;
         }
 
         public override void ClearSession()
