@@ -105,7 +105,7 @@ public class ReceptionMediator : BaseMediator, IMapNodeHook
 
         // move to waitting area
         var receptionArea = m_waittingAreas[Random.Range(0, m_waittingAreas.Count)];
-        receptionArea._waittingTime = 2f;
+        receptionArea._waittingTime = GameDefines.RECEPTION_WAITTING_TIME;
         patient.AddDest(receptionArea);
 
         // move to dest
