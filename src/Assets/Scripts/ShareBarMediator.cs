@@ -110,19 +110,19 @@ public class ShareBarMediator : BaseMediator
         {
             case 0:
                 go.GetComponent<UISprite>().spriteName = "wc";
-                go.GetComponent<Transform>().GetChild(0).GetComponent<UILabel>().text = Localization.Get("leo_254");
+                go.transform.GetChild(0).GetComponent<UILabel>().text = Localization.Get("leo_254");
                 break;
             case 1:
                 go.GetComponent<UISprite>().spriteName = "fr";
-                go.GetComponent<Transform>().GetChild(0).GetComponent<UILabel>().text = Localization.Get("leo_255");
+                go.transform.GetChild(0).GetComponent<UILabel>().text = Localization.Get("leo_255");
                 break;
             case 2:
                 go.GetComponent<UISprite>().spriteName = "qq";
-                go.GetComponent<Transform>().GetChild(0).GetComponent<UILabel>().text = Localization.Get("leo_256");
+                go.transform.GetChild(0).GetComponent<UILabel>().text = Localization.Get("leo_256");
                 break;
             case 3:
                 go.GetComponent<UISprite>().spriteName = "wb";
-                go.GetComponent<Transform>().GetChild(0).GetComponent<UILabel>().text = Localization.Get("leo_257");
+                go.transform.GetChild(0).GetComponent<UILabel>().text = Localization.Get("leo_257");
                 if(FromType == "AD"){
                     contentTxt = Localization.Get("lzl_wb5");
                 }else if(FromType == "ST")
@@ -136,11 +136,11 @@ public class ShareBarMediator : BaseMediator
                 break;
             case 4:
                 go.GetComponent<UISprite>().spriteName = "fb";
-                go.GetComponent<Transform>().GetChild(0).GetComponent<UILabel>().text = Localization.Get("leo_258");
+                go.transform.GetChild(0).GetComponent<UILabel>().text = Localization.Get("leo_258");
                 break;
             case 5:
                 go.GetComponent<UISprite>().spriteName = "tw";
-                go.GetComponent<Transform>().GetChild(0).GetComponent<UILabel>().text = Localization.Get("leo_259");
+                go.transform.GetChild(0).GetComponent<UILabel>().text = Localization.Get("leo_259");
                 if(FromType == "AD"){
                     contentTxt = Localization.Get("lzl_ttgoogle");
                 }else if(FromType == "ST"){
@@ -153,11 +153,11 @@ public class ShareBarMediator : BaseMediator
                 break;
             case 6:
                 go.GetComponent<UISprite>().spriteName = "qz";
-                go.GetComponent<Transform>().GetChild(0).GetComponent<UILabel>().text = Localization.Get("lzl_qz");
+                go.transform.GetChild(0).GetComponent<UILabel>().text = Localization.Get("lzl_qz");
                 break;
             case 7:
                 go.GetComponent<UISprite>().spriteName = "al";
-                go.GetComponent<Transform>().GetChild(0).GetComponent<UILabel>().text = Localization.Get("lzl_pho");
+                go.transform.GetChild(0).GetComponent<UILabel>().text = Localization.Get("lzl_pho");
                 break;
             default:
                 break;
