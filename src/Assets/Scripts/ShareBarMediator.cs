@@ -166,8 +166,8 @@ public class ShareBarMediator : BaseMediator
         go.GetComponent<UIEventTrigger>().onClick.Add(new EventDelegate(() =>
         {
                   Debug.Log(shareinfos[index]);
-            int urls = 0;
-            m_pxPromotion.ShareMessagePoly(shareinfos[index],filename,contentTxt,urls,FromType);
+            int contentType = 0;
+            m_pxPromotion.ShareMessagePoly(shareinfos[index],filename,contentTxt,contentType,FromType);
             onReturn();
         }));
     }
