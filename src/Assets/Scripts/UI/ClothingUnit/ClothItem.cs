@@ -86,11 +86,11 @@ public class ClothItem : MonoBehaviour
                 this.designerlogo.color = new Color(0.75f, 0.75f, 0.75f);
 
                 // 秒杀
-                int discount = remoteProxy.GetNumParam1ToInt("Discount" + cg.m_id, -99);
-                if (discount != -99)
+                int pricePercent = remoteProxy.GetNumParam1ToInt("Discount" + cg.m_id, -99);
+                if (pricePercent != -99)
                 {
                     this.discount.gameObject.SetActive(true);
-                    discountTxt.text = "-" + (100 - discount) + "%"; 
+                    discountTxt.text = "-" + (100 - pricePercent) + "%"; 
                 }
             }
             if (cg.m_designerID == null)
@@ -126,11 +126,11 @@ public class ClothItem : MonoBehaviour
                 this.icon.color = new Color(0.75f, 0.75f, 0.75f);
                 this.designerlogo.color = new Color(0.75f, 0.75f, 0.75f);
 
-                int discount = remoteProxy.GetNumParam1ToInt("Discount" + fa.m_id, -99);
-                if (discount != -99)
+                int pricePercent = remoteProxy.GetNumParam1ToInt("Discount" + fa.m_id, -99);
+                if (pricePercent != -99)
                 {
                     this.discount.gameObject.SetActive(true);
-                    discountTxt.text = "-" + (100 - discount) + "%";
+                    discountTxt.text = "-" + (100 - pricePercent) + "%";
                 }
             }
             if (fa.m_designerID == null)
