@@ -25,12 +25,12 @@ public class DoctorIcon : MonoBehaviour
         DoctorProxy doctorproxy = GameFacade.Instance.RetrieveProxy("proxy_doctor") as DoctorProxy;
         mIndex = _index;
         mDoctorVO = _doctorVO;
-        if (_doctorVO.m_rare == 3)
+        if (_doctorVO.m_rare == DoctorRareDegree.HERO)
         {
             star.spriteName = "icon_rare_doctor3";
             uiname.color = NGUIText.ParseColor("FF7900");
         }
-        else if (_doctorVO.m_rare == 4)
+        else if (_doctorVO.m_rare == DoctorRareDegree.EPIC)
         {
             star.spriteName = "icon_rare_doctor4";
             uiname.color = NGUIText.ParseColor("F43AFF");
