@@ -122,27 +122,27 @@ public class DoctorCardItem : MonoBehaviour
         m_markCurDoctor.SetActive(false);
         m_txtName.text = doctor.GetDisplayName();
 
-        if (doctor.m_rare == 4)
+        if (doctor.m_rare == DoctorRareDegree.EPIC)
         {
             m_txtName.color = NGUIText.ParseColor("F43AFF");
             m_rareIcon.spriteName = "icon_rare_doctor4";
         }
-        else if (doctor.m_rare == 3)
+        else if (doctor.m_rare == DoctorRareDegree.HERO)
         {
             m_txtName.color = NGUIText.ParseColor("FF7900");
             m_rareIcon.spriteName = "icon_rare_doctor3";
         }
-        else if (doctor.m_rare == 2)
+        else if (doctor.m_rare == DoctorRareDegree.SUB_HERO)
         {
             m_txtName.color = NGUIText.ParseColor("FFD800");
             m_rareIcon.spriteName = "icon_rare_doctor2";
         }
-        else if (doctor.m_rare == 1)
+        else if (doctor.m_rare == DoctorRareDegree.NORMAL)
         {
             m_txtName.color = NGUIText.ParseColor("10D900");
             m_rareIcon.spriteName = "icon_rare_doctor1";
         }
-        else if (doctor.m_rare == 0)
+        else if (doctor.m_rare == DoctorRareDegree.FRESHMAN)
         {
             m_txtName.color = NGUIText.ParseColor("C1C1C1");
             m_rareIcon.spriteName = "icon_rare_doctor0";
