@@ -150,12 +150,12 @@ public class DoctorCardItem : MonoBehaviour
 
         m_rareIcon.MakePixelPerfect();
 
-        m_barPopularBack.fillAmount = doctor.GetFinalPopular() / 327f;
-        m_barPopularFront.fillAmount = doctor.m_popular / 327f;
-        m_barIntellectBack.fillAmount = doctor.GetFinalIntellect() / 327f;
-        m_barIntellectFront.fillAmount = doctor.m_intellect / 327f;
-        m_barStrengthBack.fillAmount = doctor.GetFinalStrength() / 327f;
-        m_barStrengthFront.fillAmount = doctor.m_strength / 327f;
+        m_barPopularBack.fillAmount = doctor.GetFinalPopular() / GameDefines.DOCTOR_POPULAR_MAX;
+        m_barPopularFront.fillAmount = doctor.m_popular / GameDefines.DOCTOR_POPULAR_MAX;
+        m_barIntellectBack.fillAmount = doctor.GetFinalIntellect() / GameDefines.DOCTOR_INTELLECT_MAX;
+        m_barIntellectFront.fillAmount = doctor.m_intellect / GameDefines.DOCTOR_INTELLECT_MAX;
+        m_barStrengthBack.fillAmount = doctor.GetFinalStrength() / GameDefines.DOCTOR_STRENGTH_MAX;
+        m_barStrengthFront.fillAmount = doctor.m_strength / GameDefines.DOCTOR_STRENGTH_MAX;
 
         ProfileProxy pxProfile = GameFacade.Instance.RetrieveProxy("proxy_profile") as ProfileProxy;
         double now = pxProfile.PROFILE_VO.m_time;
