@@ -160,8 +160,8 @@ public class DoctorCardItem : MonoBehaviour
         ProfileProxy pxProfile = GameFacade.Instance.RetrieveProxy("proxy_profile") as ProfileProxy;
         double now = pxProfile.PROFILE_VO.m_time;
         double last = doctor.m_lastTrainingTime;
-        double reduce = now - last;
-        m_tireBg.SetActive(reduce < DOCTOR_PROXY.GetTrainingCooldown(doctor.m_id));
+        double elapsed = now - last;
+        m_tireBg.SetActive(elapsed < DOCTOR_PROXY.GetTrainingCooldown(doctor.m_id));
 
         m_doctorAvatar.SetAvatar(doctor);
         m_newFlag.SetActive(doctor.m_newDoctor);
@@ -254,14 +254,14 @@ public class DoctorCardItem : MonoBehaviour
         ProfileProxy pxProfile = GameFacade.Instance.RetrieveProxy("proxy_profile") as ProfileProxy;
         double now = pxProfile.PROFILE_VO.m_time;
         double last = doctor.m_lastTrainingTime;
-        double reduce = now - last;
+        double elapsed = now - last;
         float cold = DOCTOR_PROXY.GetTrainingCooldown(doctor.m_id);
-        m_tireBg.SetActive(reduce < cold);
+        m_tireBg.SetActive(elapsed < cold);
 
-        if (reduce < cold)
+        if (elapsed < cold)
         {
             int tmpHour, tmpMinute;
-            GameUtils.SecondToTimeFormat((float)(cold - reduce), out tmpHour, out tmpMinute);
+            GameUtils.SecondToTimeFormat((float)(cold - elapsed), out tmpHour, out tmpMinute);
             string tmpTimeShow = GameUtils.GetTimeString(0f, tmpMinute, tmpHour, 0);
             m_txtTrainingColddown.text = Localization.Get("leo_270") + tmpTimeShow;
         }
