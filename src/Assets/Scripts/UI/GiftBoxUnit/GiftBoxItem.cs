@@ -33,12 +33,12 @@ public class GiftBoxItem : MonoBehaviour
         if (pxPatientGift.isLocked(m_cvo.m_id))
         {
             icon.color = Color.black;
-            numobj.gameObject.SetActive(false);
+            numobj.SetActive(false);
         }
         else
         {
             icon.color = Color.white;
-            numobj.gameObject.SetActive(true);
+            numobj.SetActive(true);
             num.text = pxPatientGift.GetGiftNum(m_cvo.m_id).ToString();
         }
 
