@@ -29,6 +29,6 @@ public class DragShop : StaticMapItemGroup
         RemoteConfigProxy proxy = GameFacade.Instance.RetrieveProxy("proxy_remote_config") as RemoteConfigProxy;
         double deltTime = pp.PROFILE_VO.m_time - pillProxy.GetResearchTime();
         int pillCD = proxy.GetNumParam1ToInt("PillColldown", 7200);
-        m_topLabel.gameObject.SetActive(deltTime >= pillCD);
+        m_topLabel.SetActive(deltTime >= pillCD);
     }
 }
