@@ -70,7 +70,7 @@ public class HelloPatientMediator : BaseMediator
         m_ui.GetWidget("txtTalk").SetValue(sickVO.m_initTalk);
         typeWriter = m_ui.GetWidget<Transform>("txtTalk").gameObject.AddComponent<TypewriterEffect>();
         typeWriter.charsPerSecond = isEastAsiaLanguage ? 35 : 105;
-        typeWriter.fadeInTime = 0.15f;
+        typeWriter.fadeInTime = GameDefines.TW_WORDS_FADEIN_TIME;
 
         SendNotification(MsgEnums.MSG_CREATE_PATIENT, "GameUI", m_sickroomId);
         m_patient = m_pxBridge.CREATED_PATIENT;
