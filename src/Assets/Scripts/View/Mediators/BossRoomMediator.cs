@@ -137,8 +137,7 @@ public class BossRoomMediator : BaseMediator
             case MsgEnums.MSG_RECOGNIZE_QR_DONE:
                 if (m_isShow && m_isHide)
                 {
-                    string strParam = (string)notification.Type;
-                    if (strParam == "true")
+                    if (notification.Type == "true")
                     {
                         m_inScan = false;
                         resumeUI();
