@@ -158,7 +158,7 @@ public class DiscountProxy : Proxy
                 refreshNextDiscountItem();
             }
             ProfileProxy profileProxy = Facade.RetrieveProxy("proxy_profile") as ProfileProxy;
-            profileProxy.AddPayDesire(-50);
+            profileProxy.AddPayDesire(GameDefines.PAY_DESIRE_MISS_DISCOUNT);
             SendNotification("17-01", new EventsInfo("EndDiscount", tmpId));
         }
 
