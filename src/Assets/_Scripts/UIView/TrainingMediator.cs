@@ -192,13 +192,13 @@ public class TrainingMediator : BaseMediator
 	
 	protected void onSetTrain(GameObject go, int index)
 	{
-		ItemTrainType bit = go.GetComponent<ItemTrainType>();
+		ItemTrainType trainItem = go.GetComponent<ItemTrainType>();
 		TrainingVO tv = m_pxDoctor.TRAINING_LIST[index];
 		
 		if(m_pxDoctor.IsTrainingUnlock(tv.m_id))
 		{
 			TrainingVO theTraining = tv;
-			bit.SetTraining(tv);
+			trainItem.SetTraining(tv);
 			UIButton ubtn = go.GetComponent<UIButton>();
 			ubtn.onClick.Clear();
 			ubtn.onClick.Add(new EventDelegate(()=> {
@@ -220,14 +220,14 @@ public class TrainingMediator : BaseMediator
 				}
 			}));
 			
-			bit.SetNew(m_pxDoctor.IsNewTraining(tv.m_id));
+			trainItem.SetNew(m_pxDoctor.IsNewTraining(tv.m_id));
             go.SetActive(false);
             go.SetActive(true);
 		}
 		else
 		{
-			bit.SetAsLocked();
-			bit.SetNew(false);
+			trainItem.SetAsLocked();
+			trainItem.SetNew(false);
 		}
 	}
 	
