@@ -197,12 +197,11 @@ public class TrainingMediator : BaseMediator
 		
 		if(m_pxDoctor.IsTrainingUnlock(tv.m_id))
 		{
-			TrainingVO theTraining = tv;
 			trainItem.SetTraining(tv);
 			UIButton ubtn = go.GetComponent<UIButton>();
 			ubtn.onClick.Clear();
 			ubtn.onClick.Add(new EventDelegate(()=> {
-				m_trainingVO = theTraining;
+				m_trainingVO = tv;
 				if(tv.m_costGem > 0){
                     Price price = new Price(tv.m_costGem, Price.PriceType.GEM);
 
