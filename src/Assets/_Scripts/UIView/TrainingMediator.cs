@@ -139,9 +139,9 @@ public class TrainingMediator : BaseMediator
 				m_ui.GetWidget("txtAddWorkTime").SetEnable(false);
 			}
 			
-			int coorH, coorM;
-			GameUtils.SecondToTimeFormat(m_pxDoctor.GetTrainingCooldown(m_doctorVO.m_id), out coorH, out coorM);
-            string cooldownString = GameUtils.GetTimeString(0.0f, coorM, coorH, 0);
+			int cooldownHours, cooldownMinutes;
+			GameUtils.SecondToTimeFormat(m_pxDoctor.GetTrainingCooldown(m_doctorVO.m_id), out cooldownHours, out cooldownMinutes);
+            string cooldownString = GameUtils.GetTimeString(0.0f, cooldownMinutes, cooldownHours, 0);
 			m_ui.GetWidget("txtHint").SetValue(string.Format(Localization.Get("text_116")
 				, m_doctorVO.GetDisplayName()
 				, cooldownString));
