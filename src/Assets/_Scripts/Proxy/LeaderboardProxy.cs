@@ -19,9 +19,9 @@ public class LeaderboardProxy : Proxy {
 	}
 
 	//-----------------------------------------------------------------------------------------------------
-	public void SetSickLeaderboard(List<SickLeaderboardVO> sl, List<SatisfactionLeaderboardVO> sl2) {
-		m_sickLeaderboardList = sl;
-		m_satisfactionLeaderboardList = sl2;
+	public void SetSickLeaderboard(List<SickLeaderboardVO> sickList, List<SatisfactionLeaderboardVO> satisfactionList) {
+		m_sickLeaderboardList = sickList;
+		m_satisfactionLeaderboardList = satisfactionList;
 		m_sickLeaderboardDic = new Dictionary<int, SickLeaderboardVO>();
 		m_satisfactionLeaderboardDic = new Dictionary<int, SatisfactionLeaderboardVO>();
 		foreach(SickLeaderboardVO slv in m_sickLeaderboardList) {
