@@ -73,7 +73,7 @@ public class SickroomOptionMediator : BaseMediator
 
         SickroomMediator sickroomMdt = Facade.RetrieveMediator("mediator_sickroom_" + m_sickroomId) as SickroomMediator;
     
-        m_ui.GetWidget("btnLevelUp").SetButtonEnable(ssv.m_level < 4);
+        m_ui.GetWidget("btnLevelUp").SetButtonEnable(ssv.m_level < GameDefines.MAX_SICKROOM_LEVEL);
         Price cost = m_pxSickroom.GetLevelUpCost(m_sickroomId);
         if (cost._value > 0)
         {
