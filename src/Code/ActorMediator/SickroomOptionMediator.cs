@@ -151,7 +151,7 @@ public class SickroomOptionMediator : BaseMediator
 
             SendNotification("10-12");
 
-            SendNotification("22-01", new MissionTriggerVO((long)GameEnum.MissonTrigger.CLEAN_SICKROOM, 1L));
+            SendNotification("22-01", new MissionTriggerVO((int)GameEnum.MissonTrigger.CLEAN_SICKROOM, 1));
 
             refreshUI();
         }
