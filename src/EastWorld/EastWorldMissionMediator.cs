@@ -214,29 +214,29 @@ public class EastWorldMissionMediator : BaseMediator
 		float debug = 1;
 		if (n_missionStatus.m_missionId.Substring(0, 1) == "5")
 			debug = 5;
-		int seconds = 0, minutes = 0, hours = 0;
+		int hours = 0, minutes = 0, seconds = 0;
 		switch (n_missionStatus.m_cureTime)
 		{
 		case 0: //15mins
-			GameUtils.SecondToTimeFormat(900 / debug, out seconds, out minutes, out hours);
+			GameUtils.SecondToTimeFormat(900 / debug, out hours, out minutes, out seconds);
 			break;
 		case 1: //30mins
-			GameUtils.SecondToTimeFormat(1800 / debug, out seconds, out minutes, out hours);
+			GameUtils.SecondToTimeFormat(1800 / debug, out hours, out minutes, out seconds);
 			break;
 		case 2: //1h
-			GameUtils.SecondToTimeFormat(3600 / debug, out seconds, out minutes, out hours);
+			GameUtils.SecondToTimeFormat(3600 / debug, out hours, out minutes, out seconds);
 			break;
 		case 3: //2h
-			GameUtils.SecondToTimeFormat(7200 / debug, out seconds, out minutes, out hours);
+			GameUtils.SecondToTimeFormat(7200 / debug, out hours, out minutes, out seconds);
 			break;
 		case 4: //4h
-			GameUtils.SecondToTimeFormat(14400 / debug, out seconds, out minutes, out hours);
+			GameUtils.SecondToTimeFormat(14400 / debug, out hours, out minutes, out seconds);
 			break;
 		case 5: //6h
-			GameUtils.SecondToTimeFormat(21600 / debug, out seconds, out minutes, out hours);
+			GameUtils.SecondToTimeFormat(21600 / debug, out hours, out minutes, out seconds);
 			break;
 		}
-		string time = GameUtils.GetTimeString(hours, minutes, seconds);
+		string time = GameUtils.GetTimeString(seconds, minutes, hours);
 		timeTip = time;
 		m_ui.GetWidget("distanceTxt").SetValue(timeTip);
 
@@ -1165,9 +1165,9 @@ public class EastWorldMissionMediator : BaseMediator
 		n_missionStatus.m_carName = m_pxEastWorldMissionProxy.GetRandomCarByLevel(n_carType);
 		n_missionStatus.m_carLevel = n_carType;
 		n_missionStatus.m_carTime = time;
-		int seconds, minutes, hours;
-		GameUtils.SecondToTimeFormat(time, out seconds, out minutes, out hours);
-		string	strTime = GameUtils.GetTimeString(hours, minutes, seconds);
+		int hours, minutes, seconds;
+		GameUtils.SecondToTimeFormat(time, out hours, out minutes, out seconds);
+		string	strTime = GameUtils.GetTimeString(seconds, minutes, hours);
 		m_ui.GetWidget("cartimeTxt").SetValue(string.Format(strTime));
 
 		refreshBtnGo();
