@@ -211,29 +211,29 @@ public class EastWorldMissionMediator : BaseMediator
 		m_ui.GetWidget<UISprite>("CityIcon").MakePixelPerfect();
 
 		string timeTip = string.Empty;
-		float debug = 1;
+		float freshmanTimeDivisor = 1;
 		if (n_missionStatus.m_missionId.Substring(0, 1) == "5")
-			debug = 5;
+			freshmanTimeDivisor = 5;
 		int hours = 0, minutes = 0, seconds = 0;
 		switch (n_missionStatus.m_cureTime)
 		{
 		case 0: //15mins
-			GameUtils.SecondToTimeFormat(900 / debug, out hours, out minutes, out seconds);
+			GameUtils.SecondToTimeFormat(900 / freshmanTimeDivisor, out hours, out minutes, out seconds);
 			break;
 		case 1: //30mins
-			GameUtils.SecondToTimeFormat(1800 / debug, out hours, out minutes, out seconds);
+			GameUtils.SecondToTimeFormat(1800 / freshmanTimeDivisor, out hours, out minutes, out seconds);
 			break;
 		case 2: //1h
-			GameUtils.SecondToTimeFormat(3600 / debug, out hours, out minutes, out seconds);
+			GameUtils.SecondToTimeFormat(3600 / freshmanTimeDivisor, out hours, out minutes, out seconds);
 			break;
 		case 3: //2h
-			GameUtils.SecondToTimeFormat(7200 / debug, out hours, out minutes, out seconds);
+			GameUtils.SecondToTimeFormat(7200 / freshmanTimeDivisor, out hours, out minutes, out seconds);
 			break;
 		case 4: //4h
-			GameUtils.SecondToTimeFormat(14400 / debug, out hours, out minutes, out seconds);
+			GameUtils.SecondToTimeFormat(14400 / freshmanTimeDivisor, out hours, out minutes, out seconds);
 			break;
 		case 5: //6h
-			GameUtils.SecondToTimeFormat(21600 / debug, out hours, out minutes, out seconds);
+			GameUtils.SecondToTimeFormat(21600 / freshmanTimeDivisor, out hours, out minutes, out seconds);
 			break;
 		}
 		string time = GameUtils.GetTimeString(seconds, minutes, hours);
