@@ -210,7 +210,6 @@ public class EastWorldMissionMediator : BaseMediator
 		m_ui.GetWidget<UISprite>("CityIcon").spriteName = n_cityInfo.m_Image;
 		m_ui.GetWidget<UISprite>("CityIcon").MakePixelPerfect();
 
-		string timeTip = string.Empty;
 		float freshmanTimeDivisor = 1;
 		if (n_missionStatus.m_missionId.Substring(0, 1) == "5")
 			freshmanTimeDivisor = 5;
@@ -236,9 +235,7 @@ public class EastWorldMissionMediator : BaseMediator
 			GameUtils.SecondToTimeFormat(21600 / freshmanTimeDivisor, out hours, out minutes, out seconds);
 			break;
 		}
-		string time = GameUtils.GetTimeString(seconds, minutes, hours);
-		timeTip = time;
-		m_ui.GetWidget("distanceTxt").SetValue(timeTip);
+		m_ui.GetWidget("distanceTxt").SetValue(GameUtils.GetTimeString(seconds, minutes, hours));
 
 		m_ui.GetWidget("moneyTxt").SetValue(ChineseNumberConvert.ToNumber(m_pxEastWorldMissionProxy.GetRewardNum(n_missionStatus, 1, true), 0));
 		m_ui.GetWidget("butterTxt").SetValue(ChineseNumberConvert.ToNumber(m_pxEastWorldMissionProxy.GetRewardNum(n_missionStatus, 2, true), 0));
