@@ -333,14 +333,14 @@ public class EastWorldMissionMediator : BaseMediator
 			}
 			if (allWorking)
 			{
-				btnOK2();
+				departMission();
 			}
 			else
 			{
 				SendNotification("11-17", new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("ew_7"), delegate
 				{
 					doctorOffWork();
-					btnOK2();
+					departMission();
 				}, delegate
 				{
 					// nothing
@@ -391,7 +391,7 @@ public class EastWorldMissionMediator : BaseMediator
 	}
 
 	// ------------ 出发
-	protected void btnOK2()
+	protected void departMission()
 	{
 		// 消费
 		spendMoney();
