@@ -445,8 +445,8 @@ public class EastWorldMissionMediator : BaseMediator
 	protected void refreshChoseDoctor()
 	{
 		List<int> success;
-		int village;
-		m_pxEastWorldMissionProxy.GetDoctorValue(n_missionStatus, out success, out village);
+		int groupSuccessRate;
+		m_pxEastWorldMissionProxy.GetDoctorValue(n_missionStatus, out success, out groupSuccessRate);
 
 		for (int i = 1; i <= n_missionStatus.m_doctorInfoStr.Count; i++)
 		{
@@ -495,12 +495,12 @@ public class EastWorldMissionMediator : BaseMediator
 			m_ui.GetWidget("face" + 4).SetEnable(true);
 		}
 
-		m_ui.GetWidget("successNumTxt").SetValue(village + "%");
-		if (village < 60)
+		m_ui.GetWidget("successNumTxt").SetValue(groupSuccessRate + "%");
+		if (groupSuccessRate < 60)
 		{
 			m_ui.GetWidget<UILabel>("successNumTxt").color = Color.red;
 		}
-		else if (village < 80)
+		else if (groupSuccessRate < 80)
 		{
 			m_ui.GetWidget<UILabel>("successNumTxt").color = Color.yellow;
 		}
