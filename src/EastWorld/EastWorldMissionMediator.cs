@@ -613,9 +613,9 @@ public class EastWorldMissionMediator : BaseMediator
 		}
 		else
 		{
-			int temp = m_pxEastWorldMissionProxy.GetDoctorSuccessRateSingleByDoctorId(n_missionStatus, string.Empty, n_choseDoctor);
-			int temp2 = m_pxEastWorldMissionProxy.GetDoctorSuccessRateGroup(n_missionStatus, temp);
-			str = string.Format(Localization.Get("ew_141"), temp2);
+			int singleRate = m_pxEastWorldMissionProxy.GetDoctorSuccessRateSingleByDoctorId(n_missionStatus, string.Empty, n_choseDoctor);
+			int groupRate = m_pxEastWorldMissionProxy.GetDoctorSuccessRateGroup(n_missionStatus, singleRate);
+			str = string.Format(Localization.Get("ew_141"), groupRate);
 		}
 		m_ui.GetWidget("Label2").SetValue(str);
 		m_ui.GetWidget("Rabel2").SetValue(str);
