@@ -1098,8 +1098,8 @@ public class EastWorldMissionMediator : BaseMediator
 			}
 
 			coin_car = new Price(n_cityInfo.m_RunLowCoin, 0);
-			butter_car = new Price(n_cityInfo.m_RunLowButter, 2);
-			gem_car = new Price(0f, 1);
+			butter_car = new Price(n_cityInfo.m_RunLowButter, Price.PriceType.BUTTER);
+			gem_car = new Price(0f, Price.PriceType.GEM);
 			break;
 		case 2:
 			m_ui.GetWidget("carmoneyTxt").SetEnable(true);
@@ -1129,8 +1129,8 @@ public class EastWorldMissionMediator : BaseMediator
 			}
 
 			coin_car = new Price(n_cityInfo.m_RunMidCoin, 0);
-			butter_car = new Price(n_cityInfo.m_RunMidButter, 2);
-			gem_car = new Price(0f, 1);
+			butter_car = new Price(n_cityInfo.m_RunMidButter, Price.PriceType.BUTTER);
+			gem_car = new Price(0f, Price.PriceType.GEM);
 			break;
 		case 3:
 			m_ui.GetWidget("carmoneyTxt").SetEnable(false);
@@ -1155,8 +1155,8 @@ public class EastWorldMissionMediator : BaseMediator
 			}
 
 			coin_car = new Price(0f, 0);
-			butter_car = new Price(0f, 2);
-			gem_car = new Price(m_pxEastWorldMissionProxy.isFreeHighLevelCar() ? 0 : n_cityInfo.m_Gem, 1);
+			butter_car = new Price(0f, Price.PriceType.BUTTER);
+			gem_car = new Price(m_pxEastWorldMissionProxy.isFreeHighLevelCar() ? 0 : n_cityInfo.m_Gem, Price.PriceType.GEM);
 			break;
 		}
 		n_missionStatus.m_carName = m_pxEastWorldMissionProxy.GetRandomCarByLevel(n_carType);
