@@ -876,7 +876,7 @@ public class EastWorldMissionMediator : BaseMediator
 					{
 						SendNotification("11-17", new MsgBoxInfo(Localization.Get("text_225"), string.Format(Localization.Get("ew_33"), gem), delegate
 						{
-							Price n_choseprice = new Price(gem, 1);
+							Price n_choseprice = new Price(gem, Price.PriceType.GEM);
 							m_pxProfile.SpendMoney(n_choseprice);
 							createSpDoctorAvatar(level);
 						}, delegate()
@@ -895,7 +895,7 @@ public class EastWorldMissionMediator : BaseMediator
 				{
 					SendNotification("11-17", new MsgBoxInfo(Localization.Get("text_225"), string.Format(Localization.Get("ew_33"), gem), delegate
 					{
-						Price n_choseprice = new Price(gem, 1);
+						Price n_choseprice = new Price(gem, Price.PriceType.GEM);
 						m_pxProfile.SpendMoney(n_choseprice);
 						createSpDoctorAvatar(level);
 					}, delegate()
