@@ -876,8 +876,7 @@ public class EastWorldMissionMediator : BaseMediator
 					{
 						SendNotification("11-17", new MsgBoxInfo(Localization.Get("text_225"), string.Format(Localization.Get("ew_33"), gem), delegate
 						{
-							Price n_choseprice = new Price(gem, Price.PriceType.GEM);
-							m_pxProfile.SpendMoney(n_choseprice);
+							m_pxProfile.SpendMoney(new Price(gem, Price.PriceType.GEM));
 							createSpDoctorAvatar(level);
 						}, delegate()
 						{
@@ -895,8 +894,7 @@ public class EastWorldMissionMediator : BaseMediator
 				{
 					SendNotification("11-17", new MsgBoxInfo(Localization.Get("text_225"), string.Format(Localization.Get("ew_33"), gem), delegate
 					{
-						Price n_choseprice = new Price(gem, Price.PriceType.GEM);
-						m_pxProfile.SpendMoney(n_choseprice);
+						m_pxProfile.SpendMoney(new Price(gem, Price.PriceType.GEM));
 						createSpDoctorAvatar(level);
 					}, delegate()
 					{
