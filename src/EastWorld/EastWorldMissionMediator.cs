@@ -1105,7 +1105,7 @@ public class EastWorldMissionMediator : BaseMediator
 			m_ui.GetWidget("carbutterTxt").SetEnable(true);
 			m_ui.GetWidget("carbutterTxt").SetValue("-" + ChineseNumberConvert.ToNumber(n_cityInfo.m_RunMidButter, 0));
 			m_ui.GetWidget("carcanTxt").SetEnable(false);
-			time = (int)((float)n_cityInfo.m_RunTime * 0.8f);
+			time = (int)(n_cityInfo.m_RunTime * 0.8f);
 			m_ui.GetWidget<UISprite>("car1").spriteName = "c1";
 			m_ui.GetWidget<UISprite>("car2").spriteName = "c2b";
 			m_ui.GetWidget<UISprite>("car3").spriteName = "c3";
@@ -1135,7 +1135,7 @@ public class EastWorldMissionMediator : BaseMediator
 			m_ui.GetWidget("carbutterTxt").SetEnable(false);
 			m_ui.GetWidget("carcanTxt").SetEnable(true);
 			m_ui.GetWidget("carcanTxt").SetValue(m_pxEastWorldMissionProxy.isFreeHighLevelCar() ? Localization.Get("text_352") : "-" + ChineseNumberConvert.ToNumber(n_cityInfo.m_Gem, 0));
-			time = (int)((float)n_cityInfo.m_RunTime * 0.5f);
+			time = (int)(n_cityInfo.m_RunTime * 0.5f);
 			m_ui.GetWidget<UISprite>("car1").spriteName = "c1";
 			m_ui.GetWidget<UISprite>("car2").spriteName = "c2";
 			m_ui.GetWidget<UISprite>("car3").spriteName = "c3b";
