@@ -213,8 +213,8 @@ public class EastWorldMainMediator : BaseMediator
         emaplt = GameFacade.Instance.m_eastworldCamera.transform.Find("ELT");
         emaprb = GameFacade.Instance.m_eastworldCamera.transform.Find("ERB");
         //初始化 maplt, maprb
-        maplt = m_ui.GetWidget<Transform>("LT").transform;
-        maprb = m_ui.GetWidget<Transform>("RD").transform;
+        maplt = m_ui.GetWidget<Transform>("LT");
+        maprb = m_ui.GetWidget<Transform>("RD");
 
         m_pxEastWorldMissionProxy.RefreshMissionPoint();
         refreshEastWorldStatus();
