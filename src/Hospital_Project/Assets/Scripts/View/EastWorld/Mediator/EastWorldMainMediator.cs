@@ -817,16 +817,16 @@ public class EastWorldMainMediator : BaseMediator
         Vector3[] pathV3 = GetPathV3(path);
 
         GameObject target = new GameObject();
-        Tweener palth = target.transform.DOLocalPath(pathV3, 360000f, PathType.Linear, PathMode.Sidescroller2D, 10, Color.blue).SetEase(Ease.Linear);
-        palth.ForceInit();
+        Tweener carPath = target.transform.DOLocalPath(pathV3, 360000f, PathType.Linear, PathMode.Sidescroller2D, 10, Color.blue).SetEase(Ease.Linear);
+        carPath.ForceInit();
 
-        paths.Add(palth);
+        paths.Add(carPath);
         startPercent.Add(0f);
         carPrePos.Add(Vector3.zero);
 
-        InitPersent(pathV3[0], palth, startPercent.Count - 1);
+        InitPersent(pathV3[0], carPath, startPercent.Count - 1);
 
-        car.transform.localPosition = SetZbyY(palth.PathGetPoint(startPercent[startPercent.Count - 1]));
+        car.transform.localPosition = SetZbyY(carPath.PathGetPoint(startPercent[startPercent.Count - 1]));
 
         tempMissionSave.Add(_missionStatus);
 
