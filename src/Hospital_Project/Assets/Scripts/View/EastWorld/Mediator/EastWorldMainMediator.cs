@@ -842,7 +842,7 @@ public class EastWorldMainMediator : BaseMediator
 
     protected Vector3[] GetPathV3(string _name)
     {
-        List<Vector3> a = new List<Vector3>();
+        List<Vector3> points = new List<Vector3>();
         LineRendererPro lrp = null;
         foreach (var t in mgr.m_Paths)
         {
@@ -854,14 +854,14 @@ public class EastWorldMainMediator : BaseMediator
         }
         foreach (var v in lrp.linePoints)
         {
-            a.Add(v.position);
+            points.Add(v.position);
         }
-        return a.ToArray();
+        return points.ToArray();
     }
 
     protected Vector3[] GetAIPathV3(out string pathName)
     {
-        List<Vector3> a = new List<Vector3>();
+        List<Vector3> points = new List<Vector3>();
         LineRendererPro lrp = null;
         string _name = m_pxEastWorldMissionProxy.GetRandomAiPath();
         Transform tra = null;
@@ -878,9 +878,9 @@ public class EastWorldMainMediator : BaseMediator
         lrp = tra.GetComponent<LineRendererPro>();
         foreach (var v in lrp.linePoints)
         {
-            a.Add(v.position);
+            points.Add(v.position);
         }
-        return a.ToArray();
+        return points.ToArray();
     }
 
     protected void CheckPresent()
