@@ -1332,8 +1332,8 @@ public class EastWorldMainMediator : BaseMediator
         m_clusu.transform.SetParent(parentPoint, false);
         m_clusu.transform.localPosition = Vector3.zero;
 
-        ClusuBlood xClusuBlodd = m_clusu.GetComponent<ClusuBlood>();
-        xClusuBlodd.RandomHp(); 
+        ClusuBlood clusuBlood = m_clusu.GetComponent<ClusuBlood>();
+        clusuBlood.RandomHp(); 
 
         //发通知
         SendNotification(MsgEnums.MSG_BROADCAST_IMPORTANT_MESSAGE, null, Localization.Get("ew_120"));
