@@ -898,7 +898,7 @@ public class EastWorldMainMediator : BaseMediator
             if (tempMissionSave[t].m_status == 2)
             {
                 var passTime = tempMissionSave[t].m_carTime;
-                var passPer = (1 - startPercent[t]) / (float)passTime;
+                var passPer = (1 - startPercent[t]) / passTime;
                 var persent = ((float)(m_pxProfile.PROFILE_VO.m_time - tempMissionSave[t].m_startTime)) * passPer + startPercent[t];
                 var p3 = SetZbyY(paths[t].PathGetPoint(persent));
                 cars[t].transform.DOLocalMove(p3, 1).SetEase(Ease.Linear);
@@ -985,7 +985,7 @@ public class EastWorldMainMediator : BaseMediator
         {
             int t = i;
             var passTime = carSusTime_AI[t];
-            var passPer = (1 - startPercent_AI[t]) / (float)passTime;
+            var passPer = (1 - startPercent_AI[t]) / passTime;
             var persent = ((float)(m_pxProfile.PROFILE_VO.m_time - carStartTime_AI[t])) * passPer + startPercent_AI[t];
             var p3 = SetZbyY(paths_AI[t].PathGetPoint(persent));
             cars_AI[t].transform.DOLocalMove(p3, 1).SetEase(Ease.Linear);
