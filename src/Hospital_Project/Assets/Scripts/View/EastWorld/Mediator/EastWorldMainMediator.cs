@@ -697,7 +697,7 @@ public class EastWorldMainMediator : BaseMediator
         if (m_pxEastWorldMissionProxy.GetBuildCD() != null)
         {
             var passTime = m_pxProfile.PROFILE_VO.m_time - m_pxEastWorldMissionProxy.GetBuildCD().m_startTime;
-            var cdTime = 6 * 3600;
+            var cdTime = 6 * GameDefines.SECONDS_PER_HOUR;
             if (cdTime <= (int)passTime)
             {
                 m_pxEastWorldMissionProxy.EASTWORLDSAVE.m_buildWaitCD = null;
