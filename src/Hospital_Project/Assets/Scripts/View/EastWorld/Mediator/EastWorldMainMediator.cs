@@ -1244,8 +1244,7 @@ public class EastWorldMainMediator : BaseMediator
             }));
         }
 
-        Vector3 newpos = m_eCamera.transform.localPosition;
-        this.moveEcamera(newpos);
+        this.moveEcamera(m_eCamera.transform.localPosition);
     }
 
     protected Vector2 checkCameraPos(Vector3 newPos)
@@ -1279,14 +1278,12 @@ public class EastWorldMainMediator : BaseMediator
             finalY = (maprb.localPosition.y + emaplt.localPosition.y);
         }
 
-        tmpPos = new Vector2(finalX, finalY);
-        return tmpPos;
+        return new Vector2(finalX, finalY);
     }
 
     protected void moveEcamera(Vector3 target)
     {
-        Vector2 finalV2 = checkCameraPos(target);
-        m_eCamera.transform.localPosition = finalV2;
+        m_eCamera.transform.localPosition = checkCameraPos(target);
     }
 
     protected void onDoubleTap()
