@@ -1423,6 +1423,4 @@ public class EastWorldMainMediator : BaseMediator
         }));
         tShioTick = UnityEngine.Random.Range(5, 15);
     }
-
-    static Dictionary<string, int> bsw = new Dictionary<string, int>();
 }
