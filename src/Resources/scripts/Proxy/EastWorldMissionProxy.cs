@@ -559,30 +559,30 @@ public class EastWorldMissionProxy : Proxy
 
         float cityLevel = 0;
 
-        int add = 0;
+        int cityStatusLevel = 0;
         int b = 0;
-        GetCityStatusLevelByName(GetCityById(_status.m_cityId).m_IconName, out add, out b);
-        if (add == 1)
+        GetCityStatusLevelByName(GetCityById(_status.m_cityId).m_IconName, out cityStatusLevel, out b);
+        if (cityStatusLevel == 1)
         {
             cityLevel = 0.7f;
         }
-        else if (add == 2)
+        else if (cityStatusLevel == 2)
         {
             cityLevel = 0.8f;
         }
-        else if (add == 3)
+        else if (cityStatusLevel == 3)
         {
             cityLevel = 1.0f;
         }
-        else if (add == 4)
+        else if (cityStatusLevel == 4)
         {
             cityLevel = 1.1f;
         }
-        else if (add == 5)
+        else if (cityStatusLevel == 5)
         {
             cityLevel = 1.25f;
         }
-        else if (add == 6)
+        else if (cityStatusLevel == 6)
         {
             cityLevel = 1.4f;
         }
