@@ -560,8 +560,7 @@ public class EastWorldMissionProxy : Proxy
         float cityLevel = 0;
 
         int cityStatusLevel = 0;
-        int b = 0;
-        GetCityStatusLevelByName(GetCityById(_status.m_cityId).m_IconName, out cityStatusLevel, out b);
+        GetCityStatusLevelByName(GetCityById(_status.m_cityId).m_IconName, out cityStatusLevel, out _);
         if (cityStatusLevel == 1)
         {
             cityLevel = 0.7f;
