@@ -543,47 +543,47 @@ public class EastWorldMissionProxy : Proxy
     /////////////////////结算以及城市升级信息///////////////////////////////////////
     protected float GetMissionStatusFloat( EastWorldMissionStatusVO _status, bool bSuccess)
     {
-        float missionLevel = 0;
+        float missionFactor = 0;
         if ( _status.m_missionLevel == "1")
         {
-            missionLevel = 0.9f;
+            missionFactor = 0.9f;
         }
         else if ( _status.m_missionLevel == "2")
         {
-            missionLevel = 1;
+            missionFactor = 1;
         }
         else if (_status.m_missionLevel == "3")
         {
-            missionLevel = 1.1f;
+            missionFactor = 1.1f;
         }
 
-        float cityLevel = 0;
+        float cityFactor = 0;
 
         int cityStatusLevel = 0;
         GetCityStatusLevelByName(GetCityById(_status.m_cityId).m_IconName, out cityStatusLevel, out _);
         if (cityStatusLevel == 1)
         {
-            cityLevel = 0.7f;
+            cityFactor = 0.7f;
         }
         else if (cityStatusLevel == 2)
         {
-            cityLevel = 0.8f;
+            cityFactor = 0.8f;
         }
         else if (cityStatusLevel == 3)
         {
-            cityLevel = 1.0f;
+            cityFactor = 1.0f;
         }
         else if (cityStatusLevel == 4)
         {
-            cityLevel = 1.1f;
+            cityFactor = 1.1f;
         }
         else if (cityStatusLevel == 5)
         {
-            cityLevel = 1.25f;
+            cityFactor = 1.25f;
         }
         else if (cityStatusLevel == 6)
         {
-            cityLevel = 1.4f;
+            cityFactor = 1.4f;
         }
 
         float addition = GetCityById(_status.m_cityId).m_RewardCoefficient;
@@ -632,7 +632,7 @@ public class EastWorldMissionProxy : Proxy
             }
         }
 
-        return (missionLevel * cityLevel * addition * timeLevel * successLevel );
+        return (missionFactor * cityFactor * addition * timeLevel * successLevel );
 
     }
     public int GetRewardNum(EastWorldMissionStatusVO _status, int rewardType, bool _isSuccess = true)
