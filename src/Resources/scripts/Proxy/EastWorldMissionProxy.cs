@@ -1222,42 +1222,42 @@ public class EastWorldMissionProxy : Proxy
         return newVo;
     }
 
-    public void GetCityStatusLevelByName(string _name, out int _level, out int _b, int _fakeAdd = 0)
+    public void GetCityStatusLevelByName(string _name, out int _level, out int _nextLevelEnters, int _fakeAdd = 0)
     {
         _level = 0;
-        _b = 0;
+        _nextLevelEnters = 0;
 
         EastWorldCityStatusVO cityvo = GetCityStatusbyName(_name);
-        int add = cityvo.enterTime + _fakeAdd;
-        if (add >= 0 && add < 2)
+        int enterCount = cityvo.enterTime + _fakeAdd;
+        if (enterCount >= 0 && enterCount < 2)
         {
             _level = 1;
-            _b = 2;
+            _nextLevelEnters = 2;
         }
-        else if (add >= 2 && add < 4)
+        else if (enterCount >= 2 && enterCount < 4)
         {
             _level = 2;
-            _b = 4;
+            _nextLevelEnters = 4;
         }
-        else if (add >= 4 && add < 8)
+        else if (enterCount >= 4 && enterCount < 8)
         {
             _level = 3;
-            _b = 8;
+            _nextLevelEnters = 8;
         }
-        else if (add >= 8 && add < 16)
+        else if (enterCount >= 8 && enterCount < 16)
         {
             _level = 4;
-            _b = 16;
+            _nextLevelEnters = 16;
         }
-        else if (add >= 16 && add < 32)
+        else if (enterCount >= 16 && enterCount < 32)
         {
             _level = 5;
-            _b = 32;
+            _nextLevelEnters = 32;
         }
-        else if (add >= 32)
+        else if (enterCount >= 32)
         {
             _level = 6;
-            _b = -1;
+            _nextLevelEnters = -1;
         }
     }
 
