@@ -1275,14 +1275,14 @@ public class EastWorldMissionProxy : Proxy
 
     public bool IsUpLevel(string _name)
     {
-        int min;
+        int level;
         int max;
-        GetCityStatusLevelByName(_name, out min, out max, 0);
+        GetCityStatusLevelByName(_name, out level, out max, 0);
 
-        int max1 = 0;
-        GetCityStatusLevelByName(_name, out max1, out max, 1);
+        int levelAfterNextVisit = 0;
+        GetCityStatusLevelByName(_name, out levelAfterNextVisit, out max, 1);
 
-        return max1 > min;
+        return levelAfterNextVisit > level;
     }
 
     ////////////////////// 拼图 //////////////////////
