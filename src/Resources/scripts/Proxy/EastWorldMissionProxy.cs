@@ -1276,11 +1276,10 @@ public class EastWorldMissionProxy : Proxy
     public bool IsUpLevel(string _name)
     {
         int level;
-        int max;
-        GetCityStatusLevelByName(_name, out level, out max, 0);
+        GetCityStatusLevelByName(_name, out level, out _, 0);
 
         int levelAfterNextVisit = 0;
-        GetCityStatusLevelByName(_name, out levelAfterNextVisit, out max, 1);
+        GetCityStatusLevelByName(_name, out levelAfterNextVisit, out _, 1);
 
         return levelAfterNextVisit > level;
     }
