@@ -284,12 +284,12 @@ public class EastWorldMissionProxy : Proxy
             }
         }
 
-        List<EastWorldMissionVO> gift = GetFreshmanMission();
+        List<EastWorldMissionVO> freshmanMissions = GetFreshmanMission();
         string missiontype = string.Empty;
         EastWorldMissionVO random = null;
-        if (gift.Count > EASTWORLDSAVE.m_freshmanMission)
+        if (freshmanMissions.Count > EASTWORLDSAVE.m_freshmanMission)
         {
-            random = gift[EASTWORLDSAVE.m_freshmanMission];
+            random = freshmanMissions[EASTWORLDSAVE.m_freshmanMission];
             missiontype = random.m_ID.Substring(1, 1);
             EASTWORLDSAVE.m_freshmanMission++;
             m_eastWorldStatusVO.m_storePointNums += 1;
@@ -2416,7 +2416,7 @@ public class EastWorldMissionProxy : Proxy
     // 过新手期后，变换任务为正常任务
     public void changeFreshmanId()
     {
-        List<EastWorldMissionVO> gift = GetFreshmanMission();
+        List<EastWorldMissionVO> freshmanMissions = GetFreshmanMission();
 
         if( EASTWORLDSAVE.m_missionStauts == null)
         {
@@ -2427,7 +2427,7 @@ public class EastWorldMissionProxy : Proxy
         {
             if(vo.m_missionId.Substring(0,1) == "5")
             {
-                foreach(EastWorldMissionVO nVo in gift)
+                foreach(EastWorldMissionVO nVo in freshmanMissions)
                 {
                     if(vo.m_missionId.Substring(2) == nVo.m_ID.Substring(2) && vo.m_missionId.Substring(1,1) != nVo.m_ID.Substring(1,1))
                     {
