@@ -286,11 +286,11 @@ public class EastWorldMissionProxy : Proxy
 
         List<EastWorldMissionVO> freshmanMissions = GetFreshmanMission();
         string missiontype = string.Empty;
-        EastWorldMissionVO random = null;
+        EastWorldMissionVO chosenMission = null;
         if (freshmanMissions.Count > EASTWORLDSAVE.m_freshmanMission)
         {
-            random = freshmanMissions[EASTWORLDSAVE.m_freshmanMission];
-            missiontype = random.m_ID.Substring(1, 1);
+            chosenMission = freshmanMissions[EASTWORLDSAVE.m_freshmanMission];
+            missiontype = chosenMission.m_ID.Substring(1, 1);
             EASTWORLDSAVE.m_freshmanMission++;
             m_eastWorldStatusVO.m_storePointNums += 1;
         }
@@ -328,7 +328,7 @@ public class EastWorldMissionProxy : Proxy
                     }
                 }
             }
-            random = filteredList[UnityEngine.Random.Range(0, filteredList.Count)];
+            chosenMission = filteredList[UnityEngine.Random.Range(0, filteredList.Count)];
         }
         missionstatus.m_missionType = missiontype;
 
@@ -343,19 +343,19 @@ public class EastWorldMissionProxy : Proxy
         }
         if (missionstatus.m_missionType == "3")
         {
-            missionstatus.m_missionPara = random.m_Constellation[2].ToString();
+            missionstatus.m_missionPara = chosenMission.m_Constellation[2].ToString();
         }
 
         missionstatus.m_missionLevel = (GameUtils.GetRandomIndexByWeights(new List<int>(new int[] { 65, 28, 7 })) + 1).ToString();
-        missionstatus.m_missionId = random.m_ID;
-        missionstatus.m_doctorNum = GameUtils.GetRandomIndexByWeights(new List<int>(random.m_DoctorNum));
+        missionstatus.m_missionId = chosenMission.m_ID;
+        missionstatus.m_doctorNum = GameUtils.GetRandomIndexByWeights(new List<int>(chosenMission.m_DoctorNum));
         if (isFirst)
         {
             missionstatus.m_cureTime =UnityEngine.Random.Range(0, 2);  
         }
         else
         {
-            missionstatus.m_cureTime = GameUtils.GetRandomIndexByWeights(new List<int>(random.m_TimeRequire));
+            missionstatus.m_cureTime = GameUtils.GetRandomIndexByWeights(new List<int>(chosenMission.m_TimeRequire));
         }
         missionstatus.m_status = 1;
 
