@@ -824,7 +824,7 @@ public class EastWorldMissionProxy : Proxy
     }
 
     //任务结果
-    protected bool _GetMissionResultSuccess(EastWorldMissionStatusVO _status)
+    protected bool RollMissionSuccess(EastWorldMissionStatusVO _status)
     {
         List<int> doctorlevel;
         int all;
@@ -861,7 +861,7 @@ public class EastWorldMissionProxy : Proxy
                 if(timeNow > realCureOver)
                 {
                     _vo.m_status = 4;
-                    _vo.m_bMissionSuccess = _GetMissionResultSuccess(_vo);
+                    _vo.m_bMissionSuccess = RollMissionSuccess(_vo);
                     SendNotification("33-08", _vo);
                 }
 
