@@ -830,8 +830,8 @@ public class EastWorldMissionProxy : Proxy
         int all;
         GetDoctorValue(_status, out doctorlevel, out all);
         
-        int addOne = UnityEngine.Random.Range(0, 101);
-        return (addOne <= all);
+        int roll = UnityEngine.Random.Range(0, 101);
+        return (roll <= all);
     }
     /////////////////////更新每个任务的状态///////////////////////////////////////
     public void UpdateMissionState(double timeNow)
