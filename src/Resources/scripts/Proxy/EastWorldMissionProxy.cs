@@ -847,9 +847,9 @@ public class EastWorldMissionProxy : Proxy
             if (_vo.m_status == 2)
             {
                 double cartime = _vo.m_carTime;
-                double nowtime = timeNow - _vo.m_startTime;
+                double elapsed = timeNow - _vo.m_startTime;
 
-                if (nowtime > cartime)
+                if (elapsed > cartime)
                 {
                     StartCure(_vo, _vo.m_startTime + _vo.m_carTime);
                 }
