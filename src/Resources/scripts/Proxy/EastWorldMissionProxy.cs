@@ -871,8 +871,7 @@ public class EastWorldMissionProxy : Proxy
                     continue;
                 }
                 {
-                    double curedTime = _vo.m_specialPtStartTime;
-                    if(timeNow > curedTime)
+                    if(timeNow > _vo.m_specialPtStartTime)
                     {
                         _vo.m_bSpecialPtFound = true;
 
