@@ -1777,14 +1777,14 @@ public class EastWorldMissionProxy : Proxy
 
     public string GetHospitalName(int rank)
     {
-        int irank = RankList[rank-1];
+        int nameIndex = RankList[rank-1];
 
-        if(irank == 0)
+        if(nameIndex == 0)
         {
-            irank = GenerateRanks(rank);
+            nameIndex = GenerateRanks(rank);
         }
 
-        return Localization.Get(m_rankHospitalNameList[irank]);
+        return Localization.Get(m_rankHospitalNameList[nameIndex]);
     }
 
     // 更新排行榜，模拟排行榜变动
