@@ -2408,8 +2408,8 @@ public class EastWorldMissionProxy : Proxy
             num = 6;
         }
         Debug.Log(num);
-        ProfileProxy m_profileProxy = Facade.RetrieveProxy("proxy_profile") as ProfileProxy;
-        m_profileProxy.UpdateDoctorLimitation(num); 
+        ProfileProxy profileProxy = Facade.RetrieveProxy("proxy_profile") as ProfileProxy;
+        profileProxy.UpdateDoctorLimitation(num); 
     }
 
     // 过新手期后，变换任务为正常任务
