@@ -121,7 +121,7 @@ public class EastWorldMissionProxy : Proxy
         SickroomProxy sickroomProxy = Facade.RetrieveProxy("proxy_sickroom") as SickroomProxy;
 
         int status = sickroomProxy.GetSickroomStatusById("Sickroom13").m_status;
-        if (status == 1 || status == 0)
+        if (status == SickroomStatusVO.UNLOCK || status == SickroomStatusVO.DONT_UNLOCK)
         {
             return false;
         }
