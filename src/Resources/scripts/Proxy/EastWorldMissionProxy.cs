@@ -144,7 +144,7 @@ public class EastWorldMissionProxy : Proxy
         }
         else
         {
-            int hour = 60 * 60;
+            int hour = GameDefines.SECONDS_PER_HOUR;
             int num = (int)((m_allSaveData.m_profileVO.m_time - m_eastWorldStatusVO.m_refreshTime) / hour);
 
             m_eastWorldStatusVO.m_refreshTime += hour * num;
@@ -1845,7 +1845,7 @@ public class EastWorldMissionProxy : Proxy
         clearUnusedRank();
 
         // 一小时更新一个排名
-        UpdateRankTime = 3600;
+        UpdateRankTime = GameDefines.SECONDS_PER_HOUR;
     }
 
     protected void clearUnusedRank()
