@@ -218,13 +218,13 @@ public class DebugTools : MonoBehaviour
 
 	protected void infoDisplay()
 	{
-		string flag = getToken();
-		if (flag == "on")
+		string onOff = getToken();
+		if (onOff == "on")
 		{
 			refreshInfos();
 			m_infoBoard.SetActive(true);
 		}
-		else if (flag == "off")
+		else if (onOff == "off")
 		{
 			refreshInfos();
 			m_infoBoard.SetActive(false);
@@ -326,12 +326,12 @@ public class DebugTools : MonoBehaviour
 
 	protected void saveSwitcher()
 	{
-		string flag = getToken();
-		if (flag == "on")
+		string onOff = getToken();
+		if (onOff == "on")
 		{
 			(GameFacade.Instance.RetrieveProxy("proxy_save_data") as SaveDataProxy).SAVE_DISABLE = false;
 		}
-		else if (flag == "off")
+		else if (onOff == "off")
 		{
 			(GameFacade.Instance.RetrieveProxy("proxy_save_data") as SaveDataProxy).SAVE_DISABLE = true;
 		}
@@ -666,8 +666,8 @@ public class DebugTools : MonoBehaviour
 
 	protected void editMode()
 	{
-		string flag = getToken();
-		if(flag=="on")
+		string onOff = getToken();
+		if(onOff=="on")
 		{
 			string maxType = getToken();
 			int itemType;
@@ -685,7 +685,7 @@ public class DebugTools : MonoBehaviour
 					GameFacade.Instance.SendNotification("02-13",null,"5x5_item");
 				}
 			}
-		}else if(flag=="off")
+		}else if(onOff=="off")
 		{
 			GameFacade.Instance.SendNotification("02-14");
 		}
