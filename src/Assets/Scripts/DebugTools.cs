@@ -669,9 +669,9 @@ public class DebugTools : MonoBehaviour
 		string onOff = getToken();
 		if(onOff=="on")
 		{
-			string maxType = getToken();
+			string sizeText = getToken();
 			int itemType;
-			if(int.TryParse(maxType,out itemType))
+			if(int.TryParse(sizeText,out itemType))
 			{
 				if(itemType==1)
 				{
