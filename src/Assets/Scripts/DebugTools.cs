@@ -769,31 +769,31 @@ public class DebugTools : MonoBehaviour
 	protected void addPuzzle()
 	{
 		string elem = getToken();
-		int elemNum = string.IsNullOrEmpty(elem) ? -1 : int.Parse(elem);
+		int puzzleIndex = string.IsNullOrEmpty(elem) ? -1 : int.Parse(elem);
 		string index = getToken();
-		int indexNum = string.IsNullOrEmpty(index) ? -1 : int.Parse(index);
+		int pieceIndex = string.IsNullOrEmpty(index) ? -1 : int.Parse(index);
 		var proxy = GameFacade.Instance.RetrieveProxy("proxy_eastworld_mission") as EastWorldMissionProxy;
-		if (indexNum == -1)
+		if (pieceIndex == -1)
 		{
-			indexNum = proxy.GeneratePuzzlePiece(elemNum, out elemNum);
-			proxy.CollectNewPuzzlePiece(elemNum, indexNum);
+			pieceIndex = proxy.GeneratePuzzlePiece(puzzleIndex, out puzzleIndex);
+			proxy.CollectNewPuzzlePiece(puzzleIndex, pieceIndex);
 		}
 		else
 		{
-			proxy.CollectNewPuzzlePiece(elemNum, indexNum - 1);
+			proxy.CollectNewPuzzlePiece(puzzleIndex, pieceIndex - 1);
 		}
 	}
 
 	protected void addPuzzleAll()
 	{
 		string elem = getToken();
-		int elemNum = string.IsNullOrEmpty(elem) ? -1 : int.Parse(elem);
+		int puzzleIndex = string.IsNullOrEmpty(elem) ? -1 : int.Parse(elem);
 		var proxy = GameFacade.Instance.RetrieveProxy("proxy_eastworld_mission") as EastWorldMissionProxy;
-		for (int i = 0; i < proxy.PuzzleList[elemNum].m_numPiece; ++i)
+		for (int i = 0; i < proxy.PuzzleList[puzzleIndex].m_numPiece; ++i)
 		{
-			int indexNum = 0;
-			indexNum = proxy.GeneratePuzzlePiece(elemNum, out elemNum);
-			proxy.CollectNewPuzzlePiece(elemNum, indexNum);
+			int pieceIndex = 0;
+			pieceIndex = proxy.GeneratePuzzlePiece(puzzleIndex, out puzzleIndex);
+			proxy.CollectNewPuzzlePiece(puzzleIndex, pieceIndex);
 		}
 	}
 
