@@ -420,19 +420,19 @@ public class DebugTools : MonoBehaviour
 
 	protected void clean()
 	{
-		string index = getToken();
+		string target = getToken();
 		ProfileProxy proxy = GameFacade.Instance.RetrieveProxy("proxy_profile") as ProfileProxy;
 		SaveDataProxy proxySave = GameFacade.Instance.RetrieveProxy("proxy_save_data") as SaveDataProxy;
-		if(index == "avatar")
+		if(target == "avatar")
 		{
 			proxy.PROFILE_VO.m_avatarDoctor = string.Empty;
 			refreshInfos();
 		}
-		else if(index == "giftpack")
+		else if(target == "giftpack")
 		{
 			proxySave.m_allSavedata.m_giftPackStatus.m_fetchedGiftPack.Clear();
 			GameFacade.Instance.SendNotification("10-18");
-		}else if(index == "version"){
+		}else if(target == "version"){
 			ObscuredPrefs.DeleteKey("min_version");
 		}
 		
