@@ -374,8 +374,8 @@ public class DebugTools : MonoBehaviour
 
 	protected void unlockRoom()
 	{
-		string num = getToken();
-		string id = "Sickroom" + num;
+		string roomNumber = getToken();
+		string id = "Sickroom" + roomNumber;
 		SickroomProxy proxy = GameFacade.Instance.RetrieveProxy("proxy_sickroom") as SickroomProxy;
 		SickroomVO room = proxy.GetSickroomById(id);
 		if (room != null)
@@ -470,8 +470,8 @@ public class DebugTools : MonoBehaviour
 
 	protected void unlockHireType()
 	{
-		string num = getToken();
-		string id = "HireType" + num;
+		string hireTypeNumber = getToken();
+		string id = "HireType" + hireTypeNumber;
 		RecruitProxy proxy = GameFacade.Instance.RetrieveProxy("proxy_recruit") as RecruitProxy;
 		proxy.UnlockHireType(id);
 	}
@@ -864,8 +864,8 @@ public class DebugTools : MonoBehaviour
 	{
 		try
 		{
-			string num = getToken();
-			int amount = int.Parse(num);
+			string amountText = getToken();
+			int amount = int.Parse(amountText);
 			EastWorldMissionProxy proxy = GameFacade.Instance.RetrieveProxy("proxy_eastworld_mission") as EastWorldMissionProxy;
 			proxy.Contribution += amount;
 		}
