@@ -834,8 +834,8 @@ public class DebugTools : MonoBehaviour
 
 	protected void watchUnlickMsg()
 	{
-		WatchMediator proxy = GameFacade.Instance.RetrieveMediator("mediator_watch") as WatchMediator;
-		proxy.DebugWatchUnlockRoom();
+		WatchMediator watchMediator = GameFacade.Instance.RetrieveMediator("mediator_watch") as WatchMediator;
+		watchMediator.DebugWatchUnlockRoom();
 	}
 
 	protected void watchHarvest()
