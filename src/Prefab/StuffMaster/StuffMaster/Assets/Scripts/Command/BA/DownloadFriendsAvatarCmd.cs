@@ -64,8 +64,8 @@ public class DownloadFriendsAvatarCmd : SimpleCommand {
       }
       pxSaveData.Save();
     }
-    catch (System.Exception query) {
-      Debug.LogError(query.Message);
+    catch (System.Exception ex) {
+      Debug.LogError(ex.Message);
     }
   }
 }
