@@ -10,7 +10,7 @@ public class ExpandMaxDoctorCmd : SimpleCommand {
     ProfileProxy pxProfile = Facade.RetrieveProxy("proxy_profile") as ProfileProxy;
     SaveDataProxy pxSave = Facade.RetrieveProxy("proxy_save_data") as SaveDataProxy;
 
-    Price price = new Price(60f, 1);
+    Price price = new Price(60f, Price.PriceType.GEM);
     string msgStr = string.Format(Localization.Get("text_196"), price.ToString());
     if (pxProfile.PROFILE_VO.m_expandDoctorLimitTicket > 0) {
       msgStr = string.Format(Localization.Get("text_531"), pxProfile.PROFILE_VO.m_expandDoctorLimitTicket);
