@@ -34,15 +34,15 @@ public class FetchDaliyBonusCmd : SimpleCommand {
         case 1:
         case 2:
         case 3:
-          pxProfile.AddPayDesire(0);
+          pxProfile.AddPayDesire(GameDefines.PAY_DESIRE_DAILY_BONUS_123);
           break;
         case 4:
         case 5:
-          pxProfile.AddPayDesire(1);
+          pxProfile.AddPayDesire(GameDefines.PAY_DESIRE_DAILY_BONUS_45);
           break;
         case 6:
         case 7:
-          pxProfile.AddPayDesire(2);
+          pxProfile.AddPayDesire(GameDefines.PAY_DESIRE_DAILY_BONUS_67);
           break;
       }
 
