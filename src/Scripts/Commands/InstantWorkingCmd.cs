@@ -33,10 +33,10 @@ public class InstantWorkingCmd : SimpleCommand
         { // 如果有廣告的話，就可以看廣告減少時間
             pxAd.ShowVideoAd(() =>
             {
-                if (restTime <= 7200f)
+                if (restTime <= GameDefines.AD_SPEEDUP_TIME)
                     SendNotification("06-11", restTime + 148f, sv.m_id);
                 else
-                    SendNotification("06-11", 7200f, sv.m_id);
+                    SendNotification("06-11", GameDefines.AD_SPEEDUP_TIME, sv.m_id);
             },
             null);
 
