@@ -50,7 +50,7 @@ public class InstantWorkingCmd : SimpleCommand
                 bounce = pxPromotion.GetBuffRate(sv.m_sickName);
             }
 
-            Price price = new Price(0, 1);
+            Price price = new Price(0, Price.PriceType.GEM);
             price._value = Mathf.Ceil((float)pxProfile.GetTimeCost(restTime * bounce));
 
             SendNotification("11-17",
