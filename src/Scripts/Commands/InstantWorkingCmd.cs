@@ -51,7 +51,7 @@ public class InstantWorkingCmd : SimpleCommand
             }
 
             Price price = new Price(0, Price.PriceType.GEM);
-            price._value = Mathf.Ceil((float)pxProfile.GetTimeCost(restTime * bounce));
+            price._value = Mathf.Ceil(pxProfile.GetTimeCost(restTime * bounce));
 
             SendNotification("11-17",
                 new MsgBoxInfo(Localization.Get("text_197"), 
