@@ -44,14 +44,14 @@ public class InstantWorkingCmd : SimpleCommand
         }
         else
         {
-            float bounce = 1;
+            float buffRate = 1;
             if (pxPromotion.IsContainsSickAd(sv.m_sickName))
             {
-                bounce = pxPromotion.GetBuffRate(sv.m_sickName);
+                buffRate = pxPromotion.GetBuffRate(sv.m_sickName);
             }
 
             Price price = new Price(0, Price.PriceType.GEM);
-            price._value = Mathf.Ceil(pxProfile.GetTimeCost(restTime * bounce));
+            price._value = Mathf.Ceil(pxProfile.GetTimeCost(restTime * buffRate));
 
             SendNotification("11-17",
                 new MsgBoxInfo(Localization.Get("text_197"), 
