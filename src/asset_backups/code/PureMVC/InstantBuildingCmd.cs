@@ -16,7 +16,7 @@ public class InstantBuildingCmd : PureMVC.Patterns.SimpleCommand
 		SaveDataProxy pxSavedata = Facade.RetrieveProxy("proxy_save_data") as SaveDataProxy;
 		EventProxy pxEvent = Facade.RetrieveProxy("proxy_event") as EventProxy;
         AdProxy adProxy = Facade.RetrieveProxy("proxy_ad") as AdProxy;
-		string sickroomId = notification.Type as string;
+		string sickroomId = notification.Type;
 		SickroomVO sv = pxSickroom.GetSickroomById(sickroomId);
 		SickroomStatusVO ssv = pxSickroom.GetSickroomStatusById(sickroomId);
 
