@@ -8,15 +8,15 @@ public class PackOffPatientCmd : SimpleCommand
     {
         HospitalProxy pxHospital = Facade.RetrieveProxy("proxy_hospital") as HospitalProxy;
 
-        Patient body = notification.Body as Patient;
-        body.EnableCollider(true);
+        Patient patient = notification.Body as Patient;
+        patient.EnableCollider(true);
         WaittingArea randExit = pxHospital.GetRandomExit();
         WaittingArea hospitalEnt = pxHospital.PATH_ENTER;
 
         if (hospitalEnt == null || pxHospital.PATH_EXIT.Count == 0)
         {
-            body.AddDest(randExit);
-            body.IDLE_IS_DEATH = true;
+            patient.AddDest(randExit);
+            patient.IDLE_IS_DEATH = true;
             return;
         }
 
@@ -25,13 +25,13 @@ public class PackOffPatientCmd : SimpleCommand
         int backDisFromExit = Mathf.Abs(randExit._x - hospitalExit._x) + Mathf.Abs(randExit._y - hospitalExit._y);
         int backDisFromEnt = Mathf.Abs(randExit._x - hospitalEnt._x) + Mathf.Abs(randExit._y - hospitalEnt._y);
 
-        body.AddDest(backDisFromEnt < backDisFromExit ? hospitalEnt : pxHospital.PATH_EXIT[Random.Range(0, pxHospital.PATH_EXIT.Count)]);
+        patient.AddDest(backDisFromEnt < backDisFromExit ? hospitalEnt : pxHospital.PATH_EXIT[Random.Range(0, pxHospital.PATH_EXIT.Count)]);
 
         if (randExit != null)
         {
-            body.AddDest(randExit);
+            patient.AddDest(randExit);
         }
 
-        body.IDLE_IS_DEATH = true;
+        patient.IDLE_IS_DEATH = true;
     }
 }
