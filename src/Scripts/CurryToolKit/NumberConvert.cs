@@ -39,14 +39,14 @@ public class NumberConvert {
     /// </summary>
     /// <param name="value"></param>
     /// <returns></returns>
-    static int exponent = X62.Length;
+    static int radix = X62.Length;
     public static decimal Convert62toNumber(string value)
     {
         decimal result = 0;
         for (int i = 0; i < value.Length; i++)
         {
             int x = value.Length - i - 1;
-            result += X62.IndexOf(value[i])*Pow((decimal)exponent, x);
+            result += X62.IndexOf(value[i])*Pow((decimal)radix, x);
         }
         return result;
     }
