@@ -406,7 +406,7 @@ public class Patient : MutiSpriteItem
             {
                 if (m_animator.runtimeAnimatorController != null)
                 {
-                    if (m_status == 2)
+                    if (m_status == STATE_MOVING)
                     {
                         string animName = string.Empty;
                         if (DIRECTION == 1 || DIRECTION == 3)
