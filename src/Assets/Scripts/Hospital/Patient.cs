@@ -294,7 +294,7 @@ public class Patient : MutiSpriteItem
         if (!m_liteMode)
         {
             string animName = string.Empty;
-            if (DIRECTION == 1 || DIRECTION == 3)
+            if (DIRECTION == GameDefines.DIR_DOWN_LEFT || DIRECTION == GameDefines.DIR_DOWN_RIGHT)
             {
                 animName = m_patientVO.m_animWalkDown;
             }
@@ -313,7 +313,7 @@ public class Patient : MutiSpriteItem
         if (!m_liteMode)
         {
             string animName = string.Empty;
-            if (DIRECTION == 1 || DIRECTION == 3)
+            if (DIRECTION == GameDefines.DIR_DOWN_LEFT || DIRECTION == GameDefines.DIR_DOWN_RIGHT)
             {
                 animName = m_patientVO.m_animIdleDown;
             }
@@ -338,7 +338,7 @@ public class Patient : MutiSpriteItem
 
     protected void refreshFlip()
     {
-        if (DIRECTION == 1 || DIRECTION == 7)
+        if (DIRECTION == GameDefines.DIR_DOWN_LEFT || DIRECTION == GameDefines.DIR_UP_LEFT)
         {
             transform.localScale = new Vector3(m_patientVO.m_defaultFace, 1, 1);
         }
@@ -409,7 +409,7 @@ public class Patient : MutiSpriteItem
                     if (m_status == STATE_MOVING)
                     {
                         string animName = string.Empty;
-                        if (DIRECTION == 1 || DIRECTION == 3)
+                        if (DIRECTION == GameDefines.DIR_DOWN_LEFT || DIRECTION == GameDefines.DIR_DOWN_RIGHT)
                         {
                             animName = m_patientVO.m_animWalkDown;
                         }
@@ -422,7 +422,7 @@ public class Patient : MutiSpriteItem
                     else
                     {
                         string animName = string.Empty;
-                        if (DIRECTION == 1 || DIRECTION == 3)
+                        if (DIRECTION == GameDefines.DIR_DOWN_LEFT || DIRECTION == GameDefines.DIR_DOWN_RIGHT)
                         {
                             animName = m_patientVO.m_animIdleDown;
                         }
