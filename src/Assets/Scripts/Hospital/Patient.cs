@@ -78,14 +78,13 @@ public class Patient : MutiSpriteItem
             m_pxBridge.CURRENT_PATIENT = this;
         }
 
-        var tmpEmojiNode = m_emoji;
-        if (tmpEmojiNode == null)
+        if (m_emoji == null)
         {
             GameFacade.Instance.SendNotification("05-02", IS_VIP, m_sickroomId);
         }
         else
         {
-            if (tmpEmojiNode.ALLOW_POP)
+            if (m_emoji.ALLOW_POP)
             {
                 GameFacade.Instance.SendNotification("05-02", IS_VIP, m_sickroomId);
             }
@@ -192,10 +191,9 @@ public class Patient : MutiSpriteItem
         }
 
 
-        var tmpEmojiNode = m_emoji;
-        if (tmpEmojiNode != null)
+        if (m_emoji != null)
         {
-            go.transform.parent = tmpEmojiNode.m_popNode;
+            go.transform.parent = m_emoji.m_popNode;
             go.transform.localScale = Vector3.one;
             go.transform.localPosition = Vector3.zero;
             go.GetComponent<StaticMapItemGroup>().SetZOrder(m_savedOrder + 30);
@@ -247,11 +245,10 @@ public class Patient : MutiSpriteItem
         m_notation = notationHolder.GetComponent<PatientNotation>();
         m_notation.SetZOrder(m_savedOrder);
 
-        var tmpEmojiNode = m_emoji;
-        if (tmpEmojiNode != null)
+        if (m_emoji != null)
         {
             //头顶
-            Vector3 emojPos = tmpEmojiNode.m_popNode.localPosition + new Vector3(0, -50, 0);
+            Vector3 emojPos = m_emoji.m_popNode.localPosition + new Vector3(0, -50, 0);
             m_notation.transform.localPosition = emojPos;
         }
         else
