@@ -13,11 +13,11 @@ public class Doctor : MutiSpriteItem
 
     public void SetDir(int dir)
     {
-        if (dir == 1)
+        if (dir == GameDefines.DIR_DOWN_LEFT)
         {
             transform.localScale = Vector3.one;
         }
-        else if (dir == 3)
+        else if (dir == GameDefines.DIR_DOWN_RIGHT)
         {
             transform.localScale = new Vector3(-1, 1, 1);
         }
