@@ -44,7 +44,7 @@ public class ProfileProxy : Proxy
 	}
 
 	protected void onFetchFreeCan(int count) {
-		var reward = new RewardVO (3, count);
+		var reward = new RewardVO (RewardType.REWARD_GEM, count);
 		SendNotification (MsgEnums.MSG_GET_REWARDS, new []{ reward });
 	}
 
