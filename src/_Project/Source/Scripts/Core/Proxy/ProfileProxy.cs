@@ -347,24 +347,6 @@ public class ProfileProxy : Proxy
 		Debug.LogWarning ("Set as cheater! " + reason);
 	}
 
-	private static Dictionary<string, int> s_bookgetter1 = new Dictionary<string, int>() {
-		{"30101", 1},
-		{"30102", 1},
-		{"30103", 1},
-		{"30111", 1},
-		{"30112", 1},
-		{"30113", 1},
-		{"30121", 1},
-		{"30122", 1},
-		{"30123", 1},
-	};
-
-	private static Dictionary<string, int> s_bookgetter2 = new Dictionary<string, int>() {
-		{"30201", 1},
-		{"30211", 1},
-		{"30221", 1},
-	};
-
 	public int GetBookNumById (string _id)
 	{
 		switch (_id)
