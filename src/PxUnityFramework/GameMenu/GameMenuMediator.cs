@@ -9,9 +9,6 @@ using System.Collections;
 /// </summary>
 public class GameMenuMediator : BaseMediator
 {
-	static Dictionary<string, int> btns;
-	static EventDelegate.Callback bnFunc;
-	
     // 构造函数
     public GameMenuMediator(GameObject viewComponent):
         base("GameMenu", viewComponent)
