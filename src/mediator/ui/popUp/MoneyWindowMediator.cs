@@ -315,7 +315,7 @@ public class MoneyWindowMediator : BaseMediator
                     m_hintString[iCanNow] = string.Format(Localization.Get("leo_083"), reward.m_count);
                     iCanNow++;
                     break;
-                case 3://can
+                case RewardType.REWARD_GEM://can
                     spriteArray[iCanNow].transform.parent.gameObject.SetActive(true);
                     spriteArray[iCanNow].spriteName = "can";
                     spriteArray[iCanNow].MakePixelPerfect();
