@@ -425,11 +425,11 @@ public class MoneyWindowMediator : BaseMediator
                     if (doctorDicSpecial.ContainsKey(((string)reward.m_target)))
                     {
                         DoctorVO doctorVO = doctorDicSpecial[((string)reward.m_target)];
-                        if (doctorVO.m_rare == 3)
+                        if (doctorVO.m_rare == DoctorRareDegree.HERO)
                         {
                             iDoctor3++;
                         }
-                        else if (doctorVO.m_rare == 4)
+                        else if (doctorVO.m_rare == DoctorRareDegree.EPIC)
                         {
                             iDoctor4++;
                         }
