@@ -118,12 +118,12 @@ public class ItemRecruitType : MonoBehaviour
 			}
 		}
 
-		string nodeName = Localization.Get ("leo_270");
-		m_txtWhiteNumber.text = nodeName + whiteNumber.ToString ();
-		m_txtGreenNumber.text = nodeName + greenNumber.ToString ();
-		m_txtGoldNumber.text = nodeName + goldNumber.ToString ();
-		m_txtOrangeNumber.text = nodeName + orangeNumber.ToString ();
-		m_txtPurpleNumber.text = nodeName + purpleNumber.ToString ();
+		string remainingPrefix = Localization.Get ("leo_270");
+		m_txtWhiteNumber.text = remainingPrefix + whiteNumber.ToString ();
+		m_txtGreenNumber.text = remainingPrefix + greenNumber.ToString ();
+		m_txtGoldNumber.text = remainingPrefix + goldNumber.ToString ();
+		m_txtOrangeNumber.text = remainingPrefix + orangeNumber.ToString ();
+		m_txtPurpleNumber.text = remainingPrefix + purpleNumber.ToString ();
 
 		m_onClick = onChoose;
 	}
