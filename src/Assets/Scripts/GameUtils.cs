@@ -42,32 +42,32 @@ public class GameUtils : MonoBehaviour
 		{
 			return null;
 		}
-		Color32[] array = new Color32[pixels.Length];
-		byte b = 255;
-		byte b2 = 0;
+		Color32[] grayPixels = new Color32[pixels.Length];
+		byte minGray = 255;
+		byte maxGray = 0;
 		for (int i = 0; i < pixels.Length; i++)
 		{
-			byte b3 = convert2Grayscale(pixels[i].r, pixels[i].g, pixels[i].b);
-			b = Math.Min(b, b3);
-			b2 = Math.Max(b2, b3);
-			array[i].r = b3;
+			byte gray = convert2Grayscale(pixels[i].r, pixels[i].g, pixels[i].b);
+			minGray = Math.Min(minGray, gray);
+			maxGray = Math.Max(maxGray, gray);
+			grayPixels[i].r = gray;
 		}
-		float num = b2 - b;
-		if (num < 50f)
+		float grayRange = maxGray - minGray;
+		if (grayRange < 50f)
 		{
-			num = 255f;
+			grayRange = 255f;
 		}
-		for (int j = 0; j < array.Length; j++)
+		for (int j = 0; j < grayPixels.Length; j++)
 		{
-			byte b4 = array[j].r;
-			b4 = strengthenContrast(b4, num, b);
-			b4 = enhanceDeepColor(b4, 166, 0.7f);
-			array[j].r = b4;
-			array[j].g = b4;
-			array[j].b = b4;
-			array[j].a = byte.MaxValue;
+			byte value = grayPixels[j].r;
+			value = strengthenContrast(value, grayRange, minGray);
+			value = enhanceDeepColor(value, 166, 0.7f);
+			grayPixels[j].r = value;
+			grayPixels[j].g = value;
+			grayPixels[j].b = value;
+			grayPixels[j].a = byte.MaxValue;
 		}
-		return array;
+		return grayPixels;
 	}
 
 	protected static byte convert2Grayscale(byte r, byte g, byte b)
@@ -169,32 +169,32 @@ public class GameUtils : MonoBehaviour
 		{
 			minVersion = "1.0.0";
 		}
-		string[] array = curVersion.Split('.');
-		string[] array2 = minVersion.Split('.');
-		int num = array.Length;
-		if (num < array2.Length)
+		string[] curParts = curVersion.Split('.');
+		string[] minParts = minVersion.Split('.');
+		int partCount = curParts.Length;
+		if (partCount < minParts.Length)
 		{
-			num = array2.Length;
+			partCount = minParts.Length;
 		}
-		for (int i = 0; i < num; i++)
+		for (int i = 0; i < partCount; i++)
 		{
-			int num2 = 0;
-			int num3 = 0;
-			if (i >= 3 || (int.Parse(array[0]) > 1 && i >= 2))
+			int curPart = 0;
+			int minPart = 0;
+			if (i >= 3 || (int.Parse(curParts[0]) > 1 && i >= 2))
 			{
 				break;
 			}
-			if (i < array.Length)
+			if (i < curParts.Length)
 			{
-				num2 = int.Parse(array[i]);
+				curPart = int.Parse(curParts[i]);
 			}
-			if (i < array2.Length)
+			if (i < minParts.Length)
 			{
-				num3 = int.Parse(array2[i]);
+				minPart = int.Parse(minParts[i]);
 			}
-			if (num2 != num3)
+			if (curPart != minPart)
 			{
-				if (num2 < num3)
+				if (curPart < minPart)
 				{
 					return true;
 				}
@@ -220,7 +220,7 @@ public class GameUtils : MonoBehaviour
 
 	public static void GetRewardInfo(RewardVO reward, out string iconName, out string atlasName, out string text, out int count)
 	{
-		bool flag = true;
+		bool isKnownType = true;
 		atlasName = "UIAtlas";
 		switch (reward.m_rewardType)
 		{
@@ -349,10 +349,10 @@ public class GameUtils : MonoBehaviour
 			iconName = string.Empty;
 			count = 0;
 			text = string.Empty;
-			flag = false;
+			isKnownType = false;
 			break;
 		}
-		if (!flag)
+		if (!isKnownType)
 		{
 			reward.GetIcon(out iconName, out atlasName);
 			count = reward.m_count;
@@ -381,16 +381,16 @@ public class GameUtils : MonoBehaviour
 
 	public static bool CheckIfMoneyInsufficient(ProfileProxy pxProfile, Price price, MsgBoxInfo mbi)
 	{
-		int num = pxProfile.IsMoneyInsufficient(price);
-		if (num == 0)
+		int shortage = pxProfile.IsMoneyInsufficient(price);
+		if (shortage == 0)
 		{
 			return false;
 		}
-		if (num == 1)
+		if (shortage == 1)
 		{
 			GameFacade.Instance.SendNotification("11-17", mbi);
 		}
-		if (num == 2)
+		if (shortage == 2)
 		{
 			GameFacade.Instance.SendNotification("01-12", mbi, price._value.ToString());
 		}
@@ -469,72 +469,72 @@ public class GameUtils : MonoBehaviour
 		NameProxy nameProxy = GameFacade.Instance.RetrieveProxy("proxy_name") as NameProxy;
 		ConstellationVO randomConstellation = doctorProxy.GetRandomConstellation();
 		doctorVO.m_constellation = randomConstellation.m_id;
-		string text;
+		string tendencyId;
 		if (string.IsNullOrEmpty(defaultTendencyId))
 		{
 			ProfileProxy profileProxy = GameFacade.Instance.RetrieveProxy("proxy_profile") as ProfileProxy;
 			if (profileProxy.IsCheater())
 			{
-				text = randomConstellation.m_tendencyList[UnityEngine.Random.Range(0, randomConstellation.m_tendencyList.Length)];
+				tendencyId = randomConstellation.m_tendencyList[UnityEngine.Random.Range(0, randomConstellation.m_tendencyList.Length)];
 			}
 			else
 			{
 				float value = UnityEngine.Random.value;
 				if (value <= 0.005f)
 				{
-					text = "Tendency19";
+					tendencyId = "Tendency19";
 				}
 				else if (value <= 0.055f)
 				{
-					text = "Tendency16";
+					tendencyId = "Tendency16";
 				}
 				else
 				{
-					text = randomConstellation.m_tendencyList[UnityEngine.Random.Range(0, randomConstellation.m_tendencyList.Length)];
+					tendencyId = randomConstellation.m_tendencyList[UnityEngine.Random.Range(0, randomConstellation.m_tendencyList.Length)];
 				}
 			}
 		}
 		else
 		{
-			text = defaultTendencyId;
+			tendencyId = defaultTendencyId;
 		}
-		List<int> list = new List<int>();
+		List<int> rareWeights = new List<int>();
 		for (int i = 0; i < randomConstellation.m_rareList.Length; i++)
 		{
-			list.Add(randomConstellation.m_rareList[i]);
+			rareWeights.Add(randomConstellation.m_rareList[i]);
 		}
-		doctorVO.m_rare = ((defaultRare == -1) ? GetRandomIndexByWeights(list) : defaultRare);
-		if (doctorVO.m_rare == 4 && text == "Tendency2")
+		doctorVO.m_rare = ((defaultRare == -1) ? GetRandomIndexByWeights(rareWeights) : defaultRare);
+		if (doctorVO.m_rare == 4 && tendencyId == "Tendency2")
 		{
-			text = "Tendency1";
+			tendencyId = "Tendency1";
 		}
-		doctorVO.m_tendency = text;
-		TendencyVO tendencyById = doctorProxy.GetTendencyById(text);
-		if (text == "Tendency19")
+		doctorVO.m_tendency = tendencyId;
+		TendencyVO tendencyById = doctorProxy.GetTendencyById(tendencyId);
+		if (tendencyId == "Tendency19")
 		{
-			float num = ((doctorVO.m_rare == 4) ? 1f : 0.8f);
+			float statScale = ((doctorVO.m_rare == 4) ? 1f : 0.8f);
 			doctorVO.m_popular = UnityEngine.Random.Range(randomConstellation.m_basePopularityMin, randomConstellation.m_basePopularityMax);
-			doctorVO.m_popularSlationary = (int)(284f * num) - UnityEngine.Random.Range(0, 20);
+			doctorVO.m_popularSlationary = (int)(284f * statScale) - UnityEngine.Random.Range(0, 20);
 			doctorVO.m_popularMaturity = (int)((float)doctorVO.m_popularSlationary * 0.75f);
 			doctorVO.m_strength = UnityEngine.Random.Range(randomConstellation.m_baseStrengthMin, randomConstellation.m_baseStrengthMax);
-			doctorVO.m_strengthSlationary = (int)(284f * num) - UnityEngine.Random.Range(0, 20);
+			doctorVO.m_strengthSlationary = (int)(284f * statScale) - UnityEngine.Random.Range(0, 20);
 			doctorVO.m_strengthMaturity = (int)((float)doctorVO.m_strengthSlationary * 0.75f);
 			doctorVO.m_intellect = UnityEngine.Random.Range(randomConstellation.m_baseIntellectMin, randomConstellation.m_baseIntellectMax);
-			doctorVO.m_intellectSlationary = (int)(284f * num) - UnityEngine.Random.Range(0, 20);
+			doctorVO.m_intellectSlationary = (int)(284f * statScale) - UnityEngine.Random.Range(0, 20);
 			doctorVO.m_intellectMaturity = (int)((float)doctorVO.m_intellectSlationary * 0.75f);
 		}
-		else if (text == "Tendency16")
+		else if (tendencyId == "Tendency16")
 		{
-			int num2 = 10;
-			num2 = ((doctorVO.m_rare != 4) ? UnityEngine.Random.Range(124, 224) : UnityEngine.Random.Range(184, 264));
+			int slationary = 10;
+			slationary = ((doctorVO.m_rare != 4) ? UnityEngine.Random.Range(124, 224) : UnityEngine.Random.Range(184, 264));
 			doctorVO.m_popular = 1;
-			doctorVO.m_popularSlationary = num2;
+			doctorVO.m_popularSlationary = slationary;
 			doctorVO.m_popularMaturity = (int)((float)doctorVO.m_popularSlationary * 0.75f);
 			doctorVO.m_strength = 1;
-			doctorVO.m_strengthSlationary = num2;
+			doctorVO.m_strengthSlationary = slationary;
 			doctorVO.m_strengthMaturity = (int)((float)doctorVO.m_strengthSlationary * 0.75f);
 			doctorVO.m_intellect = 1;
-			doctorVO.m_intellectSlationary = num2;
+			doctorVO.m_intellectSlationary = slationary;
 			doctorVO.m_intellectMaturity = (int)((float)doctorVO.m_intellectSlationary * 0.75f);
 		}
 		else
@@ -554,27 +554,27 @@ public class GameUtils : MonoBehaviour
 		doctorVO.m_lastName = nameProxy.GetRandomLastName();
 		doctorVO.m_introduce = tendencyById.m_textIntroduce[UnityEngine.Random.Range(0, tendencyById.m_textIntroduce.Length)].GetOriginalString();
 		doctorVO.m_hirePrice = tendencyById.m_basePrice[doctorVO.m_rare];
-		int num3 = doctorVO.m_strength + doctorVO.m_intellect + doctorVO.m_popular;
-		int num4 = 0;
+		int statSum = doctorVO.m_strength + doctorVO.m_intellect + doctorVO.m_popular;
+		int pricePerStat = 0;
 		switch (doctorVO.m_rare)
 		{
 		case 0:
-			num4 = 9;
+			pricePerStat = 9;
 			break;
 		case 1:
-			num4 = 19;
+			pricePerStat = 19;
 			break;
 		case 2:
-			num4 = 49;
+			pricePerStat = 49;
 			break;
 		case 3:
-			num4 = 199;
+			pricePerStat = 199;
 			break;
 		case 4:
-			num4 = 399;
+			pricePerStat = 399;
 			break;
 		}
-		doctorVO.m_hirePrice += num4 * num3;
+		doctorVO.m_hirePrice += pricePerStat * statSum;
 		CatPatternVO randomCatPattern = doctorProxy.GetRandomCatPattern();
 		doctorVO.m_showLightLayer = randomCatPattern.m_showLightLayer;
 		doctorVO.m_showDarkLayer = randomCatPattern.m_showDarkLayer;
@@ -586,21 +586,21 @@ public class GameUtils : MonoBehaviour
 		doctorVO.m_lightColor = randomColorGroup.m_lightColors[UnityEngine.Random.Range(0, randomColorGroup.m_lightColors.Length)];
 		doctorVO.m_darkColor = randomColorGroup.m_darkColors[UnityEngine.Random.Range(0, randomColorGroup.m_darkColors.Length)];
 		doctorVO.m_whiteColor = randomColorGroup.m_whiteColors[UnityEngine.Random.Range(0, randomColorGroup.m_whiteColors.Length)];
-		List<string> list2 = new List<string>();
+		List<string> shownColors = new List<string>();
 		if (doctorVO.m_showLightLayer)
 		{
-			list2.Add(doctorVO.m_lightColor);
+			shownColors.Add(doctorVO.m_lightColor);
 		}
 		if (doctorVO.m_showDarkLayer)
 		{
-			list2.Add(doctorVO.m_darkColor);
+			shownColors.Add(doctorVO.m_darkColor);
 		}
 		if (doctorVO.m_showWhiteLayer)
 		{
-			list2.Add(doctorVO.m_whiteColor);
+			shownColors.Add(doctorVO.m_whiteColor);
 		}
-		doctorVO.m_tailBgColor = list2[UnityEngine.Random.Range(0, list2.Count)];
-		doctorVO.m_tailColor = list2[UnityEngine.Random.Range(0, list2.Count)];
+		doctorVO.m_tailBgColor = shownColors[UnityEngine.Random.Range(0, shownColors.Count)];
+		doctorVO.m_tailColor = shownColors[UnityEngine.Random.Range(0, shownColors.Count)];
 		doctorVO.m_ear = randomColorGroup.m_ears[UnityEngine.Random.Range(0, randomColorGroup.m_ears.Length)];
 		ClothingGroupVO clothingGroupVO = (string.IsNullOrEmpty(defaultClothingGroupId) ? doctorProxy.GetRandomClothingGroup() : doctorProxy.GetClothingGroupByID(defaultClothingGroupId));
 		doctorVO.m_avatarBody = clothingGroupVO.m_avatarBody;
@@ -697,38 +697,38 @@ public class GameUtils : MonoBehaviour
 		mr.m_rightVertex = new Vector2(float.MinValue, 0f);
 		mr.m_topVertex = new Vector2(0f, float.MinValue);
 		mr.m_bottomVertex = new Vector2(0f, float.MaxValue);
-		Vector2 vector;
+		Vector2 gridPos;
 		Vector3 coordOnMap;
 		TileVO tileVO = null;
-		int num = (tileMapVO.m_height + tileMapVO.m_width - 1) * 40 + 40;
-		int result = 0;
-		GameObject gameObject = new GameObject("_tiles");
-		gameObject.transform.parent = mr.transform;
-		gameObject.layer = LayerMask.NameToLayer("Hospital");
-		Transform transform = gameObject.transform;
-		transform.localPosition = Vector3.zero;
-		transform.localRotation = Quaternion.identity;
-		transform.localScale = Vector3.one;
-		gameObject.isStatic = true;
-		GameObject gameObject2 = new GameObject("_walls");
-		gameObject2.transform.parent = mr.transform;
-		gameObject2.layer = LayerMask.NameToLayer("Hospital");
-		Transform transform2 = gameObject2.transform;
-		transform2.localPosition = Vector3.zero;
-		transform2.localRotation = Quaternion.identity;
-		transform2.localScale = Vector3.one;
-		gameObject2.isStatic = true;
-		GameObject gameObject3 = new GameObject("_items");
-		gameObject3.transform.parent = mr.transform;
-		gameObject3.layer = LayerMask.NameToLayer("Hospital");
-		Transform transform3 = gameObject3.transform;
-		transform3.localPosition = Vector3.zero;
-		transform3.localRotation = Quaternion.identity;
-		transform3.localScale = Vector3.one;
-		gameObject3.isStatic = true;
-		transform3.hierarchyCapacity = 221156;
+		int mapDepth = (tileMapVO.m_height + tileMapVO.m_width - 1) * 40 + 40;
+		int maxRegionId = 0;
+		GameObject tilesGo = new GameObject("_tiles");
+		tilesGo.transform.parent = mr.transform;
+		tilesGo.layer = LayerMask.NameToLayer("Hospital");
+		Transform tilesRoot = tilesGo.transform;
+		tilesRoot.localPosition = Vector3.zero;
+		tilesRoot.localRotation = Quaternion.identity;
+		tilesRoot.localScale = Vector3.one;
+		tilesGo.isStatic = true;
+		GameObject wallsGo = new GameObject("_walls");
+		wallsGo.transform.parent = mr.transform;
+		wallsGo.layer = LayerMask.NameToLayer("Hospital");
+		Transform wallsRoot = wallsGo.transform;
+		wallsRoot.localPosition = Vector3.zero;
+		wallsRoot.localRotation = Quaternion.identity;
+		wallsRoot.localScale = Vector3.one;
+		wallsGo.isStatic = true;
+		GameObject itemsGo = new GameObject("_items");
+		itemsGo.transform.parent = mr.transform;
+		itemsGo.layer = LayerMask.NameToLayer("Hospital");
+		Transform itemsRoot = itemsGo.transform;
+		itemsRoot.localPosition = Vector3.zero;
+		itemsRoot.localRotation = Quaternion.identity;
+		itemsRoot.localScale = Vector3.one;
+		itemsGo.isStatic = true;
+		itemsRoot.hierarchyCapacity = 221156;
 		int layer = LayerMask.NameToLayer("Hospital");
-		Vector3 vector2 = new Vector3(0f, 0f, -0.1f);
+		Vector3 uponOffset = new Vector3(0f, 0f, -0.1f);
 		for (int i = 0; i < tileMapVO.m_width; i++)
 		{
 			for (int j = 0; j < tileMapVO.m_height; j++)
@@ -738,35 +738,35 @@ public class GameUtils : MonoBehaviour
 				{
 					continue;
 				}
-				if (tileVO.m_regionID != 99 && tileVO.m_regionID > result)
+				if (tileVO.m_regionID != 99 && tileVO.m_regionID > maxRegionId)
 				{
-					result = tileVO.m_regionID;
+					maxRegionId = tileVO.m_regionID;
 				}
 				if (tileVO.m_regionID != regionId)
 				{
 					continue;
 				}
-				gridToCoordinate((float)tileMapVO.m_tileWidth * 0.5f, (float)tileMapVO.m_tileHeight * 0.5f, i, j, out vector.x, out vector.y);
-				coordOnMap = new Vector3(vector.x, vector.y, 0f);
-				if (vector.x > mr.m_rightVertex.x)
+				gridToCoordinate((float)tileMapVO.m_tileWidth * 0.5f, (float)tileMapVO.m_tileHeight * 0.5f, i, j, out gridPos.x, out gridPos.y);
+				coordOnMap = new Vector3(gridPos.x, gridPos.y, 0f);
+				if (gridPos.x > mr.m_rightVertex.x)
 				{
-					mr.m_rightVertex = vector;
+					mr.m_rightVertex = gridPos;
 				}
-				if (vector.x < mr.m_leftVertex.x)
+				if (gridPos.x < mr.m_leftVertex.x)
 				{
-					mr.m_leftVertex = vector;
+					mr.m_leftVertex = gridPos;
 				}
-				if (vector.y > mr.m_topVertex.y)
+				if (gridPos.y > mr.m_topVertex.y)
 				{
-					mr.m_topVertex = vector;
+					mr.m_topVertex = gridPos;
 				}
-				if (vector.y < mr.m_bottomVertex.y)
+				if (gridPos.y < mr.m_bottomVertex.y)
 				{
-					mr.m_bottomVertex = vector;
+					mr.m_bottomVertex = gridPos;
 				}
 				int tileZ = GetTileZ(tileMapVO.m_width, tileMapVO.m_height, i, j);
 				int zOrder = tileZ + 1;
-				int zOrder2 = tileZ + 40 - 1;
+				int wallMaxZ = tileZ + 40 - 1;
 				TileOnGrid tileOnGrid = new TileOnGrid(tileVO);
 				MapEntityVO mapEntity = tileMapVO.GetMapEntity(tileVO.m_btEntity);
 				if (mapEntity.m_imageName != "BaseTile")
@@ -787,8 +787,8 @@ public class GameUtils : MonoBehaviour
 					tileOnGrid.m_baseVirtualTile.m_isEnable = true;
 					tileOnGrid.m_baseVirtualTile.m_needForceShow = false;
 					tileOnGrid.m_baseVirtualTile.m_entity = mapEntity;
-					tileOnGrid.m_baseVirtualTile.m_parent = transform;
-					tileOnGrid.m_baseVirtualTile.SetZOrder(-num);
+					tileOnGrid.m_baseVirtualTile.m_parent = tilesRoot;
+					tileOnGrid.m_baseVirtualTile.SetZOrder(-mapDepth);
 					tileOnGrid.m_baseVirtualTile.m_pool = pools[VirtualCameraTile.PERFAB_NAME];
 					tileOnGrid.m_baseVirtualTile.Init();
 					mr.AddVirtualObject(tileOnGrid.m_baseVirtualTile);
@@ -799,14 +799,14 @@ public class GameUtils : MonoBehaviour
 					tileOnGrid.m_uponTileEntity = mapEntity;
 					tileOnGrid.m_uponVirtualTile = new VirtualCameraTile();
 					tileOnGrid.m_uponVirtualTile.m_name = "uTile_" + i + "_" + j;
-					tileOnGrid.m_uponVirtualTile.m_position = coordOnMap + vector2;
+					tileOnGrid.m_uponVirtualTile.m_position = coordOnMap + uponOffset;
 					tileOnGrid.m_uponVirtualTile.m_isStatic = true;
 					tileOnGrid.m_uponVirtualTile.m_layer = layer;
 					tileOnGrid.m_uponVirtualTile.m_isEnable = true;
 					tileOnGrid.m_uponVirtualTile.m_needForceShow = false;
 					tileOnGrid.m_uponVirtualTile.m_entity = mapEntity;
-					tileOnGrid.m_uponVirtualTile.m_parent = transform;
-					tileOnGrid.m_uponVirtualTile.SetZOrder(-num);
+					tileOnGrid.m_uponVirtualTile.m_parent = tilesRoot;
+					tileOnGrid.m_uponVirtualTile.SetZOrder(-mapDepth);
 					tileOnGrid.m_uponVirtualTile.m_pool = pools[VirtualCameraTile.PERFAB_NAME];
 					tileOnGrid.m_uponVirtualTile.Init();
 					mr.AddVirtualObject(tileOnGrid.m_uponVirtualTile);
@@ -828,8 +828,8 @@ public class GameUtils : MonoBehaviour
 					virtualCameraWall.m_needForceShow = false;
 					virtualCameraWall.m_entity = tileMapVO.GetMapEntity(tileWallVO.m_entity);
 					virtualCameraWall.m_wall = tileWallVO;
-					virtualCameraWall.m_parent = transform2;
-					virtualCameraWall.SetZOrder(zOrder, zOrder2);
+					virtualCameraWall.m_parent = wallsRoot;
+					virtualCameraWall.SetZOrder(zOrder, wallMaxZ);
 					virtualCameraWall.m_pool = pools[VirtualCameraWall.PERFAB_NAME];
 					virtualCameraWall.Init();
 					mr.AddVirtualObject(virtualCameraWall);
@@ -855,22 +855,22 @@ public class GameUtils : MonoBehaviour
 				mr.m_staticItems.Add(item);
 				continue;
 			}
-			gridToCoordinate((float)tileMapVO.m_tileWidth * 0.5f, (float)tileMapVO.m_tileHeight * 0.5f, staticItemVO.m_x, staticItemVO.m_y, out vector.x, out vector.y);
-			coordOnMap = new Vector3(vector.x, vector.y, 0f);
-			MapEntityVO mapEntity2 = tileMapVO.GetMapEntity(staticItemVO.m_entity);
-			if (staticItemVO.m_visible && staticItemVO.m_enable && string.IsNullOrEmpty(staticItemVO.m_roomID) && staticItemVO.m_type == 0 && mapEntity2.IsImage)
+			gridToCoordinate((float)tileMapVO.m_tileWidth * 0.5f, (float)tileMapVO.m_tileHeight * 0.5f, staticItemVO.m_x, staticItemVO.m_y, out gridPos.x, out gridPos.y);
+			coordOnMap = new Vector3(gridPos.x, gridPos.y, 0f);
+			MapEntityVO itemEntity = tileMapVO.GetMapEntity(staticItemVO.m_entity);
+			if (staticItemVO.m_visible && staticItemVO.m_enable && string.IsNullOrEmpty(staticItemVO.m_roomID) && staticItemVO.m_type == 0 && itemEntity.IsImage)
 			{
 				VirtualCameraStaticItem virtualCameraStaticItem = new VirtualCameraStaticItem();
-				virtualCameraStaticItem.m_name = "commonItem_" + mapEntity2.m_imageName;
+				virtualCameraStaticItem.m_name = "commonItem_" + itemEntity.m_imageName;
 				virtualCameraStaticItem.m_position = coordOnMap;
 				virtualCameraStaticItem.m_isStatic = true;
 				virtualCameraStaticItem.m_layer = layer;
 				virtualCameraStaticItem.m_isEnable = true;
 				virtualCameraStaticItem.m_needForceShow = false;
 				virtualCameraStaticItem.m_index = l;
-				virtualCameraStaticItem.m_entity = mapEntity2;
+				virtualCameraStaticItem.m_entity = itemEntity;
 				virtualCameraStaticItem.m_staticItemVO = staticItemVO;
-				virtualCameraStaticItem.m_parent = transform3;
+				virtualCameraStaticItem.m_parent = itemsRoot;
 				virtualCameraStaticItem.SetZOrder(GetItemZOrder(tileMapVO, staticItemVO) + 1);
 				virtualCameraStaticItem.m_pool = pools[VirtualCameraStaticItem.PERFAB_NAME];
 				virtualCameraStaticItem.Init();
@@ -878,7 +878,7 @@ public class GameUtils : MonoBehaviour
 				continue;
 			}
 			string finalPrefabName;
-			StaticMapItem staticMapItem = createStaticItem(tileMapVO, staticItemVO, coordOnMap, transform3, out finalPrefabName);
+			StaticMapItem staticMapItem = createStaticItem(tileMapVO, staticItemVO, coordOnMap, itemsRoot, out finalPrefabName);
 			staticMapItem.SetStaticItem(l, staticItemVO);
 			AddStaticItem(tileMapVO, mr, staticMapItem);
 			ItemOnGrid itemOnGrid = new ItemOnGrid();
@@ -894,7 +894,7 @@ public class GameUtils : MonoBehaviour
 			if (staticItemVO.m_type == 24)
 			{
 				itemOnGrid.m_staticItem.gameObject.SetActive(false);
-				staticMapItem = createStaticItem(tileMapVO, staticItemVO, coordOnMap, transform3, out finalPrefabName, false);
+				staticMapItem = createStaticItem(tileMapVO, staticItemVO, coordOnMap, itemsRoot, out finalPrefabName, false);
 				staticMapItem.SetStaticItem(l, staticItemVO);
 				AddStaticItem(tileMapVO, null, staticMapItem);
 				itemOnGrid.m_staticItem.gameObject.SetActive(true);
@@ -902,10 +902,10 @@ public class GameUtils : MonoBehaviour
 				itemOnGrid.m_decoPrefabName = finalPrefabName;
 			}
 		}
-		mr.m_tiles = gameObject;
-		mr.m_walls = gameObject2;
-		mr.m_items = gameObject3;
-		return result;
+		mr.m_tiles = tilesGo;
+		mr.m_walls = wallsGo;
+		mr.m_items = itemsGo;
+		return maxRegionId;
 	}
 
 	public static GameObject BuildRegionPlaceholder(TileMapVO tileMapVO, int regionId, Dictionary<string, SimpleObjectPool> pools)
@@ -959,21 +959,21 @@ public class GameUtils : MonoBehaviour
 	public static int GetRandomIndexByWeights(List<int> weights)
 	{
 		int result = 0;
-		int num = 0;
+		int totalWeight = 0;
 		for (int i = 0; i < weights.Count; i++)
 		{
-			num += weights[i];
+			totalWeight += weights[i];
 		}
-		int num2 = UnityEngine.Random.Range(0, num);
-		num = 0;
+		int roll = UnityEngine.Random.Range(0, totalWeight);
+		totalWeight = 0;
 		for (int j = 0; j < weights.Count; j++)
 		{
-			if (num2 >= num && num2 < num + weights[j])
+			if (roll >= totalWeight && roll < totalWeight + weights[j])
 			{
 				result = j;
 				break;
 			}
-			num += weights[j];
+			totalWeight += weights[j];
 		}
 		return result;
 	}
@@ -1013,14 +1013,14 @@ public class GameUtils : MonoBehaviour
 			return string.Empty;
 		}
 		string result = string.Empty;
-		string text = string.Empty;
+		string secText = string.Empty;
 		if (Mathf.CeilToInt(sec) != Mathf.FloorToInt(sec))
 		{
-			text = sec.ToString("F1");
+			secText = sec.ToString("F1");
 		}
 		else
 		{
-			text = Mathf.RoundToInt(sec).ToString();
+			secText = Mathf.RoundToInt(sec).ToString();
 		}
 		if (day > 0)
 		{
@@ -1049,7 +1049,7 @@ public class GameUtils : MonoBehaviour
 			}
 			else
 			{
-				result = string.Format(Localization.Get("timeset_hms"), hour, min, text);
+				result = string.Format(Localization.Get("timeset_hms"), hour, min, secText);
 			}
 		}
 		else if (min > 0)
@@ -1060,12 +1060,12 @@ public class GameUtils : MonoBehaviour
 			}
 			else
 			{
-				result = string.Format(Localization.Get("timeset_ms"), min, text);
+				result = string.Format(Localization.Get("timeset_ms"), min, secText);
 			}
 		}
 		else
 		{
-			result = string.Format(Localization.Get("timeset_s"), text);
+			result = string.Format(Localization.Get("timeset_s"), secText);
 		}
 		return result;
 	}
@@ -1084,17 +1084,17 @@ public class GameUtils : MonoBehaviour
 
 	private static void SetBlackSpriteRenderGo(Transform trans, bool isBlack)
 	{
-		SpriteRenderer component = trans.GetComponent<SpriteRenderer>();
-		if (component != null)
+		SpriteRenderer spriteRenderer = trans.GetComponent<SpriteRenderer>();
+		if (spriteRenderer != null)
 		{
-			component.color = (isBlack ? Color.black : Color.white);
+			spriteRenderer.color = (isBlack ? Color.black : Color.white);
 		}
 		else
 		{
-			UI2DSprite component2 = trans.GetComponent<UI2DSprite>();
-			if (component2 != null)
+			UI2DSprite uiSprite = trans.GetComponent<UI2DSprite>();
+			if (uiSprite != null)
 			{
-				component2.color = (isBlack ? Color.black : Color.white);
+				uiSprite.color = (isBlack ? Color.black : Color.white);
 			}
 		}
 		for (int i = 0; i < trans.childCount; i++)
@@ -1158,41 +1158,41 @@ public class GameUtils : MonoBehaviour
 	protected static StaticMapItem createStaticItem(TileMapVO tileMapVO, StaticItemVO itemVO, Vector3 coordOnMap, Transform transform, out string finalPrefabName, bool enableEditableGarnish = true)
 	{
 		StaticMapItem staticMapItem = null;
-		string text = null;
+		string prefabPath = null;
 		MapEntityVO mapEntityVO = null;
 		string name = "staticItem";
-		bool flag = false;
+		bool isImage = false;
 		if (enableEditableGarnish && (itemVO.m_type == 24 || itemVO.m_type == 31))
 		{
 			if (itemVO.m_type == 31)
 			{
-				text = "Prefabs/StaticItem/BuildingStatue";
+				prefabPath = "Prefabs/StaticItem/BuildingStatue";
 				name = "commonItem_Statue";
 			}
 			else if (itemVO.m_width == 1 && itemVO.m_height == 1)
 			{
-				text = "Prefabs/StaticItem/Building1x1";
+				prefabPath = "Prefabs/StaticItem/Building1x1";
 				name = "commonItem_Building1x1";
 			}
 			else if (itemVO.m_width == 2 && itemVO.m_height == 2)
 			{
-				text = "Prefabs/StaticItem/Building2x2";
+				prefabPath = "Prefabs/StaticItem/Building2x2";
 				name = "commonItem_Building2x2";
 			}
 			else if (itemVO.m_width == 5 && itemVO.m_height == 5)
 			{
-				text = "Prefabs/StaticItem/Building5x5";
+				prefabPath = "Prefabs/StaticItem/Building5x5";
 				name = "commonItem_Building5x5";
 			}
 			else
 			{
 				Debug.LogException(new Exception("StaticItem error ! no this size of editable garnish x=" + itemVO.m_x + " y=" + itemVO.m_y));
 			}
-			finalPrefabName = text;
+			finalPrefabName = prefabPath;
 		}
 		else if (itemVO.m_entity < 0)
 		{
-			text = "Prefabs/StaticItem/CommonMapItem";
+			prefabPath = "Prefabs/StaticItem/CommonMapItem";
 			name = "emptyItem";
 			finalPrefabName = "NULL";
 		}
@@ -1201,23 +1201,23 @@ public class GameUtils : MonoBehaviour
 			mapEntityVO = tileMapVO.GetMapEntity(itemVO.m_entity);
 			if (mapEntityVO.IsImage)
 			{
-				text = "Prefabs/StaticItem/CommonMapItem";
+				prefabPath = "Prefabs/StaticItem/CommonMapItem";
 				name = "commonItem_" + mapEntityVO.m_imageName;
 				finalPrefabName = "NULL";
 			}
 			else
 			{
-				text = "Prefabs/StaticItem/" + mapEntityVO.m_prefabName;
+				prefabPath = "Prefabs/StaticItem/" + mapEntityVO.m_prefabName;
 				name = mapEntityVO.m_prefabName;
 				finalPrefabName = mapEntityVO.m_prefabName;
 			}
-			flag = mapEntityVO.IsImage;
+			isImage = mapEntityVO.IsImage;
 		}
-		UnityEngine.Object original = ResourceCache.Load<UnityEngine.Object>(text);
+		UnityEngine.Object original = ResourceCache.Load<UnityEngine.Object>(prefabPath);
 		GameObject gameObject;
 		if (itemVO.m_type == 24)
 		{
-			gameObject = ObjectPool.SharedInstance.CreateGO(text, "Hospital", transform);
+			gameObject = ObjectPool.SharedInstance.CreateGO(prefabPath, "Hospital", transform);
 		}
 		else
 		{
@@ -1229,7 +1229,7 @@ public class GameUtils : MonoBehaviour
 		gameObject.transform.localPosition = coordOnMap;
 		gameObject.name = name;
 		staticMapItem = gameObject.GetComponent<StaticMapItem>();
-		if (flag)
+		if (isImage)
 		{
 			staticMapItem.SetImage(mapEntityVO.m_imageName);
 			staticMapItem.SetOffset(mapEntityVO.m_offsetX, mapEntityVO.m_offsetY);
@@ -1361,8 +1361,8 @@ public class GameUtils : MonoBehaviour
 	{
 		TextAsset textAsset = ResourceCache.Load<TextAsset>(path);
 		byte[] bytes = textAsset.bytes;
-		byte[] bytes2 = ((!decompress) ? bytes : BZip2CompressTool.Decompress(bytes));
-		string json = System.Text.Encoding.UTF8.GetString(bytes2);
+		byte[] data = ((!decompress) ? bytes : BZip2CompressTool.Decompress(bytes));
+		string json = System.Text.Encoding.UTF8.GetString(data);
 		return JsonTool.Deserialize<T>(json);
 	}
 }
