@@ -77,14 +77,14 @@ public class GameUtils : MonoBehaviour
 
 	protected static byte strengthenContrast(float gray, float originalRange, byte minGray)
 	{
-		return (byte)(255f * (gray - (float)(int)minGray) / originalRange);
+		return (byte)(255f * (gray - minGray) / originalRange);
 	}
 
 	protected static byte enhanceDeepColor(byte color, byte clip = 127, float setup = 0.8f)
 	{
 		if (color <= clip)
 		{
-			return (byte)((float)(int)color * setup);
+			return (byte)(color * setup);
 		}
 		return color;
 	}
@@ -144,8 +144,7 @@ public class GameUtils : MonoBehaviour
 
 	public static int GetDeviceOrientation(int defaultOrientation)
 	{
-		int result = defaultOrientation;
-		return result;
+		return defaultOrientation;
 	}
 
 	public static bool IsDoctorCode(string code)
@@ -515,13 +514,13 @@ public class GameUtils : MonoBehaviour
 			float statScale = ((doctorVO.m_rare == 4) ? 1f : 0.8f);
 			doctorVO.m_popular = UnityEngine.Random.Range(randomConstellation.m_basePopularityMin, randomConstellation.m_basePopularityMax);
 			doctorVO.m_popularSlationary = (int)(284f * statScale) - UnityEngine.Random.Range(0, 20);
-			doctorVO.m_popularMaturity = (int)((float)doctorVO.m_popularSlationary * 0.75f);
+			doctorVO.m_popularMaturity = (int)(doctorVO.m_popularSlationary * 0.75f);
 			doctorVO.m_strength = UnityEngine.Random.Range(randomConstellation.m_baseStrengthMin, randomConstellation.m_baseStrengthMax);
 			doctorVO.m_strengthSlationary = (int)(284f * statScale) - UnityEngine.Random.Range(0, 20);
-			doctorVO.m_strengthMaturity = (int)((float)doctorVO.m_strengthSlationary * 0.75f);
+			doctorVO.m_strengthMaturity = (int)(doctorVO.m_strengthSlationary * 0.75f);
 			doctorVO.m_intellect = UnityEngine.Random.Range(randomConstellation.m_baseIntellectMin, randomConstellation.m_baseIntellectMax);
 			doctorVO.m_intellectSlationary = (int)(284f * statScale) - UnityEngine.Random.Range(0, 20);
-			doctorVO.m_intellectMaturity = (int)((float)doctorVO.m_intellectSlationary * 0.75f);
+			doctorVO.m_intellectMaturity = (int)(doctorVO.m_intellectSlationary * 0.75f);
 		}
 		else if (tendencyId == "Tendency16")
 		{
@@ -529,25 +528,25 @@ public class GameUtils : MonoBehaviour
 			slationary = ((doctorVO.m_rare != 4) ? UnityEngine.Random.Range(124, 224) : UnityEngine.Random.Range(184, 264));
 			doctorVO.m_popular = 1;
 			doctorVO.m_popularSlationary = slationary;
-			doctorVO.m_popularMaturity = (int)((float)doctorVO.m_popularSlationary * 0.75f);
+			doctorVO.m_popularMaturity = (int)(doctorVO.m_popularSlationary * 0.75f);
 			doctorVO.m_strength = 1;
 			doctorVO.m_strengthSlationary = slationary;
-			doctorVO.m_strengthMaturity = (int)((float)doctorVO.m_strengthSlationary * 0.75f);
+			doctorVO.m_strengthMaturity = (int)(doctorVO.m_strengthSlationary * 0.75f);
 			doctorVO.m_intellect = 1;
 			doctorVO.m_intellectSlationary = slationary;
-			doctorVO.m_intellectMaturity = (int)((float)doctorVO.m_intellectSlationary * 0.75f);
+			doctorVO.m_intellectMaturity = (int)(doctorVO.m_intellectSlationary * 0.75f);
 		}
 		else
 		{
 			doctorVO.m_popular = UnityEngine.Random.Range(randomConstellation.m_basePopularityMin, randomConstellation.m_basePopularityMax);
-			doctorVO.m_popularMaturity = Mathf.RoundToInt((float)tendencyById.m_popularityMaturity[doctorVO.m_rare] * doctorVO.PropertyMultiple * UnityEngine.Random.Range(0.8f, 1f));
-			doctorVO.m_popularSlationary = Mathf.RoundToInt((float)tendencyById.m_popularitySlationary[doctorVO.m_rare] * doctorVO.PropertyMultiple * UnityEngine.Random.Range(0.9f, 1f));
+			doctorVO.m_popularMaturity = Mathf.RoundToInt(tendencyById.m_popularityMaturity[doctorVO.m_rare] * doctorVO.PropertyMultiple * UnityEngine.Random.Range(0.8f, 1f));
+			doctorVO.m_popularSlationary = Mathf.RoundToInt(tendencyById.m_popularitySlationary[doctorVO.m_rare] * doctorVO.PropertyMultiple * UnityEngine.Random.Range(0.9f, 1f));
 			doctorVO.m_strength = UnityEngine.Random.Range(randomConstellation.m_baseStrengthMin, randomConstellation.m_baseStrengthMax);
-			doctorVO.m_strengthMaturity = Mathf.RoundToInt((float)tendencyById.m_strengthMaturity[doctorVO.m_rare] * doctorVO.PropertyMultiple * UnityEngine.Random.Range(0.8f, 1f));
-			doctorVO.m_strengthSlationary = Mathf.RoundToInt((float)tendencyById.m_strengthSlationary[doctorVO.m_rare] * doctorVO.PropertyMultiple * UnityEngine.Random.Range(0.9f, 1f));
+			doctorVO.m_strengthMaturity = Mathf.RoundToInt(tendencyById.m_strengthMaturity[doctorVO.m_rare] * doctorVO.PropertyMultiple * UnityEngine.Random.Range(0.8f, 1f));
+			doctorVO.m_strengthSlationary = Mathf.RoundToInt(tendencyById.m_strengthSlationary[doctorVO.m_rare] * doctorVO.PropertyMultiple * UnityEngine.Random.Range(0.9f, 1f));
 			doctorVO.m_intellect = UnityEngine.Random.Range(randomConstellation.m_baseIntellectMin, randomConstellation.m_baseIntellectMax);
-			doctorVO.m_intellectMaturity = Mathf.RoundToInt((float)tendencyById.m_intellectMaturity[doctorVO.m_rare] * doctorVO.PropertyMultiple * UnityEngine.Random.Range(0.8f, 1f));
-			doctorVO.m_intellectSlationary = Mathf.RoundToInt((float)tendencyById.m_intellectSlationary[doctorVO.m_rare] * doctorVO.PropertyMultiple * UnityEngine.Random.Range(0.9f, 1f));
+			doctorVO.m_intellectMaturity = Mathf.RoundToInt(tendencyById.m_intellectMaturity[doctorVO.m_rare] * doctorVO.PropertyMultiple * UnityEngine.Random.Range(0.8f, 1f));
+			doctorVO.m_intellectSlationary = Mathf.RoundToInt(tendencyById.m_intellectSlationary[doctorVO.m_rare] * doctorVO.PropertyMultiple * UnityEngine.Random.Range(0.9f, 1f));
 		}
 		createDoctorSickSkill(pxSick, doctorVO);
 		doctorVO.m_firstName = nameProxy.GetRandomFirstName();
@@ -746,7 +745,7 @@ public class GameUtils : MonoBehaviour
 				{
 					continue;
 				}
-				gridToCoordinate((float)tileMapVO.m_tileWidth * 0.5f, (float)tileMapVO.m_tileHeight * 0.5f, i, j, out gridPos.x, out gridPos.y);
+				gridToCoordinate(tileMapVO.m_tileWidth * 0.5f, tileMapVO.m_tileHeight * 0.5f, i, j, out gridPos.x, out gridPos.y);
 				coordOnMap = new Vector3(gridPos.x, gridPos.y, 0f);
 				if (gridPos.x > mr.m_rightVertex.x)
 				{
@@ -855,7 +854,7 @@ public class GameUtils : MonoBehaviour
 				mr.m_staticItems.Add(item);
 				continue;
 			}
-			gridToCoordinate((float)tileMapVO.m_tileWidth * 0.5f, (float)tileMapVO.m_tileHeight * 0.5f, staticItemVO.m_x, staticItemVO.m_y, out gridPos.x, out gridPos.y);
+			gridToCoordinate(tileMapVO.m_tileWidth * 0.5f, tileMapVO.m_tileHeight * 0.5f, staticItemVO.m_x, staticItemVO.m_y, out gridPos.x, out gridPos.y);
 			coordOnMap = new Vector3(gridPos.x, gridPos.y, 0f);
 			MapEntityVO itemEntity = tileMapVO.GetMapEntity(staticItemVO.m_entity);
 			if (staticItemVO.m_visible && staticItemVO.m_enable && string.IsNullOrEmpty(staticItemVO.m_roomID) && staticItemVO.m_type == 0 && itemEntity.IsImage)
@@ -932,7 +931,7 @@ public class GameUtils : MonoBehaviour
 				}
 				float x;
 				float y;
-				gridToCoordinate((float)tileMapVO.m_tileWidth * 0.5f, (float)tileMapVO.m_tileHeight * 0.5f, i, j, out x, out y);
+				gridToCoordinate(tileMapVO.m_tileWidth * 0.5f, tileMapVO.m_tileHeight * 0.5f, i, j, out x, out y);
 				int tileZ = GetTileZ(tileMapVO.m_width, tileMapVO.m_height, i, j);
 				Vector3 position = new Vector3(x, y);
 				TileOnGrid tileOnGrid = new TileOnGrid(tile);
@@ -1139,8 +1138,7 @@ public class GameUtils : MonoBehaviour
 
 	public static bool IsCutscenePlayed()
 	{
-		bool @bool = ObscuredPrefs.GetBool("cutscene_played", false);
-		return @bool;
+		return ObscuredPrefs.GetBool("cutscene_played", false);
 	}
 
 	public static void SetCutsceneFlag(bool played = true)
@@ -1252,11 +1250,11 @@ public class GameUtils : MonoBehaviour
 		}
 		else if (item.WIDTH > item.HEIGHT)
 		{
-			zOrder = GetTileZ(tileMapVO.m_width, tileMapVO.m_height, item.GRID_X + Mathf.FloorToInt((float)(item.WIDTH - item.HEIGHT) / 2f), item.GRID_Y);
+			zOrder = GetTileZ(tileMapVO.m_width, tileMapVO.m_height, item.GRID_X + Mathf.FloorToInt((item.WIDTH - item.HEIGHT) / 2f), item.GRID_Y);
 		}
 		else
 		{
-			zOrder = GetTileZ(tileMapVO.m_width, tileMapVO.m_height, item.GRID_X, item.GRID_Y + Mathf.CeilToInt((float)(item.HEIGHT - item.WIDTH) / 2f));
+			zOrder = GetTileZ(tileMapVO.m_width, tileMapVO.m_height, item.GRID_X, item.GRID_Y + Mathf.CeilToInt((item.HEIGHT - item.WIDTH) / 2f));
 		}
 		item.SetZOrder(zOrder + 1);
 		if (mr != null)
@@ -1273,9 +1271,9 @@ public class GameUtils : MonoBehaviour
 		}
 		if (item.m_width > item.m_height)
 		{
-			return GetTileZ(tileMapVO.m_width, tileMapVO.m_height, item.m_x + Mathf.FloorToInt((float)(item.m_width - item.m_height) / 2f), item.m_y);
+			return GetTileZ(tileMapVO.m_width, tileMapVO.m_height, item.m_x + Mathf.FloorToInt((item.m_width - item.m_height) / 2f), item.m_y);
 		}
-		return GetTileZ(tileMapVO.m_width, tileMapVO.m_height, item.m_x, item.m_y + Mathf.CeilToInt((float)(item.m_height - item.m_width) / 2f));
+		return GetTileZ(tileMapVO.m_width, tileMapVO.m_height, item.m_x, item.m_y + Mathf.CeilToInt((item.m_height - item.m_width) / 2f));
 	}
 
 	protected static Wall createMapWall(TileMapVO tileMapVO, TileWallVO wallVO, Vector3 coordOnMap, Transform transform)
@@ -1337,8 +1335,8 @@ public class GameUtils : MonoBehaviour
 
 	protected static void gridToCoordinate(float hw, float hh, int gridX, int gridY, out float x, out float y)
 	{
-		x = (float)(gridX + gridY) * hw;
-		y = (float)(gridX - gridY) * hh;
+		x = (gridX + gridY) * hw;
+		y = (gridX - gridY) * hh;
 	}
 
 	public static void SetEnable(GameObject obj, bool enable)
