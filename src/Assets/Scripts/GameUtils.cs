@@ -223,72 +223,72 @@ public class GameUtils : MonoBehaviour
 		atlasName = "UIAtlas";
 		switch (reward.m_rewardType)
 		{
-		case 1:
+		case RewardType.REWARD_COIN:
 			iconName = "icon_money";
 			count = reward.m_count;
 			text = string.Format(Localization.Get("leo_082"), reward.m_count);
 			break;
-		case 2:
+		case RewardType.REWARD_BUTTER:
 			iconName = "icon_butter";
 			count = reward.m_count;
 			text = string.Format(Localization.Get("leo_083"), reward.m_count);
 			break;
-		case 3:
+		case RewardType.REWARD_GEM:
 			iconName = "can";
 			count = reward.m_count;
 			text = string.Format(Localization.Get("leo_084"), reward.m_count);
 			break;
-		case 10:
+		case RewardType.RECRUIT_TICKET:
 			iconName = "ticket_zpq";
 			count = reward.m_count;
 			text = Localization.Get("leo_085");
 			break;
-		case 11:
+		case RewardType.SHORT_SLEEP_TICKET:
 			iconName = "ticket_xsq";
 			count = reward.m_count;
 			text = Localization.Get("leo_086");
 			break;
-		case 12:
+		case RewardType.LONG_SLEEP_TICKET:
 			iconName = "ticket_dsq";
 			count = reward.m_count;
 			text = Localization.Get("leo_087");
 			break;
-		case 13:
+		case RewardType.SHORT_HARVEST_TICKET:
 			iconName = "ticket_shq";
 			count = reward.m_count;
 			text = Localization.Get("leo_088");
 			break;
-		case 14:
+		case RewardType.LONG_HARVEST_TICKET:
 			iconName = "ticket_xsq";
 			count = reward.m_count;
 			text = Localization.Get("leo_089");
 			break;
-		case 15:
+		case RewardType.EXPAND_DOCTOR_LIMIT_TICKET:
 			iconName = "ticket_meq";
 			count = reward.m_count;
 			text = Localization.Get("leo_091");
 			break;
-		case 16:
+		case RewardType.BEGGAR_TICKET:
 			iconName = "ticket_qgq";
 			count = reward.m_count;
 			text = Localization.Get("leo_090");
 			break;
-		case 17:
+		case RewardType.NO_AD:
 			iconName = "icon_removeAD";
 			count = 0;
 			text = Localization.Get("leo_092");
 			break;
-		case 18:
+		case RewardType.UNLOCK_CHAT:
 			iconName = "icon_adUp";
 			count = 0;
 			text = Localization.Get("leo_094");
 			break;
-		case 8:
+		case RewardType.SLOT_INCREASE:
 			iconName = "icon_doctor_limit";
 			count = reward.m_count;
 			text = string.Format(Localization.Get("leo_093"), reward.m_count);
 			break;
-		case 5:
+		case RewardType.UNLOCK_SICKROOM:
 		{
 			iconName = "lock2";
 			count = 0;
@@ -299,47 +299,47 @@ public class GameUtils : MonoBehaviour
 			text = string.Format(Localization.Get("text_599"), sickById.m_displayName);
 			break;
 		}
-		case 20:
+		case RewardType.NEW_DEAL:
 			iconName = "make";
 			count = 0;
 			text = Localization.Get("text_600");
 			break;
-		case 21:
+		case RewardType.UNLOCK_SPY:
 			iconName = "lock2";
 			count = 0;
 			text = Localization.Get("text_601");
 			break;
-		case 22:
+		case RewardType.UNLOCK_TIMELINE:
 			iconName = "lock2";
 			count = 0;
 			text = Localization.Get("text_602");
 			break;
-		case 23:
+		case RewardType.UNLOCK_URGENCY:
 			iconName = "lock2";
 			count = 0;
 			text = Localization.Get("text_603");
 			break;
-		case 24:
+		case RewardType.UNLOCK_MAP_REGION:
 			iconName = "lock2";
 			count = 0;
 			text = Localization.Get("text_604");
 			break;
-		case 25:
+		case RewardType.UPGRADE_SCANNER:
 			iconName = "make";
 			count = 0;
 			text = Localization.Get("text_605");
 			break;
-		case 19:
+		case RewardType.SPECIAL_DOCTOR:
 			iconName = string.Empty;
 			count = 0;
 			text = string.Empty;
 			break;
-		case 27:
+		case RewardType.RESET_TICKET:
 			iconName = "ticket_csq";
 			count = reward.m_count;
 			text = Localization.Get("leo_275");
 			break;
-		case 28:
+		case RewardType.RENAME_TICKET:
 			iconName = "ticket_gmq";
 			count = reward.m_count;
 			text = Localization.Get("leo_276");
@@ -412,13 +412,13 @@ public class GameUtils : MonoBehaviour
 		string result = null;
 		switch (type)
 		{
-		case 2:
+		case Price.PriceType.BUTTER:
 			result = Localization.Get("text_307");
 			break;
-		case 0:
+		case GameEnum.Unit.Coin:
 			result = Localization.Get("text_305");
 			break;
-		case 1:
+		case Price.PriceType.GEM:
 			result = Localization.Get("text_306");
 			break;
 		}
@@ -430,13 +430,13 @@ public class GameUtils : MonoBehaviour
 		string result = null;
 		switch (type)
 		{
-		case 2:
+		case Price.PriceType.BUTTER:
 			result = GameDefines.BUTTER_UNIT_NAME;
 			break;
-		case 0:
+		case GameEnum.Unit.Coin:
 			result = string.Empty;
 			break;
-		case 1:
+		case Price.PriceType.GEM:
 			result = GameDefines.GEM_UNIT_NAME;
 			break;
 		}
@@ -503,7 +503,7 @@ public class GameUtils : MonoBehaviour
 			rareWeights.Add(randomConstellation.m_rareList[i]);
 		}
 		doctorVO.m_rare = ((defaultRare == -1) ? GetRandomIndexByWeights(rareWeights) : defaultRare);
-		if (doctorVO.m_rare == 4 && tendencyId == "Tendency2")
+		if (doctorVO.m_rare == DoctorRareDegree.EPIC && tendencyId == "Tendency2")
 		{
 			tendencyId = "Tendency1";
 		}
@@ -511,7 +511,7 @@ public class GameUtils : MonoBehaviour
 		TendencyVO tendencyById = doctorProxy.GetTendencyById(tendencyId);
 		if (tendencyId == "Tendency19")
 		{
-			float statScale = ((doctorVO.m_rare == 4) ? 1f : 0.8f);
+			float statScale = ((doctorVO.m_rare == DoctorRareDegree.EPIC) ? 1f : 0.8f);
 			doctorVO.m_popular = UnityEngine.Random.Range(randomConstellation.m_basePopularityMin, randomConstellation.m_basePopularityMax);
 			doctorVO.m_popularSlationary = (int)(284f * statScale) - UnityEngine.Random.Range(0, 20);
 			doctorVO.m_popularMaturity = (int)(doctorVO.m_popularSlationary * 0.75f);
@@ -525,7 +525,7 @@ public class GameUtils : MonoBehaviour
 		else if (tendencyId == "Tendency16")
 		{
 			int slationary = 10;
-			slationary = ((doctorVO.m_rare != 4) ? UnityEngine.Random.Range(124, 224) : UnityEngine.Random.Range(184, 264));
+			slationary = ((doctorVO.m_rare != DoctorRareDegree.EPIC) ? UnityEngine.Random.Range(124, 224) : UnityEngine.Random.Range(184, 264));
 			doctorVO.m_popular = 1;
 			doctorVO.m_popularSlationary = slationary;
 			doctorVO.m_popularMaturity = (int)(doctorVO.m_popularSlationary * 0.75f);
@@ -557,19 +557,19 @@ public class GameUtils : MonoBehaviour
 		int pricePerStat = 0;
 		switch (doctorVO.m_rare)
 		{
-		case 0:
+		case DoctorRareDegree.FRESHMAN:
 			pricePerStat = 9;
 			break;
-		case 1:
+		case DoctorRareDegree.NORMAL:
 			pricePerStat = 19;
 			break;
-		case 2:
+		case DoctorRareDegree.SUB_HERO:
 			pricePerStat = 49;
 			break;
-		case 3:
+		case DoctorRareDegree.HERO:
 			pricePerStat = 199;
 			break;
-		case 4:
+		case DoctorRareDegree.EPIC:
 			pricePerStat = 399;
 			break;
 		}
@@ -638,19 +638,19 @@ public class GameUtils : MonoBehaviour
 		}
 		switch (doctorVO.m_rare)
 		{
-		case 0:
+		case DoctorRareDegree.FRESHMAN:
 			break;
-		case 1:
+		case DoctorRareDegree.NORMAL:
 			sickVO = pxSick.GetSickById(pxSick.GetRandomSick());
 			doctorVO.m_sickExp.Add(sickVO.m_id, sickVO.m_skillExpFamiliar);
 			doctorVO.m_skilledSick.Add(sickVO.m_id);
 			break;
-		case 2:
+		case DoctorRareDegree.SUB_HERO:
 			sickVO = pxSick.GetSickById(pxSick.GetRandomSick());
 			doctorVO.m_sickExp.Add(sickVO.m_id, sickVO.m_skillExpAdept);
 			doctorVO.m_skilledSick.Add(sickVO.m_id);
 			break;
-		case 3:
+		case DoctorRareDegree.HERO:
 			sickVO = pxSick.GetSickById(pxSick.GetRandomSick());
 			doctorVO.m_sickExp.Add(sickVO.m_id, sickVO.m_skillExpFamiliar);
 			doctorVO.m_skilledSick.Add(sickVO.m_id);
@@ -665,7 +665,7 @@ public class GameUtils : MonoBehaviour
 				}
 			}
 			break;
-		case 4:
+		case DoctorRareDegree.EPIC:
 			sickVO = pxSick.GetSickById(pxSick.GetRandomSick());
 			doctorVO.m_sickExp.Add(sickVO.m_id, sickVO.m_skillExpAdept);
 			doctorVO.m_skilledSick.Add(sickVO.m_id);
