@@ -278,7 +278,7 @@ public class SickHistoryMediator : BaseMediator
                         GameUtils.BlackSpriteRenderGo(m_pxBridge.CREATED_PATIENT.gameObject, false);
                     }
                 }
-                else if (svo.m_status == 0)
+                else if (svo.m_status == SickroomStatusVO.DONT_UNLOCK)
                 {
                     GameUtils.BlackSpriteRenderGo(m_pxBridge.CREATED_PATIENT.gameObject, true);
                 }
@@ -289,7 +289,7 @@ public class SickHistoryMediator : BaseMediator
 
                 m_ui.GetWidget("NEW" + ii).SetEnable( isWatchClass ? m_pxWatch.GetWatchNewBuildRoom(ii) : svo.m_newUnlock);
                 m_ui.GetWidget("MrDing" + ii).SetEnable(false);
-                m_ui.GetWidget("iconHasDoubleAD" + ii).SetEnable(svo.m_status != 0 && m_pxPromotion.IsFirstAd(sickId));
+                m_ui.GetWidget("iconHasDoubleAD" + ii).SetEnable(svo.m_status != SickroomStatusVO.DONT_UNLOCK && m_pxPromotion.IsFirstAd(sickId));
             }
         }
     }
@@ -562,7 +562,7 @@ public class SickHistoryMediator : BaseMediator
         string sickroomId = m_pxSickroom.GetSickroomBySickId(m_pxSick.SICK_CLASSIFY_LIST[index / 6].m_sicks[index % 6]).m_id;
 
         SickroomStatusVO svo = m_pxSickroom.GetSickroomStatusById(sickroomId);
-        if (svo.m_status == 0)
+        if (svo.m_status == SickroomStatusVO.DONT_UNLOCK)
         {
             return true;
         }

@@ -56,7 +56,7 @@ public class SickroomCenter : MonoBehaviour {
 		m_currentStatus = status.m_status;
 		switch (m_currentStatus)
 		{
-		case 1:
+		case SickroomStatusVO.UNLOCK:
 			m_nodeNotReserch.SetActive(true);
 			m_nodeFinishReserch.SetActive(false);
 			m_nodeFinishUpgrade.SetActive(false);
@@ -64,7 +64,7 @@ public class SickroomCenter : MonoBehaviour {
 			m_nodeHarvest.SetActive(false);
 			m_nodeNeedDoctor.SetActive(false);
 			break;
-		case 4:
+		case SickroomStatusVO.HARVEST:
 			m_nodeNotReserch.SetActive(false);
 			m_nodeFinishReserch.SetActive(false);
 			m_nodeFinishUpgrade.SetActive(false);
@@ -72,7 +72,7 @@ public class SickroomCenter : MonoBehaviour {
 			m_nodeHarvest.SetActive(true);
 			m_nodeNeedDoctor.SetActive(false);
 			break;
-		case 6:
+		case SickroomStatusVO.UNHARVEST:
 			m_nodeNotReserch.SetActive(false);
 			m_nodeFinishReserch.SetActive(true);
 			m_nodeFinishUpgrade.SetActive(false);
@@ -80,7 +80,7 @@ public class SickroomCenter : MonoBehaviour {
 			m_nodeHarvest.SetActive(false);
 			m_nodeNeedDoctor.SetActive(false);
 			break;
-		case 7:
+		case SickroomStatusVO.UPGRADED:
 			m_nodeNotReserch.SetActive(false);
 			m_nodeFinishReserch.SetActive(false);
 			m_nodeFinishUpgrade.SetActive(true);
@@ -88,7 +88,7 @@ public class SickroomCenter : MonoBehaviour {
 			m_nodeHarvest.SetActive(false);
 			m_nodeNeedDoctor.SetActive(false);
 			break;
-		case 3:
+		case SickroomStatusVO.WORKING:
 			m_nodeNotReserch.SetActive(false);
 			m_nodeFinishReserch.SetActive(false);
 			m_nodeFinishUpgrade.SetActive(false);

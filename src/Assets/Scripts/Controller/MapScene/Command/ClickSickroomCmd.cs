@@ -26,10 +26,10 @@ public class ClickSickroomCmd : SimpleCommand
 		int status = srStatus.m_status;
 		switch (srStatus.m_status)
 		{
-		case 0:
+		case SickroomStatusVO.DONT_UNLOCK:
 			SendNotification("11-17", new MsgBoxInfo(Localization.Get("text_183"), Localization.Get("text_187")));
 			break;
-		case 3:
+		case SickroomStatusVO.WORKING:
 			if (srStatus.m_unharvestSickman > 0)
 			{
 				playTapEffect(sickroomId);
@@ -42,24 +42,24 @@ public class ClickSickroomCmd : SimpleCommand
 				AudioMgr.SharedInstance.PlayButtonClickSE();
 			}
 			break;
-		case 4:
+		case SickroomStatusVO.HARVEST:
 			playTapEffect(sickroomId);
 			sickroomSvc.HarvestSickroom(sickroomId);
 			sickroomSvc.RefreshSickroomStar(sickroomId);
 			tryHarvest = true;
 			break;
-		case 6:
-		case 7:
+		case SickroomStatusVO.UNHARVEST:
+		case SickroomStatusVO.UPGRADED:
 			playTapEffect(sickroomId);
 			AudioMgr.SharedInstance.PlayButtonGetCoinSE();
-			sickroomSvc.ChangeSickroomStatus(sickroomId, 3);
+			sickroomSvc.ChangeSickroomStatus(sickroomId, SickroomStatusVO.WORKING);
 			SendNotification("13-09");
 			break;
 		}
-		if (!tryHarvest && status == 3)
+		if (!tryHarvest && status == SickroomStatusVO.WORKING)
 		{
 			SickroomMediator sickroomMed = Facade.RetrieveMediator("mediator_sickroom_" + sickroomId) as SickroomMediator;
-			if (sickroomMed.IsCurrentPatientVIP && srStatus.m_status == 3 && !string.IsNullOrEmpty(srStatus.m_doctor))
+			if (sickroomMed.IsCurrentPatientVIP && srStatus.m_status == SickroomStatusVO.WORKING && !string.IsNullOrEmpty(srStatus.m_doctor))
 			{
 				bridgeSvc.CURRENT_PATIENT = null;
 				SendNotification("05-02", true, sickroomId);
