@@ -365,7 +365,7 @@ public class SickHistoryMediator : BaseMediator
 
         UISprite iconSP = m_ui.GetWidget<UISprite>("iconSP");
 
-        if (stv.m_status == (int)SickroomStatus.BUILDING || stv.m_status == (int)SickroomStatus.BUILD)
+        if (stv.m_status == SickroomStatus.BUILDING || stv.m_status == SickroomStatus.BUILD)
         {
             m_buildingMachine = ObjectPool.SharedInstance.CreateGO("Prefabs/StaticItem/Construction2", "GameUI", null);
             m_buildingMachine.transform.parent = m_ui.GetWidget<Transform>("MachineContainer");
