@@ -379,14 +379,14 @@ public class SickHistoryMediator : BaseMediator
         }
         else
         {
-            GameObject gameObject = ObjectPool.SharedInstance.CreateGO("Prefabs/StaticItem/" + pvo.m_machineName, "GameUI", null);
-            gameObject.transform.parent = m_ui.GetWidget<Transform>("MachineContainer");
+            GameObject machineGo = ObjectPool.SharedInstance.CreateGO("Prefabs/StaticItem/" + pvo.m_machineName, "GameUI", null);
+            machineGo.transform.parent = m_ui.GetWidget<Transform>("MachineContainer");
 
-            gameObject.transform.localScale = new Vector3(0.5f, 0.5f, 1f);
-            gameObject.GetComponent<StaticMapItemGroup>().SetZOrder(1);
-            m_machine = gameObject.GetComponent<TherapyMachine>();
+            machineGo.transform.localScale = new Vector3(0.5f, 0.5f, 1f);
+            machineGo.GetComponent<StaticMapItemGroup>().SetZOrder(1);
+            m_machine = machineGo.GetComponent<TherapyMachine>();
 
-            gameObject.transform.localPosition = -m_machine.m_centerNode.localPosition * 0.6f;
+            machineGo.transform.localPosition = -m_machine.m_centerNode.localPosition * 0.6f;
 
             m_machine.m_isWorking = false;
             m_machine.Working(false);
