@@ -14,7 +14,7 @@ public class InstantUpgradeCmd : SimpleCommand
         SickroomVO sv = pxSickroom.GetSickroomById(sickroomId);
         SickroomStatusVO ssv = pxSickroom.GetSickroomStatusById(sickroomId);
 
-        Price price = new Price(0, 1);
+        Price price = new Price(0, Price.PriceType.GEM);
         float theoryUpgradeTime = pxSickroom.GetUpgradeTime(sv, ssv);
         float restTime = theoryUpgradeTime - ssv.m_processTime;
         price._value = pxProfile.GetTimeCost(restTime);

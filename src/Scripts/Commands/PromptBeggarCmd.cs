@@ -21,11 +21,11 @@ public class PromptBeggarCmd : SimpleCommand
             },
             ()=> { }, false));
         }
-        else if (!GameUtils.CheckIfMoneyInsufficient(Facade.RetrieveProxy("proxy_profile") as ProfileProxy, new Price(10, 1), new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("text_519"))))
+        else if (!GameUtils.CheckIfMoneyInsufficient(Facade.RetrieveProxy("proxy_profile") as ProfileProxy, new Price(10, Price.PriceType.GEM), new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("text_519"))))
         {
             int cost = 10;
             ProfileProxy pxProfile = Facade.RetrieveProxy("proxy_profile") as ProfileProxy;
-            pxProfile.SpendMoney(new Price(cost, 1));
+            pxProfile.SpendMoney(new Price(cost, Price.PriceType.GEM));
             pxProfile.PROFILE_VO.m_beggarAppearTime -= Random.Range(18000f, 21600f);
             pxProfile.AddPayDesire(1);
             SendNotification("10-17");

@@ -18,7 +18,7 @@ public class RenameAvatarDoctorCmd : SimpleCommand
             avatarDoc.m_firstName = string.Empty;
 
             bool useTicket = false;
-            Price price = new Price(pxRemote.GetNumParam1("RenameDoctorCost", 200f), 1);
+            Price price = new Price(pxRemote.GetNumParam1("RenameDoctorCost", 200f), Price.PriceType.GEM);
 
             if (pxProfile.PROFILE_VO.m_renameDoctorTicket > 0)
             {

@@ -1330,7 +1330,7 @@ public class SecretaryVO
     {
         m_affair = affair;
         m_affairParam = affairParam;
-        m_price = new Price(priceVal, 1);
+        m_price = new Price(priceVal, Price.PriceType.GEM);
         m_desc = (LabelString)desc;
         m_ticketIndex = ticketIndex;
 

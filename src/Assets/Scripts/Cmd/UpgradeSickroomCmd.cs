@@ -61,7 +61,7 @@ public class UpgradeSickroomCmd : SimpleCommand
         SendNotification(MsgEnums.MSG_MISSION_TRIGGER, new MissionTriggerVO(MissionTriggerType.LevelUpRoom, status.m_id));
         profileProxy.SpendMoney(cost);
         SendNotification(MsgEnums.MSG_UPDATE_SICKROOM_STATUS);
-        if(cost._unit == 1)
+        if(cost._unit == Price.PriceType.GEM)
         {
             SendNotification(MsgEnums.MSG_EVENT_STATISTIC, new EventsInfo(GameDefines.EVENT_NAME_USEGEM_UPGRADE_SICKROOM, status.m_id, (int)cost._value));
         }
