@@ -12,20 +12,20 @@ public class BeggarDealCmd : SimpleCommand{
 		//check if money's enough
 		bool noMoney = false;
 		bool noMoney2 = false;
-		if(bi.m_payMoneyType == 2){
+		if(bi.m_payMoneyType == Price.PriceType.BUTTER){
 			if(pxProfile.PROFILE_VO.m_researchPoint < bi.m_payNumber){
 				noMoney = true;
 			}else{
 				pxProfile.UpdateButter(-bi.m_payNumber);
 			}
-		}else if(bi.m_payMoneyType == 1){
+		}else if(bi.m_payMoneyType == Price.PriceType.GEM){
 			if(pxProfile.PROFILE_VO.getGemNum(false) < bi.m_payNumber){
 				noMoney2 = true;
 			}else{
-				pxProfile.SpendMoney(new Price(bi.m_payNumber, 1));
+				pxProfile.SpendMoney(new Price(bi.m_payNumber, Price.PriceType.GEM));
 				pxProfile.AddPayDesire(1);
 			}
-		}else if(bi.m_payMoneyType == 0){
+		}else if(bi.m_payMoneyType == GameEnum.Unit.Coin){
 			if(pxProfile.PROFILE_VO.m_coin < bi.m_payNumber){
 				noMoney = true;
 			}else{
@@ -45,13 +45,13 @@ public class BeggarDealCmd : SimpleCommand{
 
 		//gain reward
 		RewardVO rv = new RewardVO();
-		if(bi.m_gainMoneyType == 2){//butter
+		if(bi.m_gainMoneyType == Price.PriceType.BUTTER){//butter
 			rv.m_rewardType = 2;
 			rv.m_count = bi.m_gainNumber;
-		}else if(bi.m_gainMoneyType == 1){//gem
+		}else if(bi.m_gainMoneyType == Price.PriceType.GEM){//gem
 			rv.m_rewardType = 3;
 			rv.m_count = bi.m_gainNumber;
-		}else if(bi.m_gainMoneyType == 0){//coin
+		}else if(bi.m_gainMoneyType == GameEnum.Unit.Coin){//coin
 			rv.m_rewardType = 1;
 			rv.m_count = bi.m_gainNumber;
 		}else if(bi.m_gainMoneyType == 3){//leaf
@@ -63,24 +63,24 @@ public class BeggarDealCmd : SimpleCommand{
 		SendNotification("22-01", new MissionTriggerVO(12, 1));
 		SendNotification("13-10", null, (noMoney2 || noMoney) ? "true" : "false");
 		
-		if(bi.m_payMoneyType == 2){
-			if (bi.m_gainMoneyType == 1) {
+		if(bi.m_payMoneyType == Price.PriceType.BUTTER){
+			if (bi.m_gainMoneyType == Price.PriceType.GEM) {
 				SendNotification("17-01", new EventsInfo("BUTTER=>GEM", bi.m_payNumber.ToString() + "=>" + bi.m_gainNumber.ToString()));
-			} else if (bi.m_gainMoneyType == 0) {
+			} else if (bi.m_gainMoneyType == GameEnum.Unit.Coin) {
 				SendNotification("17-01", new EventsInfo("BUTTER=>COIN", bi.m_payNumber.ToString() + "=>" + bi.m_gainNumber.ToString()));
 			}
-		}else if(bi.m_payMoneyType == 1){
-			if(bi.m_gainMoneyType == 2){
+		}else if(bi.m_payMoneyType == Price.PriceType.GEM){
+			if(bi.m_gainMoneyType == Price.PriceType.BUTTER){
 				SendNotification("17-01", new EventsInfo("GEM=>BUTTER", bi.m_payNumber.ToString() + "=>" + bi.m_gainNumber.ToString()));
 				SendNotification("17-01", new EventsInfo("UseGem=>BeggarGetButter", bi.m_payNumber.ToString(), bi.m_payNumber));
-			}else if(bi.m_gainMoneyType == 0){
+			}else if(bi.m_gainMoneyType == GameEnum.Unit.Coin){
 				SendNotification("17-01", new EventsInfo("GEM=>COIN", bi.m_payNumber.ToString() + "=>" + bi.m_gainNumber.ToString()));
 				SendNotification("17-01", new EventsInfo("UseGem=>BeggarGetCoin", bi.m_payNumber.ToString(), bi.m_payNumber));
 			}
-		}else if(bi.m_payMoneyType == 0){
-			if (bi.m_gainMoneyType == 2) {
+		}else if(bi.m_payMoneyType == GameEnum.Unit.Coin){
+			if (bi.m_gainMoneyType == Price.PriceType.BUTTER) {
 				SendNotification("17-01", new EventsInfo("COIN=>BUTTER", bi.m_payNumber.ToString() + "=>" + bi.m_gainNumber.ToString()));
-			} else if (bi.m_gainMoneyType == 1) {
+			} else if (bi.m_gainMoneyType == Price.PriceType.GEM) {
 				SendNotification("17-01", new EventsInfo("COIN=>GEM", bi.m_payNumber.ToString() + "=>" + bi.m_gainNumber.ToString()));
 			}
 		}

@@ -61,15 +61,15 @@ public class BeggarDealMediator : BaseMediator
             Price rewardPrice = new Price(beggarItem.m_gainNumber, beggarItem.m_gainMoneyType);
 
             // pay
-            if (beggarItem.m_payMoneyType == 2) m_ui.GetWidget<UISprite>("iconPay" + i).spriteName = "bigbutter";
-            else if (beggarItem.m_payMoneyType == 0) m_ui.GetWidget<UISprite>("iconPay" + i).spriteName = "icon_money";
-            else if (beggarItem.m_payMoneyType == 1) m_ui.GetWidget<UISprite>("iconPay" + i).spriteName = "can";
+            if (beggarItem.m_payMoneyType == Price.PriceType.BUTTER) m_ui.GetWidget<UISprite>("iconPay" + i).spriteName = "bigbutter";
+            else if (beggarItem.m_payMoneyType == GameEnum.Unit.Coin) m_ui.GetWidget<UISprite>("iconPay" + i).spriteName = "icon_money";
+            else if (beggarItem.m_payMoneyType == Price.PriceType.GEM) m_ui.GetWidget<UISprite>("iconPay" + i).spriteName = "can";
             m_ui.GetWidget<UISprite>("iconPay" + i).MakePixelPerfect();
 
             // get
-            if (beggarItem.m_gainMoneyType == 2) m_ui.GetWidget<UISprite>("iconGet" + i).spriteName = "bigbutter";
-            else if (beggarItem.m_gainMoneyType == 0) m_ui.GetWidget<UISprite>("iconGet" + i).spriteName = "icon_money";
-            else if (beggarItem.m_gainMoneyType == 1) m_ui.GetWidget<UISprite>("iconGet" + i).spriteName = "can";
+            if (beggarItem.m_gainMoneyType == Price.PriceType.BUTTER) m_ui.GetWidget<UISprite>("iconGet" + i).spriteName = "bigbutter";
+            else if (beggarItem.m_gainMoneyType == GameEnum.Unit.Coin) m_ui.GetWidget<UISprite>("iconGet" + i).spriteName = "icon_money";
+            else if (beggarItem.m_gainMoneyType == Price.PriceType.GEM) m_ui.GetWidget<UISprite>("iconGet" + i).spriteName = "can";
             else if (beggarItem.m_gainMoneyType == 3) m_ui.GetWidget<UISprite>("iconGet" + i).spriteName = "storyNodeIcon";
             m_ui.GetWidget<UISprite>("iconGet" + i).MakePixelPerfect();
             m_ui.GetWidget("txtNumberPay" + i).SetValue(ChineseNumberConvert.ToNumber(beggarItem.m_payNumber));
@@ -122,9 +122,9 @@ public class BeggarDealMediator : BaseMediator
     {
         BeggerItemVO beggerItem = m_pxDeal.GetBeggerItem(m_dealId);
         // 预警 给奶
-        if (beggerItem.m_payMoneyType == 1 && beggerItem.m_payNumber >= 50)
+        if (beggerItem.m_payMoneyType == Price.PriceType.GEM && beggerItem.m_payNumber >= 50)
         {
-            Price price = new Price(beggerItem.m_payNumber, 1);
+            Price price = new Price(beggerItem.m_payNumber, Price.PriceType.GEM);
             SendNotification("11-17", new MsgBoxInfo(Localization.Get("text_225"),
                                                  string.Format(Localization.Get("leo_263"), price.ToString()),
                                                  () =>
