@@ -1286,7 +1286,7 @@ public class BuildUncleMediator : BaseMediator
                                             {
                                                 
                                                 RewardVO rv = new RewardVO();
-                                                rv.m_rewardType = 7;
+                                                rv.m_rewardType = RewardType.UNLOCK_DIALOG;
                                                 rv.m_target = (LabelString)string.Format(Localization.Get("lzl_music3"),m_currentBuildItem.m_displayName);
                                                 SendNotification("07-02", new RewardVO[] { rv },"bgm");
                                             }

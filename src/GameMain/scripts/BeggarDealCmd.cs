@@ -46,16 +46,16 @@ public class BeggarDealCmd : SimpleCommand{
 		//gain reward
 		RewardVO rv = new RewardVO();
 		if(bi.m_gainMoneyType == Price.PriceType.BUTTER){//butter
-			rv.m_rewardType = 2;
+			rv.m_rewardType = RewardType.REWARD_BUTTER;
 			rv.m_count = bi.m_gainNumber;
 		}else if(bi.m_gainMoneyType == Price.PriceType.GEM){//gem
-			rv.m_rewardType = 3;
+			rv.m_rewardType = RewardType.REWARD_GEM;
 			rv.m_count = bi.m_gainNumber;
 		}else if(bi.m_gainMoneyType == GameEnum.Unit.Coin){//coin
-			rv.m_rewardType = 1;
+			rv.m_rewardType = RewardType.REWARD_COIN;
 			rv.m_count = bi.m_gainNumber;
 		}else if(bi.m_gainMoneyType == 3){//leaf
-			rv.m_rewardType = 49;
+			rv.m_rewardType = RewardType.UNLOCK_BEGGAR_NOTE;
 			rv.m_count = bi.m_gainNumber;
 		}
 		SendNotification("07-02", new RewardVO[]{rv}, "Beggar");

@@ -699,16 +699,16 @@ public class RewardVO
             //普通类型字符串配置是[字符串,数量(默认1)]组成，如果数字小于1，都默认赋予1， 是类型的需要自己采值
             if (temp.Length >= 2)
             {
-                if (result.m_rewardType == 5 ||
-                    result.m_rewardType == 7 ||
-                    result.m_rewardType == 6 ||
-                    result.m_rewardType == 9 ||
-                    result.m_rewardType == 19 ||
-                    result.m_rewardType == 30 ||
-                    result.m_rewardType == 31 ||
-                    result.m_rewardType == 32 ||
-                    result.m_rewardType == 29 ||
-                    result.m_rewardType == 48)
+                if (result.m_rewardType == RewardType.UNLOCK_SICKROOM ||
+                    result.m_rewardType == RewardType.UNLOCK_DIALOG ||
+                    result.m_rewardType == RewardType.UNLOCK_TRAIING ||
+                    result.m_rewardType == RewardType.UNLOCK_HIRE_TYPE ||
+                    result.m_rewardType == RewardType.SPECIAL_DOCTOR ||
+                    result.m_rewardType == RewardType.UNLOCK_CLOTHING ||
+                    result.m_rewardType == RewardType.UNLOCK_FACE ||
+                    result.m_rewardType == RewardType.UNLOCK_CAN ||
+                    result.m_rewardType == RewardType.UNLOCK_PACK3_ITEM ||
+                    result.m_rewardType == RewardType.PATIENT_GIFT)
                 {
                     // 字符型
                     result.m_target = (LabelString)temp[1];

@@ -249,19 +249,19 @@ public class PatientGiftProxy : PureMVC.Patterns.Proxy
                 reward.m_count = itemLis[idx].m_count;
                 break;
             case 0:
-                reward.m_rewardType = 1;
+                reward.m_rewardType = RewardType.REWARD_COIN;
                 int configa = int.Parse(groupFinalItem.m_pram.Split('~')[0]);
                 int configb = int.Parse(groupFinalItem.m_pram.Split('~')[1]);
                 reward.m_count = UnityEngine.Random.Range(configa, configb+1);
                 break;
             case 1:
-                reward.m_rewardType = 2;
+                reward.m_rewardType = RewardType.REWARD_BUTTER;
                 int configc = int.Parse(groupFinalItem.m_pram.Split('~')[0]);
                 int configd = int.Parse(groupFinalItem.m_pram.Split('~')[1]);
                 reward.m_count = UnityEngine.Random.Range(configc, configd+1);
                 break;
             case 2:
-                reward.m_rewardType = 3;
+                reward.m_rewardType = RewardType.REWARD_GEM;
                 int confige = int.Parse(groupFinalItem.m_pram.Split('~')[0]);
                 int configf = int.Parse(groupFinalItem.m_pram.Split('~')[1]);
                 reward.m_count = UnityEngine.Random.Range(confige, configf+1);
@@ -316,7 +316,7 @@ public class PatientGiftProxy : PureMVC.Patterns.Proxy
         if (reward == null)
         {
             Debug.LogError("GetFinalRandomRewardFailed   " + _id);
-            reward = new RewardVO(1, 1000);
+            reward = new RewardVO(RewardType.REWARD_COIN, 1000);
         }
         return reward;
     }
