@@ -288,7 +288,7 @@ public class PatientGiftProxy : PureMVC.Patterns.Proxy
                 int itemIdx = ewProxy.GeneratePuzzlePiece(levelIdx, out levelIdx);
                 if (itemIdx > -1)
                 {
-                    reward.m_rewardType = (int)RewardType.LT_PUZZLE_PIECE;
+                    reward.m_rewardType = RewardType.LT_PUZZLE_PIECE;
                     reward.m_count = levelIdx;
                     reward.m_target = (itemIdx + 1).ToString();
                 }
@@ -302,7 +302,7 @@ public class PatientGiftProxy : PureMVC.Patterns.Proxy
                 int count = int.Parse(piecePs[0]);
                 int pieceIdx = int.Parse(piecePs[1]);
 
-                reward.m_rewardType = (int)RewardType.LT_PUZZLE_PIECE;
+                reward.m_rewardType = RewardType.LT_PUZZLE_PIECE;
                 reward.m_count = count;
                 reward.m_target = pieceIdx.ToString();
                 break;
