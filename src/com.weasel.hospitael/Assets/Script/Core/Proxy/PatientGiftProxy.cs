@@ -250,21 +250,21 @@ public class PatientGiftProxy : PureMVC.Patterns.Proxy
                 break;
             case 0:
                 reward.m_rewardType = RewardType.REWARD_COIN;
-                int configa = int.Parse(groupFinalItem.m_pram.Split('~')[0]);
-                int configb = int.Parse(groupFinalItem.m_pram.Split('~')[1]);
-                reward.m_count = UnityEngine.Random.Range(configa, configb+1);
+                int coinMin = int.Parse(groupFinalItem.m_pram.Split('~')[0]);
+                int coinMax = int.Parse(groupFinalItem.m_pram.Split('~')[1]);
+                reward.m_count = UnityEngine.Random.Range(coinMin, coinMax+1);
                 break;
             case 1:
                 reward.m_rewardType = RewardType.REWARD_BUTTER;
-                int configc = int.Parse(groupFinalItem.m_pram.Split('~')[0]);
-                int configd = int.Parse(groupFinalItem.m_pram.Split('~')[1]);
-                reward.m_count = UnityEngine.Random.Range(configc, configd+1);
+                int butterMin = int.Parse(groupFinalItem.m_pram.Split('~')[0]);
+                int butterMax = int.Parse(groupFinalItem.m_pram.Split('~')[1]);
+                reward.m_count = UnityEngine.Random.Range(butterMin, butterMax+1);
                 break;
             case 2:
                 reward.m_rewardType = RewardType.REWARD_GEM;
-                int confige = int.Parse(groupFinalItem.m_pram.Split('~')[0]);
-                int configf = int.Parse(groupFinalItem.m_pram.Split('~')[1]);
-                reward.m_count = UnityEngine.Random.Range(confige, configf+1);
+                int gemMin = int.Parse(groupFinalItem.m_pram.Split('~')[0]);
+                int gemMax = int.Parse(groupFinalItem.m_pram.Split('~')[1]);
+                reward.m_count = UnityEngine.Random.Range(gemMin, gemMax+1);
                 break;
             case 3:
             case 7:     // 加钞券
