@@ -148,19 +148,19 @@ public class InitGameLogicCmd : PureMVC.Patterns.SimpleCommand
 		{
 			if (bridgeProxy.IS_FIRST_PLAY == true)
 			{
-				DoctorVO tmpData = GameUtils.CreateRandomDoctor(1, "Tendency1", "ClothingGroup" + (LocalizeMgr.SharedInstance.IsChinese == true ? "7" : "9"));
+				DoctorVO tmpData = GameUtils.CreateRandomDoctor(DoctorRareDegree.NORMAL, "Tendency1", "ClothingGroup" + (LocalizeMgr.SharedInstance.IsChinese == true ? "7" : "9"));
 				tmpData.m_uniqueID = "InitGiftDoctor1";
 				tmpData.m_firstName = "铁柱";
 				tmpData.m_lastName = "李";
-				tmpData.m_comeFrom = 3;
+				tmpData.m_comeFrom = (int)DoctorVO.COMEFROM.SYSTEM;
 				tmpData.m_comeFromID = string.Empty;
 				doctorProxy.AddIdleDoctor(tmpData, tmpData.m_uniqueID, true);
 
-				tmpData = GameUtils.CreateRandomDoctor(1, "Tendency12", "ClothingGroup" + (LocalizeMgr.SharedInstance.IsChinese == true ? "14" : "13"));
+				tmpData = GameUtils.CreateRandomDoctor(DoctorRareDegree.NORMAL, "Tendency12", "ClothingGroup" + (LocalizeMgr.SharedInstance.IsChinese == true ? "14" : "13"));
 				tmpData.m_uniqueID = "InitGiftDoctor2";
 				tmpData.m_firstName = "铁牛";
 				tmpData.m_lastName = "李";
-				tmpData.m_comeFrom = 3;
+				tmpData.m_comeFrom = (int)DoctorVO.COMEFROM.SYSTEM;
 				tmpData.m_comeFromID = string.Empty;
 				doctorProxy.AddIdleDoctor(tmpData, tmpData.m_uniqueID, true);
 			}
