@@ -315,8 +315,7 @@ public class InitGameLogicCmd : PureMVC.Patterns.SimpleCommand
 		{
 			if (profileProxy.PROFILE_VO.m_lastVersion == "0.0.0")
 			{
-				string lastVersion = UnityEngine.Application.version;
-				profileProxy.PROFILE_VO.m_lastVersion = lastVersion;
+				profileProxy.PROFILE_VO.m_lastVersion = UnityEngine.Application.version;
 			}
 		}
 		catch (Exception e)
