@@ -36,7 +36,7 @@ public class CatchSpyDogCmd : SimpleCommand{
             string nodeId = spySzupuCola[GameUtils.GetRandomIndexByWeights(spyDonalds)].m_id;
             pxTimeline.UnlockStoryNode(nodeId);
             SendNotification("06-12", dropInfo, nodeId);
-            SendNotification("22-01", new MissionTriggerVO(11, nodeId));
+            SendNotification("22-01", new MissionTriggerVO(MissionTriggerType.TimelineEvent, nodeId));
             SendNotification("17-01", new EventsInfo("UnlockStoryNode", nodeId));
         }
     }
