@@ -16,24 +16,24 @@ public class CatchSpyDogCmd : SimpleCommand{
 		SendNotification("22-01", new MissionTriggerVO(10, 1));
 
 		bool getCoin = true;
-		System.Collections.Generic.List<int> spyDonalds = null;
-		System.Collections.Generic.List<StoryNodeVO> spySzupuCola = null;
+		System.Collections.Generic.List<int> nodeWeights = null;
+		System.Collections.Generic.List<StoryNodeVO> droppableNodes = null;
 		if(UnityEngine.Random.value <= 0.3f) {
 			getCoin = false;
-			spySzupuCola = pxTimeline.CURRENT_DROPABLE_STORY_NODE;
-			spyDonalds = new System.Collections.Generic.List<int>();
-			for(int i = 0; i < spySzupuCola.Count; i++) {
-				spyDonalds.Add(spySzupuCola[i].m_weight);
+			droppableNodes = pxTimeline.CURRENT_DROPABLE_STORY_NODE;
+			nodeWeights = new System.Collections.Generic.List<int>();
+			for(int i = 0; i < droppableNodes.Count; i++) {
+				nodeWeights.Add(droppableNodes[i].m_weight);
 			}
 		}
 
-        if (getCoin||spySzupuCola.Count <= 0) {
+        if (getCoin||droppableNodes.Count <= 0) {
             var coinCount = UnityEngine.Random.Range(1, 100 * pxSickroom.UNLOCKED_SICKROOMS.Count);
             dropInfo._coin = coinCount;
             SendNotification("06-10", dropInfo);
         }
         else {
-            string nodeId = spySzupuCola[GameUtils.GetRandomIndexByWeights(spyDonalds)].m_id;
+            string nodeId = droppableNodes[GameUtils.GetRandomIndexByWeights(nodeWeights)].m_id;
             pxTimeline.UnlockStoryNode(nodeId);
             SendNotification("06-12", dropInfo, nodeId);
             SendNotification("22-01", new MissionTriggerVO(MissionTriggerType.TimelineEvent, nodeId));
