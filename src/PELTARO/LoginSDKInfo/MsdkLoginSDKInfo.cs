@@ -32,7 +32,7 @@ namespace PELTARO
         public MsdkLoginSDKInfo()
             : base(LoginSDKEnum.MsdkLoginSDKInfo)
         {
-            this.AvailablePlatform = 2;
+            this.AvailablePlatform = (int)BuildPlatform.Android;
             AvailableType = (int)EnvironmentEnum.Domestic;
         }
 
