@@ -97,8 +97,7 @@ namespace PELTARO
 
         public override Hashtable GetExtraData()
         {
-            Hashtable table = new Hashtable();
-            return table;
+            return new Hashtable();
         }
 
         public override string GetToken(Hashtable data)
