@@ -30,7 +30,7 @@ public class DoctorHandbookMediator : BaseMediator
 
                 foreach (DoctorVO iDoctor in m_pxDoctor.DOCTOR_LIST)
                 {
-                    if (iDoctor.m_rare >= 3 && !m_pxDoctor.HANDBOOK_DOCTORS.Contains(iDoctor.m_uniqueID))
+                    if (iDoctor.m_rare >= DoctorRareDegree.HERO && !m_pxDoctor.HANDBOOK_DOCTORS.Contains(iDoctor.m_uniqueID))
                     {
                         m_pxDoctor.HANDBOOK_DOCTORS.Add(iDoctor.m_uniqueID);
                     }
