@@ -89,25 +89,25 @@ public class DoctorHandbookMediator : BaseMediator
         initProxy(new string[] { ProxyName.RECRUIT_PROXY, ProxyName.DOCTOR_PROXY , ProxyName.AD_PROXY });
     }
 
-    protected List<DoctorVO> doctor4add5;
+    protected List<DoctorVO> handbookDoctors;
 
     protected void onReturn()
     {
-        foreach (DoctorVO doctorVO in doctor4add5)
+        foreach (DoctorVO doctorVO in handbookDoctors)
         {
             List<string> dus = m_pxDoctor.HANDBOOK_DOCTORS;
-            bool wei = true;
+            bool notInHandbook = true;
             foreach (string du in dus)
             {
                 DoctorVO dv = m_pxDoctor.GetDoctorById(du);
                 if (dv == null) continue;
                 if (dv.m_uniqueID == doctorVO.m_uniqueID)
                 {
-                    wei = false;
+                    notInHandbook = false;
                     break;
                 }
             }
-            if (wei)
+            if (notInHandbook)
             {
                 if (m_pxDoctor.DOCTOR_HAVE_SEE.Contains(doctorVO.m_uniqueID))
                 {
@@ -143,7 +143,7 @@ public class DoctorHandbookMediator : BaseMediator
 
     public void SetHandbookUI()
     {
-        float progress = (float)m_pxDoctor.HANDBOOKNUM/(float)doctor4add5.Count;
+        float progress = (float)m_pxDoctor.HANDBOOKNUM/(float)handbookDoctors.Count;
         m_ui.GetWidget<UILabel>("getProgress").text = Mathf.RoundToInt(progress*100)+"%";
         if (progress >= 0.45f)
         {
@@ -185,14 +185,14 @@ public class DoctorHandbookMediator : BaseMediator
 
     protected void onSetHandBookItem(GameObject go, int index)
     {
-        if (doctor4add5 == null)
+        if (handbookDoctors == null)
         {
-            doctor4add5 = new List<DoctorVO>();
-            doctor4add5.AddRange(m_pxDoctor.ALL_HIRED_UNHIRED_PURPLE_DOCTORS);
-            doctor4add5.AddRange(m_pxDoctor.ALL_HIRED_UNHIRED_ORANGE_DOCTORS);
+            handbookDoctors = new List<DoctorVO>();
+            handbookDoctors.AddRange(m_pxDoctor.ALL_HIRED_UNHIRED_PURPLE_DOCTORS);
+            handbookDoctors.AddRange(m_pxDoctor.ALL_HIRED_UNHIRED_ORANGE_DOCTORS);
         }
         var doctorIcon = go.GetComponent<DoctorIcon>();
-        if (doctorIcon.SetDoctorIcon(index, doctor4add5[index], m_pxDoctor.HANDBOOK_DOCTORS))
+        if (doctorIcon.SetDoctorIcon(index, handbookDoctors[index], m_pxDoctor.HANDBOOK_DOCTORS))
         {
             if(!firstnew)
             {
