@@ -174,7 +174,7 @@ public class ShopMediator : BaseMediator {
 		}
 		int itemIndex = 0;
 		foreach (IapItemVO vo in m_pxIAP.ITEM_LIST) {
-			if (vo.m_type == 0) {
+			if (vo.m_type == IapItemVO.TYPE_GEM) {
 				string itemPostfix = postfix + "_" + itemIndex.ToString ();
 				m_ui.GetWidget ("txtItemPrice_" + itemPostfix).SetValue (vo.m_priceDisplay);
 				m_ui.GetWidget ("txtGemCount_" + itemPostfix).SetValue ("+" + vo.m_paramInt);
@@ -216,7 +216,7 @@ public class ShopMediator : BaseMediator {
 			m_ui.GetWidget ("gift_noADL").SetEnable (true);
 			m_ui.GetWidget ("gift_canP").SetEnable (false);
 			m_ui.GetWidget ("gift_canL").SetEnable (false);
-		} else if (m_pxGiftPack.GetGiftPackStatus ("GiftpackVO4") != 3) {
+		} else if (m_pxGiftPack.GetGiftPackStatus ("GiftpackVO4") != GiftPackVO.STATUS_CANTBUY) {
 			m_ui.GetWidget("GiftPackNode0").SetEnable(true);
 			m_ui.GetWidget("GiftPackNode1").SetEnable(false);
 			string desc = Localization.Get ("leo_137");
@@ -228,19 +228,19 @@ public class ShopMediator : BaseMediator {
 			m_ui.GetWidget ("gift_canL").SetEnable (false);
 		} else {
 			if (GameChannelMgr.SharedInstance.UseGlobalGiftpack &&
-			    m_pxGiftPack.GetGiftPackStatus ("GiftpackVO7") == 3 &&
-			    m_pxGiftPack.GetGiftPackStatus ("GiftpackVO8") == 3 &&
-			    m_pxGiftPack.GetGiftPackStatus ("GiftpackVO9") == 3 &&
-			    m_pxGiftPack.GetGiftPackStatus ("GiftpackVO20") == 3 &&
-			    m_pxGiftPack.GetGiftPackStatus ("GiftpackVO21") == 3) {
+			    m_pxGiftPack.GetGiftPackStatus ("GiftpackVO7") == GiftPackVO.STATUS_CANTBUY &&
+			    m_pxGiftPack.GetGiftPackStatus ("GiftpackVO8") == GiftPackVO.STATUS_CANTBUY &&
+			    m_pxGiftPack.GetGiftPackStatus ("GiftpackVO9") == GiftPackVO.STATUS_CANTBUY &&
+			    m_pxGiftPack.GetGiftPackStatus ("GiftpackVO20") == GiftPackVO.STATUS_CANTBUY &&
+			    m_pxGiftPack.GetGiftPackStatus ("GiftpackVO21") == GiftPackVO.STATUS_CANTBUY) {
 				m_ui.GetWidget ("GiftPackNode0").SetEnable (false);
 				m_ui.GetWidget ("GiftPackNode1").SetEnable (false);
 			} else if (!GameChannelMgr.SharedInstance.UseGlobalGiftpack &&
-			    m_pxGiftPack.GetGiftPackStatus ("GiftpackVO7") == 3 &&
-			    m_pxGiftPack.GetGiftPackStatus ("GiftpackVO8") == 3 &&
-			    m_pxGiftPack.GetGiftPackStatus ("GiftpackVO9") == 3 &&
-			    m_pxGiftPack.GetGiftPackStatus ("GiftpackV13") == 3 &&
-			    m_pxGiftPack.GetGiftPackStatus ("GiftpackV14") == 3) {
+			    m_pxGiftPack.GetGiftPackStatus ("GiftpackVO7") == GiftPackVO.STATUS_CANTBUY &&
+			    m_pxGiftPack.GetGiftPackStatus ("GiftpackVO8") == GiftPackVO.STATUS_CANTBUY &&
+			    m_pxGiftPack.GetGiftPackStatus ("GiftpackVO9") == GiftPackVO.STATUS_CANTBUY &&
+			    m_pxGiftPack.GetGiftPackStatus ("GiftpackV13") == GiftPackVO.STATUS_CANTBUY &&
+			    m_pxGiftPack.GetGiftPackStatus ("GiftpackV14") == GiftPackVO.STATUS_CANTBUY) {
 				m_ui.GetWidget ("GiftPackNode0").SetEnable (false);
 				m_ui.GetWidget ("GiftPackNode1").SetEnable (false);
 			} else {
@@ -249,27 +249,27 @@ public class ShopMediator : BaseMediator {
 
 				string key = string.Empty;
 				if (GameChannelMgr.SharedInstance.UseGlobalGiftpack) {
-					if (m_pxGiftPack.GetGiftPackStatus ("GiftpackVO7") != 3) {
+					if (m_pxGiftPack.GetGiftPackStatus ("GiftpackVO7") != GiftPackVO.STATUS_CANTBUY) {
 						key = "GiftpackVO7";
-					} else if (m_pxGiftPack.GetGiftPackStatus ("GiftpackVO8") != 3) {
+					} else if (m_pxGiftPack.GetGiftPackStatus ("GiftpackVO8") != GiftPackVO.STATUS_CANTBUY) {
 						key = "GiftpackVO8";
-					} else if (m_pxGiftPack.GetGiftPackStatus ("GiftpackVO9") != 3) {
+					} else if (m_pxGiftPack.GetGiftPackStatus ("GiftpackVO9") != GiftPackVO.STATUS_CANTBUY) {
 						key = "GiftpackVO9";
-					} else if (m_pxGiftPack.GetGiftPackStatus ("GiftpackVO20") != 3) {
+					} else if (m_pxGiftPack.GetGiftPackStatus ("GiftpackVO20") != GiftPackVO.STATUS_CANTBUY) {
 						key = "GiftpackVO20";
-					} else if (m_pxGiftPack.GetGiftPackStatus ("GiftpackVO21") != 3) {
+					} else if (m_pxGiftPack.GetGiftPackStatus ("GiftpackVO21") != GiftPackVO.STATUS_CANTBUY) {
 						key = "GiftpackVO21";
 					}
 				} else {
-					if (m_pxGiftPack.GetGiftPackStatus ("GiftpackVO7") != 3) {
+					if (m_pxGiftPack.GetGiftPackStatus ("GiftpackVO7") != GiftPackVO.STATUS_CANTBUY) {
 						key = "GiftpackVO7";
-					} else if (m_pxGiftPack.GetGiftPackStatus ("GiftpackVO8") != 3) {
+					} else if (m_pxGiftPack.GetGiftPackStatus ("GiftpackVO8") != GiftPackVO.STATUS_CANTBUY) {
 						key = "GiftpackVO8";
-					} else if (m_pxGiftPack.GetGiftPackStatus ("GiftpackVO9") != 3) {
+					} else if (m_pxGiftPack.GetGiftPackStatus ("GiftpackVO9") != GiftPackVO.STATUS_CANTBUY) {
 						key = "GiftpackVO9";
-					} else if (m_pxGiftPack.GetGiftPackStatus ("GiftpackV13") != 3) {
+					} else if (m_pxGiftPack.GetGiftPackStatus ("GiftpackV13") != GiftPackVO.STATUS_CANTBUY) {
 						key = "GiftpackV13";
-					} else if (m_pxGiftPack.GetGiftPackStatus ("GiftpackV14") != 3) {
+					} else if (m_pxGiftPack.GetGiftPackStatus ("GiftpackV14") != GiftPackVO.STATUS_CANTBUY) {
 						key = "GiftpackV14";
 					}
 				}
@@ -313,7 +313,7 @@ public class ShopMediator : BaseMediator {
 		m_ui.GetWidget("btnGetGift").SetButtonEnable(!m_pxDailyBonus.TodayFetched());
 		m_ui.GetWidget<UITable>("table").repositionNow = true;
 		int curDay = m_pxDailyBonus.GetCurDay();
-		for(int i = 1; i <= 7; i++)
+		for(int i = 1; i <= GameDefines.MAX_DAY_OF_WEEK; i++)
 		{
 			IAutoWidget dayGift = m_ui.GetWidget("GiftDay"+i);
 			if(i == curDay)
@@ -334,7 +334,7 @@ public class ShopMediator : BaseMediator {
 		}
 		m_rewardItem.Clear ();
 		DailyBonusVO dvo = m_pxSave.m_allSavedata.m_dailyBonusVO;
-		for(int i = 0; i < 7; i++)
+		for(int i = 0; i < GameDefines.MAX_DAY_OF_WEEK; i++)
 		{
 			dvo.DailyBouns[i] = m_pxRemoteConfig.GetRemoteText("DailyBonus"+(i+1), dvo.DailyBouns[i]) ;
 			RewardVO vo = JsonTool.Deserialize<List<RewardVO>>(dvo.DailyBouns[i])[0];
@@ -507,9 +507,9 @@ public class ShopMediator : BaseMediator {
 		m_ui.GetPanel(TAB_SHOP).GetWidget(targetWidget).SetValue(tempStr);
 		typewriter = go.AddComponent<TypewriterEffect>();
 		bool isEast = LocalizeMgr.SharedInstance.IsEastAsiaLanguage;
-		typewriter.charsPerSecond = isEast ? 20 : 60;
-		typewriter.fadeInTime = 0.15f;
-		m_talkDelay = tempStr.Length / (float)typewriter.charsPerSecond + 1.5f; //需要播放时间
+		typewriter.charsPerSecond = isEast ? GameDefines.TW_EAST_WORDS_PER_SECOND : GameDefines.TW_WEST_WORDS_PER_SECOND;
+		typewriter.fadeInTime = GameDefines.TW_WORDS_FADEIN_TIME;
+		m_talkDelay = tempStr.Length / (float)typewriter.charsPerSecond + GameDefines.TW_TALK_HOLD_TIME; //需要播放时间
 		go.SetActive(true);
 	}
 
@@ -548,8 +548,8 @@ public class ShopMediator : BaseMediator {
 		m_ui.GetPanel(TAB_SHOP).GetWidget(targetWidget).SetValue(tempStr);
 		typewriter = go.AddComponent<TypewriterEffect>();
 		bool isEast = LocalizeMgr.SharedInstance.IsEastAsiaLanguage;
-		typewriter.charsPerSecond = isEast ? 20 : 60;
-		typewriter.fadeInTime = 0.15f;
+		typewriter.charsPerSecond = isEast ? GameDefines.TW_EAST_WORDS_PER_SECOND : GameDefines.TW_WEST_WORDS_PER_SECOND;
+		typewriter.fadeInTime = GameDefines.TW_WORDS_FADEIN_TIME;
 		go.SetActive(true);
 	}
 
