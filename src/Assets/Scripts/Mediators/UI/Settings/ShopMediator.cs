@@ -347,16 +347,16 @@ public class ShopMediator : BaseMediator {
 					resourceName = "3_1";
 				}
 			}else{
-				resourceName = ((int)vo.m_rewardType).ToString();
+				resourceName = vo.m_rewardType.ToString();
 			}
 			GameObject newItem = ObjectPool.SharedInstance.CreateGO("Prefabs/UI/DailyBouns/DailyBounsItem" + resourceName,"GameUI",null, true);
-			newItem.transform.parent = m_ui.GetWidget<Transform> ("GiftDay" + (i + 1)).transform.Find ("Bg");
+			newItem.transform.parent = m_ui.GetWidget<Transform> ("GiftDay" + (i + 1)).Find ("Bg");
 			newItem.transform.localPosition = Vector3.zero;
 			newItem.transform.localScale = Vector3.one;
 			newItem.transform.Find("Icon").GetComponent<UI2DSprite>().material = null;
 
 			GameObject newItem2 = ObjectPool.SharedInstance.CreateGO("Prefabs/UI/DailyBouns/DailyBounsItem" + resourceName,"GameUI",null, true);
-			newItem2.transform.parent = m_ui.GetWidget<Transform> ("GiftDay" + (i + 1)).transform.Find ("GrayBg");
+			newItem2.transform.parent = m_ui.GetWidget<Transform> ("GiftDay" + (i + 1)).Find ("GrayBg");
 			newItem2.transform.localPosition = Vector3.zero;
 			newItem2.transform.localScale = Vector3.one;
 
@@ -445,7 +445,7 @@ public class ShopMediator : BaseMediator {
 		MissionBoardVO board = m_pxMission.GetMissionById(missionId);
 		for (int index=0;index<board.m_missions.Length;index++) {
 			int t = board.m_missions[index].m_value;
-			if(t == (int)DynamicParameter.GAME_EVENT_READ_NEW_JOKE){
+			if(t == DynamicParameter.GAME_EVENT_READ_NEW_JOKE){
 				int progress = m_pxMission.GetSubMissionProgress(board,index);
 				if(progress == 0){
 					return true;
