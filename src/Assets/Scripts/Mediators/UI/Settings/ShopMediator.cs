@@ -104,7 +104,7 @@ public class ShopMediator : BaseMediator {
 		case "10-18":
 			if(m_isShow)
 			{
-				RefreshGiftPackStatues();
+				RefreshGiftPackStatus();
 			}
 			break;
 
@@ -194,11 +194,11 @@ public class ShopMediator : BaseMediator {
 				itemIndex++;
 			}
 		}
-		RefreshGiftPackStatues ();
+		RefreshGiftPackStatus ();
 		m_ui.GetWidget("btnFreeGem").SetEnable(GameChannelMgr.SharedInstance.AllowRewardedWall);
 	}
 
-	void RefreshGiftPackStatues ()
+	void RefreshGiftPackStatus ()
 	{
 		if(!GameChannelMgr.SharedInstance.AllowGiftpack){
 			m_ui.GetWidget("GiftPackNode0").SetEnable(false);
@@ -355,13 +355,13 @@ public class ShopMediator : BaseMediator {
 			newItem.transform.localScale = Vector3.one;
 			newItem.transform.Find("Icon").GetComponent<UI2DSprite>().material = null;
 
-			GameObject newItem2 = ObjectPool.SharedInstance.CreateGO("Prefabs/UI/DailyBouns/DailyBounsItem" + resourceName,"GameUI",null, true);
-			newItem2.transform.parent = m_ui.GetWidget<Transform> ("GiftDay" + (i + 1)).Find ("GrayBg");
-			newItem2.transform.localPosition = Vector3.zero;
-			newItem2.transform.localScale = Vector3.one;
+			GameObject grayItem = ObjectPool.SharedInstance.CreateGO("Prefabs/UI/DailyBouns/DailyBounsItem" + resourceName,"GameUI",null, true);
+			grayItem.transform.parent = m_ui.GetWidget<Transform> ("GiftDay" + (i + 1)).Find ("GrayBg");
+			grayItem.transform.localPosition = Vector3.zero;
+			grayItem.transform.localScale = Vector3.one;
 
 			m_rewardItem.Add (newItem);
-			m_rewardItem.Add (newItem2);
+			m_rewardItem.Add (grayItem);
 			switch(vo.m_rewardType){
 					case RewardType.SpringFestivalRedPocket:
 						m_ui.GetWidget("txtQuantity"+(i+1)).SetValue(string.Format(Localization.Get("text_521"),1));
