@@ -210,13 +210,13 @@ public class EastShopMediator : BaseMediator
         }
 
         //礼包设置
-        RefreshGiftPackStatues();
+        RefreshGiftPackStatus();
 
         //本地化：视频广告
         m_ui.GetWidget("btnFreeGem").SetEnable(GameChannelMgr.SharedInstance.AllowRewardedWall);
     }
 
-    private void RefreshGiftPackStatues()
+    private void RefreshGiftPackStatus()
     {
         if (!GameChannelMgr.SharedInstance.AllowGiftpack)
         {
@@ -400,36 +400,36 @@ public class EastShopMediator : BaseMediator
             RewardVO giftBonus = JsonTool.Deserialize<List<RewardVO>>(dailyBonusVO.DailyBouns[i])[0];
 
             #region 钻石显示策划要求
-            string s = string.Empty;
+            string resourceName = string.Empty;
             if (giftBonus.m_rewardType == RewardVO.TYPE_GEM)
             {
                 if (giftBonus.m_count >= 10)
                 {
-                    s = "3_2";
+                    resourceName = "3_2";
                 }
                 else
                 {
-                    s = "3_1";
+                    resourceName = "3_1";
                 }
             }
             else
             {
-                s = giftBonus.m_rewardType.ToString();
+                resourceName = giftBonus.m_rewardType.ToString();
             }
             #endregion
 
-            GameObject icon = ObjectPool.SharedInstance.CreateGO("Prefabs/UI/DailyBouns/DailyBounsItem" + s, Layer.GAME_UI);
+            GameObject icon = ObjectPool.SharedInstance.CreateGO("Prefabs/UI/DailyBouns/DailyBounsItem" + resourceName, Layer.GAME_UI);
             icon.transform.parent = m_ui.GetWidget<Transform>("GiftDay" + (i + 1)).transform.Find("Bg");
             icon.transform.localPosition = Vector3.zero;
             icon.transform.localScale = Vector3.one;
             icon.transform.Find("Icon").GetComponent<UI2DSprite>().material = null;
-            GameObject icon1 = ObjectPool.SharedInstance.CreateGO("Prefabs/UI/DailyBouns/DailyBounsItem" + s, Layer.GAME_UI);
-            icon1.transform.parent = m_ui.GetWidget<Transform>("GiftDay" + (i + 1)).transform.Find("GrayBg");
-            icon1.transform.localPosition = Vector3.zero;
-            icon1.transform.localScale = Vector3.one;
+            GameObject grayIcon = ObjectPool.SharedInstance.CreateGO("Prefabs/UI/DailyBouns/DailyBounsItem" + resourceName, Layer.GAME_UI);
+            grayIcon.transform.parent = m_ui.GetWidget<Transform>("GiftDay" + (i + 1)).transform.Find("GrayBg");
+            grayIcon.transform.localPosition = Vector3.zero;
+            grayIcon.transform.localScale = Vector3.one;
 
             m_rewardItem.Add(icon);
-            m_rewardItem.Add(icon1);
+            m_rewardItem.Add(grayIcon);
 
             //本地化
             switch (giftBonus.m_rewardType)
