@@ -419,12 +419,12 @@ public class EastShopMediator : BaseMediator
             #endregion
 
             GameObject icon = ObjectPool.SharedInstance.CreateGO("Prefabs/UI/DailyBouns/DailyBounsItem" + resourceName, Layer.GAME_UI);
-            icon.transform.parent = m_ui.GetWidget<Transform>("GiftDay" + (i + 1)).transform.Find("Bg");
+            icon.transform.parent = m_ui.GetWidget<Transform>("GiftDay" + (i + 1)).Find("Bg");
             icon.transform.localPosition = Vector3.zero;
             icon.transform.localScale = Vector3.one;
             icon.transform.Find("Icon").GetComponent<UI2DSprite>().material = null;
             GameObject grayIcon = ObjectPool.SharedInstance.CreateGO("Prefabs/UI/DailyBouns/DailyBounsItem" + resourceName, Layer.GAME_UI);
-            grayIcon.transform.parent = m_ui.GetWidget<Transform>("GiftDay" + (i + 1)).transform.Find("GrayBg");
+            grayIcon.transform.parent = m_ui.GetWidget<Transform>("GiftDay" + (i + 1)).Find("GrayBg");
             grayIcon.transform.localPosition = Vector3.zero;
             grayIcon.transform.localScale = Vector3.one;
 
