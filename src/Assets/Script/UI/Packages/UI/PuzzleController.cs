@@ -21,8 +21,8 @@ public class PuzzleController : MonoBehaviour
         }
 
         Vector3 mousePos = uiCamera.ScreenToWorldPoint(Input.mousePosition);
-        Vector3 tarPos = mDragedTR.transform.parent.InverseTransformPoint(mousePos);
-        mDragedTR.transform.localPosition = tarPos;
+        Vector3 tarPos = mDragedTR.parent.InverseTransformPoint(mousePos);
+        mDragedTR.localPosition = tarPos;
     }
 
     void OnEnable()
@@ -66,7 +66,7 @@ public class PuzzleController : MonoBehaviour
             return;
         curSelectIndex = getIndex(go.name);
 
-        GameObject dragObj = GameObject.Instantiate(go) as GameObject;
+        GameObject dragObj = GameObject.Instantiate(go);
         dragObj.transform.SetParent(go.transform.parent, false);
         dragObj.transform.localPosition = go.transform.localPosition;
 
@@ -112,7 +112,7 @@ public class PuzzleController : MonoBehaviour
             }
         }
 
-        GameObject.Destroy((mDragedTR as Transform).gameObject);
+        GameObject.Destroy(mDragedTR.gameObject);
         mDragedTR = null;
         pm.onPuzzleDragEnd(goalInt);
         curSelectIndex = 0;
