@@ -86,7 +86,7 @@ public class PuzzleController : MonoBehaviour
 
     public void onPuzzleDragOut(GameObject go)
     {
-        int tempInt = getIndex(go.name);
+        getIndex(go.name);
     }
 
     public void onPuzzleDragEnd(GameObject go)
