@@ -65,7 +65,7 @@ public class RecognizeAvatarQRCmd : SimpleCommand
 
                 pxDoctor.SyncFriendsAvatarDoctors(null, true);
 
-                SendNotification("22-01", new MissionTriggerVO((int)MissionTriggerType.FriendsInPark, sa.m_doctor.m_id));
+                SendNotification("22-01", new MissionTriggerVO(MissionTriggerType.FriendsInPark, sa.m_doctor.m_id));
             }
         }
         else

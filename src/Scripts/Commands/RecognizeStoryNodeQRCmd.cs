@@ -48,9 +48,9 @@ public class RecognizeStoryNodeQRCmd : SimpleCommand
 
         pxTimeline.UnlockStoryNode(vo.m_storyNodeId);
 
-        SendNotification("22-01", new MissionTriggerVO((int)MissionTriggerType.TimelineEvent, vo.m_storyNodeId));
+        SendNotification("22-01", new MissionTriggerVO(MissionTriggerType.TimelineEvent, vo.m_storyNodeId));
 
-        SendNotification("22-01", new MissionTriggerVO((int)MissionTriggerType.PlayStoryNode, vo.m_storyNodeId));
+        SendNotification("22-01", new MissionTriggerVO(MissionTriggerType.PlayStoryNode, vo.m_storyNodeId));
 
         SendNotification("11-32",
             new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("text_340"), null, null, false));
