@@ -288,7 +288,7 @@ public class EastLeaderboardMediator : BaseMediator
     protected void loadItem()
     {
         
-        LScrollView itemScrollView = (m_ui.GetPanel(TAB_PHOTOWALL) as BaseContainer).GetWidget<LScrollView>("ItemScrollView");
+        LScrollView itemScrollView = m_ui.GetPanel(TAB_PHOTOWALL).GetWidget<LScrollView>("ItemScrollView");
         itemScrollView.Load(m_pxEastWorldMissionProxy.PhotoWallList.Count, onSetIcon);
     }
 
