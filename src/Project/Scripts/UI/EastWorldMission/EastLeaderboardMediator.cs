@@ -120,8 +120,8 @@ public class EastLeaderboardMediator : BaseMediator
                     if (i == 7)
                     {
                         setPlayerLeaderboard(lbNum, lbName);
-                        int sss = m_pxEastWorldMissionProxy.HasRankReward() ? 1 : 0;
-                        setRankState(spState, sss);
+                        int rankState = m_pxEastWorldMissionProxy.HasRankReward() ? 1 : 0;
+                        setRankState(spState, rankState);
                         continue;
                     }
                     else
@@ -176,10 +176,10 @@ public class EastLeaderboardMediator : BaseMediator
         bc.GetWidget("flagNew").SetEnable(m_pxEastWorldMissionProxy.HasPhotoWallUnchecked());
 
         bc.GetWidget("btnGameCenter").SetEnable(GameChannelMgr.SharedInstance.AllowGameCenter);
-        bc.GetWidget("btnGameCenter").SetButtonCallback(onGameCenter1);
+        bc.GetWidget("btnGameCenter").SetButtonCallback(onGameCenterBoard);
 
         bc.GetWidget("btnLeaderboard").SetEnable(GameChannelMgr.SharedInstance.AllowGooglePlayGameServises);
-        bc.GetWidget("btnLeaderboard").SetButtonCallback(onGameCenter2);
+        bc.GetWidget("btnLeaderboard").SetButtonCallback(onGooglePlayBoard);
 
         ReportContibutionRankToGC();
     }
@@ -270,15 +270,15 @@ public class EastLeaderboardMediator : BaseMediator
 		
         loadItem();
 		
-        int num = m_pxEastWorldMissionProxy.GetPhotoWallCollectedCount();
+        int collectedCount = m_pxEastWorldMissionProxy.GetPhotoWallCollectedCount();
 		float progress;
-		if(num == m_pxEastWorldMissionProxy.PhotoWallList.Count)
+		if(collectedCount == m_pxEastWorldMissionProxy.PhotoWallList.Count)
 		{
 			progress = 1.0f;
 		}
 		else
 		{
-        	progress = (float)num / (float)m_pxEastWorldMissionProxy.PhotoWallList.Count;
+        	progress = (float)collectedCount / (float)m_pxEastWorldMissionProxy.PhotoWallList.Count;
 		}
         progress *= 100;
         int percent = Mathf.FloorToInt(progress);
@@ -324,9 +324,9 @@ public class EastLeaderboardMediator : BaseMediator
             title = "????";
         }
 
-        int cntZ = count >= 0 ? count : -count;
+        int absCount = count >= 0 ? count : -count;
 
-        go.GetComponent<PhotoWallItem>().setIcon(icon, title, (count < 0), cntZ);
+        go.GetComponent<PhotoWallItem>().setIcon(icon, title, (count < 0), absCount);
 
         int iIndex = index;
         go.GetComponent<UIEventTrigger>().onClick.Add(new EventDelegate(() =>
@@ -338,13 +338,13 @@ public class EastLeaderboardMediator : BaseMediator
         }));
     }
 
-    protected void onGameCenter1()
+    protected void onGameCenterBoard()
     {
         string board = "community_rank";
         DisplayLeaderBoardInGCById(board);
     }
 
-    protected void onGameCenter2()
+    protected void onGooglePlayBoard()
     {
         string board = "community_rank";
         DisplayLeaderBoardInGCById(board);
