@@ -47,7 +47,7 @@ public class TodayStarItem : UnityEngine.MonoBehaviour
 	public void Set1(int index, TabPanel m_ui)
 	{
 		tempm_ui = m_ui;
-		DoctorProxy doctorProxy = (object)GameFacade.Instance.RetrieveProxy("proxy_doctor") as DoctorProxy;
+		DoctorProxy doctorProxy = GameFacade.Instance.RetrieveProxy("proxy_doctor") as DoctorProxy;
 		mDoctorList.Clear();
 		mDoctorList.AddRange(doctorProxy.DOCTOR_LIST);
 		mDoctorList.Sort((DoctorVO x, DoctorVO y) => x.m_id.CompareTo(y.m_id));
