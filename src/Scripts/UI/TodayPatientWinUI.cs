@@ -127,23 +127,23 @@ public class TodayStarItem : UnityEngine.MonoBehaviour
 
 	private void setDoctorAbout(DoctorVO _doctorVO, UILabel doctorName)
 	{
-		if (_doctorVO.m_rare == 0)
+		if (_doctorVO.m_rare == DoctorRareDegree.FRESHMAN)
 		{
 			doctorName.color = NGUIText.ParseColor("C1C1C1");
 		}
-		else if (_doctorVO.m_rare == 1)
+		else if (_doctorVO.m_rare == DoctorRareDegree.NORMAL)
 		{
 			doctorName.color = NGUIText.ParseColor("10D900");
 		}
-		else if (_doctorVO.m_rare == 2)
+		else if (_doctorVO.m_rare == DoctorRareDegree.SUB_HERO)
 		{
 			doctorName.color = NGUIText.ParseColor("FFD800");
 		}
-		else if (_doctorVO.m_rare == 3)
+		else if (_doctorVO.m_rare == DoctorRareDegree.HERO)
 		{
 			doctorName.color = NGUIText.ParseColor("FF7900");
 		}
-		else if (_doctorVO.m_rare == 4)
+		else if (_doctorVO.m_rare == DoctorRareDegree.EPIC)
 		{
 			doctorName.color = NGUIText.ParseColor("F43AFF");
 		}
