@@ -42,11 +42,8 @@ public class TodayStarItem : UnityEngine.MonoBehaviour
 
 	private int bignum = 4;
 
-	private TabPanel tempm_ui;
-
 	public void Set1(int index, TabPanel m_ui)
 	{
-		tempm_ui = m_ui;
 		DoctorProxy doctorProxy = GameFacade.Instance.RetrieveProxy("proxy_doctor") as DoctorProxy;
 		mDoctorList.Clear();
 		mDoctorList.AddRange(doctorProxy.DOCTOR_LIST);
