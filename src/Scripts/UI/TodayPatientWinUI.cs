@@ -40,7 +40,7 @@ public class TodayStarItem : UnityEngine.MonoBehaviour
 
 	private List<DoctorVO> mDoctorList = new List<DoctorVO>();
 
-	private int bignum = 4;
+	private int lastPrizeIndex = 4;
 
 	public void Set1(int index, TabPanel m_ui)
 	{
@@ -70,7 +70,7 @@ public class TodayStarItem : UnityEngine.MonoBehaviour
 			mindex--;
 			if (mindex == -1)
 			{
-				mindex = bignum;
+				mindex = lastPrizeIndex;
 			}
 			SetAllDoctorList(m_ui);
 		}));
@@ -79,7 +79,7 @@ public class TodayStarItem : UnityEngine.MonoBehaviour
 		{
 			AudioMgr.SharedInstance.PlayButtonClickSE();
 			mindex++;
-			if (mindex == bignum + 1)
+			if (mindex == lastPrizeIndex + 1)
 			{
 				mindex = 0;
 			}
@@ -210,7 +210,7 @@ public class TodayStarItem : UnityEngine.MonoBehaviour
 		prizeDetail.gameObject.SetActive(false);
 		setDoctorAbout(_mDoctorList[index], doctorName2);
 		prizeDetai2.gameObject.SetActive(true);
-		int num = 1;
+		int rank = 1;
 		switch (_mindex)
 		{
 		case 0:
@@ -220,11 +220,11 @@ public class TodayStarItem : UnityEngine.MonoBehaviour
 			prizeDetai2.text = Localization.Get("lzl_15") + timeString;
 			for (int i = 1; i <= index; i++)
 			{
-				int num3 = (int)_mDoctorList[i - 1].m_workingTime;
-				int num4 = (int)_mDoctorList[i].m_workingTime;
-				if (num4 != num3)
+				int prevValue = (int)_mDoctorList[i - 1].m_workingTime;
+				int value = (int)_mDoctorList[i].m_workingTime;
+				if (value != prevValue)
 				{
-					num++;
+					rank++;
 				}
 			}
 			break;
@@ -233,11 +233,11 @@ public class TodayStarItem : UnityEngine.MonoBehaviour
 			prizeDetai2.text = Localization.Get("lzl_16") + _mDoctorList[index].m_finishPatient + Localization.Get("lzl_19");
 			for (int j = 1; j <= index; j++)
 			{
-				int num5 = _mDoctorList[j - 1].m_finishPatient;
-				int num6 = _mDoctorList[j].m_finishPatient;
-				if (num6 != num5)
+				int prevValue = _mDoctorList[j - 1].m_finishPatient;
+				int value = _mDoctorList[j].m_finishPatient;
+				if (value != prevValue)
 				{
-					num++;
+					rank++;
 				}
 			}
 			break;
@@ -245,11 +245,11 @@ public class TodayStarItem : UnityEngine.MonoBehaviour
 			prizeDetai2.text = Localization.Get("lzl_17") + (int)_mDoctorList[index].m_incomeCoin + Localization.Get("text_305");
 			for (int k = 1; k <= index; k++)
 			{
-				int num7 = (int)_mDoctorList[k - 1].m_incomeCoin;
-				int num8 = (int)_mDoctorList[k].m_incomeCoin;
-				if (num8 != num7)
+				int prevValue = (int)_mDoctorList[k - 1].m_incomeCoin;
+				int value = (int)_mDoctorList[k].m_incomeCoin;
+				if (value != prevValue)
 				{
-					num++;
+					rank++;
 				}
 			}
 			break;
@@ -257,11 +257,11 @@ public class TodayStarItem : UnityEngine.MonoBehaviour
 			prizeDetai2.text = Localization.Get("lzl_17") + (int)_mDoctorList[index].m_incomeButter + Localization.Get("text_307");
 			for (int l = 1; l <= index; l++)
 			{
-				int num9 = (int)_mDoctorList[l - 1].m_incomeButter;
-				int num10 = (int)_mDoctorList[l].m_incomeButter;
-				if (num10 != num9)
+				int prevValue = (int)_mDoctorList[l - 1].m_incomeButter;
+				int value = (int)_mDoctorList[l].m_incomeButter;
+				if (value != prevValue)
 				{
-					num++;
+					rank++;
 				}
 			}
 			break;
@@ -269,15 +269,15 @@ public class TodayStarItem : UnityEngine.MonoBehaviour
 			prizeDetai2.text = Localization.Get("lzl_18") + _mDoctorList[index].m_misdiagnose + Localization.Get("lzl_19");
 			for (int m = 1; m <= index; m++)
 			{
-				int num11 = _mDoctorList[m - 1].m_misdiagnose;
-				int num12 = _mDoctorList[m].m_misdiagnose;
-				if (num12 != num11)
+				int prevValue = _mDoctorList[m - 1].m_misdiagnose;
+				int value = _mDoctorList[m].m_misdiagnose;
+				if (value != prevValue)
 				{
-					num++;
+					rank++;
 				}
 			}
 			break;
 		}
-		doctorIndex.text = num.ToString();
+		doctorIndex.text = rank.ToString();
 	}
 }
