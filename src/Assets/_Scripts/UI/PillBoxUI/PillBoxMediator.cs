@@ -232,7 +232,6 @@ public class PillBoxMediator : BaseMediator
         PillVO pillVO = m_pillList[index];
         PillBoxItem pillItem = go.GetComponent<PillBoxItem>();
         pillItem.Init(pillVO);
-        int nCount = m_pxPill.GetPillCount(pillVO.m_id);
 
         UIEventTrigger ui = go.GetComponent<UIEventTrigger>();
         ui.onClick.Clear();
