@@ -605,8 +605,7 @@ public class PillBoxMediator : BaseMediator
         {
             GameObject.Destroy(m_curPatient);
         }
-        var o = GameObject.Instantiate<GameObject>(smi.gameObject);
-        return o;
+        return GameObject.Instantiate<GameObject>(smi.gameObject);
     }
 
     protected void ShowPillPatient(StaticMapItem smi)
