@@ -265,13 +265,13 @@ public class PillBoxMediator : BaseMediator
 			m_ui.GetWidget ("btnOk").SetEnable (false);
 			m_ui.GetWidget ("btnInRest").SetEnable (true);
 			double costTime = coolDown - subTime;
-			int second = 0;
+			int hour = 0;
 			int minute = 0;
-			GameUtils.SecondToTimeFormat ((float)costTime, out second, out minute);
-			string toString = GameUtils.GetTimeString (0, minute, second);
+			GameUtils.SecondToTimeFormat ((float)costTime, out hour, out minute);
+			string timeText = GameUtils.GetTimeString (0, minute, hour);
 			m_ui.GetWidget ("txtFreeSpeedUpFlag").SetEnable(m_pxAd.CanWatchVideoAd (2, true, "ResetTraining"));
 
-			m_ui.GetWidget ("txtTrainCooldownTime").SetValue (string.Format(Localization.Get ("pil_016"), toString));
+			m_ui.GetWidget ("txtTrainCooldownTime").SetValue (string.Format(Localization.Get ("pil_016"), timeText));
 			m_ui.GetWidget<UISlider> ("barTrainCoolfown").value = (float)subTime / coolDown;
 		}
 	}
