@@ -91,16 +91,16 @@ public class PillBoxMediator : BaseMediator
 					if (!int.TryParse (notification.Type, out pillCount)) {
 						pillCount = 1;
 					}
-					string[] strs = new string[m_curSelectGift.Length];
+					string[] giftIds = new string[m_curSelectGift.Length];
 					for (int i = 0; i < 4; i++) {
-						strs [i] = m_curSelectGift [i].m_id;
+						giftIds [i] = m_curSelectGift [i].m_id;
 					}
 					if (pillVO != null) {
-						string[] strs2 = m_pxPill.GetPillFormula (pillVO.m_id);
-						if (strs2 != null) {
-							ShowPillResultB (strs, pillVO, pillCount, strs2);
+						string[] savedFormula = m_pxPill.GetPillFormula (pillVO.m_id);
+						if (savedFormula != null) {
+							ShowPillResultB (giftIds, pillVO, pillCount, savedFormula);
 						} else {
-							ShowPillResultA (strs, pillVO, pillCount, false);
+							ShowPillResultA (giftIds, pillVO, pillCount, false);
 						}
 					}
 				
@@ -114,12 +114,12 @@ public class PillBoxMediator : BaseMediator
                     {
                         pillCount = 1;
                     }
-                    string[] strs = new string[m_curSelectGift.Length];
+                    string[] giftIds = new string[m_curSelectGift.Length];
                     for (int i = 0; i < 4; i++)
                     {
-                        strs[i] = m_curSelectGift[i].m_id;
+                        giftIds[i] = m_curSelectGift[i].m_id;
                     }
-                    ShowPillResultA(strs, pillVO, pillCount, true);
+                    ShowPillResultA(giftIds, pillVO, pillCount, true);
                     break;
                 }
 			case "05-16":
@@ -353,8 +353,8 @@ public class PillBoxMediator : BaseMediator
 				refreshPillResearchUp();
 				//道具减去一
 				GiftPillItem giftPillUI = go.GetComponent<GiftPillItem>();
-				int nTmp = nCount - nUsedCount - 1;
-				giftPillUI.num.text = nTmp.ToString();
+				int remaining = nCount - nUsedCount - 1;
+				giftPillUI.num.text = remaining.ToString();
 				AudioMgr.SharedInstance.PlaySound(ResourceCache.Load<AudioClip>("Sounds/Di"), 0.5f, 1f);
 			}
 			)
@@ -477,7 +477,7 @@ public class PillBoxMediator : BaseMediator
 		bContainer.GetWidget ("btnCancel").SetEnable (false);
 		bContainer.GetWidget ("progress").SetEnable (true);
 	
-		bool b3sDone = false;
+		bool progressDone = false;
 
 		float fTimeElaspe = 0;
 
@@ -486,7 +486,7 @@ public class PillBoxMediator : BaseMediator
 
 		AudioMgr.SharedInstance.PlaySound (ResourceCache.Load<AudioClip> ("Sounds/Heal4"), 0.5f, 1f);	
 		slide.value = 0;
-		while (!b3sDone)
+		while (!progressDone)
 		{
 			yield return new WaitForSeconds(0.03f);
 			fTimeElaspe += 0.03f;
@@ -494,7 +494,7 @@ public class PillBoxMediator : BaseMediator
 			
 			if (fTimeElaspe > 2)
 			{
-				b3sDone = true;
+				progressDone = true;
 			}
 		}
 		yield return new WaitForSeconds(0.1f);
@@ -637,13 +637,13 @@ public class PillBoxMediator : BaseMediator
         m_curPatient.transform.localPosition = new Vector3(220, -85, 0);
         m_curPatient.transform.localScale = new Vector3(1.2f, 1.2f, 1f);
 
-        var smig = m_curPatient.GetComponent<StaticMapItemGroup>();
-        smig.SetZOrder(10000);
+        var itemGroup = m_curPatient.GetComponent<StaticMapItemGroup>();
+        itemGroup.SetZOrder(10000);
 
-        var smic = m_curPatient.GetComponent<StaticItemPopEmoji>();
-        if (smic != null)
+        var popEmoji = m_curPatient.GetComponent<StaticItemPopEmoji>();
+        if (popEmoji != null)
         {
-            smic.m_popNode.gameObject.SetActive(false);
+            popEmoji.m_popNode.gameObject.SetActive(false);
         }
 
         pillPatient.GetWidget<UILabel>("LabelTalk").text = m_pxPill.GetRandomPillPatientTalk(m_curPatientID);
