@@ -75,7 +75,6 @@ public class MapRegionProxy : Proxy {
 	public bool IsNextScannableSickOpen() {
 		RemoteConfigProxy rcp = Facade.RetrieveProxy("proxy_remote_config") as RemoteConfigProxy;
 		if((CUR_MAX_REGION + 1) == rcp.GetNumParam1("max_region", 11)) {
-			FlowerVO flowerVO = GetFlowerByIndex(CUR_MAX_REGION);
 			if((CUR_MAX_SICK_IN_REGION + 1) > rcp.GetNumParam1("max_sick_of_region", 1)) {
 				return false;
 			}
