@@ -130,8 +130,7 @@ public class MapRegionProxy : Proxy {
 	//-----------------------------------------------------------------------------------------------------
 	public LeafVO GetLeafByIndex(int flowerIndex, int leafIndex) {
 		FlowerVO flowerVO = m_flowers[flowerIndex];
-		LeafVO leafVO = m_leavesDic[flowerVO.m_leafs[leafIndex]];
-		return leafVO;
+		return m_leavesDic[flowerVO.m_leafs[leafIndex]];
 	}
 
 	//-----------------------------------------------------------------------------------------------------
