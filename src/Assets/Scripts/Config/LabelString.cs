@@ -78,20 +78,18 @@ public class LabelString
 
 	public static implicit operator LabelString(string str)
 	{
-		LabelString entity = new LabelString(str);
-		return entity;
+		return new LabelString(str);
 	}
 	
 	public static bool operator ==(LabelString entity1, LabelString entity2)
 	{
-		bool result = true;
 		if ((object)entity1 == null && (object)entity2 == null)
 		{
 			return true;
 		}
 		else if ((object)entity1 != null && (object)entity2 != null)
 		{
-			return entity1.Equals(entity2) == result;
+			return entity1.Equals(entity2);
 		}
 		return false;
 	}
