@@ -81,8 +81,7 @@ namespace PELTARO
 
 		public bool IsVideoReady (string placement)
 		{
-			bool ret = Chartboost.hasRewardedVideo(CBLocation.MainMenu);
-			return ret;
+			return Chartboost.hasRewardedVideo(CBLocation.MainMenu);
 		}
 
 		public AdSDKEnum ShowVideo (string placement)

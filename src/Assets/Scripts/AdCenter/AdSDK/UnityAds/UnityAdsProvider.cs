@@ -45,8 +45,7 @@ namespace PELTARO
 
 		public bool IsVideoReady (string placement)
 		{
-			bool ret = Advertisement.IsReady(placement);
-			return ret;
+			return Advertisement.IsReady(placement);
 		}
 
 		public AdSDKEnum ShowVideo (string placement)
