@@ -6,8 +6,6 @@ public class GetChristmasSockCmd : SimpleCommand
 {
 	public override void Execute ( INotification notification )
 	{
-		ProfileProxy pp = Facade.RetrieveProxy ("proxy_profile") as ProfileProxy;
-
 		RewardVO[] rewards = new RewardVO[]{
 			new RewardVO(RewardType.CHRISTMAS_SOCK, 1, null)
 		};

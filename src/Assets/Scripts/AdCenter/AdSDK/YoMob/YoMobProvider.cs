@@ -72,7 +72,6 @@ namespace PELTARO
 		
 		public void ShowVideo(string placement = null)
 		{
-			var adSceneId = getPlacement(placement, true);
 		}
 
 		/// <summary>
