@@ -3,7 +3,6 @@ using PureMVC.Patterns;
 using UnityEngine;
 
 public class AutoHarvestCmd : SimpleCommand{
-	private static System.Action auf;
 	public override void Execute(INotification notification){
 		SecretaryProxy pxSecretary = Facade.RetrieveProxy("proxy_secretary") as SecretaryProxy;
 		ProfileProxy pxProfile = Facade.RetrieveProxy("proxy_profile") as ProfileProxy;

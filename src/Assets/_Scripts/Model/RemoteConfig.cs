@@ -37,7 +37,6 @@ public class RemoteConfig
 
     // 广告比例调整
     public Dictionary<string, string> m_cfgAdJust;
-    static Dictionary<string, int> ctp;
 	#endregion
 
 	public RemoteConfig()
