@@ -242,12 +242,12 @@ public class TimelineMediator : BaseMediator
 	}
 	
 	protected void refreshTimelineItems(){
-		Loader icl = m_ui.GetWidget<Loader>("Container");
-		List<GameObject> lgo = icl.ITEM_LIST;
-		for(int i = 0; i < lgo.Count; i ++)
+		Loader loader = m_ui.GetWidget<Loader>("Container");
+		List<GameObject> items = loader.ITEM_LIST;
+		for(int i = 0; i < items.Count; i ++)
 		{
-			int dataIndex = i + icl.INDEX_FROM;
-			setItem(lgo[i], dataIndex);
+			int dataIndex = i + loader.INDEX_FROM;
+			setItem(items[i], dataIndex);
 		}
 	}
 	
