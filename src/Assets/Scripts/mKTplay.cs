@@ -13,8 +13,8 @@ public class mKTplay : MonoBehaviour
 		{
 		case KTPlayCallbackParams.KTPlayEvent.EVENT_RESULT_POINT_CREDITED: 
 			// When point crediting success, payout/payout_id/points_credited information will be included(you can find it in KTPlayRewards object) 
-			int cc = ktplayParams.reward.items.Count;
-			for(int i = 0; i < cc; i ++)
+			int itemCount = ktplayParams.reward.items.Count;
+			for(int i = 0; i < itemCount; i ++)
 			{
 				KTPlayRewardsItem item = ktplayParams.reward.items[i] as KTPlayRewardsItem;
 				if(item.typeId == "1")
