@@ -28,9 +28,9 @@ public class SwapStoryNodeVO
             swapInfo = new SwapStoryNodeVO();
             if (srcCode.Contains("&"))
             {
-                string[] rects = srcCode.Split('&');
-                swapInfo.m_storyNodeId = rects[0];
-                swapInfo.m_expireTime = new DateTime(long.Parse(rects[1]));
+                string[] parts = srcCode.Split('&');
+                swapInfo.m_storyNodeId = parts[0];
+                swapInfo.m_expireTime = new DateTime(long.Parse(parts[1]));
             }
             else //before ver 2.7.3
             {
