@@ -140,14 +140,14 @@ public class RandomBillboard : MonoBehaviour {
 		if (sprites.Count == 0)
 			return;
 		
-		var temp = ResourceCache.Load<Sprite>(sprites[m_stack.NextValue], true);
+		var sprite = ResourceCache.Load<Sprite>(sprites[m_stack.NextValue], true);
         
-        foreach (var sprite in m_renderers)
+        foreach (var spriteRenderer in m_renderers)
         {
-            sprite.sprite = temp;    
+            spriteRenderer.sprite = sprite;    
         }
 
-        SetType(temp);
+        SetType(sprite);
         
 	}
 
