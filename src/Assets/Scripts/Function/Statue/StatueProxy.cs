@@ -121,10 +121,10 @@ public class StatueProxy : Proxy
         if (level <= 0)
             return Color.black;
 
-        StatueItemVO nextVO = GetCurStatueItemVOByID(statueID);
+        StatueItemVO curVO = GetCurStatueItemVOByID(statueID);
         Color color = Color.white;
-        if (nextVO != null)
-            color = new Color32((byte)nextVO.m_StatueColor[0], (byte)nextVO.m_StatueColor[1], (byte)nextVO.m_StatueColor[2], 255);
+        if (curVO != null)
+            color = new Color32((byte)curVO.m_StatueColor[0], (byte)curVO.m_StatueColor[1], (byte)curVO.m_StatueColor[2], 255);
         return color;
     }
 
