@@ -47,12 +47,12 @@ public class StoryNodeDetailMediator : BaseMediator
                 {
                     SendNotification("11-45");
 
-                    bool netTime = (notification.Type == "true");
+                    bool success = (notification.Type == "true");
                     m_netTime = (DateTime)notification.Body;
                     if (m_inGenQr)
                     {
                         m_inGenQr = false;
-                        if (netTime)
+                        if (success)
                         {
                             hideUI();
 
