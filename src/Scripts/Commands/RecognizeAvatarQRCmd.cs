@@ -47,9 +47,9 @@ public class RecognizeAvatarQRCmd : SimpleCommand
 
                 RemoteConfigProxy pxRemote = GameFacade.Instance.RetrieveProxy("proxy_remote_config") as RemoteConfigProxy;
 
-                bool validTime = pxRemote.IsEnable("ValentinesDaySwitch", false);
+                bool valentinesDayOn = pxRemote.IsEnable("ValentinesDaySwitch", false);
 
-                if (validTime && pxProfile.PROFILE_VO.m_chocolateNum < 9)
+                if (valentinesDayOn && pxProfile.PROFILE_VO.m_chocolateNum < 9)
                 {
                     RewardVO choHandbag = new RewardVO();
                     choHandbag.m_rewardType = RewardType.HANDBAG;
