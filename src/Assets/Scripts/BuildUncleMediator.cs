@@ -322,7 +322,7 @@ public class BuildUncleMediator : BaseMediator
                     {
                         if (m_canAfferd)
                         {
-                            Price Cost = new Price(m_price, m_isCoin ? 0 : 1);
+                            Price Cost = new Price(m_price, m_isCoin ? GameEnum.Unit.Coin : Price.PriceType.GEM);
                             m_pxProfile.SpendMoney( Cost);
                             m_buildVO.m_corridor = m_corridor.m_id;
                             SendNotification("17-01", new EventsInfo("SetMapGarnish", m_buildVO.m_corridor + m_price));
@@ -330,7 +330,7 @@ public class BuildUncleMediator : BaseMediator
                         else
                         {
                             m_pxHospital.TILE_MAP.ChangeTile(1, m_buildVO.GetCorridorById(m_buildVO.m_corridor).m_imageSet[0]);
-                            Price Cost = new Price(m_price, m_isCoin ? 0 : 1);
+                            Price Cost = new Price(m_price, m_isCoin ? GameEnum.Unit.Coin : Price.PriceType.GEM);
                             SendNotification("11-17", new MsgBoxInfo(Localization.Get("text_225"), string.Format(Localization.Get("lzl_wfjs"), Cost.ToString()), null, null,false));
                         }
                         SendNotification("11-94", null, type);
@@ -399,7 +399,7 @@ public class BuildUncleMediator : BaseMediator
                     {
                         if (m_canAfferd)
                         {
-                            Price Cost = new Price(m_price, m_isCoin ? 0 : 1);
+                            Price Cost = new Price(m_price, m_isCoin ? GameEnum.Unit.Coin : Price.PriceType.GEM);
                             m_pxProfile.SpendMoney( Cost);
                             m_buildVO.m_road = m_rode.m_id;
                             SendNotification("17-01", new EventsInfo("SetMapGarnish", m_buildVO.m_road + m_price));
@@ -408,7 +408,7 @@ public class BuildUncleMediator : BaseMediator
                         {
                             m_pxHospital.TILE_MAP.ChangeTile(2, m_buildVO.GetRoadById(m_buildVO.m_road).m_imageSet[0]);
                             m_pxHospital.TILE_MAP.ChangeTile(3, m_buildVO.GetRoadById(m_buildVO.m_road).m_imageSet[1]);
-                            Price Cost = new Price(m_price, m_isCoin ? 0 : 1);
+                            Price Cost = new Price(m_price, m_isCoin ? GameEnum.Unit.Coin : Price.PriceType.GEM);
                             SendNotification("11-17", new MsgBoxInfo(Localization.Get("text_225"), string.Format(Localization.Get("lzl_wfjs"), Cost.ToString()), null, null,false));
                         }
                         SendNotification("11-94", null, type);
@@ -486,7 +486,7 @@ public class BuildUncleMediator : BaseMediator
                     {
                         if (m_canAfferd)
                         {
-                            Price Cost = new Price(m_price, m_isCoin ? 0 : 1);
+                            Price Cost = new Price(m_price, m_isCoin ? GameEnum.Unit.Coin : Price.PriceType.GEM);
                             m_pxProfile.SpendMoney(Cost);
                             m_buildVO.m_lawn = m_lawn.m_id;
                             m_buildVO.lawnDensity = 0.2f;
@@ -508,7 +508,7 @@ public class BuildUncleMediator : BaseMediator
                             m_pxHospital.TILE_MAP.ChangeTile(11, m_buildVO.GetLawnById(m_buildVO.m_lawn).m_imageSet[7]);
                             m_pxHospital.TILE_MAP.ChangeTile(10, m_buildVO.GetLawnById(m_buildVO.m_lawn).m_imageSet[8]);
                             m_pxHospital.TILE_MAP.ChangeTile(12, m_buildVO.GetLawnById(m_buildVO.m_lawn).m_imageSet[9]);
-                            Price Cost = new Price(m_price, m_isCoin ? 0 : 1);
+                            Price Cost = new Price(m_price, m_isCoin ? GameEnum.Unit.Coin : Price.PriceType.GEM);
                             SendNotification("11-17", new MsgBoxInfo(Localization.Get("text_225"), string.Format(Localization.Get("lzl_wfjs"), Cost.ToString()), null, null,false));
                         }
                         SendNotification("11-94", null, type);
@@ -578,14 +578,14 @@ public class BuildUncleMediator : BaseMediator
 
                         if (m_canAfferd)
                         {
-                            Price Cost = new Price(m_price, m_isCoin ? 0 : 1);
+                            Price Cost = new Price(m_price, m_isCoin ? GameEnum.Unit.Coin : Price.PriceType.GEM);
                             m_pxProfile.SpendMoney(Cost);
                             m_buildVO.m_gate = m_gate.m_id;
                             SendNotification("17-01", new EventsInfo("SetMapGarnish", m_buildVO.m_gate + m_price));
                         }
                         else
                         {
-                            Price Cost = new Price(m_price, m_isCoin ? 0 : 1);
+                            Price Cost = new Price(m_price, m_isCoin ? GameEnum.Unit.Coin : Price.PriceType.GEM);
                             SendNotification("11-17", new MsgBoxInfo(Localization.Get("text_225"), string.Format(Localization.Get("lzl_wfjs"), Cost.ToString()), null, null,false));
                             m_pxHospital.TILE_MAP.ChangeGate(m_buildVO.GetGateById(m_buildVO.m_gate).m_prefabName);
                         }
@@ -682,7 +682,7 @@ public class BuildUncleMediator : BaseMediator
 			        {
                         if (m_canAfferd)
                         {
-                            Price Cost = new Price(m_price, m_isCoin ? 0 : 1);
+                            Price Cost = new Price(m_price, m_isCoin ? GameEnum.Unit.Coin : Price.PriceType.GEM);
                             m_pxProfile.SpendMoney(Cost);
                             m_buildVO.AddItemLis(m_gtidItemList);
                             SendNotification("22-01", new MissionTriggerVO(23, m_gtidItemList.Count));
@@ -716,7 +716,7 @@ public class BuildUncleMediator : BaseMediator
                             {
                                 m_pxHospital.TILE_MAP.SetDecoration(itemm.x, itemm.y, itemm.prename);
                             }
-                            Price Cost = new Price(m_price, m_isCoin ? 0 : 1);
+                            Price Cost = new Price(m_price, m_isCoin ? GameEnum.Unit.Coin : Price.PriceType.GEM);
                             SendNotification("11-17", new MsgBoxInfo(Localization.Get("text_225"), string.Format(Localization.Get("lzl_wfjs"), Cost.ToString()), null, null,false));
                         }
                         AudioMgr.SharedInstance.PlayMusic(m_buildVO.m_bgm);
@@ -1267,10 +1267,10 @@ public class BuildUncleMediator : BaseMediator
                     else
                     {
                         int discountValue = m_pxRemoteConfig.GetNumParam1ToInt("Discount" + m_currentBuildItem.m_id, -99);
-                        Price p = new Price(m_currentBuildItem.m_gemCost, 1);
+                        Price p = new Price(m_currentBuildItem.m_gemCost, Price.PriceType.GEM);
                         if(discountValue != -99)
                         {
-                            p = new Price((int)(m_currentBuildItem.m_gemCost * ((float)discountValue / 100f)),1);
+                            p = new Price((int)(m_currentBuildItem.m_gemCost * ((float)discountValue / 100f)),Price.PriceType.GEM);
                         }
                         if (m_currentBuildItem.m_gemCost != -1)
                         {
@@ -1294,10 +1294,10 @@ public class BuildUncleMediator : BaseMediator
                                             m_buildVO.m_itemNeedCan.Add(m_currentBuildItem.m_id);
                                             m_pxHospital.BuildStaticData(true);
                                             SendNotification("17-01", new EventsInfo("UseGem=>BuyGarnish", m_currentBuildItem.m_id, m_currentBuildItem.m_gemCost));
-                                            Price p2 = new Price(m_currentBuildItem.m_gemCost, 1);
+                                            Price p2 = new Price(m_currentBuildItem.m_gemCost, Price.PriceType.GEM);
                                             if (discountValue != -99)
                                             {
-                                                p2 = new Price((int)(m_currentBuildItem.m_gemCost * ((float)discountValue / 100f)), 1);
+                                                p2 = new Price((int)(m_currentBuildItem.m_gemCost * ((float)discountValue / 100f)), Price.PriceType.GEM);
                                             }
                                             m_pxProfile.SpendMoney(p2);
                                             refreshItem();
@@ -1915,7 +1915,7 @@ public class BuildUncleMediator : BaseMediator
             {
                 if (m_canAfferd)
                 {
-                    Price Cost = new Price(m_price, m_isCoin ? 0 : 1);
+                    Price Cost = new Price(m_price, m_isCoin ? GameEnum.Unit.Coin : Price.PriceType.GEM);
                     m_pxProfile.SpendMoney(Cost);
                     m_buildVO.AddItemLis(m_gtidItemList);
                     SendNotification("22-01", new MissionTriggerVO(23, m_gtidItemList.Count));
@@ -1949,7 +1949,7 @@ public class BuildUncleMediator : BaseMediator
                     {
                         m_pxHospital.TILE_MAP.SetDecoration(itemm.x, itemm.y, itemm.prename);
                     }
-                    Price Cost = new Price(m_price, m_isCoin ? 0 : 1);
+                    Price Cost = new Price(m_price, m_isCoin ? GameEnum.Unit.Coin : Price.PriceType.GEM);
                     SendNotification("11-17", new MsgBoxInfo(Localization.Get("text_225"), string.Format(Localization.Get("lzl_wfjs"), Cost.ToString()), null, null, false));
                 }
                 AudioMgr.SharedInstance.PlayMusic(m_buildVO.m_bgm);
