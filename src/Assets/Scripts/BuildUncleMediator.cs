@@ -2367,7 +2367,7 @@ public class BuildUncleMediator : BaseMediator
                     var allStatue = GameObject.FindObjectsOfType<StatueControl>();
                     foreach (var item in allStatue)
                     {
-                        StatueControl sc = item.GetComponent<StatueControl>();
+                        StatueControl sc = item;
                         if (sc != null)
                         {
                             sc.UpdateStatue();
