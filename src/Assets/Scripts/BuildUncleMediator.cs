@@ -147,20 +147,20 @@ public class BuildUncleMediator : BaseMediator
                 WidgetUtils.GetWidget<UILabel>(m_ui, "popLabel").text = string.Format(Localization.Get("lzl_designer"),vo.m_desinerName)+"\n"+ (string)vo.m_desc;
                 WidgetUtils.GetWidget<Transform>(m_ui, "popm").gameObject.SetActive(true);
 
-                var go = WidgetUtils.GetWidget<Transform>(m_ui, "popm").gameObject;
+                var popToShow = WidgetUtils.GetWidget<Transform>(m_ui, "popm").gameObject;
 
-                var ba = TweenAlpha.Begin(go, 0.25f, 1f);
-                ba.from = 0;
-                ba.onFinished.Clear();
+                var fadeIn = TweenAlpha.Begin(popToShow, 0.25f, 1f);
+                fadeIn.from = 0;
+                fadeIn.onFinished.Clear();
                 break;
             case "27-02":
-                var go2 =  WidgetUtils.GetWidget<Transform>(m_ui, "popm").gameObject;
+                var popToHide =  WidgetUtils.GetWidget<Transform>(m_ui, "popm").gameObject;
 
-                var ba2 = TweenAlpha.Begin(go2, 0.25f, 0f);
-                ba2.from = 1;
-                ba2.onFinished.Clear();
+                var fadeOut = TweenAlpha.Begin(popToHide, 0.25f, 0f);
+                fadeOut.from = 1;
+                fadeOut.onFinished.Clear();
 
-                ba2.onFinished.Add(new EventDelegate(()=>{
+                fadeOut.onFinished.Add(new EventDelegate(()=>{
                     WidgetUtils.GetWidget<Transform>(m_ui, "popm").gameObject.SetActive(false);
                 }));
                 break;
@@ -659,15 +659,15 @@ public class BuildUncleMediator : BaseMediator
                         {
                             m_buildVO.AddItemLis(m_gtidItemList);
                             SendNotification("17-01", new EventsInfo("SetMapGarnish", m_gtidItemList[0].name + m_price));
-                            int flag2 = 0;
+                            int concertCount = 0;
                             foreach (var item in m_buildVO.m_item)
                             {
                                 if (item.name == "Concert")
                                 {
-                                    flag2++;
+                                    concertCount++;
                                 }
                             }
-                            if (flag2 == 0)
+                            if (concertCount == 0)
                             {
                                 m_buildVO.m_bgm = "Haywire";
                                 PlayerPrefs.SetString("LastPlayBGM", m_buildVO.m_bgm);
@@ -694,15 +694,15 @@ public class BuildUncleMediator : BaseMediator
                                 PlayerPrefs.SetString("LastPlayBGM", m_buildVO.m_bgm);
                                 SendNotification("17-01", new EventsInfo("ChangeMusic", m_buildVO.m_bgm));
 					        }
-                            int flag = 0;
+                            int concertCount = 0;
                             foreach(var item in m_buildVO.m_item)
                             {
                                 if(item.name == "Concert")
                                 {
-                                    flag++;
+                                    concertCount++;
                                 }
                             }
-                            if(flag == 0)
+                            if(concertCount == 0)
                             {
                                 m_buildVO.m_bgm = "Haywire";
                                 PlayerPrefs.SetString("LastPlayBGM", m_buildVO.m_bgm);
@@ -1267,20 +1267,20 @@ public class BuildUncleMediator : BaseMediator
                     else
                     {
                         int discountValue = m_pxRemoteConfig.GetNumParam1ToInt("Discount" + m_currentBuildItem.m_id, -99);
-                        Price p = new Price(m_currentBuildItem.m_gemCost, Price.PriceType.GEM);
+                        Price gemPrice = new Price(m_currentBuildItem.m_gemCost, Price.PriceType.GEM);
                         if(discountValue != -99)
                         {
-                            p = new Price((int)(m_currentBuildItem.m_gemCost * ((float)discountValue / 100f)),Price.PriceType.GEM);
+                            gemPrice = new Price((int)(m_currentBuildItem.m_gemCost * ((float)discountValue / 100f)),Price.PriceType.GEM);
                         }
                         if (m_currentBuildItem.m_gemCost != -1)
                         {
                             SendNotification("11-17", new MsgBoxInfo(Localization.Get("text_225"),
                                     string.Format(
-                                    Localization.Get("text_90"), p.ToString()
+                                    Localization.Get("text_90"), gemPrice.ToString()
                                     ),
                                     () =>
                                     {
-                                        if (p._value <= m_pxProfile.PROFILE_VO.getGemNum(false))
+                                        if (gemPrice._value <= m_pxProfile.PROFILE_VO.getGemNum(false))
                                         {
                                             if (m_currentBuildItem.m_music != null)
                                             {
@@ -1294,18 +1294,18 @@ public class BuildUncleMediator : BaseMediator
                                             m_buildVO.m_itemNeedCan.Add(m_currentBuildItem.m_id);
                                             m_pxHospital.BuildStaticData(true);
                                             SendNotification("17-01", new EventsInfo("UseGem=>BuyGarnish", m_currentBuildItem.m_id, m_currentBuildItem.m_gemCost));
-                                            Price p2 = new Price(m_currentBuildItem.m_gemCost, Price.PriceType.GEM);
+                                            Price chargePrice = new Price(m_currentBuildItem.m_gemCost, Price.PriceType.GEM);
                                             if (discountValue != -99)
                                             {
-                                                p2 = new Price((int)(m_currentBuildItem.m_gemCost * ((float)discountValue / 100f)), Price.PriceType.GEM);
+                                                chargePrice = new Price((int)(m_currentBuildItem.m_gemCost * ((float)discountValue / 100f)), Price.PriceType.GEM);
                                             }
-                                            m_pxProfile.SpendMoney(p2);
+                                            m_pxProfile.SpendMoney(chargePrice);
                                             refreshItem();
                                         }
                                         else
                                         {
                                             SendNotification("11-17", new MsgBoxInfo(Localization.Get("text_225"), string.Format(
-                                                Localization.Get("lzl_wfjs"), p.ToString()), null, null,false));
+                                                Localization.Get("lzl_wfjs"), gemPrice.ToString()), null, null,false));
                                         }
                                     },
                                     () =>
@@ -1403,9 +1403,9 @@ public class BuildUncleMediator : BaseMediator
                 if (m_pxHospital.AvailableCorridor[index].m_unlockLevel > m_level) return;
                 AudioMgr.SharedInstance.PlayButtonClickSE();
                 m_corridor = m_pxHospital.AvailableCorridor[index];
-                foreach (var objj in m_currentItemList)
+                foreach (var itemGo in m_currentItemList)
                 {
-                    objj.GetComponent<BuildItem>().SetSelect(m_corridor);
+                    itemGo.GetComponent<BuildItem>().SetSelect(m_corridor);
                 }
                 if (m_corridor.m_id == m_buildVO.m_corridor)
                 {
@@ -1433,9 +1433,9 @@ public class BuildUncleMediator : BaseMediator
                 if (m_pxHospital.AvailableRoad[index].m_unlockLevel > m_level) return;
                 AudioMgr.SharedInstance.PlayButtonClickSE();
                 m_rode = m_pxHospital.AvailableRoad[index];
-                foreach (var objj in m_currentItemList)
+                foreach (var itemGo in m_currentItemList)
                 {
-                    objj.GetComponent<BuildItem>().SetSelect(m_rode);
+                    itemGo.GetComponent<BuildItem>().SetSelect(m_rode);
                 }
                 if (m_rode.m_id == m_buildVO.m_road)
                 {
@@ -1463,9 +1463,9 @@ public class BuildUncleMediator : BaseMediator
                 if (m_pxHospital.AvailableLawn[index].m_unlockLevel > m_level) return;
                 AudioMgr.SharedInstance.PlayButtonClickSE();
                 m_lawn = m_pxHospital.AvailableLawn[index];
-                foreach (var objj in m_currentItemList)
+                foreach (var itemGo in m_currentItemList)
                 {
-                    objj.GetComponent<BuildItem>().SetSelect(m_lawn);
+                    itemGo.GetComponent<BuildItem>().SetSelect(m_lawn);
                 }
                 if (m_lawn.m_id == m_buildVO.m_lawn)
                 {
@@ -1494,9 +1494,9 @@ public class BuildUncleMediator : BaseMediator
                 if (m_pxHospital.AvailableGate[index].m_unlockLevel > m_level) return;
                 AudioMgr.SharedInstance.PlayButtonClickSE();
                 m_gate = m_pxHospital.AvailableGate[index];
-                foreach (var objj in m_currentItemList)
+                foreach (var itemGo in m_currentItemList)
                 {
-                    objj.GetComponent<BuildItem>().SetSelect2(m_gate);
+                    itemGo.GetComponent<BuildItem>().SetSelect2(m_gate);
                 }
                 if (m_gate.m_id == m_buildVO.m_gate)
                 {
@@ -1819,17 +1819,17 @@ public class BuildUncleMediator : BaseMediator
         m_curSelectStatueName = m_currentBuildItem.m_prefabName;
         m_ui.GetWidget<UISprite>("type3Icon").spriteName = "icon_money";
 
-        UIButton BTN1 = m_ui.GetWidget<UIButton>("btnBuild3");
-        BTN1.isEnabled = true;
+        UIButton buildButton = m_ui.GetWidget<UIButton>("btnBuild3");
+        buildButton.isEnabled = true;
         m_ui.GetWidget("txtBuild3").SetValue(Localization.Get("ew_161"));
-        UIButton BTN2 = m_ui.GetWidget<UIButton>("btnResearch3");
-        BTN2.isEnabled = true;
+        UIButton researchButton = m_ui.GetWidget<UIButton>("btnResearch3");
+        researchButton.isEnabled = true;
         if (m_curSelectStatueName == "NULL")
         {
             m_ui.GetWidget("type3Name").SetValue(m_currentBuildItem.m_displayName);
             m_ui.GetWidget("type3Price").SetValue(Localization.Get("text_352"));
             m_ui.GetWidget("txtBuild3").SetValue(m_currentBuildItem.m_displayName);
-            BTN2.isEnabled = false;
+            researchButton.isEnabled = false;
         }
         else
         {
@@ -1839,7 +1839,7 @@ public class BuildUncleMediator : BaseMediator
                 // does not purchase
                 m_ui.GetWidget("type3Price").SetValue(string.Empty);
                 m_ui.GetWidget<UISprite>("type3Icon").spriteName = string.Empty;
-                BTN1.isEnabled = false;
+                buildButton.isEnabled = false;
             }
             else
             {
@@ -1847,7 +1847,7 @@ public class BuildUncleMediator : BaseMediator
                 GameObject sgGO = GameObject.Find(m_curSelectStatueName + "(Clone)");
                 if (sgGO != null)
                 {
-                    BTN1.isEnabled = false;
+                    buildButton.isEnabled = false;
                     m_ui.GetWidget("txtBuild3").SetValue(Localization.Get("ew_175"));
                 }
                 m_ui.GetWidget("type3Price").SetValue(m_currentBuildItem.m_coinCost.ToString("N0"));
@@ -1894,15 +1894,15 @@ public class BuildUncleMediator : BaseMediator
                 {
                     m_buildVO.AddItemLis(m_gtidItemList);
                     SendNotification("17-01", new EventsInfo("SetMapGarnish", m_gtidItemList[0].name + m_price));
-                    int flag2 = 0;
+                    int concertCount = 0;
                     foreach (var item in m_buildVO.m_item)
                     {
                         if (item.name == "Concert")
                         {
-                            flag2++;
+                            concertCount++;
                         }
                     }
-                    if (flag2 == 0)
+                    if (concertCount == 0)
                     {
                         m_buildVO.m_bgm = "Haywire";
                         PlayerPrefs.SetString("LastPlayBGM", m_buildVO.m_bgm);
@@ -1927,15 +1927,15 @@ public class BuildUncleMediator : BaseMediator
                         PlayerPrefs.SetString("LastPlayBGM", m_buildVO.m_bgm);
                         SendNotification("17-01", new EventsInfo("ChangeMusic", m_buildVO.m_bgm));
                     }
-                    int flag = 0;
+                    int concertCount = 0;
                     foreach (var item in m_buildVO.m_item)
                     {
                         if (item.name == "Concert")
                         {
-                            flag++;
+                            concertCount++;
                         }
                     }
-                    if (flag == 0)
+                    if (concertCount == 0)
                     {
                         m_buildVO.m_bgm = "Haywire";
                         PlayerPrefs.SetString("LastPlayBGM", m_buildVO.m_bgm);
