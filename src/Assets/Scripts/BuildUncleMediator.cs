@@ -37,7 +37,7 @@ public class BuildUncleMediator : BaseMediator
     ItemOnGrid m_curBuildingStatueIOG = null;
     DecorationVO m_curBuildingStatueIOGbefore = null;
 
-    GameObject statuePrefab = null;
+    GameObject statuePreview = null;
     bool bDetailUpdated = true;
 
     static string[] StatueStrings =
@@ -2382,14 +2382,14 @@ public class BuildUncleMediator : BaseMediator
             }
         });
 
-        if (statuePrefab != null)
+        if (statuePreview != null)
         {
-            GameObject.Destroy(statuePrefab);
+            GameObject.Destroy(statuePreview);
         }
         string str = string.Format("Prefabs/StaticItem/{0}", statueVO.m_StatueAvatar);
-        statuePrefab = GameObject.Instantiate(Resources.Load<GameObject>(str));
-        statuePrefab.GetComponent<StatueControl>().SetAsUIMode();
-        statuePrefab.transform.parent = m_ui.GetWidget<Transform>("StDetailUI");
+        statuePreview = GameObject.Instantiate(Resources.Load<GameObject>(str));
+        statuePreview.GetComponent<StatueControl>().SetAsUIMode();
+        statuePreview.transform.parent = m_ui.GetWidget<Transform>("StDetailUI");
         Vector3 sgUIOffset = new Vector3(-550, 0, 0);
         if (!string.IsNullOrEmpty(statueVO.m_UIOffset))
         {
@@ -2398,8 +2398,8 @@ public class BuildUncleMediator : BaseMediator
             int y = int.Parse(offsetSTR[1]);
             sgUIOffset = sgUIOffset + new Vector3(x, y, 0);
         }
-        statuePrefab.transform.localPosition = sgUIOffset;
-        statuePrefab.transform.localScale = new Vector3(0.5f, 0.5f,1f);
+        statuePreview.transform.localPosition = sgUIOffset;
+        statuePreview.transform.localScale = new Vector3(0.5f, 0.5f,1f);
     }
     protected void RefreshMaterialsUI()
     {
