@@ -85,7 +85,7 @@ public class BaseMediator : Mediator
     {
         m_viewObject = panel.gameObject;
         m_viewComponent = panel.gameObject;
-        m_ui = panel.GetComponent<TabPanel>();
+        m_ui = panel;
         m_animator = m_viewObject.GetComponent<Animator>();
     }
 
