@@ -285,8 +285,8 @@ public class DoctorProxy : Proxy
             }
         }
 
-        BridgeProxy vo2 = Facade.RetrieveProxy("proxy_bridge") as BridgeProxy;
-        if(vo2.IS_TODAY_FIRST_PLAY && !vo2.IS_FIRST_PLAY)
+        BridgeProxy bridgeProxy = Facade.RetrieveProxy("proxy_bridge") as BridgeProxy;
+        if(bridgeProxy.IS_TODAY_FIRST_PLAY && !bridgeProxy.IS_FIRST_PLAY)
         {
             m_profileVO.m_showDoctorStarFlag = true;
         }
@@ -754,9 +754,9 @@ public class DoctorProxy : Proxy
         get
         {
             int orangeDoctorNum = 0;
-            foreach (DoctorVO vo2 in m_doctorList)
+            foreach (DoctorVO doctor in m_doctorList)
             {
-                if (vo2.m_rare == 3)
+                if (doctor.m_rare == 3)
                 {
                     orangeDoctorNum++;
                 }
@@ -769,15 +769,15 @@ public class DoctorProxy : Proxy
     {
         get
         {
-            int orangeDoctorNum = 0;
-            foreach (DoctorVO vo2 in m_doctorList)
+            int purpleDoctorNum = 0;
+            foreach (DoctorVO doctor in m_doctorList)
             {
-                if (vo2.m_rare == 4)
+                if (doctor.m_rare == 4)
                 {
-                    orangeDoctorNum++;
+                    purpleDoctorNum++;
                 }
             }
-            return orangeDoctorNum;
+            return purpleDoctorNum;
         }
     }
 
