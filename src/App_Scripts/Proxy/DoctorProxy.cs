@@ -66,14 +66,14 @@ public class DoctorProxy : Proxy
         m_unlockHireLimitPrice = new List<Price>();
         m_unlockHireLimitPrice.Add(new Price(0f, 0));
         m_unlockHireLimitPrice.Add(new Price(0f, 0));
-        m_unlockHireLimitPrice.Add(new Price(1f, 1));
-        m_unlockHireLimitPrice.Add(new Price(10f, 1));
-        m_unlockHireLimitPrice.Add(new Price(20f, 1));
-        m_unlockHireLimitPrice.Add(new Price(40f, 1));
-        m_unlockHireLimitPrice.Add(new Price(80f, 1));
-        m_unlockHireLimitPrice.Add(new Price(160f, 1));
-        m_unlockHireLimitPrice.Add(new Price(320f, 1));
-        m_unlockHireLimitPrice.Add(new Price(640f, 1));
+        m_unlockHireLimitPrice.Add(new Price(1f, Price.PriceType.GEM));
+        m_unlockHireLimitPrice.Add(new Price(10f, Price.PriceType.GEM));
+        m_unlockHireLimitPrice.Add(new Price(20f, Price.PriceType.GEM));
+        m_unlockHireLimitPrice.Add(new Price(40f, Price.PriceType.GEM));
+        m_unlockHireLimitPrice.Add(new Price(80f, Price.PriceType.GEM));
+        m_unlockHireLimitPrice.Add(new Price(160f, Price.PriceType.GEM));
+        m_unlockHireLimitPrice.Add(new Price(320f, Price.PriceType.GEM));
+        m_unlockHireLimitPrice.Add(new Price(640f, Price.PriceType.GEM));
     }
 
 
@@ -260,7 +260,7 @@ public class DoctorProxy : Proxy
         List<string> doctorList = new List<string>();
         for (int i = 0; i < m_handbookNewDoctors.Count; i++)
         {
-            if (GetDoctorById(m_handbookNewDoctors[i]) != null && GetDoctorById(m_handbookNewDoctors[i]).m_rare<3)
+            if (GetDoctorById(m_handbookNewDoctors[i]) != null && GetDoctorById(m_handbookNewDoctors[i]).m_rare<DoctorRareDegree.HERO)
             {
                 doctorList.Add(m_handbookNewDoctors[i]);
             }
@@ -552,13 +552,13 @@ public class DoctorProxy : Proxy
 
     public void AddIdleDoctor(DoctorVO doctorVO, string doctorId = null, bool hasNotify = true, bool isRandomDoctor = false)
     {
-        doctorVO.m_workingStatues = 0;
+        doctorVO.m_workingStatues = DoctorStates.Idle;
 
         addDoctor(doctorVO, doctorId);
         
         if(!isRandomDoctor)
         {
-	        if (doctorVO.m_rare >= 3)
+	        if (doctorVO.m_rare >= DoctorRareDegree.HERO)
 		        AddHandbookDoctor(doctorVO);
         }
 
@@ -720,7 +720,7 @@ public class DoctorProxy : Proxy
                 m_allDoctor4List = new List<DoctorVO>();
                 foreach (DoctorVO vo in m_allDoctorList)
                 {
-                    if (vo.m_rare == 3)
+                    if (vo.m_rare == DoctorRareDegree.HERO)
                     {
                         m_allDoctor4List.Add(vo);
                     }
@@ -739,7 +739,7 @@ public class DoctorProxy : Proxy
                 m_allDoctor5List = new List<DoctorVO>();
                 foreach (DoctorVO vo in m_allDoctorList)
                 {
-                    if (vo.m_rare == 4)
+                    if (vo.m_rare == DoctorRareDegree.EPIC)
                     {
                         m_allDoctor5List.Add(vo);
                     }
@@ -756,7 +756,7 @@ public class DoctorProxy : Proxy
             int orangeDoctorNum = 0;
             foreach (DoctorVO doctor in m_doctorList)
             {
-                if (doctor.m_rare == 3)
+                if (doctor.m_rare == DoctorRareDegree.HERO)
                 {
                     orangeDoctorNum++;
                 }
@@ -772,7 +772,7 @@ public class DoctorProxy : Proxy
             int purpleDoctorNum = 0;
             foreach (DoctorVO doctor in m_doctorList)
             {
-                if (doctor.m_rare == 4)
+                if (doctor.m_rare == DoctorRareDegree.EPIC)
                 {
                     purpleDoctorNum++;
                 }
