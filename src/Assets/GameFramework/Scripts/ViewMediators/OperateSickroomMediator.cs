@@ -125,70 +125,70 @@ public class OperateSickroomMediator : BaseMediator
 			m_ui.GetWidget("starHintLight2").SetEnable(m_pxSickroom.IsMissionDone(m_pxHospital.CURRENT_SICKROOM,1));
 			m_ui.GetWidget("starHintLight3").SetEnable(m_pxSickroom.IsMissionDone(m_pxHospital.CURRENT_SICKROOM,2));
 
-			SickroomVO sickroomV0 = m_pxSickroom.GetSickroomById (m_pxHospital.CURRENT_SICKROOM);
-			setMissionLabel (sickroomV0.m_missionA, "txtStarHintDesc1");
-			setMissionLabel (sickroomV0.m_missionB, "txtStarHintDesc2");
-			setMissionLabel (sickroomV0.m_missionC, "txtStarHintDesc3");
+			SickroomVO sickroom = m_pxSickroom.GetSickroomById (m_pxHospital.CURRENT_SICKROOM);
+			setMissionLabel (sickroom.m_missionA, "txtStarHintDesc1");
+			setMissionLabel (sickroom.m_missionB, "txtStarHintDesc2");
+			setMissionLabel (sickroom.m_missionC, "txtStarHintDesc3");
 
-			SickroomStatusVO sickroomStautsV0 = m_pxSickroom.GetSickroomStatusById (m_pxHospital.CURRENT_SICKROOM);
-			if (sickroomV0.m_missionA.m_missionType == 4 && !m_pxSickroom.IsMissionDone(m_pxHospital.CURRENT_SICKROOM,0))
+			SickroomStatusVO sickroomStatus = m_pxSickroom.GetSickroomStatusById (m_pxHospital.CURRENT_SICKROOM);
+			if (sickroom.m_missionA.m_missionType == 4 && !m_pxSickroom.IsMissionDone(m_pxHospital.CURRENT_SICKROOM,0))
 			{
 				m_ui.GetWidget ("Slide1").SetEnable (true);
-				float value = (float)sickroomStautsV0.m_sickmanFinish / sickroomV0.m_missionA.m_value;
+				float value = (float)sickroomStatus.m_sickmanFinish / sickroom.m_missionA.m_value;
 				m_ui.GetWidget<UISlider> ("Slide1").value = value;
-				m_ui.GetWidget ("txtCount1").SetValue (ChineseNumberConvert.Convert (sickroomStautsV0.m_sickmanFinish) + "/" + ChineseNumberConvert.Convert (sickroomV0.m_missionA.m_value));
+				m_ui.GetWidget ("txtCount1").SetValue (ChineseNumberConvert.Convert (sickroomStatus.m_sickmanFinish) + "/" + ChineseNumberConvert.Convert (sickroom.m_missionA.m_value));
 			} 
 			else
 				m_ui.GetWidget ("Slide1").SetEnable (false);
-			if (sickroomV0.m_missionB.m_missionType == 4 && !m_pxSickroom.IsMissionDone(m_pxHospital.CURRENT_SICKROOM,1))
+			if (sickroom.m_missionB.m_missionType == 4 && !m_pxSickroom.IsMissionDone(m_pxHospital.CURRENT_SICKROOM,1))
 			{
 				m_ui.GetWidget ("Slide2").SetEnable (true);
-				float value = (float)sickroomStautsV0.m_sickmanFinish / sickroomV0.m_missionB.m_value;
+				float value = (float)sickroomStatus.m_sickmanFinish / sickroom.m_missionB.m_value;
 				m_ui.GetWidget<UISlider> ("Slide2").value = value;
-				m_ui.GetWidget ("txtCount2").SetValue (ChineseNumberConvert.Convert (sickroomStautsV0.m_sickmanFinish) + "/" + ChineseNumberConvert.Convert (sickroomV0.m_missionB.m_value));
+				m_ui.GetWidget ("txtCount2").SetValue (ChineseNumberConvert.Convert (sickroomStatus.m_sickmanFinish) + "/" + ChineseNumberConvert.Convert (sickroom.m_missionB.m_value));
 			}
 			else
 				m_ui.GetWidget ("Slide2").SetEnable (false);
-			if (sickroomV0.m_missionC.m_missionType == 4 && !m_pxSickroom.IsMissionDone(m_pxHospital.CURRENT_SICKROOM,2))
+			if (sickroom.m_missionC.m_missionType == 4 && !m_pxSickroom.IsMissionDone(m_pxHospital.CURRENT_SICKROOM,2))
 			{
 				m_ui.GetWidget ("Slide3").SetEnable (true);
-				float value = (float)sickroomStautsV0.m_sickmanFinish / sickroomV0.m_missionC.m_value;
+				float value = (float)sickroomStatus.m_sickmanFinish / sickroom.m_missionC.m_value;
 				m_ui.GetWidget<UISlider> ("Slide3").value = value;
-				m_ui.GetWidget ("txtCount3").SetValue (ChineseNumberConvert.Convert (sickroomStautsV0.m_sickmanFinish) + "/" + ChineseNumberConvert.Convert (sickroomV0.m_missionC.m_value));
+				m_ui.GetWidget ("txtCount3").SetValue (ChineseNumberConvert.Convert (sickroomStatus.m_sickmanFinish) + "/" + ChineseNumberConvert.Convert (sickroom.m_missionC.m_value));
 			}
 			else
 				m_ui.GetWidget ("Slide3").SetEnable (false);
 
-			if (sickroomStautsV0.m_status == 3)
+			if (sickroomStatus.m_status == 3)
 			{
-				if (!string.IsNullOrEmpty (sickroomStautsV0.m_doctor)) {
-					float speed = m_pxSickroom.GetTheoryWorkingTime (m_pxHospital.CURRENT_SICKROOM) - sickroomStautsV0.m_processTime;
+				if (!string.IsNullOrEmpty (sickroomStatus.m_doctor)) {
+					float remainingTime = m_pxSickroom.GetTheoryWorkingTime (m_pxHospital.CURRENT_SICKROOM) - sickroomStatus.m_processTime;
 					int hour;
 					int minute;
-					GameUtils.SecondToTimeFormat (speed, out hour, out minute);
+					GameUtils.SecondToTimeFormat (remainingTime, out hour, out minute);
 					string timeText = GameUtils.GetTimeString (0, minute, hour);
 					m_ui.GetWidget ("txtStarHintTime").SetValue (string.Format (Localization.Get ("text_360"), timeText));
 				} else {
 					m_ui.GetWidget ("txtStarHintTime").SetValue (Localization.Get ("text_365"));
 				}
-			} else if (sickroomStautsV0.m_status == 4) {
-				if (!string.IsNullOrEmpty (sickroomStautsV0.m_doctor)) {
+			} else if (sickroomStatus.m_status == 4) {
+				if (!string.IsNullOrEmpty (sickroomStatus.m_doctor)) {
 					m_ui.GetWidget ("txtStarHintTime").SetValue (Localization.Get ("text_361"));
 				} else {
 					m_ui.GetWidget ("txtStarHintTime").SetValue (Localization.Get ("text_365"));
 				}
 			}
 
-			else if (sickroomStautsV0.m_status == 2|| sickroomStautsV0.m_status == 5)
+			else if (sickroomStatus.m_status == 2|| sickroomStatus.m_status == 5)
 			{
 				SickroomStatusVO itor = m_pxSickroom.GetSickroomStatusById (m_pxHospital.CURRENT_SICKROOM);
 				
-				float nowtime=m_pxSickroom.GetSickroomProgress(itor.m_id);
+				float progress=m_pxSickroom.GetSickroomProgress(itor.m_id);
 				
 				float theoryWorkingTime=itor.m_processTime;
-				if (nowtime > 0)
+				if (progress > 0)
 				{
-					theoryWorkingTime = (1f - nowtime) *itor.m_processTime  / nowtime;
+					theoryWorkingTime = (1f - progress) *itor.m_processTime  / progress;
 				}
 				
 				int tempDay=Mathf.FloorToInt(theoryWorkingTime/86400);
@@ -217,9 +217,9 @@ public class OperateSickroomMediator : BaseMediator
 					finalString =  string.Format("{0}s", tempSecond);
 				}
 			
-					m_ui.GetWidget ("txtStarHintTime").SetValue (string.Format(Localization.Get (sickroomStautsV0.m_status ==2? "text_362":"text_363"), finalString));
+					m_ui.GetWidget ("txtStarHintTime").SetValue (string.Format(Localization.Get (sickroomStatus.m_status ==2? "text_362":"text_363"), finalString));
 			}
-			else if (sickroomStautsV0.m_status == 6 || sickroomStautsV0.m_status == 7)
+			else if (sickroomStatus.m_status == 6 || sickroomStatus.m_status == 7)
 			{
 				m_ui.GetWidget ("txtStarHintTime").SetValue (Localization.Get ("leo_032"));
 			}
@@ -366,21 +366,21 @@ public class OperateSickroomMediator : BaseMediator
 			{
 				m_ui.GetWidget("progressWorkTime").SetEnable(true);
 				float theoryWorkingTime = m_pxSickroom.GetTheoryWorkingTime(m_pxHospital.CURRENT_SICKROOM);
-				int min;
-				int sec;
-				GameUtils.SecondToTimeFormat(theoryWorkingTime-sickstatus.m_processTime, out min, out sec);
+				int hour;
+				int minute;
+				GameUtils.SecondToTimeFormat(theoryWorkingTime-sickstatus.m_processTime, out hour, out minute);
 
-				if (min < 0)
+				if (hour < 0)
 				{
-					min = 0;
+					hour = 0;
 				}
 
-				if (sec < 0)
+				if (minute < 0)
 				{
-					sec = 0;
+					minute = 0;
 				}
 				
-				string timeText = GameUtils.GetTimeString(0, sec, min);
+				string timeText = GameUtils.GetTimeString(0, minute, hour);
 				m_ui.GetWidget("txtWorkTime").SetValue(timeText);
 
 				TweenProgress.Begin(m_ui.GetWidget<Transform>("progressWorkTime").gameObject, 0.25f, sickstatus.m_processTime / theoryWorkingTime);
@@ -396,12 +396,12 @@ public class OperateSickroomMediator : BaseMediator
 				m_ui.GetWidget("progressWorkTime").SetEnable(true);
 				SickroomStatusVO itor = m_pxSickroom.GetSickroomStatusById (m_pxHospital.CURRENT_SICKROOM);
 
-				float nowtime=m_pxSickroom.GetSickroomProgress(itor.m_id);
+				float progress=m_pxSickroom.GetSickroomProgress(itor.m_id);
 
 				float theoryWorkingTime=itor.m_processTime;
-				if (nowtime > 0)
+				if (progress > 0)
 				{
-					theoryWorkingTime = (1f - nowtime) * itor.m_processTime / nowtime;
+					theoryWorkingTime = (1f - progress) * itor.m_processTime / progress;
 				}
 
 				int day, hour, min;
@@ -411,7 +411,7 @@ public class OperateSickroomMediator : BaseMediator
 				string sickRoomprocessTime = GameUtils.GetTimeString(0, min, hour,day);
 				m_ui.GetWidget("txtWorkTime").SetValue(sickRoomprocessTime);
 
-				TweenProgress.Begin(m_ui.GetWidget<Transform>("progressWorkTime").gameObject, 0.25f, nowtime);
+				TweenProgress.Begin(m_ui.GetWidget<Transform>("progressWorkTime").gameObject, 0.25f, progress);
 			}
 			else
 			{
@@ -421,8 +421,8 @@ public class OperateSickroomMediator : BaseMediator
 			// init
 			if (init == true)
 			{
-				SickroomVO itorsickroom = m_pxSickroom.GetSickroomById(m_pxHospital.CURRENT_SICKROOM);
-				m_ui.GetWidget("txtSickroomName").TweenText(string.Format("{0}.{1} {2}", int.Parse(itorsickroom.m_id.Substring(8)), itorsickroom.m_displayName, string.Format(Localization.Get("leo_343"), sickstatus.m_level+1)), 0.25f);
+				SickroomVO sickroom = m_pxSickroom.GetSickroomById(m_pxHospital.CURRENT_SICKROOM);
+				m_ui.GetWidget("txtSickroomName").TweenText(string.Format("{0}.{1} {2}", int.Parse(sickroom.m_id.Substring(8)), sickroom.m_displayName, string.Format(Localization.Get("leo_343"), sickstatus.m_level+1)), 0.25f);
 			}
 
 			// star
