@@ -181,14 +181,13 @@ public class OperateSickroomMediator : BaseMediator
 
 			else if (sickroomStatus.m_status == 2|| sickroomStatus.m_status == 5)
 			{
-				SickroomStatusVO itor = m_pxSickroom.GetSickroomStatusById (m_pxHospital.CURRENT_SICKROOM);
 				
-				float progress=m_pxSickroom.GetSickroomProgress(itor.m_id);
+				float progress=m_pxSickroom.GetSickroomProgress(sickroomStatus.m_id);
 				
-				float theoryWorkingTime=itor.m_processTime;
+				float theoryWorkingTime=sickroomStatus.m_processTime;
 				if (progress > 0)
 				{
-					theoryWorkingTime = (1f - progress) *itor.m_processTime  / progress;
+					theoryWorkingTime = (1f - progress) *sickroomStatus.m_processTime  / progress;
 				}
 				
 				int tempDay=Mathf.FloorToInt(theoryWorkingTime/86400);
@@ -394,14 +393,13 @@ public class OperateSickroomMediator : BaseMediator
 			}else if (sickstatus.m_status == 2 || sickstatus.m_status == 5)
 			{
 				m_ui.GetWidget("progressWorkTime").SetEnable(true);
-				SickroomStatusVO itor = m_pxSickroom.GetSickroomStatusById (m_pxHospital.CURRENT_SICKROOM);
 
-				float progress=m_pxSickroom.GetSickroomProgress(itor.m_id);
+				float progress=m_pxSickroom.GetSickroomProgress(sickstatus.m_id);
 
-				float theoryWorkingTime=itor.m_processTime;
+				float theoryWorkingTime=sickstatus.m_processTime;
 				if (progress > 0)
 				{
-					theoryWorkingTime = (1f - progress) * itor.m_processTime / progress;
+					theoryWorkingTime = (1f - progress) * sickstatus.m_processTime / progress;
 				}
 
 				int day, hour, min;
