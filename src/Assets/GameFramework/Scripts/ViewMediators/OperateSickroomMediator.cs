@@ -159,7 +159,7 @@ public class OperateSickroomMediator : BaseMediator
 			else
 				m_ui.GetWidget ("Slide3").SetEnable (false);
 
-			if (sickroomStatus.m_status == 3)
+			if (sickroomStatus.m_status == SickroomStatusVO.WORKING)
 			{
 				if (!string.IsNullOrEmpty (sickroomStatus.m_doctor)) {
 					float remainingTime = m_pxSickroom.GetTheoryWorkingTime (m_pxHospital.CURRENT_SICKROOM) - sickroomStatus.m_processTime;
@@ -171,7 +171,7 @@ public class OperateSickroomMediator : BaseMediator
 				} else {
 					m_ui.GetWidget ("txtStarHintTime").SetValue (Localization.Get ("text_365"));
 				}
-			} else if (sickroomStatus.m_status == 4) {
+			} else if (sickroomStatus.m_status == SickroomStatusVO.HARVEST) {
 				if (!string.IsNullOrEmpty (sickroomStatus.m_doctor)) {
 					m_ui.GetWidget ("txtStarHintTime").SetValue (Localization.Get ("text_361"));
 				} else {
@@ -179,7 +179,7 @@ public class OperateSickroomMediator : BaseMediator
 				}
 			}
 
-			else if (sickroomStatus.m_status == 2|| sickroomStatus.m_status == 5)
+			else if (sickroomStatus.m_status == SickroomStatusVO.CONSTRUCTING|| sickroomStatus.m_status == SickroomStatusVO.UPGRADING)
 			{
 				
 				float progress=m_pxSickroom.GetSickroomProgress(sickroomStatus.m_id);
@@ -216,9 +216,9 @@ public class OperateSickroomMediator : BaseMediator
 					finalString =  string.Format("{0}s", tempSecond);
 				}
 			
-					m_ui.GetWidget ("txtStarHintTime").SetValue (string.Format(Localization.Get (sickroomStatus.m_status ==2? "text_362":"text_363"), finalString));
+					m_ui.GetWidget ("txtStarHintTime").SetValue (string.Format(Localization.Get (sickroomStatus.m_status ==SickroomStatusVO.CONSTRUCTING? "text_362":"text_363"), finalString));
 			}
-			else if (sickroomStatus.m_status == 6 || sickroomStatus.m_status == 7)
+			else if (sickroomStatus.m_status == SickroomStatusVO.UNHARVEST || sickroomStatus.m_status == SickroomStatusVO.UPGRADED)
 			{
 				m_ui.GetWidget ("txtStarHintTime").SetValue (Localization.Get ("leo_032"));
 			}
@@ -231,7 +231,7 @@ public class OperateSickroomMediator : BaseMediator
 		protected void refreshUI()
 		{
 			SickroomStatusVO sickstatus = m_pxSickroom.GetSickroomStatusById(m_pxHospital.CURRENT_SICKROOM);
-			if ((sickstatus.m_status == 3 || sickstatus.m_status == 4) && string.IsNullOrEmpty(sickstatus.m_doctor))
+			if ((sickstatus.m_status == SickroomStatusVO.WORKING || sickstatus.m_status == SickroomStatusVO.HARVEST) && string.IsNullOrEmpty(sickstatus.m_doctor))
 			{
 				m_ui.GetWidget("btnGotoRecruit").SetEnable (true);
 				m_ui.GetWidget("flashGotoRecruit").SetEnable(m_pxMission.IsInHireHintMode());
@@ -242,7 +242,7 @@ public class OperateSickroomMediator : BaseMediator
 			}
 
 
-			if (sickstatus.m_status == 1)
+			if (sickstatus.m_status == SickroomStatusVO.UNLOCK)
 			{
 				m_ui.GetWidget("btnBuilding").SetEnable(true);
 			}
@@ -251,15 +251,15 @@ public class OperateSickroomMediator : BaseMediator
 				m_ui.GetWidget("btnBuilding").SetEnable(false);
 			}
 
-			if (sickstatus.m_status == 2)
+			if (sickstatus.m_status == SickroomStatusVO.CONSTRUCTING)
 			{
 				m_ui.GetWidget("btnSpeedUp").SetEnable(true);
 			}
-			else if (sickstatus.m_status == 3)
+			else if (sickstatus.m_status == SickroomStatusVO.WORKING)
 			{
 				m_ui.GetWidget("btnSpeedUp").SetEnable(!string.IsNullOrEmpty(sickstatus.m_doctor));
 			}
-			else if(sickstatus.m_status == 5)
+			else if(sickstatus.m_status == SickroomStatusVO.UPGRADING)
 			{	
 				m_ui.GetWidget("btnSpeedUp").SetEnable(sickstatus.m_level<4);
 			}
@@ -268,7 +268,7 @@ public class OperateSickroomMediator : BaseMediator
 				m_ui.GetWidget("btnSpeedUp").SetEnable(false);
 			}
 
-			if (sickstatus.m_status == 3 || sickstatus.m_status == 2|| sickstatus.m_status == 5)
+			if (sickstatus.m_status == SickroomStatusVO.WORKING || sickstatus.m_status == SickroomStatusVO.CONSTRUCTING|| sickstatus.m_status == SickroomStatusVO.UPGRADING)
 			{
 				m_ui.GetWidget ("txtFreeSpeedUpFlag").SetEnable (m_hasVedioAd);
 			} else
@@ -276,7 +276,7 @@ public class OperateSickroomMediator : BaseMediator
 				m_ui.GetWidget ("txtFreeSpeedUpFlag").SetEnable (false);
 			}
 
-			if (sickstatus.m_status == 3 || sickstatus.m_status == 4)
+			if (sickstatus.m_status == SickroomStatusVO.WORKING || sickstatus.m_status == SickroomStatusVO.HARVEST)
 			{
 				m_ui.GetWidget("btnSickroomOption").SetEnable(true);
 			}
@@ -285,7 +285,7 @@ public class OperateSickroomMediator : BaseMediator
 				m_ui.GetWidget("btnSickroomOption").SetEnable(false);
 			}
 
-			if (sickstatus.m_status == 3 || sickstatus.m_status == 4)
+			if (sickstatus.m_status == SickroomStatusVO.WORKING || sickstatus.m_status == SickroomStatusVO.HARVEST)
 			{
 				m_ui.GetWidget("btnDispatchDoctor").SetEnable(true);
 			}
@@ -294,7 +294,7 @@ public class OperateSickroomMediator : BaseMediator
 				m_ui.GetWidget("btnDispatchDoctor").SetEnable(false);
 			}
 
-			if (sickstatus.m_status == 0 || sickstatus.m_status == 1 || sickstatus.m_status == 2 || sickstatus.m_status == 6)
+			if (sickstatus.m_status == SickroomStatusVO.DONT_UNLOCK || sickstatus.m_status == SickroomStatusVO.UNLOCK || sickstatus.m_status == SickroomStatusVO.CONSTRUCTING || sickstatus.m_status == SickroomStatusVO.UNHARVEST)
 			{
 				m_ui.GetWidget("btnSendAd").SetEnable(false);
 			}
@@ -308,7 +308,7 @@ public class OperateSickroomMediator : BaseMediator
 
 			m_ui.GetWidget("txtDoubleBuffFlag").SetEnable(m_pxPromotion.IsFirstAd(sickdata.m_id));
 
-			if (sickstatus.m_status == 3 || sickstatus.m_status == 4)
+			if (sickstatus.m_status == SickroomStatusVO.WORKING || sickstatus.m_status == SickroomStatusVO.HARVEST)
 			{
 				if (string.IsNullOrEmpty(sickstatus.m_doctor))
 				{
@@ -334,7 +334,7 @@ public class OperateSickroomMediator : BaseMediator
 			m_ui.GetWidget("btnADBuff").SetEnable(hasADBuff);
 			m_ui.GetWidget<UITable> ("btnTable").repositionNow = true;
 
-			if (m_pxSickroom.GetSickroomStatusById ("Sickroom3").m_status != 0)
+			if (m_pxSickroom.GetSickroomStatusById ("Sickroom3").m_status != SickroomStatusVO.DONT_UNLOCK)
 			{
 				m_ui.GetWidget ("First3StarHint").SetEnable (!m_pxProfile.PROFILE_VO.m_learnt3StarTutorial);
 				m_ui.GetWidget<UIButtonHold> ("btnStarHint").SetShowEvent (() =>
@@ -361,7 +361,7 @@ public class OperateSickroomMediator : BaseMediator
 		{
 			SickroomStatusVO sickstatus = m_pxSickroom.GetSickroomStatusById(m_pxHospital.CURRENT_SICKROOM);
 
-			if (sickstatus.m_status == 3  && !string.IsNullOrEmpty(sickstatus.m_doctor))
+			if (sickstatus.m_status == SickroomStatusVO.WORKING  && !string.IsNullOrEmpty(sickstatus.m_doctor))
 			{
 				m_ui.GetWidget("progressWorkTime").SetEnable(true);
 				float theoryWorkingTime = m_pxSickroom.GetTheoryWorkingTime(m_pxHospital.CURRENT_SICKROOM);
@@ -384,13 +384,13 @@ public class OperateSickroomMediator : BaseMediator
 
 				TweenProgress.Begin(m_ui.GetWidget<Transform>("progressWorkTime").gameObject, 0.25f, sickstatus.m_processTime / theoryWorkingTime);
 			}
-			else if (sickstatus.m_status == 4)
+			else if (sickstatus.m_status == SickroomStatusVO.HARVEST)
 			{
 				m_ui.GetWidget ("progressWorkTime").SetEnable (true);
 				m_ui.GetWidget("txtWorkTime").SetValue(Localization.Get ("text_316"));
 
 				TweenProgress.Begin(m_ui.GetWidget<Transform>("progressWorkTime").gameObject, 0.25f, 1.0f);
-			}else if (sickstatus.m_status == 2 || sickstatus.m_status == 5)
+			}else if (sickstatus.m_status == SickroomStatusVO.CONSTRUCTING || sickstatus.m_status == SickroomStatusVO.UPGRADING)
 			{
 				m_ui.GetWidget("progressWorkTime").SetEnable(true);
 
@@ -478,15 +478,15 @@ public class OperateSickroomMediator : BaseMediator
         protected void onSpeedCurrentSickroom()
         {
 			SickroomStatusVO sickstatus = m_pxSickroom.GetSickroomStatusById(m_pxHospital.CURRENT_SICKROOM);
-			if (sickstatus.m_status == 2)
+			if (sickstatus.m_status == SickroomStatusVO.CONSTRUCTING)
 			{
 				SendNotification("06-03", null, m_pxHospital.CURRENT_SICKROOM);
 			}
-			else if (sickstatus.m_status == 3)
+			else if (sickstatus.m_status == SickroomStatusVO.WORKING)
 			{
 				SendNotification("06-04", null, m_pxHospital.CURRENT_SICKROOM);
 			}
-			else if (sickstatus.m_status == 5)
+			else if (sickstatus.m_status == SickroomStatusVO.UPGRADING)
 			{
 				SendNotification("06-14", null, m_pxHospital.CURRENT_SICKROOM);
 			}
