@@ -315,11 +315,11 @@ public class DispatchDoctorMediator : BaseMediator
             return GameUtils.GetTimeString(0f, 0, 0, 0);
         }
 
-        int nDay = 0;
-        int nHour = 0;
-        int nMin = 0;
-        GameUtils.SecondToTimeFormat(second, out nDay, out nHour, out nMin);
-        string strTimeString = GameUtils.GetTimeString(nMin, nHour, nDay, 0);
+        int hour = 0;
+        int minute = 0;
+        int sec = 0;
+        GameUtils.SecondToTimeFormat(second, out hour, out minute, out sec);
+        string strTimeString = GameUtils.GetTimeString(sec, minute, hour, 0);
         return strTimeString;
     }
 
@@ -616,26 +616,26 @@ public class DispatchDoctorMediator : BaseMediator
             m_curPage = 0;
         }
 
-        GameObject obj1 = m_ui.GetWidget<Transform>("infoPage1").gameObject;
-        GameObject obj2 = m_ui.GetWidget<Transform>("infoPage2").gameObject;
-        GameObject obj3 = m_ui.GetWidget<Transform>("infoPage3").gameObject;
+        GameObject page1 = m_ui.GetWidget<Transform>("infoPage1").gameObject;
+        GameObject page2 = m_ui.GetWidget<Transform>("infoPage2").gameObject;
+        GameObject page3 = m_ui.GetWidget<Transform>("infoPage3").gameObject;
 
         // 根据页数决定情况
         switch (m_curPage)
         {
             case 0:
-                TweenAlpha.Begin(obj3, 0.35f, 0.0f);
-                TweenAlpha.Begin(obj1, 0.35f, 1.0f);
+                TweenAlpha.Begin(page3, 0.35f, 0.0f);
+                TweenAlpha.Begin(page1, 0.35f, 1.0f);
                 m_ui.GetWidget("infoPage2").SetAlpha(0.0f);
                 break;
             case 1:
-                TweenAlpha.Begin(obj1, 0.35f, 0.0f);
-                TweenAlpha.Begin(obj2, 0.35f, 1.0f);
+                TweenAlpha.Begin(page1, 0.35f, 0.0f);
+                TweenAlpha.Begin(page2, 0.35f, 1.0f);
                 m_ui.GetWidget("infoPage3").SetAlpha(0.0f);
                 break;
             case 2:
-                TweenAlpha.Begin(obj2, 0.35f, 0.0f);
-                TweenAlpha.Begin(obj3, 0.35f, 1.0f);
+                TweenAlpha.Begin(page2, 0.35f, 0.0f);
+                TweenAlpha.Begin(page3, 0.35f, 1.0f);
                 m_ui.GetWidget("infoPage1").SetAlpha(0.0f);
                 break;
         }
