@@ -182,9 +182,9 @@ public class DispatchDoctorMediator : BaseMediator
 
     protected void onSetDoctor(GameObject go, int index)
     {
-        DoctorCardItem item = go.GetComponent<DoctorCardItem>() as DoctorCardItem;
-        UIToggle t = go.GetComponent<UIToggle>() as UIToggle;
-        UIEventTrigger trigger = go.GetComponent<UIEventTrigger>() as UIEventTrigger;
+        DoctorCardItem item = go.GetComponent<DoctorCardItem>();
+        UIToggle t = go.GetComponent<UIToggle>();
+        UIEventTrigger trigger = go.GetComponent<UIEventTrigger>();
         trigger.onClick.Clear();
         trigger.onClick.Add(new EventDelegate(onSelectChanged));
 
@@ -218,7 +218,7 @@ public class DispatchDoctorMediator : BaseMediator
             var it = loader.ITEM_LIST.GetEnumerator();
             while (it.MoveNext())
             {
-                var go = it.Current as GameObject;
+                var go = it.Current;
                 DoctorCardItem item = go.GetComponent<DoctorCardItem>();
                 onSetDoctor(go, item.ITEM_INDEX);
             }
@@ -238,7 +238,7 @@ public class DispatchDoctorMediator : BaseMediator
             UIToggle t = items[i].GetComponent<UIToggle>();
             if (t.value == true)
             {
-                DoctorCardItem cardItem = items[i].GetComponent<DoctorCardItem>() as DoctorCardItem;
+                DoctorCardItem cardItem = items[i].GetComponent<DoctorCardItem>();
                 if (m_selectedDoctorId == cardItem.m_doctorId)
                 {
                     setCurrentDoctor(m_selectedDoctorId);
@@ -319,8 +319,7 @@ public class DispatchDoctorMediator : BaseMediator
         int minute = 0;
         int sec = 0;
         GameUtils.SecondToTimeFormat(second, out hour, out minute, out sec);
-        string strTimeString = GameUtils.GetTimeString(sec, minute, hour, 0);
-        return strTimeString;
+        return GameUtils.GetTimeString(sec, minute, hour, 0);
     }
 
     /// <summary>
