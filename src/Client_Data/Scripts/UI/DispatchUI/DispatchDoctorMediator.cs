@@ -522,7 +522,7 @@ public class DispatchDoctorMediator : BaseMediator
             }
             m_sickroomId = sickrooms[index];
             svo = m_pxSickroom.GetSickroomStatusById(m_sickroomId);
-        } while (svo.m_status != 3 && svo.m_status != 4);
+        } while (svo.m_status != SickroomStatusVO.WORKING && svo.m_status != SickroomStatusVO.HARVEST);
         m_sickId = m_pxSickroom.GetSickroomById(m_sickroomId).m_sickName;
         m_curSickroomDoctor = m_pxSickroom.GetSickroomStatusById(m_sickroomId).m_doctor;
         // 更新Hospital当前科室并滚动到科室位置
@@ -551,7 +551,7 @@ public class DispatchDoctorMediator : BaseMediator
             
             m_sickroomId = sickrooms[index];
             svo = m_pxSickroom.GetSickroomStatusById(m_sickroomId);
-        } while (svo.m_status != 3 && svo.m_status != 4);
+        } while (svo.m_status != SickroomStatusVO.WORKING && svo.m_status != SickroomStatusVO.HARVEST);
         m_sickId = m_pxSickroom.GetSickroomById(m_sickroomId).m_sickName;
         m_curSickroomDoctor = m_pxSickroom.GetSickroomStatusById(m_sickroomId).m_doctor;
         // 更新Hospital当前科室并滚动到科室位置
