@@ -71,17 +71,17 @@ public class SickroomMediator : BaseMediator
                 {
                     refreshStatus();
 
-                    if (m_sickroomStatus.m_status == (int)SickroomStatus.SS_FREE)
+                    if (m_sickroomStatus.m_status == SickroomStatus.SS_FREE)
                     {
                         startAskPatients();
                     }
-                    else if (m_sickroomStatus.m_status == (int)SickroomStatus.SS_SUCCESS
-                        || m_sickroomStatus.m_status == (int)SickroomStatus.SS_FAILED)
+                    else if (m_sickroomStatus.m_status == SickroomStatus.SS_SUCCESS
+                        || m_sickroomStatus.m_status == SickroomStatus.SS_FAILED)
                     {
                         m_therapyMachine.Idle();
                         dismissWaittingPatients();
                     }
-                    else if (m_sickroomStatus.m_status == (int)SickroomStatus.SS_INVALIDABLE)
+                    else if (m_sickroomStatus.m_status == SickroomStatus.SS_INVALIDABLE)
                     {
                         if (m_firstPatient != null)
                         {
@@ -89,13 +89,13 @@ public class SickroomMediator : BaseMediator
                             m_firstPatient.m_isFirstPatient = false;
                         }
                     }
-                    else if (m_sickroomStatus.m_status == (int)SickroomStatus.SS_RESEARCH_LEVEL_1)
+                    else if (m_sickroomStatus.m_status == SickroomStatus.SS_RESEARCH_LEVEL_1)
                     {
                         SendNotification("17-05", null, string.Format(Localization.Get("text_172"), m_sickroomVO.m_displayName));
                         // play sound
                         AudioMgr.SharedInstance.PlayRecord(ResourceCache.Load<AudioClip>("Sounds/Record/boardcast_08", true));
                     }
-                    else if (m_sickroomStatus.m_status == (int)SickroomStatus.SS_RESEARCH_LEVEL_2)
+                    else if (m_sickroomStatus.m_status == SickroomStatus.SS_RESEARCH_LEVEL_2)
                     {
                         SendNotification("17-05", null, string.Format(Localization.Get("text_173"), m_sickroomVO.m_displayName));
                         // play sound
@@ -106,7 +106,7 @@ public class SickroomMediator : BaseMediator
                 }
                 break;
             case "04-01":
-                if (m_sickroomStatus.m_status == (int)SickroomStatus.SS_FREE)
+                if (m_sickroomStatus.m_status == SickroomStatus.SS_FREE)
                 {
                     int delay = (NumberConvert.FindInt(m_sickroomId) - 1) / 2;
                     if (delay == 0)
@@ -135,7 +135,7 @@ public class SickroomMediator : BaseMediator
                 if (m_sickroomVO.m_id == notification.Type)
                 {
                     refreshDoctor(true);
-                    if (m_sickroomStatus.m_status == (int)SickroomStatus.SS_FREE)
+                    if (m_sickroomStatus.m_status == SickroomStatus.SS_FREE)
                     {
                         if (string.IsNullOrEmpty(m_sickroomStatus.m_doctor))
                         {
@@ -161,7 +161,7 @@ public class SickroomMediator : BaseMediator
                 if (notification.Type == m_sickroomId && !m_sickroomStatus.m_checkFirstPatient)
                 {
                     m_firstPatient.CleanNotation();
-                    if (m_sickroomStatus.m_status == (int)SickroomStatus.SS_BROKEN)
+                    if (m_sickroomStatus.m_status == SickroomStatus.SS_BROKEN)
                     {
                         SendNotification("11-25", notification.Body, notification.Type);
                     }
@@ -236,7 +236,7 @@ public class SickroomMediator : BaseMediator
     {
         get
         {
-            if (m_sickroomStatus.m_status == (int)SickroomStatus.SS_FREE && m_therapyArea._people != null)
+            if (m_sickroomStatus.m_status == SickroomStatus.SS_FREE && m_therapyArea._people != null)
                 return m_therapyArea._people.IS_VIP;
             return false;
         }
@@ -278,7 +278,7 @@ public class SickroomMediator : BaseMediator
 
         if (m_therapyMachine == null || m_therapyArea == null)
             return;
-        if (m_sickroomStatus.m_status == (int)SickroomStatus.SS_FREE && m_therapyArea.IsArrived() == true)
+        if (m_sickroomStatus.m_status == SickroomStatus.SS_FREE && m_therapyArea.IsArrived() == true)
         {
             if (string.IsNullOrEmpty(m_sickroomStatus.m_doctor) == true)
             {
@@ -297,9 +297,9 @@ public class SickroomMediator : BaseMediator
                 }
             }
         }
-        else if (m_sickroomStatus.m_status == (int)SickroomStatus.SS_FREE
-             || m_sickroomStatus.m_status == (int)SickroomStatus.SS_SUCCESS
-             || m_sickroomStatus.m_status == (int)SickroomStatus.SS_FAILED
+        else if (m_sickroomStatus.m_status == SickroomStatus.SS_FREE
+             || m_sickroomStatus.m_status == SickroomStatus.SS_SUCCESS
+             || m_sickroomStatus.m_status == SickroomStatus.SS_FAILED
             )
         {
             m_therapyMachine.Idle();
@@ -346,7 +346,7 @@ public class SickroomMediator : BaseMediator
             m_therapyArea._people = null;
         }
 
-        if (m_waittingAreas.Count > 0 && m_sickroomStatus.m_status == (int)SickroomStatus.SS_FREE)
+        if (m_waittingAreas.Count > 0 && m_sickroomStatus.m_status == SickroomStatus.SS_FREE)
         {
             if (m_waittingAreas[0]._people != null)
             {
@@ -452,9 +452,9 @@ public class SickroomMediator : BaseMediator
     {
         if (m_doctorPosition == null)
             return;
-        if (m_sickroomStatus.m_status == (int)SickroomStatus.SS_INVISIBLE
-           || m_sickroomStatus.m_status == (int)SickroomStatus.SS_BROKEN
-           || m_sickroomStatus.m_status == (int)SickroomStatus.SS_INVALIDABLE
+        if (m_sickroomStatus.m_status == SickroomStatus.SS_INVISIBLE
+           || m_sickroomStatus.m_status == SickroomStatus.SS_BROKEN
+           || m_sickroomStatus.m_status == SickroomStatus.SS_INVALIDABLE
            )
             return;
 
@@ -564,14 +564,14 @@ public class SickroomMediator : BaseMediator
             }
             else
             {
-                if (m_sickroomStatus.m_status == (int)SickroomStatus.SS_INVISIBLE)
+                if (m_sickroomStatus.m_status == SickroomStatus.SS_INVISIBLE)
                 {
                     GameUtils.SetEnable(smi.GO, false);
                     continue;
                 }
 
 
-                if (m_sickroomStatus.m_status == (int)SickroomStatus.SS_BROKEN)
+                if (m_sickroomStatus.m_status == SickroomStatus.SS_BROKEN)
                 {
                     if ((vo.m_status & (int)StaticItemStatus.SIS_BROKEN) != 0 || vo.m_status == (int)StaticItemStatus.SIS_HOSPITAL_ADD)
                     {
@@ -582,7 +582,7 @@ public class SickroomMediator : BaseMediator
                         GameUtils.SetEnable(smi.GO, false);
                     }
                 }
-                else if (m_sickroomStatus.m_status == (int)SickroomStatus.SS_INVALIDABLE)
+                else if (m_sickroomStatus.m_status == SickroomStatus.SS_INVALIDABLE)
                 {
                     if ((vo.m_status & (int)StaticItemStatus.SIS_INVALIDABLE) != 0 || vo.m_status == (int)StaticItemStatus.SIS_HOSPITAL_ADD)
                     {
@@ -636,11 +636,11 @@ public class SickroomMediator : BaseMediator
             m_center = center.GetComponent<SickroomCenter>();
         }
         int status = m_sickroomStatus.m_status;
-        if(status == (int)SickroomStatus.SS_BROKEN
-            ||status == (int)SickroomStatus.SS_FAILED
-            || status == (int)SickroomStatus.SS_RESEARCH_LEVEL_2
-            || status == (int)SickroomStatus.SS_RESEARCH_LEVEL_1
-            ||(status == (int)SickroomStatus.SS_FREE && string.IsNullOrEmpty(m_sickroomStatus.m_doctor)))
+        if(status == SickroomStatus.SS_BROKEN
+            ||status == SickroomStatus.SS_FAILED
+            || status == SickroomStatus.SS_RESEARCH_LEVEL_2
+            || status == SickroomStatus.SS_RESEARCH_LEVEL_1
+            ||(status == SickroomStatus.SS_FREE && string.IsNullOrEmpty(m_sickroomStatus.m_doctor)))
         {
             m_center.ShowBubble(m_sickroomStatus);
         }
