@@ -384,14 +384,14 @@ public class SickroomMediator : BaseMediator
     {
         for (int i = 1; i < m_waittingAreas.Count; i++)
         {
-            var wa0 = m_waittingAreas[i];
-            var wa1 = m_waittingAreas[i - 1];
+            var fromArea = m_waittingAreas[i];
+            var toArea = m_waittingAreas[i - 1];
 
-            if (wa0._people != null)
+            if (fromArea._people != null)
             {
-                wa0._people.AddDest(wa1);
-                wa1._people = wa0._people;
-                wa0._people = null;
+                fromArea._people.AddDest(toArea);
+                toArea._people = fromArea._people;
+                fromArea._people = null;
             }
         }
 
