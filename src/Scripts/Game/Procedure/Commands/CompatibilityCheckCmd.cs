@@ -407,9 +407,9 @@ public class CompatibilityCheckCmd : SimpleCommand
 					sickroomStatus.m_doctor = string.Empty;
 					SendNotification("06-09", null, sickroomStatus.m_id);
 				}
-				else if(d.m_workingStatues == (int)DoctorStates.Idle)
+				else if(d.m_workingStatues == DoctorStates.Idle)
 				{
-					d.m_workingStatues = (int)DoctorStates.Office;
+					d.m_workingStatues = DoctorStates.Office;
 				}
 			}
 			else
@@ -508,7 +508,7 @@ public class CompatibilityCheckCmd : SimpleCommand
 	{
 		foreach (var sickroom in m_pxSickroom.SICKROOM_LIST) {
 			SickroomStatusVO status = m_pxSickroom.GetSickroomStatusById(sickroom.m_id);
-			if(status.m_status == (int)SickroomStatus.Closed || string.IsNullOrEmpty(status.m_doctor))
+			if(status.m_status == SickroomStatus.Closed || string.IsNullOrEmpty(status.m_doctor))
 			{
 				continue;
 			}
@@ -522,7 +522,7 @@ public class CompatibilityCheckCmd : SimpleCommand
 	protected void fixOldDataDoctorSkilledSick ()
 	{
 		foreach (var sickroom in m_pxSickroom.SICKROOM_STATUS_LIST) {
-			if(sickroom.m_status == (int)SickroomStatus.Closed)
+			if(sickroom.m_status == SickroomStatus.Closed)
 			{
 				continue;
 			}
@@ -602,13 +602,13 @@ public class CompatibilityCheckCmd : SimpleCommand
 	{
 		RecruitProxy recruitProxy = (RecruitProxy)GameFacade.Instance.RetrieveProxy("proxy_recruit");
 		SickroomProxy sickroomProxy = (SickroomProxy)GameFacade.Instance.RetrieveProxy("proxy_sickroom");
-		if(sickroomProxy.GetSickroomStatusById("Sickroom6").m_status == (int) SickroomStatus.Trained 
-		   || sickroomProxy.GetSickroomStatusById("Sickroom6").m_status == (int) SickroomStatus.Deceased)
+		if(sickroomProxy.GetSickroomStatusById("Sickroom6").m_status == SickroomStatus.Trained 
+		   || sickroomProxy.GetSickroomStatusById("Sickroom6").m_status == SickroomStatus.Deceased)
 		{
 			recruitProxy.UnlockHireType("HireType2");
 		}
-		if(sickroomProxy.GetSickroomStatusById("Sickroom12").m_status == (int) SickroomStatus.Trained 
-		   || sickroomProxy.GetSickroomStatusById("Sickroom12").m_status == (int) SickroomStatus.Deceased)
+		if(sickroomProxy.GetSickroomStatusById("Sickroom12").m_status == SickroomStatus.Trained 
+		   || sickroomProxy.GetSickroomStatusById("Sickroom12").m_status == SickroomStatus.Deceased)
 		{
 			recruitProxy.UnlockHireType("HireType3");
 		}
@@ -711,33 +711,33 @@ public class CompatibilityCheckCmd : SimpleCommand
 		MissionProxy missionProxy=(MissionProxy) Facade.RetrieveProxy("proxy_mission");
 		SickroomStatusVO status;
 		status=sickroomProxy.GetSickroomStatusById("Sickroom5");
-		if(missionProxy.isMainlineMissionFinish("MainMissionBoard1") && status.m_status == (int)SickroomStatus.Closed)
+		if(missionProxy.isMainlineMissionFinish("MainMissionBoard1") && status.m_status == SickroomStatus.Closed)
 		{
-			sickroomProxy.ChangeSickroomStatus(status.m_id, (int) SickroomStatus.Closing);
+			sickroomProxy.ChangeSickroomStatus(status.m_id, SickroomStatus.Closing);
 		}
 		//sickroom11
 		status=sickroomProxy.GetSickroomStatusById("Sickroom11");
-		if(missionProxy.isMainlineMissionFinish("MainMissionBoard3")  && status.m_status ==(int)SickroomStatus.Closed)
+		if(missionProxy.isMainlineMissionFinish("MainMissionBoard3")  && status.m_status ==SickroomStatus.Closed)
 		{
-			sickroomProxy.ChangeSickroomStatus(status.m_id, (int) SickroomStatus.Closing);
+			sickroomProxy.ChangeSickroomStatus(status.m_id, SickroomStatus.Closing);
 		}
 		//sickroom17
 		status=sickroomProxy.GetSickroomStatusById("Sickroom17");
-		if(missionProxy.isMainlineMissionFinish("MainMissionBoard5") && status.m_status ==(int)SickroomStatus.Closed)
+		if(missionProxy.isMainlineMissionFinish("MainMissionBoard5") && status.m_status ==SickroomStatus.Closed)
 		{
-			sickroomProxy.ChangeSickroomStatus(status.m_id, (int) SickroomStatus.Closing);
+			sickroomProxy.ChangeSickroomStatus(status.m_id, SickroomStatus.Closing);
 		}
 		//sickroom23
 		status=sickroomProxy.GetSickroomStatusById("Sickroom23");
-		if(missionProxy.isMainlineMissionFinish("MainMissionBoard7")  && status.m_status ==(int)SickroomStatus.Closed)
+		if(missionProxy.isMainlineMissionFinish("MainMissionBoard7")  && status.m_status ==SickroomStatus.Closed)
 		{
-			sickroomProxy.ChangeSickroomStatus(status.m_id, (int) SickroomStatus.Closing);
+			sickroomProxy.ChangeSickroomStatus(status.m_id, SickroomStatus.Closing);
 		}
 		//sickroom29
 		status=sickroomProxy.GetSickroomStatusById("Sickroom29");
-		if(missionProxy.isMainlineMissionFinish("MainMissionBoard8") && status.m_status ==(int)SickroomStatus.Closed)
+		if(missionProxy.isMainlineMissionFinish("MainMissionBoard8") && status.m_status ==SickroomStatus.Closed)
 		{
-			sickroomProxy.ChangeSickroomStatus(status.m_id, (int) SickroomStatus.Closing);
+			sickroomProxy.ChangeSickroomStatus(status.m_id, SickroomStatus.Closing);
 		}
 	}
 
@@ -1024,54 +1024,54 @@ public class CompatibilityCheckCmd : SimpleCommand
 		MissionProxy missionProxy = (MissionProxy)Facade.RetrieveProxy ("proxy_mission");
 		
 		if (missionProxy.isMainlineMissionFinish("MainMissionBoard2-1") || missionProxy.isMainlineMissionFinish("MainMissionBoard3")) {
-			if(sickroomProxy.GetSickroomStatusById("Sickroom5").m_status==(int)SickroomStatus.Closed)
+			if(sickroomProxy.GetSickroomStatusById("Sickroom5").m_status==SickroomStatus.Closed)
 			{
-				sickroomProxy.ChangeSickroomStatus("Sickroom5", (int)SickroomStatus.Closing);
+				sickroomProxy.ChangeSickroomStatus("Sickroom5", SickroomStatus.Closing);
 				SendNotification("06-01");
 			}
 		}
 		
 		if (missionProxy.isMainlineMissionFinish("MainMissionBoard3") || missionProxy.isMainlineMissionFinish("MainMissionBoard5")) {
-			if(sickroomProxy.GetSickroomStatusById("Sickroom11").m_status==(int)SickroomStatus.Closed)
+			if(sickroomProxy.GetSickroomStatusById("Sickroom11").m_status==SickroomStatus.Closed)
 			{
-				sickroomProxy.ChangeSickroomStatus("Sickroom11", (int)SickroomStatus.Closing);
+				sickroomProxy.ChangeSickroomStatus("Sickroom11", SickroomStatus.Closing);
 				SendNotification("06-01");
 			}
 		}
 		
 		if (missionProxy.isMainlineMissionFinish("MainMissionBoard5") || missionProxy.isMainlineMissionFinish("MainMissionBoard7")) {
-			if(sickroomProxy.GetSickroomStatusById("Sickroom17").m_status==(int)SickroomStatus.Closed)
+			if(sickroomProxy.GetSickroomStatusById("Sickroom17").m_status==SickroomStatus.Closed)
 			{
-				sickroomProxy.ChangeSickroomStatus("Sickroom17", (int)SickroomStatus.Closing);
+				sickroomProxy.ChangeSickroomStatus("Sickroom17", SickroomStatus.Closing);
 				SendNotification("06-01");
 			}
 		}
 		
 		if (missionProxy.isMainlineMissionFinish("MainMissionBoard7") || missionProxy.isMainlineMissionFinish("MainMissionBoard9")) {
-			if(sickroomProxy.GetSickroomStatusById("Sickroom23").m_status==(int)SickroomStatus.Closed)
+			if(sickroomProxy.GetSickroomStatusById("Sickroom23").m_status==SickroomStatus.Closed)
 			{
-				sickroomProxy.ChangeSickroomStatus("Sickroom23", (int)SickroomStatus.Closing);
+				sickroomProxy.ChangeSickroomStatus("Sickroom23", SickroomStatus.Closing);
 				SendNotification("06-01");
 			}
 		}
 		
 		if (missionProxy.isMainlineMissionFinish("MainMissionBoard9") || missionProxy.isMainlineMissionFinish("MainMissionBoard11")) {
-			if(sickroomProxy.GetSickroomStatusById("Sickroom29").m_status==(int)SickroomStatus.Closed)
+			if(sickroomProxy.GetSickroomStatusById("Sickroom29").m_status==SickroomStatus.Closed)
 			{
-				sickroomProxy.ChangeSickroomStatus("Sickroom29", (int)SickroomStatus.Closing);
+				sickroomProxy.ChangeSickroomStatus("Sickroom29", SickroomStatus.Closing);
 				SendNotification("06-01");
 			}
 		}
 		
-		if ((missionProxy.isMainlineMissionFinish("MainMissionBoard11") || missionProxy.isMainlineMissionFinish("MainMissionBoard14")) && sickroomProxy.GetSickroomStatusById("Sickroom35").m_status==(int)SickroomStatus.Closed) {
-			sickroomProxy.ChangeSickroomStatus("Sickroom35", (int)SickroomStatus.Closing);
+		if ((missionProxy.isMainlineMissionFinish("MainMissionBoard11") || missionProxy.isMainlineMissionFinish("MainMissionBoard14")) && sickroomProxy.GetSickroomStatusById("Sickroom35").m_status==SickroomStatus.Closed) {
+			sickroomProxy.ChangeSickroomStatus("Sickroom35", SickroomStatus.Closing);
 			SendNotification("06-01");
 		}
 		
 		if (missionProxy.isMainlineMissionFinish("MainMissionBoard14") || missionProxy.isMainlineMissionFinish("MainMissionBoard15")) {
-			if(sickroomProxy.GetSickroomStatusById("Sickroom41").m_status==(int)SickroomStatus.Closed)
+			if(sickroomProxy.GetSickroomStatusById("Sickroom41").m_status==SickroomStatus.Closed)
 			{
-				sickroomProxy.ChangeSickroomStatus("Sickroom41", (int)SickroomStatus.Closing);
+				sickroomProxy.ChangeSickroomStatus("Sickroom41", SickroomStatus.Closing);
 				SendNotification("06-01");
 			}
 		}
@@ -1084,9 +1084,9 @@ public class CompatibilityCheckCmd : SimpleCommand
 
 		if (missionProxy.isMainlineMissionFinish("MainMissionBoard11")) {
 			SickroomStatusVO status=sickroomProxy.GetSickroomStatusById("Sickroom35");
-			if(status.m_status==(int)SickroomStatus.Closed || status.m_status==(int) SickroomStatus.Closing)
+			if(status.m_status==SickroomStatus.Closed || status.m_status==SickroomStatus.Closing)
 			{
-				sickroomProxy.ChangeSickroomStatus("Sickroom35", (int)SickroomStatus.Expanding);
+				sickroomProxy.ChangeSickroomStatus("Sickroom35", SickroomStatus.Expanding);
 			}
 		}
 	}
@@ -1106,25 +1106,25 @@ public class CompatibilityCheckCmd : SimpleCommand
 	protected void fixMissSickroom()
 	{
 		SickroomProxy sickroomProxy = (SickroomProxy)Facade.RetrieveProxy ("proxy_sickroom");
-		if (sickroomProxy.GetSickroomStatusById("Sickroom43").m_status != (int)SickroomStatus.Closed) {
-			if(sickroomProxy.GetSickroomStatusById("Sickroom37").m_status==(int)SickroomStatus.Closed)
+		if (sickroomProxy.GetSickroomStatusById("Sickroom43").m_status != SickroomStatus.Closed) {
+			if(sickroomProxy.GetSickroomStatusById("Sickroom37").m_status==SickroomStatus.Closed)
 			{
-				sickroomProxy.ChangeSickroomStatus("Sickroom37", (int)SickroomStatus.Closing);
+				sickroomProxy.ChangeSickroomStatus("Sickroom37", SickroomStatus.Closing);
 				SendNotification("06-01");
 			}
-			if(sickroomProxy.GetSickroomStatusById("Sickroom38").m_status==(int)SickroomStatus.Closed)
+			if(sickroomProxy.GetSickroomStatusById("Sickroom38").m_status==SickroomStatus.Closed)
 			{
-				sickroomProxy.ChangeSickroomStatus("Sickroom38", (int)SickroomStatus.Closing);
+				sickroomProxy.ChangeSickroomStatus("Sickroom38", SickroomStatus.Closing);
 				SendNotification("06-01");
 			}
-			if(sickroomProxy.GetSickroomStatusById("Sickroom39").m_status==(int)SickroomStatus.Closed)
+			if(sickroomProxy.GetSickroomStatusById("Sickroom39").m_status==SickroomStatus.Closed)
 			{
-				sickroomProxy.ChangeSickroomStatus("Sickroom39", (int)SickroomStatus.Closing);
+				sickroomProxy.ChangeSickroomStatus("Sickroom39", SickroomStatus.Closing);
 				SendNotification("06-01");
 			}
-			if(sickroomProxy.GetSickroomStatusById("Sickroom40").m_status==(int)SickroomStatus.Closed)
+			if(sickroomProxy.GetSickroomStatusById("Sickroom40").m_status==SickroomStatus.Closed)
 			{
-				sickroomProxy.ChangeSickroomStatus("Sickroom40", (int)SickroomStatus.Closing);
+				sickroomProxy.ChangeSickroomStatus("Sickroom40", SickroomStatus.Closing);
 				SendNotification("06-01");
 			}
 		}
@@ -1158,7 +1158,7 @@ public class CompatibilityCheckCmd : SimpleCommand
 	protected void fixMisdiagnosisRate()
 	{
 		SickroomProxy sickroomProxy=(SickroomProxy)Facade.RetrieveProxy("proxy_sickroom");
-		if (sickroomProxy.GetSickroomStatusById ("Sickroom4").m_status != (int)SickroomStatus.Closed) {
+		if (sickroomProxy.GetSickroomStatusById ("Sickroom4").m_status != SickroomStatus.Closed) {
 			ProfileProxy profileProxy=(ProfileProxy)Facade.RetrieveProxy("proxy_profile");
 			profileProxy.PROFILE_VO.m_misdiagnosisRateFactor=1.0f;
 		}
@@ -1237,11 +1237,11 @@ public class CompatibilityCheckCmd : SimpleCommand
 			}
 			
 			int maxP = 184;
-			if(doctor.m_rare == (int)DoctorRareDegree.HERO)
+			if(doctor.m_rare == DoctorRareDegree.HERO)
 			{
 				maxP = 224;
 			}
-			else if(doctor.m_rare == (int)DoctorRareDegree.EPIC)
+			else if(doctor.m_rare == DoctorRareDegree.EPIC)
 			{
 				maxP = 264;
 			}
@@ -1297,11 +1297,11 @@ public class CompatibilityCheckCmd : SimpleCommand
 			}
 			
 			int maxP = 284;
-			if(doctor.m_rare == (int)DoctorRareDegree.HERO)
+			if(doctor.m_rare == DoctorRareDegree.HERO)
 			{
 				maxP = Mathf.CeilToInt(227.2f);
 			}
-			else if(doctor.m_rare == (int)DoctorRareDegree.EPIC)
+			else if(doctor.m_rare == DoctorRareDegree.EPIC)
 			{
 				maxP = 284;
 			}
@@ -1385,7 +1385,7 @@ public class CompatibilityCheckCmd : SimpleCommand
 					if(d.m_uniqueID == doctor.m_uniqueID)
 					{
 						doctor.m_comeFrom= (int)DoctorVO.COMEFROM.PAIDORFREE;
-						if(doctor.m_rare == (int)DoctorRareDegree.EPIC)
+						if(doctor.m_rare == DoctorRareDegree.EPIC)
 						{
 							doctor.m_isLock = true;
 						}
@@ -1403,7 +1403,7 @@ public class CompatibilityCheckCmd : SimpleCommand
 						{
 							doctor.m_comeFrom=(int)DoctorVO.COMEFROM.HIRETYPE;
 							doctor.m_comeFromID=comeFrom;
-							if(doctor.m_rare == (int)DoctorRareDegree.EPIC)
+							if(doctor.m_rare == DoctorRareDegree.EPIC)
 							{
 								doctor.m_isLock = true;
 							}
@@ -1447,7 +1447,7 @@ public class CompatibilityCheckCmd : SimpleCommand
 		List<string> docotorIDArr=new List<string>();
 		foreach(var sickroom in m_pxSickroom.SICKROOM_STATUS_LIST)
 		{
-			if(sickroom.m_status != (int)SickroomStatus.Closed && 
+			if(sickroom.m_status != SickroomStatus.Closed && 
 				!string.IsNullOrEmpty(sickroom.m_doctor) 
 				&& m_pxDoctor.HasHiredDoctor(sickroom.m_doctor)) {
 					docotorIDArr.Add(sickroom.m_doctor);
@@ -1457,17 +1457,17 @@ public class CompatibilityCheckCmd : SimpleCommand
 		foreach (var doctor in m_pxDoctor.DOCTOR_LIST) {
 			if(eastMissionProxy.isOutWorkInEast(doctor.m_id))
 			{
-				doctor.m_workingStatues=(int)DoctorStates.OutWork;
+				doctor.m_workingStatues=DoctorStates.OutWork;
 				continue;
 			}
 		
 			if(docotorIDArr.Contains(doctor.m_id))
 			{
-				doctor.m_workingStatues=(int)DoctorStates.Office;
+				doctor.m_workingStatues=DoctorStates.Office;
 			}
 			else
 			{
-				doctor.m_workingStatues=(int)DoctorStates.Idle;
+				doctor.m_workingStatues=DoctorStates.Idle;
 			}
 		}
 		docotorIDArr.Clear ();
@@ -1643,11 +1643,11 @@ public class CompatibilityCheckCmd : SimpleCommand
 		MissionProxy missionProxy = (MissionProxy)Facade.RetrieveProxy("proxy_mission");
 		SickroomProxy sickroomProxy = m_pxSickroom;
 		MapRegionStatusVO mapRegion = saveDataProxy.m_allSavedata.m_mapRegionStatus;
-		if( missionProxy.isMainlineMissionFinish("MainMissionBoard27") && mapRegion.m_maxRegion == 10 && mapRegion.m_maxSickInRegion == 4 && sickroomProxy.GetSickroomStatusById("Sickroom61").m_status == (int)SickroomStatus.Closed){
+		if( missionProxy.isMainlineMissionFinish("MainMissionBoard27") && mapRegion.m_maxRegion == 10 && mapRegion.m_maxSickInRegion == 4 && sickroomProxy.GetSickroomStatusById("Sickroom61").m_status == SickroomStatus.Closed){
 			mapRegion.m_maxSickInRegion = 0;
-		}else if( missionProxy.isMainlineMissionFinish("MainMissionBoard23") && mapRegion.m_maxRegion == 9 && mapRegion.m_maxSickInRegion == 4 && sickroomProxy.GetSickroomStatusById("Sickroom55").m_status == (int)SickroomStatus.Closed){
+		}else if( missionProxy.isMainlineMissionFinish("MainMissionBoard23") && mapRegion.m_maxRegion == 9 && mapRegion.m_maxSickInRegion == 4 && sickroomProxy.GetSickroomStatusById("Sickroom55").m_status == SickroomStatus.Closed){
 			mapRegion.m_maxSickInRegion = 0;
-		}else if( missionProxy.isMainlineMissionFinish("MainMissionBoard19") && mapRegion.m_maxRegion == 8 && mapRegion.m_maxSickInRegion == 4 && sickroomProxy.GetSickroomStatusById("Sickroom49").m_status == (int)SickroomStatus.Closed){
+		}else if( missionProxy.isMainlineMissionFinish("MainMissionBoard19") && mapRegion.m_maxRegion == 8 && mapRegion.m_maxSickInRegion == 4 && sickroomProxy.GetSickroomStatusById("Sickroom49").m_status == SickroomStatus.Closed){
 			mapRegion.m_maxSickInRegion = 0;
 		}
 	}
@@ -1658,7 +1658,7 @@ public class CompatibilityCheckCmd : SimpleCommand
 		if( eastProxy.CurEastRank <= 46){
 			DoctorProxy dp = (DoctorProxy)Facade.RetrieveProxy("proxy_doctor");
 			if( dp.GetDoctorById("DoctorTuiTu1_0_0") == null){
-				RewardVO[] rewards = new RewardVO[]{new RewardVO((int)RewardType.DOCTOR, 1, "DoctorTuiTu1_0_0")};
+				RewardVO[] rewards = new RewardVO[]{new RewardVO(RewardType.DOCTOR, 1, "DoctorTuiTu1_0_0")};
 				SendNotification("07-02", rewards);
 			}
 		}
