@@ -818,11 +818,11 @@ public class CompatibilityCheckCmd : SimpleCommand
 		DealProxy deal=(DealProxy)Facade.RetrieveProxy("proxy_deal");
 		if (deal.IsDealAvailable())
 		{
-			double dayStart=profile.PROFILE_VO.m_beggarAppearTime;
-			double dayEnd=profile.PROFILE_VO.m_beggarMeetTime;
+			double appearTime=profile.PROFILE_VO.m_beggarAppearTime;
+			double meetTime=profile.PROFILE_VO.m_beggarMeetTime;
 			deal.StartNewDeal(true);
-			profile.PROFILE_VO.m_beggarAppearTime=dayStart;
-			profile.PROFILE_VO.m_beggarMeetTime=dayEnd;
+			profile.PROFILE_VO.m_beggarAppearTime=appearTime;
+			profile.PROFILE_VO.m_beggarMeetTime=meetTime;
 		}
 	}
 	
@@ -1444,13 +1444,13 @@ public class CompatibilityCheckCmd : SimpleCommand
 	{
 		EastWorldMissionProxy eastMissionProxy = (EastWorldMissionProxy)Facade.RetrieveProxy ("proxy_eastworld_mission");
 
-		List<string> docotorIDArr=new List<string>();
+		List<string> officeDoctorIds=new List<string>();
 		foreach(var sickroom in m_pxSickroom.SICKROOM_STATUS_LIST)
 		{
 			if(sickroom.m_status != SickroomStatus.Closed && 
 				!string.IsNullOrEmpty(sickroom.m_doctor) 
 				&& m_pxDoctor.HasHiredDoctor(sickroom.m_doctor)) {
-					docotorIDArr.Add(sickroom.m_doctor);
+					officeDoctorIds.Add(sickroom.m_doctor);
 			}
 		}
 		
@@ -1461,7 +1461,7 @@ public class CompatibilityCheckCmd : SimpleCommand
 				continue;
 			}
 		
-			if(docotorIDArr.Contains(doctor.m_id))
+			if(officeDoctorIds.Contains(doctor.m_id))
 			{
 				doctor.m_workingStatues=DoctorStates.Office;
 			}
@@ -1470,7 +1470,7 @@ public class CompatibilityCheckCmd : SimpleCommand
 				doctor.m_workingStatues=DoctorStates.Idle;
 			}
 		}
-		docotorIDArr.Clear ();
+		officeDoctorIds.Clear ();
 	}
 
 	protected void fixDoctorWorkingInfoToStr()
@@ -1551,7 +1551,7 @@ public class CompatibilityCheckCmd : SimpleCommand
 	{
 		SaveDataProxy saveDataProxy = m_pxSave;
 		BuildVO buildInfo = m_pxSave.m_allSavedata.m_buildVO;
-		int num = 0;
+		int lostItemCount = 0;
 
 		Dictionary<int, GridItemVO> oldItem = new Dictionary<int, GridItemVO> ();
 		foreach (GridItemVO item in buildInfo.m_item) {
@@ -1569,25 +1569,25 @@ public class CompatibilityCheckCmd : SimpleCommand
 			oldItem[newItem.x * 100000 + newItem.y] = newItem;
 		}
 
-		Dictionary<int, GridItemVO> newItem1 = new Dictionary<int, GridItemVO> ();
+		Dictionary<int, GridItemVO> currentItems = new Dictionary<int, GridItemVO> ();
 		foreach (GridItemVO item in buildInfo.m_item) {
-			newItem1 [item.x * 100000 + item.y] = item;
+			currentItems [item.x * 100000 + item.y] = item;
 		}
 
-		List<int> k0 = new List<int> (oldItem.Keys);
-		foreach (int key in k0) {
-			if( newItem1.ContainsKey(key) && newItem1[key].name != "NULL"  ){
+		List<int> shiftedKeys = new List<int> (oldItem.Keys);
+		foreach (int key in shiftedKeys) {
+			if( currentItems.ContainsKey(key) && currentItems[key].name != "NULL"  ){
 				if( oldItem[key].name != "NULL" ){
-					num++;
+					lostItemCount++;
 				}
-				oldItem[key].name = newItem1[key].name;
-				oldItem[key].prename = newItem1[key].prename;
+				oldItem[key].name = currentItems[key].name;
+				oldItem[key].prename = currentItems[key].prename;
 			}
 		}
 
-		List<int> k1 = new List<int> (newItem1.Keys);
-		foreach (int key in k1) {
-			GridItemVO itemVO = newItem1[key];
+		List<int> currentKeys = new List<int> (currentItems.Keys);
+		foreach (int key in currentKeys) {
+			GridItemVO itemVO = currentItems[key];
 			if( !oldItem.ContainsKey(key) && IsStaticItemEditableGarnish (itemVO.x, itemVO.y) ){
 				oldItem[key] = itemVO;
 			}
@@ -1598,23 +1598,23 @@ public class CompatibilityCheckCmd : SimpleCommand
 			if( IsStaticItemEditableGarnish(item.x,item.y) ){
 				buildInfo.m_item.Add (item);
 			} else {
-				num++;
+				lostItemCount++;
 			}
 		}
-		int num1 = num * 100000;
-		int num2 = num;
-		if (num2 > 30) {
-			num2 = 30;
+		int coinCompensation = lostItemCount * 100000;
+		int gemCompensation = lostItemCount;
+		if (gemCompensation > 30) {
+			gemCompensation = 30;
 		}
 		
 		oldItem.Clear ();
-		newItem1.Clear ();
+		currentItems.Clear ();
 		ProfileProxy profileProxy = (ProfileProxy)GameFacade.Instance.RetrieveProxy ("proxy_profile");
-		if (num1 > 0) {
-			profileProxy.UpdateCoin (num1);
+		if (coinCompensation > 0) {
+			profileProxy.UpdateCoin (coinCompensation);
 		}
-		if (num2 > 0) {
-			profileProxy.AddGem (num2, "fixNewMapBuildOffset");
+		if (gemCompensation > 0) {
+			profileProxy.AddGem (gemCompensation, "fixNewMapBuildOffset");
 		}
 	}
 
