@@ -34,7 +34,6 @@ public class CompatibilityCheckCmd : SimpleCommand
 		m_pxSickroom = (SickroomProxy)Facade.RetrieveProxy ("proxy_sickroom");
 		m_pxSick = (SickProxy)Facade.RetrieveProxy ("proxy_sick");
 		
-		float oldVersion = m_pxSave.m_allSavedata.m_version;
 		if(m_pxSave.m_allSavedata.m_version < 71) {
 			float v = m_pxSave.m_allSavedata.m_version;
 			if(v < 1)
@@ -308,7 +307,7 @@ public class CompatibilityCheckCmd : SimpleCommand
 			}
 			if (v < 70)
 			{
-				if( oldVersion >= 69 )
+				if( v >= 69 )
 				{
 					fixNewMapBuildOffset();
 				}
@@ -759,8 +758,7 @@ public class CompatibilityCheckCmd : SimpleCommand
 	{
 		MissionProxy missionProxy=(MissionProxy)Facade.RetrieveProxy("proxy_mission");
 		if (!string.IsNullOrEmpty (missionProxy.CUR_MAINLINE_MISSION)){
-			string id=missionProxy.CUR_MAINLINE_MISSION;
-			missionProxy.SetNewMainlineMission(id);
+			missionProxy.SetNewMainlineMission(missionProxy.CUR_MAINLINE_MISSION);
 		}
 	}
 	/// <summary>
@@ -1549,7 +1547,6 @@ public class CompatibilityCheckCmd : SimpleCommand
 	
 	protected void fixNewMapBuildOffset()
 	{
-		SaveDataProxy saveDataProxy = m_pxSave;
 		BuildVO buildInfo = m_pxSave.m_allSavedata.m_buildVO;
 		int lostItemCount = 0;
 
@@ -1639,10 +1636,9 @@ public class CompatibilityCheckCmd : SimpleCommand
 	
 	protected void fixMissedSickrooms()
 	{
-		SaveDataProxy saveDataProxy = m_pxSave;
 		MissionProxy missionProxy = (MissionProxy)Facade.RetrieveProxy("proxy_mission");
 		SickroomProxy sickroomProxy = m_pxSickroom;
-		MapRegionStatusVO mapRegion = saveDataProxy.m_allSavedata.m_mapRegionStatus;
+		MapRegionStatusVO mapRegion = m_pxSave.m_allSavedata.m_mapRegionStatus;
 		if( missionProxy.isMainlineMissionFinish("MainMissionBoard27") && mapRegion.m_maxRegion == 10 && mapRegion.m_maxSickInRegion == 4 && sickroomProxy.GetSickroomStatusById("Sickroom61").m_status == SickroomStatus.Closed){
 			mapRegion.m_maxSickInRegion = 0;
 		}else if( missionProxy.isMainlineMissionFinish("MainMissionBoard23") && mapRegion.m_maxRegion == 9 && mapRegion.m_maxSickInRegion == 4 && sickroomProxy.GetSickroomStatusById("Sickroom55").m_status == SickroomStatus.Closed){
