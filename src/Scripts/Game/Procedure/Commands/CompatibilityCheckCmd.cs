@@ -913,9 +913,9 @@ public class CompatibilityCheckCmd : SimpleCommand
 
 	protected void giftForOldPlayer1()
 	{
-		var r = new RewardVO(7, 0, Localization.Get("leo_278", null));
-		var r1 = new RewardVO(28, 1);
-		var r2 = new RewardVO(27, 3);
+		var r = new RewardVO(RewardType.UNLOCK_DIALOG, 0, Localization.Get("leo_278", null));
+		var r1 = new RewardVO(RewardType.RENAME_TICKET, 1);
+		var r2 = new RewardVO(RewardType.RESET_TICKET, 3);
 		SendNotification ("07-02", new RewardVO[]{r,r1,r2}, "giftForOldPlayer1");
 	}
 
@@ -946,21 +946,21 @@ public class CompatibilityCheckCmd : SimpleCommand
 		ProfileProxy profileProxy=(ProfileProxy)Facade.RetrieveProxy("proxy_profile");
 		GiftPackProxy giftpackProxy=(GiftPackProxy)Facade.RetrieveProxy("proxy_gift_pack");
 
-		if (giftpackProxy.GetGiftPackStatus("GiftpackVO1") == 3) {
+		if (giftpackProxy.GetGiftPackStatus("GiftpackVO1") == GiftPackVO.STATUS_CANTBUY) {
 			profileProxy.PROFILE_VO.m_renameDoctorTicket+=1;
 		}
-		if (giftpackProxy.GetGiftPackStatus("GiftpackVO2") == 3) {
+		if (giftpackProxy.GetGiftPackStatus("GiftpackVO2") == GiftPackVO.STATUS_CANTBUY) {
 			profileProxy.PROFILE_VO.m_resetDoctorTiekct+=3;
 		}
-		if (giftpackProxy.GetGiftPackStatus("GiftpackVO7") == 3) {
+		if (giftpackProxy.GetGiftPackStatus("GiftpackVO7") == GiftPackVO.STATUS_CANTBUY) {
 			profileProxy.PROFILE_VO.m_resetDoctorTiekct+=1;
 		}
-		if (giftpackProxy.GetGiftPackStatus("GiftpackVO9") == 3) {
+		if (giftpackProxy.GetGiftPackStatus("GiftpackVO9") == GiftPackVO.STATUS_CANTBUY) {
 			profileProxy.PROFILE_VO.m_resetDoctorTiekct+=1;
 		}
-		if (giftpackProxy.GetGiftPackStatus("GiftpackVO8") == 3) {
+		if (giftpackProxy.GetGiftPackStatus("GiftpackVO8") == GiftPackVO.STATUS_CANTBUY) {
 			DoctorProxy docterProxy=(DoctorProxy)Facade.RetrieveProxy("proxy_doctor");
-			DoctorVO doctor=GameUtils.CreateRandomDoctor(4, string.Empty, string.Empty);
+			DoctorVO doctor=GameUtils.CreateRandomDoctor(DoctorRareDegree.EPIC, string.Empty, string.Empty);
 			docterProxy.AddIdleDoctor(doctor,null,true,true);
 		}
 	}
