@@ -29,7 +29,7 @@ public class HospitalMediator : BaseMediator, IMapHook
 
 	protected bool m_isLiteMode;
 
-	private bool stopBool = false;
+	private bool m_troubleKilled = false;
 
 	protected bool m_hudUIShow = true;
 
@@ -150,8 +150,8 @@ public class HospitalMediator : BaseMediator, IMapHook
 				{
 					this.SendNotification("02-05", null, null);
 				}
-				WaittingArea position2 = this.m_pxHospital.GetStaticItemPosition(15);
-				this.m_hospital.MoveToGrid(position2, false);
+				WaittingArea bossRoomPosition = this.m_pxHospital.GetStaticItemPosition(15);
+				this.m_hospital.MoveToGrid(bossRoomPosition, false);
 				this.SendNotification("01-07", new DelayActionInfo(delegate()
 				{
 					this.SendNotification("11-15", null, null);
@@ -165,8 +165,8 @@ public class HospitalMediator : BaseMediator, IMapHook
 				{
 					this.SendNotification("02-05", null, null);
 				}
-				WaittingArea position3 = this.m_pxHospital.GetStaticItemPosition(10);
-				this.m_hospital.MoveToGrid(position3, false);
+				WaittingArea jobFairPosition = this.m_pxHospital.GetStaticItemPosition(10);
+				this.m_hospital.MoveToGrid(jobFairPosition, false);
 				this.SendNotification("01-07", new DelayActionInfo(delegate()
 				{
 					this.SendNotification("11-11", null, notification.Type);
@@ -201,8 +201,8 @@ public class HospitalMediator : BaseMediator, IMapHook
 				{
 					this.SendNotification("02-05", null, null);
 				}
-				WaittingArea position4 = this.m_pxHospital.GetStaticItemPosition(21);
-				this.m_hospital.MoveToGrid(position4, false);
+				WaittingArea missionBoardPosition = this.m_pxHospital.GetStaticItemPosition(21);
+				this.m_hospital.MoveToGrid(missionBoardPosition, false);
 				this.SendNotification("01-07", new DelayActionInfo(delegate()
 				{
 					this.SendNotification("11-66", null, null);
@@ -226,8 +226,8 @@ public class HospitalMediator : BaseMediator, IMapHook
 			{
 				foreach (DragShop dragShop in this.m_listDragShop)
 				{
-					Collider2D component = dragShop.GetComponent<Collider2D>();
-					component.enabled = false;
+					Collider2D collider = dragShop.GetComponent<Collider2D>();
+					collider.enabled = false;
 				}
 			}
 			this.m_pxHospital.TILE_MAP.EnableEditMode(true, notification.Type);
@@ -241,8 +241,8 @@ public class HospitalMediator : BaseMediator, IMapHook
 				{
 					foreach (DragShop dragShop2 in this.m_listDragShop)
 					{
-						Collider2D component2 = dragShop2.GetComponent<Collider2D>();
-						component2.enabled = true;
+						Collider2D collider = dragShop2.GetComponent<Collider2D>();
+						collider.enabled = true;
 					}
 				}
 				this.m_pxHospital.TILE_MAP.EnableEditMode(false, null);
@@ -274,10 +274,10 @@ public class HospitalMediator : BaseMediator, IMapHook
 		}
 		case "05-14":
 		{
-			string text = notification.Body as string;
-			if (!string.IsNullOrEmpty(text))
+			string patientId = notification.Body as string;
+			if (!string.IsNullOrEmpty(patientId))
 			{
-				this.RemovePillPatient(text);
+				this.RemovePillPatient(patientId);
 			}
 			break;
 		}
@@ -360,7 +360,7 @@ public class HospitalMediator : BaseMediator, IMapHook
 					SickroomMediator sickroomMediator = Facade.RetrieveMediator("mediator_sickroom_" + staticMapItem.STATIC_ITEM_VO.m_roomID) as SickroomMediator;
 					sickroomMediator.AddStaticItem(staticMapItem);
 				}
-				bool flag = false;
+				bool registerWithHospital = false;
 				switch (staticMapItem.STATIC_ITEM_VO.m_type)
 				{
 				case 1:
@@ -382,7 +382,7 @@ public class HospitalMediator : BaseMediator, IMapHook
 							this.SendNotification("02-08", null, null);
 						}
 					};
-					flag = true;
+					registerWithHospital = true;
 					break;
 				case 8:
 				{
@@ -401,7 +401,7 @@ public class HospitalMediator : BaseMediator, IMapHook
 							this.SendNotification("02-09", null, "[TabRecruit]");
 						}
 					};
-					flag = true;
+					registerWithHospital = true;
 					break;
 				case 15:
 					staticMapItem.CLICK_CALLBACK = delegate()
@@ -412,7 +412,7 @@ public class HospitalMediator : BaseMediator, IMapHook
 							this.SendNotification("02-07", null, null);
 						}
 					};
-					flag = true;
+					registerWithHospital = true;
 					break;
 				case 17:
 					staticMapItem.CLICK_CALLBACK = delegate()
@@ -427,7 +427,7 @@ public class HospitalMediator : BaseMediator, IMapHook
 							this.SendNotification("11-34", null, "TabShop");
 						}
 					};
-					flag = true;
+					registerWithHospital = true;
 					break;
 				case 25:
 					staticMapItem.CLICK_CALLBACK = delegate()
@@ -438,7 +438,7 @@ public class HospitalMediator : BaseMediator, IMapHook
 							this.SendNotification("09-23", billboardType, null);
 						}
 					};
-					flag = true;
+					registerWithHospital = true;
 					break;
 				case 26:
 					staticMapItem.CLICK_CALLBACK = delegate()
@@ -448,7 +448,7 @@ public class HospitalMediator : BaseMediator, IMapHook
 							this.SendNotification("11-94", null, null);
 						}
 					};
-					flag = true;
+					registerWithHospital = true;
 					break;
 				case 18:
 					this.m_beggar = staticMapItem.GO;
@@ -468,7 +468,7 @@ public class HospitalMediator : BaseMediator, IMapHook
 							this.SendNotification("11-52", null, null);
 						}
 					};
-					flag = true;
+					registerWithHospital = true;
 					break;
 				case 19:
 				{
@@ -495,7 +495,7 @@ public class HospitalMediator : BaseMediator, IMapHook
 							this.SendNotification("11-54", null, null);
 						}
 					};
-					flag = true;
+					registerWithHospital = true;
 					this.m_giftPackEntry.SetActive(GameChannelMgr.SharedInstance.AllowGiftpack);
 					break;
 				case 21:
@@ -512,11 +512,11 @@ public class HospitalMediator : BaseMediator, IMapHook
 						}
 						this.SendNotification("11-66", null, null);
 					};
-					flag = true;
+					registerWithHospital = true;
 					break;
 				case 22:
 					staticMapItem.GO.GetComponent<BulletinBoard>().m_doctorStarFlag.SetActive(this.m_pxProfile.PROFILE_VO.m_showDoctorStarFlag);
-					flag = true;
+					registerWithHospital = true;
 					break;
 				case 23:
 					GameUtils.AddWaittingAreas(this.m_pxHospital.EXITS, staticMapItem.STATIC_ITEM_VO);
@@ -543,10 +543,10 @@ public class HospitalMediator : BaseMediator, IMapHook
 						}
 						else
 						{
-							StaticItemVO vo2 = staticMapItem.STATIC_ITEM_VO;
+							StaticItemVO vo = staticMapItem.STATIC_ITEM_VO;
 							foreach (ItemOnGrid itemOnGrid in mapRegion.m_editableGarnishs)
 							{
-								if (itemOnGrid.m_staticItemVO == vo2)
+								if (itemOnGrid.m_staticItemVO == vo)
 								{
 									if (itemOnGrid.m_decoItem != null && itemOnGrid.m_decoItem.GetComponent<UIEventTrigger>() != null)
 									{
@@ -585,8 +585,8 @@ public class HospitalMediator : BaseMediator, IMapHook
 				}
 				case 27:
 				{
-					WaittingArea spot2 = new WaittingArea(staticMapItem.GRID_X, staticMapItem.GRID_Y, 0f);
-					this.m_pxTrouble.AddSpot(spot2);
+					WaittingArea spot = new WaittingArea(staticMapItem.GRID_X, staticMapItem.GRID_Y, 0f);
+					this.m_pxTrouble.AddSpot(spot);
 					break;
 				}
 				case 28:
@@ -604,10 +604,10 @@ public class HospitalMediator : BaseMediator, IMapHook
 					break;
 				case 30:
 				{
-					WaittingArea target2 = new WaittingArea(staticMapItem.GRID_X, staticMapItem.GRID_Y, 0f);
-					this.m_pxHospital.PATH_RECEPTION.Add(target2);
-					PathCache.Inst.TrackDstPathPoint(target2);
-					PathCache.Inst.TrackSrcPathPoint(target2);
+					WaittingArea target = new WaittingArea(staticMapItem.GRID_X, staticMapItem.GRID_Y, 0f);
+					this.m_pxHospital.PATH_RECEPTION.Add(target);
+					PathCache.Inst.TrackDstPathPoint(target);
+					PathCache.Inst.TrackSrcPathPoint(target);
 					break;
 				}
 				case 32:
@@ -619,7 +619,7 @@ public class HospitalMediator : BaseMediator, IMapHook
 				default:
 					break;
 				}
-				if (flag)
+				if (registerWithHospital)
 				{
 					this.m_pxHospital.AddStaticItem(staticMapItem);
 				}
@@ -669,11 +669,11 @@ public class HospitalMediator : BaseMediator, IMapHook
 		this.m_pxHospital.TILE_MAP = this.m_hospital.LoadScene(gameDataProxy.TILE_MAP_DATA, this.m_curRegion, staticItemTypeExcepted);
 		foreach (SickroomVO sickroomVO in this.m_pxSickroom.SICKROOM_LIST)
 		{
-			SickroomMediator mdt = new SickroomMediator("mediator_sickroom_" + sickroomVO.m_id, sickroomVO.m_id);
-			Facade.RegisterMediator(mdt);
+			SickroomMediator sickroomMediator = new SickroomMediator("mediator_sickroom_" + sickroomVO.m_id, sickroomVO.m_id);
+			Facade.RegisterMediator(sickroomMediator);
 		}
-		ReceptionMediator mdt2 = new ReceptionMediator(null);
-		Facade.RegisterMediator(mdt2);
+		ReceptionMediator receptionMediator = new ReceptionMediator(null);
+		Facade.RegisterMediator(receptionMediator);
 		this.connectStaticItems(0, this.m_curRegion);
 		this.m_hospital.m_map.AddMapHook(this);
 		this.m_isLiteMode = (this.m_hospital.m_camera.orthographicSize > this.m_hospital.m_liteScale);
@@ -746,11 +746,11 @@ public class HospitalMediator : BaseMediator, IMapHook
 		{
 			this.m_dragSpeed = (this.m_dragSpeed * 0.6f + gesture.m_deltaMove * 0.4f);
 		}
-		Vector2 v = gesture.m_deltaMove * (this.m_hospital.m_camera.orthographicSize * 2f);
-		Vector2 v2 = this.m_hospital.m_camera.transform.localPosition;
-		Vector2 destination = v2 - v;
-		Vector3 vector = this.m_pxHospital.TILE_MAP.RestrictCameraPosition(destination);
-		this.m_hospital.m_camera.transform.localPosition = vector;
+		Vector2 delta = gesture.m_deltaMove * (this.m_hospital.m_camera.orthographicSize * 2f);
+		Vector2 cameraPos = this.m_hospital.m_camera.transform.localPosition;
+		Vector2 destination = cameraPos - delta;
+		Vector3 clamped = this.m_pxHospital.TILE_MAP.RestrictCameraPosition(destination);
+		this.m_hospital.m_camera.transform.localPosition = clamped;
 	}
 
 	protected void onProcessInertia()
@@ -774,15 +774,15 @@ public class HospitalMediator : BaseMediator, IMapHook
 		{
 			return;
 		}
-		float num = Mathf.Min(2.6f, this.m_hospital.m_maxScale);
-		float num2 = Mathf.Max(1.2f, this.m_hospital.m_minScale);
+		float farScale = Mathf.Min(2.6f, this.m_hospital.m_maxScale);
+		float nearScale = Mathf.Max(1.2f, this.m_hospital.m_minScale);
 		float cameraScale = this.m_hospital.m_cameraScale;
-		if (cameraScale >= num2 && cameraScale < num)
+		if (cameraScale >= nearScale && cameraScale < farScale)
 		{
-			this.scaleMap(cameraScale - num, false);
+			this.scaleMap(cameraScale - farScale, false);
 			return;
 		}
-		this.scaleMap(cameraScale - num2, false);
+		this.scaleMap(cameraScale - nearScale, false);
 	}
 
 	protected void focusOnSickroom(SickroomVO sv)
@@ -824,14 +824,14 @@ public class HospitalMediator : BaseMediator, IMapHook
 	{
 		if (this.m_pxSpy.IsSpyDogAppear() && this.m_spyDog == null)
 		{
-			GameObject original = null;
+			GameObject go = null;
 			if (!this.m_pxTimeline.IsNextAge())
 			{
-				original = ObjectPool.SharedInstance.CreateGO("Prefabs/StaticItem/DogSpy", "Hospital", null, true);
+				go = ObjectPool.SharedInstance.CreateGO("Prefabs/StaticItem/DogSpy", "Hospital", null, true);
 			}
 			else
 			{
-				original = ObjectPool.SharedInstance.CreateGO("Prefabs/StaticItem/DogSpy2", "Hospital", null, true);
+				go = ObjectPool.SharedInstance.CreateGO("Prefabs/StaticItem/DogSpy2", "Hospital", null, true);
 			}
 			int x;
 			int y;
@@ -841,7 +841,7 @@ public class HospitalMediator : BaseMediator, IMapHook
 			staticItemVO.m_y = y;
 			staticItemVO.m_width = 1;
 			staticItemVO.m_height = 1;
-			this.m_spyDog = original.GetComponent<StaticMapItem>();
+			this.m_spyDog = go.GetComponent<StaticMapItem>();
 			this.m_spyDog.SetStaticItem(0, staticItemVO);
 			this.m_hospital.m_map.AddStaticItem(this.m_spyDog);
 			this.m_spyDog.CLICK_CALLBACK = delegate()
@@ -883,14 +883,14 @@ public class HospitalMediator : BaseMediator, IMapHook
 		}
 		if (this.m_trouble == null)
 		{
-			GameObject original = null;
+			GameObject go = null;
 			if (!this.m_pxTimeline.IsNextAge())
 			{
-				original = ObjectPool.SharedInstance.CreateGO("Prefabs/StaticItem/MedicalTrouble", "Hospital", null, true);
+				go = ObjectPool.SharedInstance.CreateGO("Prefabs/StaticItem/MedicalTrouble", "Hospital", null, true);
 			}
 			else
 			{
-				original = ObjectPool.SharedInstance.CreateGO("Prefabs/StaticItem/MedicalTrouble2", "Hospital", null, true);
+				go = ObjectPool.SharedInstance.CreateGO("Prefabs/StaticItem/MedicalTrouble2", "Hospital", null, true);
 			}
 			AudioMgr.SharedInstance.PlaySound(ResourceCache.Load<AudioClip>("Sounds/Warning", true), 0.35f, 1f);
 			if (this.m_pxProfile.PROFILE_VO.m_fistTrouble)
@@ -909,7 +909,7 @@ public class HospitalMediator : BaseMediator, IMapHook
 			item.m_y = y;
 			item.m_width = 1;
 			item.m_height = 1;
-			this.m_trouble = original.GetComponent<StaticMapItem>();
+			this.m_trouble = go.GetComponent<StaticMapItem>();
 			this.m_trouble.SetStaticItem(0, item);
 			this.m_hospital.m_map.AddStaticItem(this.m_trouble);
 			if (isFirst)
@@ -936,7 +936,7 @@ public class HospitalMediator : BaseMediator, IMapHook
 	{
 		if (this.m_pxWuKong.IsWuKongAppear() && this.m_wuKong == null)
 		{
-			GameObject original = ObjectPool.SharedInstance.CreateGO("Prefabs/StaticItem/NewYearMonkeyKing", "Hospital", null, true);
+			GameObject go = ObjectPool.SharedInstance.CreateGO("Prefabs/StaticItem/NewYearMonkeyKing", "Hospital", null, true);
 			int x;
 			int y;
 			this.m_pxWuKong.GetRandomSpot(out x, out y);
@@ -945,7 +945,7 @@ public class HospitalMediator : BaseMediator, IMapHook
 			item.m_y = y;
 			item.m_width = 1;
 			item.m_height = 1;
-			this.m_wuKong = original.GetComponent<StaticMapItem>();
+			this.m_wuKong = go.GetComponent<StaticMapItem>();
 			this.m_wuKong.SetStaticItem(0, item);
 			this.m_hospital.m_map.AddStaticItem(this.m_wuKong);
 			this.m_wuKong.CLICK_CALLBACK = delegate()
@@ -961,7 +961,7 @@ public class HospitalMediator : BaseMediator, IMapHook
 	{
 		if (this.m_pxChristmasSock.IsChristmasSockAppear() && this.m_christmasSock == null)
 		{
-			GameObject original = ObjectPool.SharedInstance.CreateGO("Prefabs/StaticItem/ChristmasSock", "Hospital", null, true);
+			GameObject go = ObjectPool.SharedInstance.CreateGO("Prefabs/StaticItem/ChristmasSock", "Hospital", null, true);
 			int x;
 			int y;
 			this.m_pxChristmasSock.GetRandomSpot(out x, out y);
@@ -970,7 +970,7 @@ public class HospitalMediator : BaseMediator, IMapHook
 			item.m_y = y;
 			item.m_width = 1;
 			item.m_height = 1;
-			this.m_christmasSock = original.GetComponent<StaticMapItem>();
+			this.m_christmasSock = go.GetComponent<StaticMapItem>();
 			this.m_christmasSock.SetStaticItem(0, item);
 			this.m_hospital.m_map.AddStaticItem(this.m_christmasSock);
 			this.m_christmasSock.CLICK_CALLBACK = delegate()
@@ -999,7 +999,7 @@ public class HospitalMediator : BaseMediator, IMapHook
 	{
 		if (this.m_pxChangE.IsChangEAppear() && this.m_changE == null)
 		{
-			GameObject original = ObjectPool.SharedInstance.CreateGO("Prefabs/StaticItem/MidAutumnBitch", "Hospital", null, true);
+			GameObject go = ObjectPool.SharedInstance.CreateGO("Prefabs/StaticItem/MidAutumnBitch", "Hospital", null, true);
 			int x;
 			int y;
 			this.m_pxChangE.GetRandomSpot(out x, out y);
@@ -1008,7 +1008,7 @@ public class HospitalMediator : BaseMediator, IMapHook
 			item.m_y = y;
 			item.m_width = 1;
 			item.m_height = 1;
-			this.m_changE = original.GetComponent<StaticMapItem>();
+			this.m_changE = go.GetComponent<StaticMapItem>();
 			this.m_changE.SetStaticItem(0, item);
 			this.m_hospital.m_map.AddStaticItem(this.m_changE);
 			this.m_changE.CLICK_CALLBACK = delegate()
@@ -1068,20 +1068,20 @@ public class HospitalMediator : BaseMediator, IMapHook
 		}
 		if (this.stopTime == -1)
 		{
-			Animator component = this.m_trouble.GetComponent<Animator>();
-			component.Play("Start");
-			component.SetBool("Fighting", true);
+			Animator animator = this.m_trouble.GetComponent<Animator>();
+			animator.Play("Start");
+			animator.SetBool("Fighting", true);
 			GameFacade.Instance.StartCoroutine(this.stopBeat());
 		}
 		this.stopTime = 1;
-		this.stopBool = false;
+		this.m_troubleKilled = false;
 		if (this.m_trouble.GetComponent<TroubleBoold>().SubHp())
 		{
-			Animator component2 = this.m_trouble.GetComponent<Animator>();
-			component2.SetBool("Fighting", false);
-			component2.SetBool("Die", true);
+			Animator animator = this.m_trouble.GetComponent<Animator>();
+			animator.SetBool("Fighting", false);
+			animator.SetBool("Die", true);
 			this.m_pxTrouble.RestartTrouble(false);
-			this.stopBool = true;
+			this.m_troubleKilled = true;
 			this.SendNotification("01-07", new DelayActionInfo(delegate()
 			{
 				this.onKillTrouble(true);
@@ -1100,7 +1100,7 @@ public class HospitalMediator : BaseMediator, IMapHook
 				if (this.m_trouble != null)
 				{
 					this.m_trouble.GetComponent<Animator>().SetBool("Fighting", false);
-					if (!this.stopBool)
+					if (!this.m_troubleKilled)
 					{
 						AudioMgr.SharedInstance.PlaySound(ResourceCache.Load<AudioClip>("Sounds/Disappointment", true), 0.5f, 1f);
 					}
@@ -1127,38 +1127,38 @@ public class HospitalMediator : BaseMediator, IMapHook
 			RewardVO rewardVO = new RewardVO();
 			rewardVO.m_rewardType = 7;
 			rewardVO.m_target = Localization.Get("lzl_yn2", null);
-			RewardVO rewardVO2 = new RewardVO();
+			RewardVO randomReward = new RewardVO();
 			switch (UnityEngine.Random.Range(0, 6))
 			{
 			case 0:
-				rewardVO2.m_rewardType = 13;
-				rewardVO2.m_count = 2;
+				randomReward.m_rewardType = 13;
+				randomReward.m_count = 2;
 				break;
 			case 1:
-				rewardVO2.m_rewardType = 27;
-				rewardVO2.m_count = 1;
+				randomReward.m_rewardType = 27;
+				randomReward.m_count = 1;
 				break;
 			case 2:
-				rewardVO2.m_rewardType = 11;
-				rewardVO2.m_count = 1;
+				randomReward.m_rewardType = 11;
+				randomReward.m_count = 1;
 				break;
 			case 3:
-				rewardVO2.m_rewardType = 16;
-				rewardVO2.m_count = 1;
+				randomReward.m_rewardType = 16;
+				randomReward.m_count = 1;
 				break;
 			case 4:
-				rewardVO2.m_rewardType = 3;
-				rewardVO2.m_count = 5;
+				randomReward.m_rewardType = 3;
+				randomReward.m_count = 5;
 				break;
 			case 5:
-				rewardVO2.m_rewardType = 1;
-				rewardVO2.m_count = 10000;
+				randomReward.m_rewardType = 1;
+				randomReward.m_count = 10000;
 				break;
 			}
 			this.SendNotification("07-02", new RewardVO[]
 			{
 				rewardVO,
-				rewardVO2
+				randomReward
 			}, "MedicalTrouble");
 			this.SendNotification("22-01", new MissionTriggerVO(27, 1), null);
 			this.SendNotification("17-01", new EventsInfo("MedicalTroubleSuccessful", string.Empty), null);
@@ -1215,22 +1215,22 @@ public class HospitalMediator : BaseMediator, IMapHook
 
 	protected void scaleMap(float scaleInc, bool instant = true)
 	{
-		float num = this.m_hospital.m_cameraScale - scaleInc;
-		if (num > this.m_hospital.m_maxScale)
+		float newScale = this.m_hospital.m_cameraScale - scaleInc;
+		if (newScale > this.m_hospital.m_maxScale)
 		{
-			num = this.m_hospital.m_maxScale;
+			newScale = this.m_hospital.m_maxScale;
 		}
-		else if (num < this.m_hospital.m_minScale)
+		else if (newScale < this.m_hospital.m_minScale)
 		{
-			num = this.m_hospital.m_minScale;
+			newScale = this.m_hospital.m_minScale;
 		}
-		if (Mathf.Abs(this.m_hospital.m_cameraScale - num) < float.Epsilon)
+		if (Mathf.Abs(this.m_hospital.m_cameraScale - newScale) < float.Epsilon)
 		{
 			return;
 		}
-		bool flag = num > this.m_hospital.m_liteScale;
+		bool flag = newScale > this.m_hospital.m_liteScale;
 		this.setPatientLOD(flag);
-		this.m_hospital.ScaleMap(num, instant);
+		this.m_hospital.ScaleMap(newScale, instant);
 	}
 
 	protected void onMaskChanged(bool hasMask)
@@ -1332,49 +1332,49 @@ public class HospitalMediator : BaseMediator, IMapHook
 		{
 			return;
 		}
-		PatientVO patientById = this.m_pxPatient.GetPatientById(ppsVO.patientID);
-		PillPatientVO patientByPatientID = this.m_pxPill.GetPillPatientVOByPatientID(ppsVO.patientID);
-		if (patientById == null || patientByPatientID == null)
+		PatientVO patientVO = this.m_pxPatient.GetPatientById(ppsVO.patientID);
+		PillPatientVO pillPatientVO = this.m_pxPill.GetPillPatientVOByPatientID(ppsVO.patientID);
+		if (patientVO == null || pillPatientVO == null)
 		{
 			return;
 		}
-		UnityEngine.Object original = ResourceCache.Load<UnityEngine.Object>("Prefabs/Patient/" + patientById.m_prefabName, true);
+		UnityEngine.Object original = ResourceCache.Load<UnityEngine.Object>("Prefabs/Patient/" + patientVO.m_prefabName, true);
 		GameObject gameObject = UnityEngine.Object.Instantiate(original) as GameObject;
 		gameObject.transform.localScale = new Vector3(2f, 2f, 2f);
-		Patient component = gameObject.GetComponent<Patient>();
-		if (component != null)
+		Patient patient = gameObject.GetComponent<Patient>();
+		if (patient != null)
 		{
-			component.IS_VIP = false;
-			component.showVIP = false;
-			UnityEngine.Object.Destroy(component);
+			patient.IS_VIP = false;
+			patient.showVIP = false;
+			UnityEngine.Object.Destroy(patient);
 		}
-		StaticItemVO it = new StaticItemVO();
-		it.m_x = ppsVO.x;
-		it.m_y = ppsVO.y;
-		it.m_width = 1;
-		it.m_height = 1;
+		StaticItemVO itemVO = new StaticItemVO();
+		itemVO.m_x = ppsVO.x;
+		itemVO.m_y = ppsVO.y;
+		itemVO.m_width = 1;
+		itemVO.m_height = 1;
 		StaticMapItemGroup staticMapItemGroup = gameObject.AddComponent<StaticMapItemGroup>();
-		staticMapItemGroup.SetStaticItem(0, it);
+		staticMapItemGroup.SetStaticItem(0, itemVO);
 		this.m_hospital.m_map.AddStaticItem(staticMapItemGroup);
 		staticMapItemGroup.CLICK_CALLBACK = delegate()
 		{
 			GameFacade.Instance.SendNotification("05-12", staticMapItemGroup);
 		};
-		UIEventTrigger component2 = gameObject.GetComponent<UIEventTrigger>();
-		if (component2 != null)
+		UIEventTrigger trigger = gameObject.GetComponent<UIEventTrigger>();
+		if (trigger != null)
 		{
-			component2.onClick.Add(new EventDelegate(new EventDelegate.Callback(staticMapItemGroup.onClick)));
+			trigger.onClick.Add(new EventDelegate(new EventDelegate.Callback(staticMapItemGroup.onClick)));
 		}
-		var patientDiseaseType = this.m_pxPill.GetPatientDiseaseType(patientByPatientID);
+		var patientDiseaseType = this.m_pxPill.GetPatientDiseaseType(pillPatientVO);
 		string path = string.Format("Prefabs/Effect/PillDisease{0}", patientDiseaseType.m_value + 1);
-		UnityEngine.Object original2 = Resources.Load<UnityEngine.Object>(path);
-		GameObject gameObject2 = UnityEngine.Object.Instantiate(original2) as GameObject;
-		if (gameObject2 != null)
+		UnityEngine.Object diseasePrefab = Resources.Load<UnityEngine.Object>(path);
+		GameObject diseaseEffect = UnityEngine.Object.Instantiate(diseasePrefab) as GameObject;
+		if (diseaseEffect != null)
 		{
-			StaticItemPopEmoji component3 = gameObject.GetComponent<StaticItemPopEmoji>();
-			gameObject2.transform.parent = component3.m_popNode;
-			gameObject2.transform.localScale = Vector3.one;
-			gameObject2.transform.localPosition = Vector3.zero;
+			StaticItemPopEmoji popEmoji = gameObject.GetComponent<StaticItemPopEmoji>();
+			diseaseEffect.transform.parent = popEmoji.m_popNode;
+			diseaseEffect.transform.localScale = Vector3.one;
+			diseaseEffect.transform.localPosition = Vector3.zero;
 		}
 		this.m_pxPill.RegistPillPatientSMI(ppsVO.patientID, staticMapItemGroup);
 		this.m_listPillPatient.Add(staticMapItemGroup);
