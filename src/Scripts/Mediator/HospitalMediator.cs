@@ -796,8 +796,7 @@ public class HospitalMediator : BaseMediator, IMapHook
 
 	protected void refreshBeggar()
 	{
-		bool flag = this.m_pxDeal.IsDealAvailable();
-		if (flag)
+		if (this.m_pxDeal.IsDealAvailable())
 		{
 			this.m_beggar.SetActive(true);
 			if (this.m_pxDeal.IsBeggarAppear())
@@ -860,8 +859,7 @@ public class HospitalMediator : BaseMediator, IMapHook
 	protected void refreshTrouble()
 	{
 		this.SendNotification("06-25", null, "0");
-		bool flag = this.m_pxTrouble.CheckTroubleAppear();
-		if (flag)
+		if (this.m_pxTrouble.CheckTroubleAppear())
 		{
 			this.createTrouble(true);
 		}
@@ -1172,8 +1170,7 @@ public class HospitalMediator : BaseMediator, IMapHook
 			}
 			Price price = new Price(cost, 0);
 			this.m_pxProfile.SpendMoney(price);
-			Price price2 = new Price(cost, 0);
-			this.SendNotification("11-17", new MsgBoxInfo(Localization.Get("text_225", null), string.Format(Localization.Get("lzl_yn3", null), price2.ToString()), null, null, false));
+			this.SendNotification("11-17", new MsgBoxInfo(Localization.Get("text_225", null), string.Format(Localization.Get("lzl_yn3", null), price.ToString()), null, null, false));
 			this.SendNotification("17-01", new EventsInfo("MedicalTroubleFail", string.Empty), null);
 		}
 		this.SendNotification("06-25", null, "0");
@@ -1228,8 +1225,7 @@ public class HospitalMediator : BaseMediator, IMapHook
 		{
 			return;
 		}
-		bool flag = newScale > this.m_hospital.m_liteScale;
-		this.setPatientLOD(flag);
+		this.setPatientLOD(newScale > this.m_hospital.m_liteScale);
 		this.m_hospital.ScaleMap(newScale, instant);
 	}
 
