@@ -1123,33 +1123,33 @@ public class HospitalMediator : BaseMediator, IMapHook
 		if (getReward)
 		{
 			RewardVO rewardVO = new RewardVO();
-			rewardVO.m_rewardType = 7;
+			rewardVO.m_rewardType = RewardType.UNLOCK_DIALOG;
 			rewardVO.m_target = Localization.Get("lzl_yn2", null);
 			RewardVO randomReward = new RewardVO();
 			switch (UnityEngine.Random.Range(0, 6))
 			{
 			case 0:
-				randomReward.m_rewardType = 13;
+				randomReward.m_rewardType = RewardType.SHORT_HARVEST_TICKET;
 				randomReward.m_count = 2;
 				break;
 			case 1:
-				randomReward.m_rewardType = 27;
+				randomReward.m_rewardType = RewardType.RESET_TICKET;
 				randomReward.m_count = 1;
 				break;
 			case 2:
-				randomReward.m_rewardType = 11;
+				randomReward.m_rewardType = RewardType.SHORT_SLEEP_TICKET;
 				randomReward.m_count = 1;
 				break;
 			case 3:
-				randomReward.m_rewardType = 16;
+				randomReward.m_rewardType = RewardType.BEGGAR_TICKET;
 				randomReward.m_count = 1;
 				break;
 			case 4:
-				randomReward.m_rewardType = 3;
+				randomReward.m_rewardType = RewardType.REWARD_GEM;
 				randomReward.m_count = 5;
 				break;
 			case 5:
-				randomReward.m_rewardType = 1;
+				randomReward.m_rewardType = RewardType.REWARD_COIN;
 				randomReward.m_count = 10000;
 				break;
 			}
