@@ -4,7 +4,7 @@
 public static class SecretInfo {
 	// 助手的业务类型（SecretaryVO.m_affair，见 DoSecretaryAffairCmd）
 	public static class AffairType {
-		public const int PATIENT = 0;	// 睡眠：时间快进
-		public const int WELLFARE = 1;	// 自动收获
+		public const int SLEEP = 0;	// 睡眠：时间快进
+		public const int AUTO_HARVEST = 1;	// 自动收获
 	}
 }

@@ -15,7 +15,7 @@ public static class RCHandler
 public static class PrizeVO
 {
     public const int TYPE_GEM = Price.PriceType.GEM;                // Price._unit
-    public const int TYPE_LUNCH = SecretInfo.AffairType.PATIENT;    // SecretaryVO.m_affair：午睡
+    public const int TYPE_LUNCH = SecretInfo.AffairType.SLEEP;    // SecretaryVO.m_affair：午睡
 }
 
 /// <summary>
