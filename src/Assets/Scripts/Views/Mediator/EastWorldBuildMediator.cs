@@ -9,8 +9,8 @@ public class EastWorldBuildMediator : BaseMediator
     protected CityInfoVO n_cityInfo;
     protected bool canShow = false; //倒计时读秒有关。进入后也会读秒，但是免费后也要读。实际上只有这个能读了
 
-    Price coin_car;
-    Price butter_car;
+    Price m_coinCost;
+    Price m_butterCost;
     public EastWorldBuildMediator(GameObject viewComponent) : base("EastWorldBuildUI", viewComponent)
     {
         m_viewObject = viewComponent;
@@ -288,8 +288,8 @@ public class EastWorldBuildMediator : BaseMediator
         {
             if (!m_pxEastWorldMissionProxy.EASTWORLDSAVE.m_roadStatus.Contains(n_cityInfo.m_Construction[i]))
             {
-                int num = UnityEngine.Random.Range(1, 1000001);
-                if (num <= n_cityInfo.m_FreeProbability[i])
+                int roll = UnityEngine.Random.Range(1, 1000001);
+                if (roll <= n_cityInfo.m_FreeProbability[i])
                 {
                     GameObject freeEffect = ObjectPool.SharedInstance.CreateGO("Prefabs/Effect/TrainingSuccessEffect", "GameUI");
                     freeEffect.transform.parent = m_ui.GetWidget<Transform>("Doctor");
@@ -301,8 +301,8 @@ public class EastWorldBuildMediator : BaseMediator
                     
                     m_ui.GetWidget("applyInfo").SetEnable(true);
                     m_ui.GetWidget("applyInfo").SetValue(Localization.Get("ew_19"));
-                    coin_car = new Price(0, 0);
-                    butter_car = new Price(0, 2);
+                    m_coinCost = new Price(0, 0);
+                    m_butterCost = new Price(0, 2);
                     StartBuild(false);
                     m_ui.GetWidget("btnOk4").SetEnable(true);
                     m_ui.GetWidget("btnOk4").SetButtonCallback(() =>
@@ -339,12 +339,12 @@ public class EastWorldBuildMediator : BaseMediator
     protected void StartBuild(bool isReturn = true)
     {
         m_pxEastWorldMissionProxy.StartBuildStatus(n_cityInfo.m_ID);
-        m_pxProfile.SpendMoney(coin_car);
-        m_pxProfile.UpdateButter(-butter_car._value);
+        m_pxProfile.SpendMoney(m_coinCost);
+        m_pxProfile.UpdateButter(-m_butterCost._value);
         EventsInfo info = new EventsInfo("EastBuild", n_cityInfo.m_ID);
         info.m_param["cityId"] = n_cityInfo.m_ID;
-        info.m_param["CoinCount"] = coin_car._value.ToString();
-        info.m_param["ButterCount"] = butter_car._value.ToString();
+        info.m_param["CoinCount"] = m_coinCost._value.ToString();
+        info.m_param["ButterCount"] = m_butterCost._value.ToString();
         SendNotification("17-01", info);
         SendNotification("33-12");
         if(isReturn)
@@ -369,7 +369,7 @@ public class EastWorldBuildMediator : BaseMediator
                 GameUtils.SecondToTimeFormat(n_cityInfo.m_ConstructTime[i], out time_hour, out time_minute, out time_second);
                 string timeStr = GameUtils.GetTimeString(time_second, time_minute, time_hour);
                 m_ui.GetWidget("timeLabel").SetValue(timeStr);
-                bool bl = true;
+                bool canAfford = true;
                 if (n_cityInfo.m_CoinCost[i] <= m_pxProfile.PROFILE_VO.m_coin)
                 {
                     m_ui.GetWidget<UILabel>("moneyLabel").color = Color.white;
@@ -377,7 +377,7 @@ public class EastWorldBuildMediator : BaseMediator
                 else
                 {
                     m_ui.GetWidget<UILabel>("moneyLabel").color = Color.red;
-                    bl = false;
+                    canAfford = false;
                 }
 
                 if (n_cityInfo.m_ButterCost[i] <= m_pxProfile.PROFILE_VO.m_researchPoint)
@@ -387,11 +387,11 @@ public class EastWorldBuildMediator : BaseMediator
                 else
                 {
                     m_ui.GetWidget<UILabel>("butterLabel").color = Color.red;
-                    bl = false;
+                    canAfford = false;
                 }
-                m_ui.GetWidget("btnOk2").SetButtonEnable(bl);
-                coin_car = new Price(n_cityInfo.m_CoinCost[i], 0);
-                butter_car = new Price(n_cityInfo.m_ButterCost[i], 2);
+                m_ui.GetWidget("btnOk2").SetButtonEnable(canAfford);
+                m_coinCost = new Price(n_cityInfo.m_CoinCost[i], 0);
+                m_butterCost = new Price(n_cityInfo.m_ButterCost[i], 2);
                 break;
             }
         }
