@@ -128,7 +128,7 @@ public class EastWorldBuildMediator : BaseMediator
             {
                 hideUI();
                 EastWorldBuildStatusVO tmpBuildStatusVO = m_pxEastWorldMissionProxy.GetBuildStatusById(n_cityInfo.m_ID);
-                Price inst_buildPrice = new Price(0, 1);
+                Price inst_buildPrice = new Price(0, Price.PriceType.GEM);
                 float restTime = 0f;
                 for (int i = 0; i < n_cityInfo.m_Construction.Length; i++)
                 {
@@ -302,7 +302,7 @@ public class EastWorldBuildMediator : BaseMediator
                     m_ui.GetWidget("applyInfo").SetEnable(true);
                     m_ui.GetWidget("applyInfo").SetValue(Localization.Get("ew_19"));
                     m_coinCost = new Price(0, 0);
-                    m_butterCost = new Price(0, 2);
+                    m_butterCost = new Price(0, Price.PriceType.BUTTER);
                     StartBuild(false);
                     m_ui.GetWidget("btnOk4").SetEnable(true);
                     m_ui.GetWidget("btnOk4").SetButtonCallback(() =>
@@ -391,7 +391,7 @@ public class EastWorldBuildMediator : BaseMediator
                 }
                 m_ui.GetWidget("btnOk2").SetButtonEnable(canAfford);
                 m_coinCost = new Price(n_cityInfo.m_CoinCost[i], 0);
-                m_butterCost = new Price(n_cityInfo.m_ButterCost[i], 2);
+                m_butterCost = new Price(n_cityInfo.m_ButterCost[i], Price.PriceType.BUTTER);
                 break;
             }
         }
