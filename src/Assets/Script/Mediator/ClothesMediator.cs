@@ -429,7 +429,7 @@ public class ClothesMediator : BaseMediator
             }
             else
             {
-                curUI.GetWidget("txtFaceCost").SetValue(((int)(fav.m_price)).ToString());
+                curUI.GetWidget("txtFaceCost").SetValue(fav.m_price.ToString());
             }
             if (fav.m_price == -1)
             {
@@ -451,7 +451,7 @@ public class ClothesMediator : BaseMediator
             }
             else
             {
-                curUI.GetWidget("txtClothingCost").SetValue(((int)(cgv.m_price)).ToString());
+                curUI.GetWidget("txtClothingCost").SetValue(cgv.m_price.ToString());
             }
             if (cgv.m_price == -1)
             {
@@ -671,7 +671,6 @@ public class ClothesMediator : BaseMediator
 
     protected void onRandomAvatar()
     {
-        DoctorVO doctorVO = m_pxDoctor.GetDoctorById(m_pxProfile.PROFILE_VO.m_avatarDoctor);
         viewDoctor = m_pxAvatar.getRandomDoctorVO();
         curUI.GetWidget("DoctorAvatar").SetValue(viewDoctor);
         checkKuang();
