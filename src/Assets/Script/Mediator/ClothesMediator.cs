@@ -490,7 +490,7 @@ public class ClothesMediator : BaseMediator
                         }, null,false));
                         return;
                     }
-                    Price _price = new Price(discount, 1);
+                    Price _price = new Price(discount, Price.PriceType.GEM);
                     msg = msg + Localization.Get("leo_279") + ": " + string.Format(Localization.Get("leo_282"), fav.m_displayName, _price.ToString()) + "\n";
                     totalPrice += discount;
                 }
@@ -511,7 +511,7 @@ public class ClothesMediator : BaseMediator
                     }, null, false));
                         return;
                     }
-                    Price _price = new Price(discount, 1);
+                    Price _price = new Price(discount, Price.PriceType.GEM);
                     msg = msg + Localization.Get("leo_280") + ": " + string.Format(Localization.Get("leo_282"), cgv.m_displayName, _price.ToString()) + "\n";
                     totalPrice += discount;
                 }
@@ -526,7 +526,7 @@ public class ClothesMediator : BaseMediator
             else
             {
                 hideUI();
-                Price price = new Price(totalPrice, 1);
+                Price price = new Price(totalPrice, Price.PriceType.GEM);
                 SendNotification("11-17", new MsgBoxInfo(Localization.Get("text_225"), msg, delegate()
                 {
                     if (m_pxProfile.PROFILE_VO.getGemNum(false) < price._value)
