@@ -653,14 +653,14 @@ public class ClothesMediator : BaseMediator
 
     private IEnumerator rollRandom()
     {
-        int time = Random.Range(2, 5);
+        int rollCount = Random.Range(2, 5);
         for (int i = 0; i < 5; i++)
         {
             onRandomAvatar();
             yield return new WaitForFixedUpdate();
         }
 
-        for (int i = 0; i < time; i++)
+        for (int i = 0; i < rollCount; i++)
         {
             onRandomAvatar();
             yield return new WaitForSeconds(Random.Range(0.1f, 0.2f));
