@@ -153,13 +153,11 @@ public class ShioController : MonoBehaviour
 			bComplete = true;
 		}
 
-		Vector3 screenPos = Vector3.Scale(mUIback.transform.localScale, mUIback.transform.localPosition);
 
 		bLanternJumpEnable = false;
 		List<GameObject> removeLanterns = new List<GameObject>();
 		foreach (GameObject lantern in mActiveLanterns.Keys)
 		{
-			float lanternScreenY = lantern.transform.localPosition.y * mUIback.transform.localScale.y + mUIback.transform.localPosition.y;
 			lantern.transform.localPosition = lantern.transform.localPosition + Vector3.Scale(mActiveLanterns[lantern], new Vector3(Time.deltaTime, Time.deltaTime));
 			float transX = lantern.transform.localPosition.x;
 			if (transX > 400 || transX < -400)
