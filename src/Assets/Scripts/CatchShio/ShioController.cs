@@ -325,7 +325,7 @@ public class ShioController : MonoBehaviour
         }
         GameObject gameObj = mUnusingLantrens[mUnusingLantrens.Count - 1];
         mUnusingLantrens.RemoveAt(mUnusingLantrens.Count - 1);
-        gameObj.gameObject.SetActive(true);
+        gameObj.SetActive(true);
         gameObj.transform.localPosition = posStart;
         mActiveLanterns.Add(gameObj, vSpeed);
         return gameObj;
@@ -354,8 +354,7 @@ public class ShioController : MonoBehaviour
             fTimeFinish += 0.04f;
             yield return new WaitForSeconds(0.04f);
             Vector3 posTarget = Vector3.Scale(mTopFloor.transform.localPosition, new Vector3(-1.5f, -1.5f)) + new Vector3(0, -150f, 0);
-            float fValue = fTimeFinish;
-            mUIback.transform.localPosition = Vector3.Lerp(mUIback.transform.localPosition, posTarget, fValue);
+            mUIback.transform.localPosition = Vector3.Lerp(mUIback.transform.localPosition, posTarget, fTimeFinish);
         }
         yield return new WaitForSeconds(0.1f);
         Jump1();
