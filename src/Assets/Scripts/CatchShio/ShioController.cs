@@ -221,9 +221,9 @@ public class ShioController : MonoBehaviour
 		{
 			if (shioScreenY > 150 || shioScreenY < -150)
 			{
-				float CrossRameFreezingThreshold = 100;
+				float scrollDeadZone = 100;
 				float backMoveY = -shioScreenY * 1.5f - mShioSpeed.y * 1.2f;
-				if (backMoveY > -CrossRameFreezingThreshold && backMoveY < CrossRameFreezingThreshold)
+				if (backMoveY > -scrollDeadZone && backMoveY < scrollDeadZone)
 				{
 					backMoveY = 0;
 				}
@@ -273,8 +273,8 @@ public class ShioController : MonoBehaviour
 		{
 			mTimeCounter.applyGradient = false;
 
-			float rF = timeLeftF - timeLeft;
-			float gb = Mathf.Abs(rF * 2 - 1);
+			float fraction = timeLeftF - timeLeft;
+			float gb = Mathf.Abs(fraction * 2 - 1);
             mTimeCounter.color = new Color(1, gb, gb);
         }
 
@@ -290,8 +290,8 @@ public class ShioController : MonoBehaviour
 		{
 			return;
 		}
-		bool nowOnGround = (bOnGround || bLanternJumpEnable);
-		if (!nowOnGround)
+		bool canJump = (bOnGround || bLanternJumpEnable);
+		if (!canJump)
 		{
 			return;
 		}
