@@ -43,8 +43,8 @@ public class StartRecruitCmd : SimpleCommand
         }
         else if (cmdType == GameEvents.RECRUIT_REGENERATE)
         {
-            rateTable[3] = 1;
-            rateTable[4] = 1;
+            rateTable[DoctorRareDegree.HERO] = 1;
+            rateTable[DoctorRareDegree.EPIC] = 1;
         }
 
         foreach (var item in data)
