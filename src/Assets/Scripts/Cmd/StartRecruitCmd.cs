@@ -13,7 +13,7 @@ public class StartRecruitCmd : SimpleCommand
 
         var type = notification.Body as HireTypeVO;
         var data = proxy.LoadSettingFile("Settings/" + type.m_doctorGroup, typeof(List<DoctorVO>)) as List<DoctorVO>;
-        var candidateCandidate = new List<DoctorVO>();
+        var pool = new List<DoctorVO>();
         var useTicket = false;
         var cmdType = notification.Type;
         var rateTable = new Dictionary<int, int>() {
@@ -51,7 +51,7 @@ public class StartRecruitCmd : SimpleCommand
         {
             if (!doctorProxy.HasHiredDoctor(item.m_uniqueID) && !recruitProxy.IsDoctorLocked(item))
             {
-                candidateCandidate.Add(item);
+                pool.Add(item);
             }
         }
 
@@ -59,18 +59,18 @@ public class StartRecruitCmd : SimpleCommand
 
         var candidateCount = profileProxy.PROFILE_VO.m_candidateCount;
         var weights = new List<int>();
-        while (candidateCandidate.Count > 0 && candidateCount > 0)
+        while (pool.Count > 0 && candidateCount > 0)
         {
             weights.Clear();
-            for (int i = 0; i < candidateCandidate.Count; i++)
+            for (int i = 0; i < pool.Count; i++)
             {
-                weights.Add(rateTable[candidateCandidate[i].m_rare]);
+                weights.Add(rateTable[pool[i].m_rare]);
             }
 
             var index = GameUtils.GetRandomIndexByWeights(weights);
-            var doctor = candidateCandidate[index];
+            var doctor = pool[index];
             candidate.Add(doctor);
-            candidateCandidate.Remove(doctor);
+            pool.Remove(doctor);
             candidateCount--;
         }
 
