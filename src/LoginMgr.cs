@@ -497,7 +497,7 @@ public class LoginMgr : SingletonMonoBehaviourClass<LoginMgr>
                         }
                         else
                         {
-                            byte[] remoteSave = (byte[])remoteSaveData;
+                            byte[] remoteSave = remoteSaveData;
 
                             Debug.Log("下载远程存档成功");
                             SaveVerify v = new SaveVerify(remoteSave);
@@ -725,8 +725,7 @@ public class LoginMgr : SingletonMonoBehaviourClass<LoginMgr>
             {
                 SaveVerify sv = new SaveVerify(savedata);
                 sv.AddGem(count);
-                byte[] newSave = sv.ApplySave();
-                return newSave;
+                return sv.ApplySave();
             }
             catch (System.Exception ex)
             {
