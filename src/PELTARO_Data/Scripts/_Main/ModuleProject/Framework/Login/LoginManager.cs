@@ -518,13 +518,13 @@ namespace PELTARO
 
             string lastAccountId = AccountID;
 
-            bool refreshCancel = true;
-            yield return SDKrefreshUserInfo(sdkinfo, (bool cancel, Hashtable rdata) =>
+            bool refreshSucceeded = true;
+            yield return SDKrefreshUserInfo(sdkinfo, (bool succeeded, Hashtable rdata) =>
             {
-                refreshCancel = cancel;
+                refreshSucceeded = succeeded;
                 sdkData = rdata;
             });
-            if (!refreshCancel) { OnSwitch("err_cancel"); yield break; }
+            if (!refreshSucceeded) { OnSwitch("err_cancel"); yield break; }
 
 
             SignUpRequest reqSignup = new SignUpRequest(sdkinfo.PTYPE, sdkinfo.GetToken(sdkData));
@@ -567,13 +567,13 @@ namespace PELTARO
             Hashtable sdkData = null;
             if (sdkinfo.ForceVerify)
             {
-                bool refreshCancel = true;
-                yield return SDKrefreshUserInfo(sdkinfo, (bool cancel, Hashtable rdata) =>
+                bool refreshSucceeded = true;
+                yield return SDKrefreshUserInfo(sdkinfo, (bool succeeded, Hashtable rdata) =>
                 {
-                    refreshCancel = cancel;
+                    refreshSucceeded = succeeded;
                     sdkData = rdata;
                 },extra);
-                if (!refreshCancel) { OnLogin("err_cancel"); yield break; }
+                if (!refreshSucceeded) { OnLogin("err_cancel"); yield break; }
 
                 if (IsLogin())
                 {
@@ -627,13 +627,13 @@ namespace PELTARO
             {
                 if (!sdkinfo.ForceVerify)
                 {
-                    bool refreshCancel = true;
-                    yield return SDKrefreshUserInfo(sdkinfo, (bool cancel, Hashtable rdata) =>
+                    bool refreshSucceeded = true;
+                    yield return SDKrefreshUserInfo(sdkinfo, (bool succeeded, Hashtable rdata) =>
                     {
-                        refreshCancel = cancel;
+                        refreshSucceeded = succeeded;
                         sdkData = rdata;
                     }, extra);
-                    if (!refreshCancel) { OnLogin("err_cancel"); yield break; }
+                    if (!refreshSucceeded) { OnLogin("err_cancel"); yield break; }
                 }
 
                 SignUpRequest reqSignup = new SignUpRequest(sdkinfo.GetPTYPE(sdkData), sdkinfo.GetToken(sdkData));
@@ -929,18 +929,18 @@ namespace PELTARO
         private IEnumerator _Transfer(string token)
         {
             if (!LoginManager.instance.IsLogin()) { OnTransfer("err_relogin"); yield break; }
-            TransferRequest reqTrasnfer = new TransferRequest(m_logindata.AccountData.AccountId, token);
+            TransferRequest reqTransfer = new TransferRequest(m_logindata.AccountData.AccountId, token);
 
-            reqTrasnfer.Request();
-            while (!reqTrasnfer.IsDone) { yield return new WaitForEndOfFrame(); }
+            reqTransfer.Request();
+            while (!reqTransfer.IsDone) { yield return new WaitForEndOfFrame(); }
 
-            if (reqTrasnfer.IsSuccess)
+            if (reqTransfer.IsSuccess)
             {
                 OnTransfer("success");
             }
             else
             {
-                if (reqTrasnfer.returnInfo == ReturnCode.ER_PleaseRelogin.ToString())
+                if (reqTransfer.returnInfo == ReturnCode.ER_PleaseRelogin.ToString())
                 {
                     m_logindata.ClearAccountData();
                     m_logindata.SaveAccount();
