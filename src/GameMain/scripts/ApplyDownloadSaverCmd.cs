@@ -46,8 +46,8 @@ public class ApplyDownloadSaverCmd : SimpleCommand
 			}
 			// 高版本不允许导入低版本存档
 			if(!remoteConfigProxy.IsEnable("SaverTransferHighToLow", false)) {
-				string V10 = Application.version;
-				if(!String.IsNullOrEmpty(saverGameVersion) && GameUtils.IsVersionSmaller(V10, saverGameVersion)) {
+				string appVersion = Application.version;
+				if(!String.IsNullOrEmpty(saverGameVersion) && GameUtils.IsVersionSmaller(appVersion, saverGameVersion)) {
 					UniParse.Instance.curConfig = 0;
 					SendNotification("11-45");
 					SendNotification("11-17", new MsgBoxInfo(Localization.Get("text_225"), Localization.Get("text_658"), null, null, false));

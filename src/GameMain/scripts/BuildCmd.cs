@@ -28,11 +28,11 @@ public class BuildCmd : SimpleCommand{
 		//gate
 		pxHospital.TILE_MAP.ChangeGate(bv.GetGateById(bv.m_gate).m_prefabName);
 
-		foreach(GridItemVO i in bv.m_item){
-			if(i.name != null){
-				pxHospital.TILE_MAP.SetDecoration(i.x, i.y, i.name);
+		foreach(GridItemVO item in bv.m_item){
+			if(item.name != null){
+				pxHospital.TILE_MAP.SetDecoration(item.x, item.y, item.name);
 			}else{
-				pxHospital.TILE_MAP.SetDecoration(i.x, i.y, string.Empty);
+				pxHospital.TILE_MAP.SetDecoration(item.x, item.y, string.Empty);
 			}
 		}
 
