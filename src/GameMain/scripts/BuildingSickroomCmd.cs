@@ -14,7 +14,7 @@ public class BuildingSickroomCmd : SimpleCommand{
 
 		if(sv.m_buildingCoin <= pxProfile.PROFILE_VO.m_coin){
 			pxProfile.UpdateCoin(-sv.m_buildingCoin);
-			pxSickroom.ChangeSickroomStatus(sickroomId, 2);
+			pxSickroom.ChangeSickroomStatus(sickroomId, SickroomStatusVO.CONSTRUCTING);
 			SendNotification("17-01", new EventsInfo("BuildSickroom", sickroomId));
 			SendNotification("22-01", new MissionTriggerVO(1, sv.m_id));
 			if(sickroomId == "Sickroom8" || sickroomId == "Sickroom10") {
