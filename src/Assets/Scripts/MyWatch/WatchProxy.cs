@@ -124,7 +124,7 @@ public class WatchProxy : Proxy
     public void RefreshWatchRoomData()
     {
         Debug.Log("refresh watch room data");
-        var mprx = GameFacade.Instance.RetrieveProxy("proxy_sickroom") as SickroomProxy;
+        var sickroomProxy = GameFacade.Instance.RetrieveProxy("proxy_sickroom") as SickroomProxy;
         if (m_watchSaveVO != null && m_watchSaveVO.m_roomBuild!=null)
         {
             try
@@ -132,11 +132,11 @@ public class WatchProxy : Proxy
                 for (int i = 0; i < m_watchSaveVO.m_roomBuild.Length; i++)
                 {
                     var build = m_watchSaveVO.m_roomBuild[i];
-                    var room = mprx.GetSickroomStatusById(string.Format("Watchroom0{0}",i+1));
+                    var room = sickroomProxy.GetSickroomStatusById(string.Format("Watchroom0{0}",i+1));
                     var sickstate = room.m_status;
                     if (build && sickstate == 0)
                     {
-                        mprx.ChangeSickroomStatus(string.Format("Watchroom0{0}", i + 1),build ? 1 : 0);
+                        sickroomProxy.ChangeSickroomStatus(string.Format("Watchroom0{0}", i + 1),build ? 1 : 0);
                     }
                 }
             }
@@ -251,15 +251,15 @@ public class WatchProxy : Proxy
             var list = m_watchSaveVO.m_newBuildList == null ? new List<int>() : new List<int>(m_watchSaveVO.m_newBuildList);
             for (int i = 0; i < arr.Count; i++)
             {
-                var bool1 = bool.Parse(arr[i].ToString());
-                if ((m_watchSaveVO.m_roomBuild == null || i >= m_watchSaveVO.m_roomBuild.Length || bool1 != m_watchSaveVO.m_roomBuild[i]) && bool1 && !list.Contains(i))
+                var built = bool.Parse(arr[i].ToString());
+                if ((m_watchSaveVO.m_roomBuild == null || i >= m_watchSaveVO.m_roomBuild.Length || built != m_watchSaveVO.m_roomBuild[i]) && built && !list.Contains(i))
                 {
                     list.Add(i);
                 }
                 if (m_watchSaveVO.m_roomBuild != null && i < m_watchSaveVO.m_roomBuild.Length)
                 {
                     Debug.Log("watch saveroom build :"+i);
-                    m_watchSaveVO.m_roomBuild[i] = bool1;
+                    m_watchSaveVO.m_roomBuild[i] = built;
                 }
                 else
                 {
