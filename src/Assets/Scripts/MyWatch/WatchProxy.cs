@@ -134,9 +134,9 @@ public class WatchProxy : Proxy
                     var build = m_watchSaveVO.m_roomBuild[i];
                     var room = sickroomProxy.GetSickroomStatusById(string.Format("Watchroom0{0}",i+1));
                     var sickstate = room.m_status;
-                    if (build && sickstate == 0)
+                    if (build && sickstate == SickroomStatusVO.DONT_UNLOCK)
                     {
-                        sickroomProxy.ChangeSickroomStatus(string.Format("Watchroom0{0}", i + 1),build ? 1 : 0);
+                        sickroomProxy.ChangeSickroomStatus(string.Format("Watchroom0{0}", i + 1),build ? SickroomStatusVO.UNLOCK : SickroomStatusVO.DONT_UNLOCK);
                     }
                 }
             }
