@@ -279,14 +279,12 @@ public class WatchProxy : Proxy
     {
         if (string.IsNullOrEmpty(msgVO.m_data))
             return null;
-        Dictionary<string, object> dic = JsonTool.Deserialize<Dictionary<string, object>>(msgVO.m_data);
-        return dic;
+        return JsonTool.Deserialize<Dictionary<string, object>>(msgVO.m_data);
     }
 
     public void SetMsgData(WatchMsgVO msgVO, Dictionary<string, object> dict)
     {
-        var json = JsonTool.Serialize(dict);
-        msgVO.m_data = json;
+        msgVO.m_data = JsonTool.Serialize(dict);
     }
 
     public void MsgConnect(WatchMsgVO msg)
