@@ -47,15 +47,6 @@ public class ObjectPool : MonoBehaviour {
         GoExtraInfo extra = null;
         for (int i = 0; i < count; ++i)
         {
-            Dictionary<string, Stack<GameObject>> objectPool = null;
-            if (layer == "GameUI")
-            {
-                objectPool = m_uiGameObjectPool;
-            }
-            else if (layer == "Hospital")
-            {
-                objectPool = m_sceneGameObjectPool;
-            }
             go = Instantiate(t) as GameObject;
             SetLayer(go, layerId);
             extra = go.AddComponent<GoExtraInfo>();
