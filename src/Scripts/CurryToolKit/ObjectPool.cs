@@ -157,7 +157,7 @@ public class ObjectPool : MonoBehaviour {
             return go;
         }
 
-        go = GameObject.Instantiate(prefab) as GameObject;
+        go = GameObject.Instantiate(prefab);
         GoExtraInfo goextra = go.AddComponent<GoExtraInfo>();
         goextra.TYPE_NAME = path;
         goextra.onCreate();
