@@ -177,7 +177,7 @@ public class ObjectPool : MonoBehaviour {
         }
         string key = extra.TYPE_NAME;
         Dictionary<string, Stack<GameObject>> objectPool = null;
-        Transform pool = null;
+        Transform container = null;
         string layerName = LayerMask.LayerToName(go.layer);
         if(_layer != string.Empty)
         {
@@ -187,12 +187,12 @@ public class ObjectPool : MonoBehaviour {
         if(layerName == "GameUI")
         {
             objectPool = m_uiGameObjectPool;
-            pool = m_uiContainer;
+            container = m_uiContainer;
         }
         else if (layerName == "Hospital" || layerName == "EastWorld")
         {
             objectPool = m_sceneGameObjectPool;
-            pool = m_sceneContainer;
+            container = m_sceneContainer;
         }
         if (objectPool == null)
         {
@@ -213,7 +213,7 @@ public class ObjectPool : MonoBehaviour {
             goExtra.onDestroy();
         }
         go.SetActive(false);
-        go.transform.parent = pool;
+        go.transform.parent = container;
 
         stack.Push(go);
         return true;
