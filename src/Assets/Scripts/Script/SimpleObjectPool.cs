@@ -54,7 +54,7 @@ public class SimpleObjectPool : MonoBehaviour {
     public void CreateSome(int preSize, int key=-1) {
         GameObject prefab = ResourceCache.Load<GameObject>(m_prefabName);
         for (int i = 0; i < preSize; i++) {
-            GameObject tmp = GameObject.Instantiate(prefab, m_parent) as GameObject;
+            GameObject tmp = GameObject.Instantiate(prefab, m_parent);
             SetLayer(tmp, m_unusedLayer);
             var stack = GetStack(key);
             stack.Push(tmp);
@@ -108,8 +108,7 @@ public class SimpleObjectPool : MonoBehaviour {
         }
 
         var prefab = ResourceCache.Load<GameObject>(m_prefabName);
-        var go = GameObject.Instantiate(prefab, m_parent);
-        return go;
+        return GameObject.Instantiate(prefab, m_parent);
     }
 
     // 销毁一个，重回池子

@@ -67,7 +67,7 @@ public class ScanerMediator : BaseMediator
     protected void loadScaner()
     {
         m_ui.GetWidget<UIWidget>("ui").alpha = 1f;
-        FlowerVO _flower = m_pxMapRegion.GetFlowerByIndex(m_pxMapRegion.CUR_MAX_REGION) as FlowerVO;
+        FlowerVO _flower = m_pxMapRegion.GetFlowerByIndex(m_pxMapRegion.CUR_MAX_REGION);
         LeafVO _sick = m_pxMapRegion.GetNextUnscanedSick();
         m_ui.GetWidget("txtAreaName").SetValue(_flower.m_displayName);
         m_ui.GetWidget("txtPopulation").SetValue(string.Format(Localization.Get("text_100"), ChineseNumberConvert.Convert(_flower.m_maxPopulation)));//仳众总数
