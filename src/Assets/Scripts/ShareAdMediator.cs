@@ -18,7 +18,7 @@ public class ShareAdMediator : BaseMediator
 
     protected bool iconing;
 
-    private Texture2D mtextue;
+    private Texture2D m_pickedTexture;
 
     protected bool m_isFirst = true;
 
@@ -65,7 +65,7 @@ public class ShareAdMediator : BaseMediator
                 {
                     m_ui.GetWidget("TextureBg").SetEnable(false);
                     GestureMgr.Instance.LockGestureEnable(false);
-                    UnityEngine.Object.Destroy(mtextue);
+                    UnityEngine.Object.Destroy(m_pickedTexture);
                     iconing = false;
                 }
                 break;
@@ -293,7 +293,7 @@ public class ShareAdMediator : BaseMediator
             GestureMgr.Instance.LockGestureEnable(false);
             UnityEngine.Object.Destroy(texture);
         });
-        mtextue = texture;
+        m_pickedTexture = texture;
     }
 
     IEnumerator captureScreenshot(Rect rect)
