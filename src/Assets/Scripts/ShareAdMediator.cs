@@ -222,8 +222,7 @@ public class ShareAdMediator : BaseMediator
     protected IEnumerator setIcon()
     {
         yield return null;
-        var mtx = ResourceCache.Load<Texture>("Images/Patient/" + m_sickVO.m_id);
-        m_ui.GetWidget<UITexture>("sickIcon").mainTexture = mtx;
+        m_ui.GetWidget<UITexture>("sickIcon").mainTexture = ResourceCache.Load<Texture>("Images/Patient/" + m_sickVO.m_id);
     }
 
     protected void onClickPatientIcon()
