@@ -53,9 +53,7 @@ public class ScreenEffectMediator : BaseMediator
 				Touch touch = Input.touches[i];
 				if (touch.phase == TouchPhase.Began)
 				{
-					float _x = touch.position.x;
-					float _y = touch.position.y;
-					showTapEffect(_x, _y);
+					showTapEffect(touch.position.x, touch.position.y);
 				}
 			}
 		}
@@ -84,9 +82,7 @@ public class ScreenEffectMediator : BaseMediator
 	protected void checkBeatEffect(bool b)
 	{
 		Vector3 touchPos = Input.touchCount > 0 ? (Vector3)Input.touches[0].position : Input.mousePosition;
-		float _x = touchPos.x;
-		float _y = touchPos.y;
-		showBeatEffect(_x, _y, b);
+		showBeatEffect(touchPos.x, touchPos.y, b);
 	}
 
 	/// <summary>
