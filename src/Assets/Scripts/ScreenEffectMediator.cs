@@ -79,16 +79,16 @@ public class ScreenEffectMediator : BaseMediator
 	/// <summary>
 	/// 检查暴击特效
 	/// </summary>
-	protected void checkBeatEffect(bool b)
+	protected void checkBeatEffect(bool isCritical)
 	{
 		Vector3 touchPos = Input.touchCount > 0 ? (Vector3)Input.touches[0].position : Input.mousePosition;
-		showBeatEffect(touchPos.x, touchPos.y, b);
+		showBeatEffect(touchPos.x, touchPos.y, isCritical);
 	}
 
 	/// <summary>
 	/// 显示暴击特效
 	/// </summary>
-	protected void showBeatEffect(float x, float y, bool b)
+	protected void showBeatEffect(float x, float y, bool isCritical)
 	{
 		// 获得随机偏移
 		Vector2 randomOffset = Random.insideUnitCircle;
@@ -104,8 +104,8 @@ public class ScreenEffectMediator : BaseMediator
 		go.transform.localScale = Vector3.one;
 		go.transform.localPosition = localPos;
 		go.transform.Find("hitNumber/FlyNode/Number").GetComponent<UILabel>().text = "0";
-		TweenNumberLabel.Begin(go.transform.Find("hitNumber/FlyNode/Number").gameObject, 0.35f, b ? -150 : -50).from = 0;
-		GameUtils.SetEnable(go.transform.Find("hitNumber/FlyNode/Critical").gameObject, b);
+		TweenNumberLabel.Begin(go.transform.Find("hitNumber/FlyNode/Number").gameObject, 0.35f, isCritical ? -150 : -50).from = 0;
+		GameUtils.SetEnable(go.transform.Find("hitNumber/FlyNode/Critical").gameObject, isCritical);
 
 		Transform t = go.transform.Find("hitNumber");
 		t.GetComponent<TweenAlpha>().ResetToBeginning();
