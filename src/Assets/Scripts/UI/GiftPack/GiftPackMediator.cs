@@ -149,7 +149,6 @@ public class GiftPackMediator : BaseMediator
 
 	protected void refreshSpecialStub()
 	{
-		RemoteConfigProxy rcfg = Facade.RetrieveProxy(ProxyName.REMOTE_CONFIG_PROXY) as RemoteConfigProxy;
 		Debug.Log ("refresh special stub");
 		if(m_pxProfile.PROFILE_VO.m_christmasSock > 0)
 		{
