@@ -112,8 +112,8 @@ public class GiftPackMediator : BaseMediator
         tmp.Clear();
         foreach (GiftpackVO vo in list)
         {
-            int notificationStatus = m_pxGiftPack.GetGiftPackStatus(vo.m_id);
-            if (notificationStatus == 3 || notificationStatus == 4)
+            int packStatus = m_pxGiftPack.GetGiftPackStatus(vo.m_id);
+            if (packStatus == 3 || packStatus == 4)
             {
                 tmp.Add(vo);
             }
