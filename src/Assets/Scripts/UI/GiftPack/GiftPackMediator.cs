@@ -113,7 +113,7 @@ public class GiftPackMediator : BaseMediator
         foreach (GiftpackVO vo in list)
         {
             int packStatus = m_pxGiftPack.GetGiftPackStatus(vo.m_id);
-            if (packStatus == 3 || packStatus == 4)
+            if (packStatus == GiftPackVO.STATUS_CANTBUY || packStatus == 4)
             {
                 tmp.Add(vo);
             }
