@@ -46,29 +46,29 @@ public class CollectedItems : MonoBehaviour {
 	public void CollectTo(int itemType ,float itemCount,string spriteName, Vector3 srcPos, Vector3 destPos)
 	{
 		string path = null;
-		int num = 0;
+		int flyCount = 0;
 		if (itemType == (int)FlyObjType.Coin)
 		{
 			path = "Prefabs/Effect/flyingCoin";
-			num = Mathf.RoundToInt(3 + Mathf.Sqrt(itemCount) / m_countRatio);
+			flyCount = Mathf.RoundToInt(3 + Mathf.Sqrt(itemCount) / m_countRatio);
 		}
 		else if (itemType == (int)FlyObjType.Rp)
 		{
 			path = "Prefabs/Effect/flyingRP";
-			num = Mathf.RoundToInt(1 + Mathf.Sqrt(itemCount) / m_countRatio);
+			flyCount = Mathf.RoundToInt(1 + Mathf.Sqrt(itemCount) / m_countRatio);
 		}
 		else if (itemType == (int)FlyObjType.Story)
 		{
 			path = "Prefabs/Effect/flyingStoryNode";
-			num = 1;
+			flyCount = 1;
 		}
 		else if (itemType == (int)FlyObjType.Gift)
 		{
 			path = "Prefabs/Effect/flyingPatientGift";
-			num = 1;
+			flyCount = 1;
 		}
 
-		ScriptTool.Times(num, i=> {
+		ScriptTool.Times(flyCount, i=> {
 			GameObject go = ObjectPool.SharedInstance.CreateGO(path , ViewPath.GameUI);
 			go.transform.parent			  = this.transform;
 			go.transform.localScale		  = Vector3.one;
@@ -97,14 +97,14 @@ public class CollectedItems : MonoBehaviour {
 				}
 			}
 
-			Vector2 dest = UnityEngine.Random.insideUnitCircle * m_rangeRatio;
-			Vector2 carrot   = UnityEngine.Random.insideUnitCircle * m_rangeRatio * .3f;
+			Vector2 srcControlOffset = UnityEngine.Random.insideUnitCircle * m_rangeRatio;
+			Vector2 destControlOffset   = UnityEngine.Random.insideUnitCircle * m_rangeRatio * .3f;
 
 			float duration = UnityEngine.Random.Range(1.9f, 1.2f);
 
 			float delay			   = i * 0.01f;
-			TweenBezier position   = TweenBezier.Begin(go, duration, destPos, new Vector3(srcPos.x+dest.x,srcPos.y+dest.y,0),
-			                                           new Vector3(destPos.x+carrot.x,destPos.y+carrot.y,0));
+			TweenBezier position   = TweenBezier.Begin(go, duration, destPos, new Vector3(srcPos.x+srcControlOffset.x,srcPos.y+srcControlOffset.y,0),
+			                                           new Vector3(destPos.x+destControlOffset.x,destPos.y+destControlOffset.y,0));
 			position.animationCurve= m_tweenCurve;
 			position.delay	 	   = delay;
 
@@ -120,6 +120,6 @@ public class CollectedItems : MonoBehaviour {
 		});
 
 		m_emitter.transform.localPosition = srcPos;
-		m_emitter.Emit(num * 3);
+		m_emitter.Emit(flyCount * 3);
 	}
 }

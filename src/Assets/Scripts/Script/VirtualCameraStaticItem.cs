@@ -83,11 +83,11 @@ public class VirtualCameraStaticItem : VirtualCameraObject {
         var go = m_pool.CreateOne(key);
         go.transform.localScale = Vector3.one;
         go.transform.localPosition = new Vector3(coordOnMap.x, coordOnMap.y, -0.2f);
-        var tile = go.GetComponent<StaticMapItem>();
-        tile.SetImage(imageName);
-        tile.SetOffset(mev.m_offsetX, mev.m_offsetY);
-        tile.SetScale(mev.m_scale);
+        var item = go.GetComponent<StaticMapItem>();
+        item.SetImage(imageName);
+        item.SetOffset(mev.m_offsetX, mev.m_offsetY);
+        item.SetScale(mev.m_scale);
         go.SetActive(itemVO.m_visible);
-        return tile;
+        return item;
     }
 }

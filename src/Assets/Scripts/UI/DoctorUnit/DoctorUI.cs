@@ -82,9 +82,9 @@ public class DoctorUI : MonoBehaviour
                 m_headOrnament.sprite2D = s;
                 m_headOrnament.MakePixelPerfect();
 
-                float width = s.pivot.x;
-                float height = s.pivot.y;
-                m_headOrnament.transform.localPosition = new Vector3(-4.974f - width, 33.6495f - height, 0);
+                float pivotX = s.pivot.x;
+                float pivotY = s.pivot.y;
+                m_headOrnament.transform.localPosition = new Vector3(-4.974f - pivotX, 33.6495f - pivotY, 0);
             }
         }
 
