@@ -35,10 +35,8 @@ public class ForceUpdateMediator : BaseMediator
                 if (ObscuredPrefs.HasKey("min_version"))
                 {
                     ver = ObscuredPrefs.GetString("min_version");
-                    string thisver = Application.version;
-                    string newver = thisver;
 
-                    if(GameUtils.IsVersionSmaller(newver, ver) && !m_pxBridge.IN_TUTORIAL)
+                    if(GameUtils.IsVersionSmaller(Application.version, ver) && !m_pxBridge.IN_TUTORIAL)
                     {
                         SendNotification("11-82");
                     }
