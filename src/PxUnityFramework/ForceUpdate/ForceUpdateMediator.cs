@@ -30,13 +30,13 @@ public class ForceUpdateMediator : BaseMediator
                 break;
             case "04-01":
             case "01-20":
-                string ver;
+                string minVersion;
 
                 if (ObscuredPrefs.HasKey("min_version"))
                 {
-                    ver = ObscuredPrefs.GetString("min_version");
+                    minVersion = ObscuredPrefs.GetString("min_version");
 
-                    if(GameUtils.IsVersionSmaller(Application.version, ver) && !m_pxBridge.IN_TUTORIAL)
+                    if(GameUtils.IsVersionSmaller(Application.version, minVersion) && !m_pxBridge.IN_TUTORIAL)
                     {
                         SendNotification("11-82");
                     }
