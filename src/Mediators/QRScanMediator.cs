@@ -209,7 +209,7 @@ public class QRScanMediator : BaseMediator
         {
             resetTextureSize();
 
-            CrazyFocusPocus();
+            EnableAutofocus();
         }
         catch(System.Exception)
         {
@@ -218,7 +218,7 @@ public class QRScanMediator : BaseMediator
         m_camAvailable = true;
     }
 
-    private void CrazyFocusPocus()
+    private void EnableAutofocus()
     {
         AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");           
@@ -424,10 +424,10 @@ public class QRScanMediator : BaseMediator
                
 	}
 
-    protected void convertQrCode(Color32[] pixel, System.Action result)
+    protected void convertQrCode(Color32[] pixel, System.Action onConverted)
     {
         m_qrCodePixel = GameUtils.Convert2QrTexture(pixel);
-        ThreadMgr.SharedInstance.CallAction(result);
+        ThreadMgr.SharedInstance.CallAction(onConverted);
     }
     #endregion
 }
