@@ -38,7 +38,7 @@ public class Door:MonoBehaviour,IMapNodeHook
     public Sprite DarkStarSprite;
     public SpriteRenderer[] Stars;
     public GameObject[] StarLights;
-    private string SICKROOMVOID { get; set; }
+    private string SICKROOM_ID { get; set; }
     private SickroomProxy SICKROOM_PROXY { get; set; }
     private bool STAR_STATE_CHANGED { get; set; }
     /****************/
@@ -232,7 +232,7 @@ public class Door:MonoBehaviour,IMapNodeHook
     {
         set
         {
-            SICKROOMVOID = value.m_roomID;
+            SICKROOM_ID = value.m_roomID;
             if(m_doorIDLabel != null)
             {
                 m_doorIDLabel.text = int.Parse(value.m_roomID.Substring(8)).ToString();
@@ -277,7 +277,7 @@ public class Door:MonoBehaviour,IMapNodeHook
     }
     private void RefreshStarState()
     {
-        if (string.IsNullOrEmpty(SICKROOMVOID))
+        if (string.IsNullOrEmpty(SICKROOM_ID))
         {
             SetStarState(0, false);
             SetStarState(1, false);
@@ -290,11 +290,11 @@ public class Door:MonoBehaviour,IMapNodeHook
                 SICKROOM_PROXY = GameFacade.Instance.RetrieveProxy("proxy_sickroom") as SickroomProxy;
             }
             int doneCount = 0;
-            if (SICKROOM_PROXY.IsMissionDone(SICKROOMVOID, 0))
+            if (SICKROOM_PROXY.IsMissionDone(SICKROOM_ID, 0))
                 doneCount++;
-            if (SICKROOM_PROXY.IsMissionDone(SICKROOMVOID, 1))
+            if (SICKROOM_PROXY.IsMissionDone(SICKROOM_ID, 1))
                 doneCount++;
-            if (SICKROOM_PROXY.IsMissionDone(SICKROOMVOID, 2))
+            if (SICKROOM_PROXY.IsMissionDone(SICKROOM_ID, 2))
                 doneCount++;
             SetStarState(0, doneCount >= 1);
             SetStarState(1, doneCount >= 2);

@@ -52,13 +52,13 @@ public class TabPanel : BaseContainer
 		{
 			UnityEngine.Debug.LogError("ui prefab error");
 		}
-		GameObject gameObject2 = UnityEngine.Object.Instantiate(prefab);
-		gameObject2.name = name;
-		gameObject2.SetActive(false);
-		gameObject2.transform.SetParent(transform.parent);
-		gameObject2.transform.localPosition = Vector3.zero;
-		gameObject2.transform.localScale = Vector3.one;
-		m_realTabPanel = gameObject2.GetComponent<TabPanel>();
+		GameObject panelObject = UnityEngine.Object.Instantiate(prefab);
+		panelObject.name = name;
+		panelObject.SetActive(false);
+		panelObject.transform.SetParent(transform.parent);
+		panelObject.transform.localPosition = Vector3.zero;
+		panelObject.transform.localScale = Vector3.one;
+		m_realTabPanel = panelObject.GetComponent<TabPanel>();
 		m_realTabPanel.init();
 		if (!string.IsNullOrEmpty(m_mediatorName))
 		{
@@ -242,10 +242,10 @@ public class TabPanel : BaseContainer
 							return;
 						}
 						AudioMgr.SharedInstance.PlayButtonClickSE();
-						int num = m_tabButtons.IndexOf(btn);
+						int tabIndex = m_tabButtons.IndexOf(btn);
 						for (int k = 0; k < m_tabContents.Count; k++)
 						{
-							if (num == k)
+							if (tabIndex == k)
 							{
 								m_tabContents[k].SetEnable(true);
 							}
@@ -254,7 +254,7 @@ public class TabPanel : BaseContainer
 								m_tabContents[k].SetEnable(false);
 							}
 						}
-						m_curTab = num;
+						m_curTab = tabIndex;
 						if (m_switchCallback != null)
 						{
 							m_switchCallback(m_curTab, m_tabContents[m_curTab].gameObject.name);
