@@ -74,7 +74,6 @@ public class PropertyField : MonoBehaviour
     public void SetHandbookDoctorProperty(DoctorVO doctor)
     {
         DoctorProxy dp = GameFacade.Instance.RetrieveProxy("proxy_doctor") as DoctorProxy;
-        List<string> hands = dp.HANDBOOK_DOCTORS;
         if (dp.DOCTOR_HAVE_SEE.Contains(doctor.m_uniqueID))
         {
             m_txtPopular.text = "?";
