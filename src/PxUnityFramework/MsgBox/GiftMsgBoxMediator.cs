@@ -9,7 +9,7 @@ public class GiftMsgBoxMediator : BaseMediator
     protected List<MsgBoxInfo> m_msgBoxArray;
     protected bool m_clkEvent;
 
-    private string sp = string.Empty;
+    private string m_source = string.Empty;
 
     // 构造函数
     public GiftMsgBoxMediator(GameObject viewComponent) :
@@ -33,7 +33,7 @@ public class GiftMsgBoxMediator : BaseMediator
             case "11-32":
                 MsgBoxInfo mbi = notification.Body as MsgBoxInfo;
                 showMsgBox(mbi);
-                sp = notification.Type;
+                m_source = notification.Type;
                 break;
             default:
                 break;
@@ -112,7 +112,7 @@ public class GiftMsgBoxMediator : BaseMediator
 
         BridgeProxy bp = Facade.RetrieveProxy("proxy_bridge") as BridgeProxy;
 
-        if (sp == "missp")
+        if (m_source == "missp")
         {
             if(!bp.IN_TUTORIAL)
             {

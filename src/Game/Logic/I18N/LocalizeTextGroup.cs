@@ -43,16 +43,16 @@ public class LocalizeTextGroup
             if (string.IsNullOrEmpty(temp[0]))
                 continue; // Skip if they key is invalid
 
-            List<string> keyToValue = new List<string>();
-            string MyKey = temp[0];
-            m_keyList.Add(MyKey);
+            List<string> translations = new List<string>();
+            string key = temp[0];
+            m_keyList.Add(key);
 
             for (i = 1; i < temp.size; ++i)
             {
-                keyToValue.Add(temp[i]);
+                translations.Add(temp[i]);
             }
 
-            m_textData.Add(MyKey, keyToValue);
+            m_textData.Add(key, translations);
         }
     }
 

@@ -68,8 +68,8 @@ public class ClusuBlood : MonoBehaviour {
 			GameFacade.Instance.SendNotification("06-26" , null , "false");
 		}
 
-		AudioClip bmpHammerClip = ResourceCache.Load<AudioClip>("Sounds/Blow" + Random.Range(1 , 5));
-		AudioMgr.SharedInstance.PlaySound(bmpHammerClip, 0.5f , 1.0F);
+		AudioClip blowClip = ResourceCache.Load<AudioClip>("Sounds/Blow" + Random.Range(1 , 5));
+		AudioMgr.SharedInstance.PlaySound(blowClip, 0.5f , 1.0F);
 		RefreshHp();
 
 		if(m_currentHp <= 0)
