@@ -527,8 +527,7 @@ public class GameDataProxy : PureMVC.Patterns.Proxy
     {
         if (!m_assetBuffer.ContainsKey(path))
         {
-            var t =ResourceCache.Load<TextAsset>(path, true);
-            m_assetBuffer.Add(path, t.bytes);
+            m_assetBuffer.Add(path, ResourceCache.Load<TextAsset>(path, true).bytes);
         }
 
         return GameUtils.DeserializeJsonFile<T>(path, false);

@@ -29,8 +29,7 @@ namespace PELTARO
             {
 				case HotUpdateSDKEnum.LeBianHotUpdateSDKInfo:
 				{
-					var info = (sdkinfo as LeBianHotUpdateSDKInfo);
-					return info.LeBianVersion;
+					return (sdkinfo as LeBianHotUpdateSDKInfo).LeBianVersion;
 				}
 				case HotUpdateSDKEnum.DummyHotUpdateSDKInfo:
 				{
