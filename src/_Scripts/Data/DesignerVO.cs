@@ -1303,10 +1303,6 @@ public class MissionTriggerVO
         m_intParam = intParam;
     }
 
-    public MissionTriggerVO(long type, long intParam) : this((int)type, (int)intParam)
-    {
-    }
-
     public MissionTriggerVO(int type, int intParam, string strParam)
     {
         m_type = type;
