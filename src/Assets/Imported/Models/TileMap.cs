@@ -79,12 +79,12 @@ public class TileMap : MonoBehaviour
 			}
 		}
 		
-		for (gridX = 0; gridX < m_tileMapVO.m_staticItems.Count; gridX++) {
-			StaticItemVO staticVO = m_tileMapVO.m_staticItems [gridX];
+		for (int itemIndex = 0; itemIndex < m_tileMapVO.m_staticItems.Count; itemIndex++) {
+			StaticItemVO staticVO = m_tileMapVO.m_staticItems [itemIndex];
 			if (staticVO.m_block) {
-				for (gridY = 0; gridY < staticVO.m_width; gridY++) {
-					for (i = 0; i < staticVO.m_height; i++) {
-						MapNode node = GetNode (gridY + staticVO.m_x, i + staticVO.m_y);
+				for (int dx = 0; dx < staticVO.m_width; dx++) {
+					for (int dy = 0; dy < staticVO.m_height; dy++) {
+						MapNode node = GetNode (dx + staticVO.m_x, dy + staticVO.m_y);
 						if (node != null) {
 							node.m_block = true;
 						}
