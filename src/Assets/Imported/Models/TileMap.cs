@@ -99,7 +99,7 @@ public class TileMap : MonoBehaviour
 		m_bottomVertex = new Vector2 (0, float.MaxValue);
 
 		AStar.PreprocessMap (m_mapWidth, m_mapHeight, this);
-		ExpandMap (99, 99, false);
+		ExpandMap (GameDefines.MAP_BORDER_REGION_ID, GameDefines.MAP_BORDER_REGION_ID, false);
 		ExpandMap (0, curRegion, false);
 		ObjectActiveController.SharedInstance.Init ();
 	}
@@ -124,7 +124,7 @@ public class TileMap : MonoBehaviour
 				mr.m_staticItems [t].STATIC_ITEM_VO = m_tileMapVO.m_staticItems [mr.m_staticItems [t].ITEM_VO_INDEX];
 			}
 
-			if (i == 99) {
+			if (i == GameDefines.MAP_BORDER_REGION_ID) {
 				m_aroundRegion = mr;
 			} else {
 				m_mapRegions.Add (mr);
@@ -139,7 +139,7 @@ public class TileMap : MonoBehaviour
 			}
 		}
 
-		if (!m_initPlaceholder && startRegionId != 99) {
+		if (!m_initPlaceholder && startRegionId != GameDefines.MAP_BORDER_REGION_ID) {
 			for (int i = endRegionId + 1; i <= lastRegionId; ++i) {
 				GameObject placeholder = GameUtils.BuildRegionPlaceholder (m_tileMapVO, i, m_pools);
 				placeholder.transform.parent = transform;
