@@ -9,17 +9,17 @@ public class HudUIMediator : BaseMediator {
 	protected RandomCardStack m_complainStack;
 	protected RandomCardStack m_recordStack;
 	protected int m_sleepSickroomCount;
-	private bool cameraing;
+	private bool m_cameraButtonShown;
 	protected Texture2D m_screenShot;
-	private bool cameraing2;
-	protected Vector3 cPos;
+	private bool m_takingScreenShot;
+	protected Vector3 m_holdProgressPos;
 	protected EastWorldMissionStatusVO n_focasMission;
 	protected GameObject n_focasCar;
 	protected List<GameObject> m_broadcastMessages = new List<GameObject>();
 	protected float m_lastRefreshIncome = -1f;
 	protected RandomCardStack m_sendComplainStack = new RandomCardStack(1, 2);
 	protected int m_lastShowMissionID = -1;
-	protected bool cProgress = true;
+	protected bool m_holding = true;
 
 	public HudUIMediator(GameObject viewComponent) : base("HudUI", viewComponent) {
         m_viewObject = viewComponent;
@@ -74,8 +74,8 @@ public class HudUIMediator : BaseMediator {
 
     private static Dictionary<string, int> s_notificationCases;
     public override void HandleNotification(PureMVC.Interfaces.INotification notification) {
-        string key2 = notification.Name;
-        if (key2 != null) {
+        string notificationName = notification.Name;
+        if (notificationName != null) {
             if (s_notificationCases == null) {
                 s_notificationCases = new Dictionary<string, int>(42)
                 {
@@ -249,9 +249,9 @@ public class HudUIMediator : BaseMediator {
                     },
                 };
             }
-            int num;
-            if (s_notificationCases.TryGetValue(key2, out num)) {
-                switch (num) {
+            int caseIndex;
+            if (s_notificationCases.TryGetValue(notificationName, out caseIndex)) {
+                switch (caseIndex) {
                     case 0: {
                         showUI(true, true);
 						Init();
@@ -385,7 +385,7 @@ public class HudUIMediator : BaseMediator {
 						btn.onClick.Add (new EventDelegate (() => {
 							GameFacade.Instance.StartCoroutine (CameraScreenShot (notification.Body as WaittingArea, notification.Type.ToString()));
 						}));
-						GameFacade.Instance.StartCoroutine (stopCamera (2));
+						GameFacade.Instance.StartCoroutine (ShowCameraButton (2));
 						break;
 					}
 
@@ -620,11 +620,11 @@ public class HudUIMediator : BaseMediator {
 		if(troubleTime<0) {
 			return;
 		}
-		int s;
-		int m; 
-		int h;
-		GameUtils.SecondToTimeFormat(troubleTime, out s, out m, out h);
-        string timeString = GameUtils.GetTimeString(h, m, s);
+		int hour;
+		int min; 
+		int sec;
+		GameUtils.SecondToTimeFormat(troubleTime, out hour, out min, out sec);
+        string timeString = GameUtils.GetTimeString(sec, min, hour);
 		m_ui.GetWidget("barMedicalTrouble").SetValue(Localization.Get("lzl_ynsj") + " " + timeString);
 		if(m_ui.GetWidget<Transform>("barPatrol").gameObject.activeSelf) {
 			if(m_ui.GetWidget<Transform>("barMedicalTrouble").localPosition.y == m_ui.GetWidget<Transform>("barPatrol").localPosition.y) {
@@ -1038,29 +1038,29 @@ public class HudUIMediator : BaseMediator {
 		if (!String.IsNullOrEmpty(missionId) && !m_pxMission.IsMissionFinish (missionId) && m_sendComplainStack.NextValue == 0) {
 			MissionBoardVO mbv = m_pxMission.GetMissionById (missionId);
 
-			List<int> missionUnfinishedCheck = new List<int>();
+			List<int> unfinishedSubMissions = new List<int>();
 			for (int i = 0; i < 3; i++) {
 				if (!m_pxMission.IsSubMissionFinish (mbv, i)) {
-					missionUnfinishedCheck.Add(i);
+					unfinishedSubMissions.Add(i);
 				}
 			}
 
-			if (missionUnfinishedCheck.Count > 1 && missionUnfinishedCheck.Contains (m_lastShowMissionID)) {
-				missionUnfinishedCheck.Remove (m_lastShowMissionID);
+			if (unfinishedSubMissions.Count > 1 && unfinishedSubMissions.Contains (m_lastShowMissionID)) {
+				unfinishedSubMissions.Remove (m_lastShowMissionID);
 			}
-			int getRanCheck = missionUnfinishedCheck [UnityEngine.Random.Range (0, missionUnfinishedCheck.Count)];
+			int subMissionIndex = unfinishedSubMissions [UnityEngine.Random.Range (0, unfinishedSubMissions.Count)];
 
 			string missionName = string.Empty;
-			if (m_pxMission.IsBoolSubMission (mbv, getRanCheck)) {
+			if (m_pxMission.IsBoolSubMission (mbv, subMissionIndex)) {
 				missionName = "(0/1)";
 			} else {
-				int goal = m_pxMission.GetProgressMissionAim (mbv, getRanCheck);
-				int now = m_pxMission.GetSubMissionProgress (mbv, getRanCheck);
+				int goal = m_pxMission.GetProgressMissionAim (mbv, subMissionIndex);
+				int now = m_pxMission.GetSubMissionProgress (mbv, subMissionIndex);
 				missionName = String.Format ("({0}/{1})", now, goal);
 			}
 
-			m_lastShowMissionID = getRanCheck;
-			string name = m_pxMission.GetSubMissionName (mbv, getRanCheck);
+			m_lastShowMissionID = subMissionIndex;
+			string name = m_pxMission.GetSubMissionName (mbv, subMissionIndex);
             SendNotification("17-04", null, String.Format(Localization.Get("leo_146"), name) + missionName);
 
 			return false;
@@ -1281,27 +1281,27 @@ public class HudUIMediator : BaseMediator {
 		ToHospital (true);
 	}
 
-	private IEnumerator stopCamera(float time) {
-		if(cameraing) {
+	private IEnumerator ShowCameraButton(float time) {
+		if(m_cameraButtonShown) {
 			yield return null;
 		}
 		else {
-			cameraing = true;
+			m_cameraButtonShown = true;
 			m_ui.GetWidget<Transform>("CameraBtn").localPosition = m_ui.GetWidget<Transform>("StartPos").localPosition;
 			m_ui.GetWidget<UIButton> ("CameraBtn").gameObject.SetActive (true);
 			TweenPosition.Begin (m_ui.GetWidget<Transform>("CameraBtn").gameObject, 0.2f, m_ui.GetWidget<Transform>("EndPos").localPosition);
 			yield return new WaitForSeconds (time);
 			TweenPosition.Begin (m_ui.GetWidget<Transform>("CameraBtn").gameObject, 0.2f, m_ui.GetWidget<Transform>("StartPos").localPosition);
-			cameraing = false;
+			m_cameraButtonShown = false;
 		}
 	}
 	
 	private IEnumerator CameraScreenShot(WaittingArea wa, string name) {
-		if(cameraing2) {
+		if(m_takingScreenShot) {
 			yield return null;
 		}
 		else {
-			cameraing2 = true;
+			m_takingScreenShot = true;
 			wa._x ++;
 			wa._y --;
 			SendNotification ("02-10", wa);
@@ -1329,7 +1329,7 @@ public class HudUIMediator : BaseMediator {
 
 			SendNotification ("17-01", new EventsInfo ("SharePhotoStart", name));
 			SendNotification ("11-80", m_screenShot);
-			cameraing2 = false;
+			m_takingScreenShot = false;
 		}
 	}
 	
@@ -1337,14 +1337,14 @@ public class HudUIMediator : BaseMediator {
 		Vector3 pos = m_pxHospital.MAP_CAMERA.WorldToScreenPoint(new Vector3 (v.x, v.y));
 		pos = new Vector3 (pos.x, pos.y, 0f); 
 		Vector3 pos2 = m_pxBridge.UI_CAMERA.ScreenToWorldPoint(pos);
-		cPos = m_pxBridge.UI_CAMERA.transform.InverseTransformPoint(pos2);
-		cProgress = true;
+		m_holdProgressPos = m_pxBridge.UI_CAMERA.transform.InverseTransformPoint(pos2);
+		m_holding = true;
 		m_ui.StartCoroutine (startCheckTime ());
 	}
 	
 	private IEnumerator startCheckTime() {
 		yield return new WaitForSeconds (0.2f);
-		cProgress = true;
+		m_holding = true;
 		
 		TweenAlpha t = TweenAlpha.Begin(m_ui.GetWidget<Transform>("HoldProgress").gameObject, 0.01f, 0f);
 		t.onFinished.Clear();
@@ -1353,13 +1353,13 @@ public class HudUIMediator : BaseMediator {
 		t = TweenAlpha.Begin(m_ui.GetWidget<Transform>("HoldProgress").gameObject, 0.2f, 1f);
 		t.from = 0;
 		t.onFinished.Clear();
-		m_ui.GetWidget<Transform>("HoldProgress").localPosition = cPos;
+		m_ui.GetWidget<Transform>("HoldProgress").localPosition = m_holdProgressPos;
 		m_ui.GetWidget<UISlider>("holdProgressBar").value = 0;
 		float alltime = 1f;
 		float steptime = 40f;
 		float value = 0;
 		for(int l = 0; l <= steptime; l++) {
-			if(cProgress) {
+			if(m_holding) {
 				value += 1 / steptime;
 				m_ui.GetWidget<UISlider>("holdProgressBar").value = value;
 				yield return new WaitForSeconds(alltime/steptime);
@@ -1369,7 +1369,7 @@ public class HudUIMediator : BaseMediator {
 			}
 		}
 		
-		if (cProgress) {
+		if (m_holding) {
 			if (m_pxHospital.MAP_MODE != 3) {
 				SendNotification ("11-94");
 			}
@@ -1379,7 +1379,7 @@ public class HudUIMediator : BaseMediator {
 	}
 
 	protected void StopCheckTime() {
-		cProgress = false;
+		m_holding = false;
 		m_ui.StopAllCoroutines();
 		TweenAlpha t = TweenAlpha.Begin(m_ui.GetWidget<Transform>("HoldProgress").gameObject, 0.2f, 0f);
 		t.from = 1;
