@@ -545,17 +545,17 @@ public class HudUIMediator : BaseMediator {
     }
 
     public Vector3 GetCoinIconWorldPosition() {
-        return m_ui.GetWidget<Transform>("iconCoin").transform.position;
+        return m_ui.GetWidget<Transform>("iconCoin").position;
     }
 
     public Vector3 GetRPIconWorldPosition()
     {
-        return m_ui.GetWidget<Transform>("btnLifeTree").transform.position;
+        return m_ui.GetWidget<Transform>("btnLifeTree").position;
     }
 
     public Vector3 GetMenuWorldPosition()
     {
-        return m_ui.GetWidget<Transform>("btnMenu").transform.position;
+        return m_ui.GetWidget<Transform>("btnMenu").position;
     }
 
     protected void refreshGroup() {
@@ -845,7 +845,7 @@ public class HudUIMediator : BaseMediator {
     }
 
 	protected void flashLeaderboardBtn(bool flash) {
-		Transform flashTrans = m_ui.GetWidget<Transform>("btnLeaderboard").transform.FindChild("flash");
+		Transform flashTrans = m_ui.GetWidget<Transform>("btnLeaderboard").FindChild("flash");
 		flashTrans.gameObject.SetActive(flash);			
 	}
 
@@ -1100,7 +1100,7 @@ public class HudUIMediator : BaseMediator {
 		UILabel label = m_ui.GetWidget<UILabel> ("txtSickRank");
 		label.text = Rank.ToString ();
 		label.color = new Color (0f, 0.16f, 0.664f);
-		isHospitalFlash = m_ui.GetWidget<Transform> ("btnLeaderboard").transform.FindChild ("flash").gameObject.activeSelf;
+		isHospitalFlash = m_ui.GetWidget<Transform> ("btnLeaderboard").FindChild ("flash").gameObject.activeSelf;
 		flashLeaderboardBtn (m_pxEastWorldMissionProxy.HasRankReward ());
 		
 		RenderTexture rt;
