@@ -616,7 +616,7 @@ public class HudUIMediator : BaseMediator {
 		}
 	}
 	private void refreshTroubleBar() {
-		float troubleTime = 3600 - ((float)m_pxProfile.PROFILE_VO.m_time - (float)m_pxProfile.PROFILE_VO.m_troubleDisAppearTime);
+		float troubleTime = GameDefines.SECONDS_PER_HOUR - ((float)m_pxProfile.PROFILE_VO.m_time - (float)m_pxProfile.PROFILE_VO.m_troubleDisAppearTime);
 		if(troubleTime<0) {
 			return;
 		}
@@ -677,7 +677,7 @@ public class HudUIMediator : BaseMediator {
         int sleepCount = 0;
         List<SickroomStatusVO> list = m_pxSickroom.SICKROOM_STATUS_LIST;
         foreach (SickroomStatusVO sickroomStatusVO in list) {
-            if (sickroomStatusVO.m_status == 4) {
+            if (sickroomStatusVO.m_status == SickroomStatusVO.HARVEST) {
                 sleepCount++;
             }
         }
@@ -702,21 +702,21 @@ public class HudUIMediator : BaseMediator {
 		bool hasGiftpackDiscount = false;
 		if(m_pxRemoteConfig.GetNumParam1ToInt ("DiscountGiftpack2", 0) > 0
 			&& m_pxRemoteConfig.GetNumParam1ToInt ("DiscountGiftpack2", 0) < 100 
-			&& m_pxGiftPack.GetGiftPackStatus("GiftpackVO2") == 1)
+			&& m_pxGiftPack.GetGiftPackStatus("GiftpackVO2") == GiftpackStatus.BUY)
 		{
 			hasGiftpackDiscount = true;
 		}
 		
 		if(m_pxRemoteConfig.GetNumParam1ToInt ("DiscountGiftpack3", 0) > 0
 			&& m_pxRemoteConfig.GetNumParam1ToInt ("DiscountGiftpack3", 0) < 100 
-			&& m_pxGiftPack.GetGiftPackStatus("GiftpackVO3") == 1)
+			&& m_pxGiftPack.GetGiftPackStatus("GiftpackVO3") == GiftpackStatus.BUY)
 		{
 			hasGiftpackDiscount = true;
 		}
 
 		if(m_pxRemoteConfig.GetNumParam1ToInt ("DiscountGiftpack6", 0) > 0
 			&& m_pxRemoteConfig.GetNumParam1ToInt ("DiscountGiftpack6", 0) < 100 
-			&& m_pxGiftPack.GetGiftPackStatus("GiftpackVO6") == 1)
+			&& m_pxGiftPack.GetGiftPackStatus("GiftpackVO6") == GiftpackStatus.BUY)
 		{
 			hasGiftpackDiscount = true;
 		}
