@@ -111,8 +111,8 @@ public class TroubleProxy : Proxy
         else
         {
             // 该数值无法在数组中找到，说明当前误诊数大于最大值
-            var hingidentIndex = keys.Count - 1;
-            if (m_profileVO.m_misdiagnoseNum >= keys[hingidentIndex] && m_profileVO.m_misdiagnoseNum % 50 == 0 && UnityEngine.Random.value <= values[hingidentIndex])
+            var lastIndex = keys.Count - 1;
+            if (m_profileVO.m_misdiagnoseNum >= keys[lastIndex] && m_profileVO.m_misdiagnoseNum % 50 == 0 && UnityEngine.Random.value <= values[lastIndex])
             {
                 m_profileVO.m_misdiagnoseNum = 0;
                 this.haveappear = true;
