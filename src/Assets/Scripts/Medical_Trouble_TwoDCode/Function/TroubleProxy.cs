@@ -42,7 +42,7 @@ public class TroubleProxy : Proxy
 
     public bool cooldownCheck(bool ischange = true)
     {
-        double cooldown = 3600;
+        double cooldown = GameDefines.SECONDS_PER_HOUR;
         if(!haveappear)
         {
             if (m_profileVO.m_time - m_profileVO.m_troubleDisAppearTime <= cooldown)
