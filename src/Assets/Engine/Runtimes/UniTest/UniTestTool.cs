@@ -27,10 +27,10 @@ public class UniTestTool : PELTARO.SingletonMonoBehaviourClass<UniTestTool>
     {
         DontDestroyOnLoad(PELTARO.SingletonMonoBehaviourClass<UniTestTool>.instance.gameObject);
         m_skin = Resources.Load("UnitestUI") as GUISkin;
-        System.Reflection.Assembly ass = System.Reflection.Assembly.GetAssembly(typeof(UnitestAttribute));
-        IEnumerable<System.Type> type = ass.GetTypes().Where(c => Attribute.IsDefined(c, typeof(UnitestAttribute)));
+        System.Reflection.Assembly assembly = System.Reflection.Assembly.GetAssembly(typeof(UnitestAttribute));
+        IEnumerable<System.Type> testTypes = assembly.GetTypes().Where(c => Attribute.IsDefined(c, typeof(UnitestAttribute)));
         config = new Dictionary<string, Dictionary<string, bool>>();
-        foreach (var t in type)
+        foreach (var t in testTypes)
         {
             UnitestAttribute[] attris = (UnitestAttribute[])t.GetCustomAttributes(typeof(UnitestAttribute), false);
             foreach (var attri in attris)
@@ -81,9 +81,9 @@ public class UniTestTool : PELTARO.SingletonMonoBehaviourClass<UniTestTool>
             return;
 
         //debug下的开关用的ui效果
-        Rect except = new Rect(Screen.width - 200, 0, 200, 400);
-        GUI.Box(except, string.Empty);
-        GUI.BeginGroup(except);
+        Rect panelRect = new Rect(Screen.width - 200, 0, 200, 400);
+        GUI.Box(panelRect, string.Empty);
+        GUI.BeginGroup(panelRect);
         GUI.EndGroup();
     }
 
