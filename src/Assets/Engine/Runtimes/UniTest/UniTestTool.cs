@@ -169,7 +169,6 @@ public class UniTestTool : PELTARO.SingletonMonoBehaviourClass<UniTestTool>
         }
     }
 
-    string longString = "sss";
 }
 
 [System.AttributeUsage(System.AttributeTargets.Class, AllowMultiple = true, Inherited = false)]
