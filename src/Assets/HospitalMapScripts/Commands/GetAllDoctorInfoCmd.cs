@@ -21,8 +21,8 @@ public class GetAllDoctorInfoCmd : SimpleCommand
                 doctors.AddRange(group);
             }
             //special
-            List<DoctorVO> group2 = gdp.LoadSettingFile("Settings/DefaultDoctors_Sprcial", typeof(List<DoctorVO>)) as List<DoctorVO>;
-            doctors.AddRange(group2);
+            List<DoctorVO> specialDoctors = gdp.LoadSettingFile("Settings/DefaultDoctors_Sprcial", typeof(List<DoctorVO>)) as List<DoctorVO>;
+            doctors.AddRange(specialDoctors);
 
             
             dp.ALL_HIRED_UNHIRED_DOCTORS = doctors;            
