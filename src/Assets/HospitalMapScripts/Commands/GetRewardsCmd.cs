@@ -44,7 +44,7 @@ public class GetRewardsCmd : SimpleCommand
 			case RewardType.REWARD_COIN:
 				pp.UpdateCoin (reward.m_count);
 				sb.AppendLine (string.Format(Localization.Get ("leo_051"), reward.m_count));
-				SendNotification ("22-01", new MissionTriggerVO (13, reward.m_count));
+				SendNotification ("22-01", new MissionTriggerVO (MissionTriggerType.COIN, reward.m_count));
 				break;
 			case RewardType.REWARD_GEM:
 
@@ -63,15 +63,15 @@ public class GetRewardsCmd : SimpleCommand
 			case RewardType.REWARD_BUTTER:
 				pp.UpdateButter (reward.m_count);
 				sb.AppendLine (string.Format(Localization.Get ("leo_052"), reward.m_count));
-				SendNotification ("22-01", new MissionTriggerVO (14, reward.m_count));
+				SendNotification ("22-01", new MissionTriggerVO (MissionTriggerType.BUTTER, reward.m_count));
 				break;
 			case RewardType.UNLOCK_SICKROOM:
 				string sickroomId = reward.m_target.GetOriginalString();
 
                 ssv = sp.GetSickroomStatusById(sickroomId);
-                if (ssv.m_status == 0)
+                if (ssv.m_status == SickroomStatusVO.DONT_UNLOCK)
                 {
-                    sp.ChangeSickroomStatus(sickroomId, 1);
+                    sp.ChangeSickroomStatus(sickroomId, SickroomStatusVO.UNLOCK);
                     sv = sp.GetSickroomById(sickroomId);
                     SendNotification("06-01");
                     sb.AppendLine(Localization.Get("text_154"));
@@ -353,7 +353,7 @@ public class GetRewardsCmd : SimpleCommand
                     string nodeId = availableBeggarNode[r].m_id;
                     tp.UnlockStoryNode(nodeId);
                     sb.AppendLine(string.Format(Localization.Get("leo_339"), availableBeggarNode[r].m_displayName));
-                    SendNotification("22-01", new MissionTriggerVO(11, nodeId));
+                    SendNotification("22-01", new MissionTriggerVO(MissionTriggerType.TimelineEvent, nodeId));
 
                     SendNotification("17-01", new EventsInfo("UnlockStoryNode", nodeId));
                 }
@@ -555,7 +555,7 @@ public class GetRewardsCmd : SimpleCommand
 
                 dv.m_comeFrom = (int)DoctorVO.COMEFROM.PAIDORFREE;
                 dv.m_comeFromID = string.Empty;
-                if (dv.m_rare == 4)
+                if (dv.m_rare == DoctorRareDegree.EPIC)
                 {
                     dv.m_isLock = true;    
                 }
