@@ -402,8 +402,7 @@ public class GetRewardsCmd : SimpleCommand
             case RewardType.SPECIAL_DOCTOR_RANDOM_PROP:
                 int doctorID=reward.m_count;
                 string doctorSystemID=rp.UnlockDoctor(doctorID);
-                string outTextDocor = reward.GetNameString();
-                sb.AppendLine(outTextDocor);
+                sb.AppendLine(reward.GetNameString());
                 break;
             case RewardType.VOLUNTEER_TICKET_SMALL:
                 pp.PROFILE_VO.m_volunteerTicketSmall += reward.m_count;
