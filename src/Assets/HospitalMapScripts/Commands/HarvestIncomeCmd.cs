@@ -11,7 +11,7 @@ public class HarvestIncomeCmd : SimpleCommand
 		ProfileProxy pp  = Facade.RetrieveProxy("proxy_profile") as ProfileProxy;
         BridgeProxy bp = Facade.RetrieveProxy("proxy_bridge") as BridgeProxy;
 
-		string sickroomId = notification.Type as string;
+		string sickroomId = notification.Type;
 		SickroomVO sv = sp.GetSickroomById(sickroomId);
 		SickroomStatusVO ssv = sp.GetSickroomStatusById(sickroomId);
 		
