@@ -41,8 +41,8 @@ public class HarvestIncomeCmd : SimpleCommand
 			pp.UpdateCoin (coinAmount);
 			pp.UpdateButter (butterAmount);
 
-			SendNotification("22-01",new MissionTriggerVO(13,(int)coinAmount));
-			SendNotification("22-01",new MissionTriggerVO(14,(int)butterAmount));
+			SendNotification("22-01",new MissionTriggerVO(MissionTriggerType.COIN,(int)coinAmount));
+			SendNotification("22-01",new MissionTriggerVO(MissionTriggerType.BUTTER,(int)butterAmount));
 		}
 	}
 }
