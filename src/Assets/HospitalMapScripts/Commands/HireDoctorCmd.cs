@@ -32,7 +32,7 @@ public class HireDoctorCmd : SimpleCommand
                 dv.m_comeFromID = hireTypeId; //use hire type guid
             }
 
-            if (dv.m_rare == 4)
+            if (dv.m_rare == DoctorRareDegree.EPIC)
             {
                 dv.m_isLock = true;
             }
@@ -47,7 +47,7 @@ public class HireDoctorCmd : SimpleCommand
 			SendNotification ("10-14");
 
 			SendNotification("17-01", new EventsInfo("HireDoctor",dv.m_rare.ToString()));
-			SendNotification("22-01",new MissionTriggerVO(4,dv.m_id));
+			SendNotification("22-01",new MissionTriggerVO(GameEnums.MissionType.FIRST_DOCTOR,dv.m_id));
 		}
 
 		saveP.Save ();
