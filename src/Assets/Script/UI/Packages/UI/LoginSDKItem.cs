@@ -82,8 +82,8 @@ public class LoginSDKItem : MonoBehaviour
 		{
 			pos1 = 0;
 		}
-		int left = pos1 + (int)Mathf.RoundToInt((infoNeedProcess.Length - pos1) * 0.3f);
-		int right = pos1 + (int)Mathf.RoundToInt((infoNeedProcess.Length - pos1) * 0.77f);
+		int left = pos1 + Mathf.RoundToInt((infoNeedProcess.Length - pos1) * 0.3f);
+		int right = pos1 + Mathf.RoundToInt((infoNeedProcess.Length - pos1) * 0.77f);
 
 
 		System.Text.StringBuilder proStr = new System.Text.StringBuilder();
