@@ -77,13 +77,13 @@ public class LoginSDKItem : MonoBehaviour
 	public string ProcessUserInfo(string info)
 	{
 		string infoNeedProcess = info;
-		int pos1 = infoNeedProcess.LastIndexOf('-');
-		if (pos1 < 0)
+		int dashIndex = infoNeedProcess.LastIndexOf('-');
+		if (dashIndex < 0)
 		{
-			pos1 = 0;
+			dashIndex = 0;
 		}
-		int left = pos1 + Mathf.RoundToInt((infoNeedProcess.Length - pos1) * 0.3f);
-		int right = pos1 + Mathf.RoundToInt((infoNeedProcess.Length - pos1) * 0.77f);
+		int left = dashIndex + Mathf.RoundToInt((infoNeedProcess.Length - dashIndex) * 0.3f);
+		int right = dashIndex + Mathf.RoundToInt((infoNeedProcess.Length - dashIndex) * 0.77f);
 
 
 		System.Text.StringBuilder proStr = new System.Text.StringBuilder();
