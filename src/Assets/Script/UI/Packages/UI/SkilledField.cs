@@ -156,8 +156,7 @@ public class SkilledField : MonoBehaviour
                 }
                 else
                 {
-                    string str = string.Format("[FFA6EC]{0}{2}[{1}][-]", needVO.m_displayName, skillLevelStr, colorStr);
-                    labels[i].text = str;
+                    labels[i].text = string.Format("[FFA6EC]{0}{2}[{1}][-]", needVO.m_displayName, skillLevelStr, colorStr);
                 }
             }
         }
