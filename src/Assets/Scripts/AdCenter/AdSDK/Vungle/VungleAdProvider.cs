@@ -49,8 +49,7 @@ namespace PELTARO
 		
 		public bool IsVideoReady (string placement)
 		{
-			bool ret = Vungle.isAdvertAvailable ();
-			return ret;
+			return Vungle.isAdvertAvailable ();
 		}
 		
 		public AdSDKEnum ShowVideo (string placement)
