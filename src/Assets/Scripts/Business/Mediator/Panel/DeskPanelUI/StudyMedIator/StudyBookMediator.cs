@@ -211,11 +211,11 @@ public class StudyBookMediator : BaseMediator
     {
         string funame = string.Empty;
         string euname = string.Empty;
-        RewardVO g = new RewardVO();
+        RewardVO iconReward = new RewardVO();
         int rewardType = 0;
-        string iconAlas = string.Empty;
-        string index = string.Empty;
-        bool isExpMax = true;
+        string atlasName = string.Empty;
+        string spriteName = string.Empty;
+        bool canUse = true;
 
         switch (_id)
         {
@@ -224,84 +224,84 @@ public class StudyBookMediator : BaseMediator
                 euname = Localization.Get("text_28") + " " + Localization.Get("lzl_jyz") + "+25";
                 rewardType = 35;
                 if ((int)(m_doctorVO.m_popularSlationary * 0.15f) <= m_doctorVO.m_popularAdd)
-                    isExpMax = false;
+                    canUse = false;
                 break;
             case "30102":
                 funame = Localization.Get("item_popular_2");
                 euname = Localization.Get("text_28") + " " + Localization.Get("lzl_jyz") + "+50";
                 rewardType = 36;
                 if ((int)(m_doctorVO.m_popularSlationary * 0.15f) <= m_doctorVO.m_popularAdd)
-                    isExpMax = false;
+                    canUse = false;
                 break;
             case "30103":
                 funame = Localization.Get("item_popular_3");
                 euname = Localization.Get("text_28") + " " + Localization.Get("lzl_jyz") + "+75";
                 rewardType = 37;
                 if ((int)(m_doctorVO.m_popularSlationary * 0.15f) <= m_doctorVO.m_popularAdd)
-                    isExpMax = false;
+                    canUse = false;
                 break;
             case "30111":
                 funame = Localization.Get("item_intellect_1");
                 euname = Localization.Get("text_29") + " " + Localization.Get("lzl_jyz") + "+25";
                 rewardType = 38;
                 if ((int)(m_doctorVO.m_intellectSlationary * 0.15f) <= m_doctorVO.m_intellectAdd)
-                    isExpMax = false;
+                    canUse = false;
                 break;
             case "30112":
                 funame = Localization.Get("item_intellect_2");
                 euname = Localization.Get("text_29") + " " + Localization.Get("lzl_jyz") + "+50";
                 rewardType = 39;
                 if ((int)(m_doctorVO.m_intellectSlationary * 0.15f) <= m_doctorVO.m_intellectAdd)
-                    isExpMax = false;
+                    canUse = false;
                 break;
             case "30113":
                 funame = Localization.Get("item_intellect_3");
                 euname = Localization.Get("text_29") + " " + Localization.Get("lzl_jyz") + "+75";
                 rewardType = 40;
                 if ((int)(m_doctorVO.m_intellectSlationary * 0.15f) <= m_doctorVO.m_intellectAdd)
-                    isExpMax = false;
+                    canUse = false;
                 break;
             case "30121":
                 funame = Localization.Get("item_strength_1");
                 euname = Localization.Get("text_30") + " " + Localization.Get("lzl_jyz") + "+25";
                 rewardType = 41;
                 if ((int)(m_doctorVO.m_strengthSlationary * 0.15f) <= m_doctorVO.m_strengthAdd)
-                    isExpMax = false;
+                    canUse = false;
                 break;
             case "30122":
                 funame = Localization.Get("item_strength_2");
                 euname = Localization.Get("text_30") + " " + Localization.Get("lzl_jyz") + "+50";
                 rewardType = 42;
                 if ((int)(m_doctorVO.m_strengthSlationary * 0.15f) <= m_doctorVO.m_strengthAdd)
-                    isExpMax = false;
+                    canUse = false;
                 break;
             case "30123":
                 funame = Localization.Get("item_strength_3");
                 euname = Localization.Get("text_30") + " " + Localization.Get("lzl_jyz") + "+75";
                 rewardType = 43;
                 if ((int)(m_doctorVO.m_strengthSlationary * 0.15f) <= m_doctorVO.m_strengthAdd)
-                    isExpMax = false;
+                    canUse = false;
                 break;
             case "30201":
                 funame = Localization.Get("item_popular_fruit");
                 euname = Localization.Get("text_28") + " " + Localization.Get("lzl_jysx") + "+1~5";
                 rewardType = 44;
                 if ((int)(m_doctorVO.m_popularSlationary * 0.15f) <= m_doctorVO.m_popularAdd)
-                    isExpMax = false;
+                    canUse = false;
                 break;
             case "30211":
                 funame = Localization.Get("item_intellect_fruit");
                 euname = Localization.Get("text_29") + " " + Localization.Get("lzl_jysx") + "+1~5";
                 rewardType = 45;
                 if ((int)(m_doctorVO.m_intellectSlationary * 0.15f) <= m_doctorVO.m_intellectAdd)
-                    isExpMax = false;
+                    canUse = false;
                 break;
             case "30221":
                 funame = Localization.Get("item_strength_fruit");
                 euname = Localization.Get("text_30") + " " + Localization.Get("lzl_jysx") + "+1~5";
                 rewardType = 46;
                 if ((int)(m_doctorVO.m_strengthSlationary * 0.15f) <= m_doctorVO.m_strengthAdd)
-                    isExpMax = false;
+                    canUse = false;
                 break;
             //中秋月饼
             case "30301":
@@ -309,21 +309,21 @@ public class StudyBookMediator : BaseMediator
                 euname = Localization.Get("text_28") + " " + Localization.Get("lzl_jysx") + "+2~6";
                 rewardType = 50;
                 if ((int)(m_doctorVO.m_popularSlationary * 0.15f) <= m_doctorVO.m_popularAdd)
-                    isExpMax = false;
+                    canUse = false;
                 break;
             case "30311":
                 funame = Localization.Get("item_intellect_mooncake");
                 euname = Localization.Get("text_29") + " " + Localization.Get("lzl_jysx") + "+2~6";
                 rewardType = 51;
                 if ((int)(m_doctorVO.m_intellectSlationary * 0.15f) <= m_doctorVO.m_intellectAdd)
-                    isExpMax = false;
+                    canUse = false;
                 break;
             case "30321":
                 funame = Localization.Get("item_strength_mooncake");
                 euname = Localization.Get("text_30") + " " + Localization.Get("lzl_jysx") + "+2~6";
                 rewardType = 52;
                 if ((int)(m_doctorVO.m_strengthSlationary * 0.15f) <= m_doctorVO.m_strengthAdd)
-                    isExpMax = false;
+                    canUse = false;
                 break;
             //圣诞袜子
             case "30401":
@@ -331,21 +331,21 @@ public class StudyBookMediator : BaseMediator
                 euname = Localization.Get("text_28") + " " + Localization.Get("lzl_jysx") + "+2~6";
                 rewardType = 81;
                 if ((int)(m_doctorVO.m_popularSlationary * 0.15f) <= m_doctorVO.m_popularAdd)
-                    isExpMax = false;
+                    canUse = false;
                 break;
             case "30411":
                 funame = Localization.Get("item_intellect_christmas");
                 euname = Localization.Get("text_29") + " " + Localization.Get("lzl_jysx") + "+2~6";
                 rewardType = 82;
                 if ((int)(m_doctorVO.m_intellectSlationary * 0.15f) <= m_doctorVO.m_intellectAdd)
-                    isExpMax = false;
+                    canUse = false;
                 break;
             case "30421":
                 funame = Localization.Get("item_strength_christmas");
                 euname = Localization.Get("text_30") + " " + Localization.Get("lzl_jysx") + "+2~6";
                 rewardType = 83;
                 if ((int)(m_doctorVO.m_strengthSlationary * 0.15f) <= m_doctorVO.m_strengthAdd)
-                    isExpMax = false;
+                    canUse = false;
                 break;
             //情人节巧克力
             case "30422":
@@ -353,12 +353,12 @@ public class StudyBookMediator : BaseMediator
                 euname = Localization.Get("text_28") + " " + Localization.Get("lzl_jysx") + "+3";
                 rewardType = 86;
                 if ((int)(m_doctorVO.m_popularSlationary * 0.15f) <= m_doctorVO.m_popularAdd)
-                    isExpMax = false;
+                    canUse = false;
                 break;
         }
 
         //按钮置灰
-        if (!isExpMax)
+        if (!canUse)
         {
             m_ui.GetWidget<UISprite>("btnUse").color = Color.gray;
             m_ui.GetWidget<BoxCollider2D>("btnUse").enabled = false;
@@ -371,13 +371,13 @@ public class StudyBookMediator : BaseMediator
 
         m_ui.GetWidget("FruitName").SetValue(funame);
         m_ui.GetWidget("FruitDescribe").SetValue(euname);
-        g.m_rewardType = rewardType;
-        g.GetIcon(out index, out iconAlas);
-        if (iconAlas != string.Empty)
+        iconReward.m_rewardType = rewardType;
+        iconReward.GetIcon(out spriteName, out atlasName);
+        if (atlasName != string.Empty)
         {
-            UIAtlas atlas = ResourceCache.Load<UIAtlas>("Atlas/" + iconAlas);
+            UIAtlas atlas = ResourceCache.Load<UIAtlas>("Atlas/" + atlasName);
             m_ui.GetWidget<UISprite>("FruitIcon").atlas = atlas;
-            m_ui.GetWidget<UISprite>("FruitIcon").spriteName = index;
+            m_ui.GetWidget<UISprite>("FruitIcon").spriteName = spriteName;
             m_ui.GetWidget<UISprite>("FruitIcon").MakePixelPerfect();
         }
         m_ui.GetWidget<UIEventTrigger>("btnUse").onClick.Clear();
