@@ -179,9 +179,9 @@ public class StudyBookMediator : BaseMediator
                         return;
                     AudioMgr.SharedInstance.PlayButtonClickSE();
                     FruitItem[] fruts = m_ui.GetWidget<Transform>("ScrollView").GetComponentsInChildren<FruitItem>();
-                    foreach (FruitItem _i in fruts)
+                    foreach (FruitItem fruit in fruts)
                     {
-                        _i.GetComponent<FruitItem>().OnClickItem(itemIds[index]);
+                        fruit.GetComponent<FruitItem>().OnClickItem(itemIds[index]);
                     }
                     if (n_itemid != itemIds[index])
                     {
@@ -677,9 +677,9 @@ public class StudyBookMediator : BaseMediator
     protected void refreshScroll()
     {
         FruitItem[] fruts = m_ui.GetWidget<Transform>("ScrollView").GetComponentsInChildren<FruitItem>();
-        foreach (FruitItem _i in fruts)
+        foreach (FruitItem fruit in fruts)
         {
-            _i.GetComponent<FruitItem>().setIcon("HAYWIRE");
+            fruit.GetComponent<FruitItem>().setIcon("HAYWIRE");
         }
     }
 }
