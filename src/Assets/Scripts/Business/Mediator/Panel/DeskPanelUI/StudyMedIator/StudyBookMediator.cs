@@ -181,7 +181,7 @@ public class StudyBookMediator : BaseMediator
                     FruitItem[] fruts = m_ui.GetWidget<Transform>("ScrollView").GetComponentsInChildren<FruitItem>();
                     foreach (FruitItem fruit in fruts)
                     {
-                        fruit.GetComponent<FruitItem>().OnClickItem(itemIds[index]);
+                        fruit.OnClickItem(itemIds[index]);
                     }
                     if (n_itemid != itemIds[index])
                     {
@@ -679,7 +679,7 @@ public class StudyBookMediator : BaseMediator
         FruitItem[] fruts = m_ui.GetWidget<Transform>("ScrollView").GetComponentsInChildren<FruitItem>();
         foreach (FruitItem fruit in fruts)
         {
-            fruit.GetComponent<FruitItem>().setIcon("HAYWIRE");
+            fruit.setIcon("HAYWIRE");
         }
     }
 }
