@@ -222,84 +222,84 @@ public class StudyBookMediator : BaseMediator
             case "30101":
                 funame = Localization.Get("item_popular_1");
                 euname = Localization.Get("text_28") + " " + Localization.Get("lzl_jyz") + "+25";
-                rewardType = 35;
+                rewardType = RewardType.POPULAR_SCROLL_SMALL;
                 if ((int)(m_doctorVO.m_popularSlationary * 0.15f) <= m_doctorVO.m_popularAdd)
                     canUse = false;
                 break;
             case "30102":
                 funame = Localization.Get("item_popular_2");
                 euname = Localization.Get("text_28") + " " + Localization.Get("lzl_jyz") + "+50";
-                rewardType = 36;
+                rewardType = RewardType.POPULAR_SCROLL_MID;
                 if ((int)(m_doctorVO.m_popularSlationary * 0.15f) <= m_doctorVO.m_popularAdd)
                     canUse = false;
                 break;
             case "30103":
                 funame = Localization.Get("item_popular_3");
                 euname = Localization.Get("text_28") + " " + Localization.Get("lzl_jyz") + "+75";
-                rewardType = 37;
+                rewardType = RewardType.POPULAR_SCROLL_BIG;
                 if ((int)(m_doctorVO.m_popularSlationary * 0.15f) <= m_doctorVO.m_popularAdd)
                     canUse = false;
                 break;
             case "30111":
                 funame = Localization.Get("item_intellect_1");
                 euname = Localization.Get("text_29") + " " + Localization.Get("lzl_jyz") + "+25";
-                rewardType = 38;
+                rewardType = RewardType.INTELLEGENT_SCROLL_SMALL;
                 if ((int)(m_doctorVO.m_intellectSlationary * 0.15f) <= m_doctorVO.m_intellectAdd)
                     canUse = false;
                 break;
             case "30112":
                 funame = Localization.Get("item_intellect_2");
                 euname = Localization.Get("text_29") + " " + Localization.Get("lzl_jyz") + "+50";
-                rewardType = 39;
+                rewardType = RewardType.INTELLEGENT_SCROLL_MID;
                 if ((int)(m_doctorVO.m_intellectSlationary * 0.15f) <= m_doctorVO.m_intellectAdd)
                     canUse = false;
                 break;
             case "30113":
                 funame = Localization.Get("item_intellect_3");
                 euname = Localization.Get("text_29") + " " + Localization.Get("lzl_jyz") + "+75";
-                rewardType = 40;
+                rewardType = RewardType.INTELLEGENT_SCROLL_BIG;
                 if ((int)(m_doctorVO.m_intellectSlationary * 0.15f) <= m_doctorVO.m_intellectAdd)
                     canUse = false;
                 break;
             case "30121":
                 funame = Localization.Get("item_strength_1");
                 euname = Localization.Get("text_30") + " " + Localization.Get("lzl_jyz") + "+25";
-                rewardType = 41;
+                rewardType = RewardType.STRENGTH_SCROLL_SMALL;
                 if ((int)(m_doctorVO.m_strengthSlationary * 0.15f) <= m_doctorVO.m_strengthAdd)
                     canUse = false;
                 break;
             case "30122":
                 funame = Localization.Get("item_strength_2");
                 euname = Localization.Get("text_30") + " " + Localization.Get("lzl_jyz") + "+50";
-                rewardType = 42;
+                rewardType = RewardType.STRENGTH_SCROLL_MID;
                 if ((int)(m_doctorVO.m_strengthSlationary * 0.15f) <= m_doctorVO.m_strengthAdd)
                     canUse = false;
                 break;
             case "30123":
                 funame = Localization.Get("item_strength_3");
                 euname = Localization.Get("text_30") + " " + Localization.Get("lzl_jyz") + "+75";
-                rewardType = 43;
+                rewardType = RewardType.STRENGTH_SCROLL_BIG;
                 if ((int)(m_doctorVO.m_strengthSlationary * 0.15f) <= m_doctorVO.m_strengthAdd)
                     canUse = false;
                 break;
             case "30201":
                 funame = Localization.Get("item_popular_fruit");
                 euname = Localization.Get("text_28") + " " + Localization.Get("lzl_jysx") + "+1~5";
-                rewardType = 44;
+                rewardType = RewardType.POPULAR_FRUIT;
                 if ((int)(m_doctorVO.m_popularSlationary * 0.15f) <= m_doctorVO.m_popularAdd)
                     canUse = false;
                 break;
             case "30211":
                 funame = Localization.Get("item_intellect_fruit");
                 euname = Localization.Get("text_29") + " " + Localization.Get("lzl_jysx") + "+1~5";
-                rewardType = 45;
+                rewardType = RewardType.INTELLECT_FRUIT;
                 if ((int)(m_doctorVO.m_intellectSlationary * 0.15f) <= m_doctorVO.m_intellectAdd)
                     canUse = false;
                 break;
             case "30221":
                 funame = Localization.Get("item_strength_fruit");
                 euname = Localization.Get("text_30") + " " + Localization.Get("lzl_jysx") + "+1~5";
-                rewardType = 46;
+                rewardType = RewardType.STRENGTH_FRUIT;
                 if ((int)(m_doctorVO.m_strengthSlationary * 0.15f) <= m_doctorVO.m_strengthAdd)
                     canUse = false;
                 break;
@@ -307,21 +307,21 @@ public class StudyBookMediator : BaseMediator
             case "30301":
                 funame = Localization.Get("item_popular_mooncake");
                 euname = Localization.Get("text_28") + " " + Localization.Get("lzl_jysx") + "+2~6";
-                rewardType = 50;
+                rewardType = RewardType.POPULAR_MOONCAKE;
                 if ((int)(m_doctorVO.m_popularSlationary * 0.15f) <= m_doctorVO.m_popularAdd)
                     canUse = false;
                 break;
             case "30311":
                 funame = Localization.Get("item_intellect_mooncake");
                 euname = Localization.Get("text_29") + " " + Localization.Get("lzl_jysx") + "+2~6";
-                rewardType = 51;
+                rewardType = RewardType.INTELLECT_MOONCAKE;
                 if ((int)(m_doctorVO.m_intellectSlationary * 0.15f) <= m_doctorVO.m_intellectAdd)
                     canUse = false;
                 break;
             case "30321":
                 funame = Localization.Get("item_strength_mooncake");
                 euname = Localization.Get("text_30") + " " + Localization.Get("lzl_jysx") + "+2~6";
-                rewardType = 52;
+                rewardType = RewardType.STRENGTH_MOONCAKE;
                 if ((int)(m_doctorVO.m_strengthSlationary * 0.15f) <= m_doctorVO.m_strengthAdd)
                     canUse = false;
                 break;
@@ -329,21 +329,21 @@ public class StudyBookMediator : BaseMediator
             case "30401":
                 funame = Localization.Get("item_popular_christmas");
                 euname = Localization.Get("text_28") + " " + Localization.Get("lzl_jysx") + "+2~6";
-                rewardType = 81;
+                rewardType = RewardType.POPULAR_CHRISTMAS;
                 if ((int)(m_doctorVO.m_popularSlationary * 0.15f) <= m_doctorVO.m_popularAdd)
                     canUse = false;
                 break;
             case "30411":
                 funame = Localization.Get("item_intellect_christmas");
                 euname = Localization.Get("text_29") + " " + Localization.Get("lzl_jysx") + "+2~6";
-                rewardType = 82;
+                rewardType = RewardType.INTELLECT_CHRISTMAS;
                 if ((int)(m_doctorVO.m_intellectSlationary * 0.15f) <= m_doctorVO.m_intellectAdd)
                     canUse = false;
                 break;
             case "30421":
                 funame = Localization.Get("item_strength_christmas");
                 euname = Localization.Get("text_30") + " " + Localization.Get("lzl_jysx") + "+2~6";
-                rewardType = 83;
+                rewardType = RewardType.STRENGTH_CHRISTMAS;
                 if ((int)(m_doctorVO.m_strengthSlationary * 0.15f) <= m_doctorVO.m_strengthAdd)
                     canUse = false;
                 break;
@@ -351,7 +351,7 @@ public class StudyBookMediator : BaseMediator
             case "30422":
                 funame = Localization.Get("item_popular_chocolate");
                 euname = Localization.Get("text_28") + " " + Localization.Get("lzl_jysx") + "+3";
-                rewardType = 86;
+                rewardType = RewardType.POPULAR_CHOCOLATE;
                 if ((int)(m_doctorVO.m_popularSlationary * 0.15f) <= m_doctorVO.m_popularAdd)
                     canUse = false;
                 break;
