@@ -10,7 +10,6 @@ public class FruitItem : MonoBehaviour
     static Color m_grayColor = new Color(0.2f, 0.2f, 0.2f);
     protected string mid;
     public bool canUse;
-    private static Dictionary<string, int> bbd;
 
     public void setIcon(string _id = "HAYWIRE")
     {
