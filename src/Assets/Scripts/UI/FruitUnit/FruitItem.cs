@@ -8,21 +8,21 @@ public class FruitItem : MonoBehaviour
     public UILabel num;
     public UISprite uiicon;
     static Color m_grayColor = new Color(0.2f, 0.2f, 0.2f);
-    protected string mid;
+    protected string m_itemId;
     public bool canUse;
 
     public void setIcon(string _id = "HAYWIRE")
     {
         if (_id != "HAYWIRE")
         {
-            this.mid = _id;
+            this.m_itemId = _id;
             this.kuang.gameObject.SetActive(false);
         }
 
         ProfileProxy profileProxy = GameFacade.Instance.RetrieveProxy("proxy_profile") as ProfileProxy;
-        num.text = profileProxy.GetBookNumById(mid).ToString();
+        num.text = profileProxy.GetBookNumById(m_itemId).ToString();
 
-        if (profileProxy.GetBookNumById(mid) <= 0)
+        if (profileProxy.GetBookNumById(m_itemId) <= 0)
         {
             uiicon.color = m_grayColor;
             canUse = false;
@@ -33,13 +33,13 @@ public class FruitItem : MonoBehaviour
             canUse = true;
         }
 
-        string texturePath = string.Empty;
+        string atlasName = string.Empty;
         string imgName = string.Empty;
 
         RewardVO t_reward = new RewardVO();
         int rewardType = 0;
 
-        switch (mid)
+        switch (m_itemId)
         {
             case "30101":
                 rewardType = 35;
@@ -100,11 +100,11 @@ public class FruitItem : MonoBehaviour
                 break;
         }
         t_reward.m_rewardType = rewardType;
-        t_reward.GetIcon(out imgName, out texturePath);
-        if (texturePath != string.Empty)
+        t_reward.GetIcon(out imgName, out atlasName);
+        if (atlasName != string.Empty)
         {
-            UIAtlas texture = ResourceCache.Load<UIAtlas>("Atlas/" + texturePath);
-            uiicon.atlas = texture;
+            UIAtlas atlas = ResourceCache.Load<UIAtlas>("Atlas/" + atlasName);
+            uiicon.atlas = atlas;
             uiicon.spriteName = imgName;
             uiicon.MakePixelPerfect();
         }
@@ -117,7 +117,7 @@ public class FruitItem : MonoBehaviour
     public void OnClickItem(string clickId)
     {
         this.kuang.gameObject.SetActive(false);
-        if (clickId == mid)
+        if (clickId == m_itemId)
         {
             kuang.gameObject.SetActive(true);
         }
