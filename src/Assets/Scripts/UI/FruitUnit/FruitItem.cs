@@ -42,61 +42,61 @@ public class FruitItem : MonoBehaviour
         switch (m_itemId)
         {
             case "30101":
-                rewardType = 35;
+                rewardType = RewardType.POPULAR_SCROLL_SMALL;
                 break;
             case "30102":
-                rewardType = 36;
+                rewardType = RewardType.POPULAR_SCROLL_MID;
                 break;
             case "30103":
-                rewardType = 37;
+                rewardType = RewardType.POPULAR_SCROLL_BIG;
                 break;
             case "30111":
-                rewardType = 38;
+                rewardType = RewardType.INTELLEGENT_SCROLL_SMALL;
                 break;
             case "30112":
-                rewardType = 39;
+                rewardType = RewardType.INTELLEGENT_SCROLL_MID;
                 break;
             case "30113":
-                rewardType = 40;
+                rewardType = RewardType.INTELLEGENT_SCROLL_BIG;
                 break;
             case "30121":
-                rewardType = 41;
+                rewardType = RewardType.STRENGTH_SCROLL_SMALL;
                 break;
             case "30122":
-                rewardType = 42;
+                rewardType = RewardType.STRENGTH_SCROLL_MID;
                 break;
             case "30123":
-                rewardType = 43;
+                rewardType = RewardType.STRENGTH_SCROLL_BIG;
                 break;
             case "30201":
-                rewardType = 44;
+                rewardType = RewardType.POPULAR_FRUIT;
                 break;
             case "30211":
-                rewardType = 45;
+                rewardType = RewardType.INTELLECT_FRUIT;
                 break;
             case "30221":
-                rewardType = 46;
+                rewardType = RewardType.STRENGTH_FRUIT;
                 break;
             case "30301":
-                rewardType = 50;
+                rewardType = RewardType.POPULAR_MOONCAKE;
                 break;
             case "30311":
-                rewardType = 51;
+                rewardType = RewardType.INTELLECT_MOONCAKE;
                 break;
             case "30321":
-                rewardType = 52;
+                rewardType = RewardType.STRENGTH_MOONCAKE;
                 break;
             case "30401":
-                rewardType = 81;
+                rewardType = RewardType.POPULAR_CHRISTMAS;
                 break;
             case "30411":
-                rewardType = 82;
+                rewardType = RewardType.INTELLECT_CHRISTMAS;
                 break;
             case "30421":
-                rewardType = 83;
+                rewardType = RewardType.STRENGTH_CHRISTMAS;
                 break;
             case "30422":
-                rewardType = 86;
+                rewardType = RewardType.POPULAR_CHOCOLATE;
                 break;
         }
         t_reward.m_rewardType = rewardType;
