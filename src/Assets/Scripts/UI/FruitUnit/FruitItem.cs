@@ -16,7 +16,7 @@ public class FruitItem : MonoBehaviour
         if (_id != "HAYWIRE")
         {
             this.m_itemId = _id;
-            this.kuang.gameObject.SetActive(false);
+            this.kuang.SetActive(false);
         }
 
         ProfileProxy profileProxy = GameFacade.Instance.RetrieveProxy("proxy_profile") as ProfileProxy;
@@ -116,10 +116,10 @@ public class FruitItem : MonoBehaviour
     /// <param name="clickId"></param>
     public void OnClickItem(string clickId)
     {
-        this.kuang.gameObject.SetActive(false);
+        this.kuang.SetActive(false);
         if (clickId == m_itemId)
         {
-            kuang.gameObject.SetActive(true);
+            kuang.SetActive(true);
         }
     }
 }
