@@ -121,7 +121,7 @@ public class UICommonMethod
         }
 
         panel.GetWidget("txtHirePrice").SetValue(doctorVO.m_hirePrice.ToString());
-        if (doctorVO.m_comeFrom == 4) // 温伯格医生
+        if (doctorVO.m_comeFrom == (int)DoctorVO.COMEFROM.AVATAR) // 温伯格医生
         {
             panel.GetWidget("lockDoctor").SetEnable(false);
             panel.GetWidget("unlockDoctor").SetEnable(false);
