@@ -51,7 +51,7 @@ public class ClickBillboardCmd : SimpleCommand
 						{
 							profile.m_lastBillBoardTime = profile.m_time;
 							RewardVO reward = new RewardVO();
-							reward.m_rewardType = 3;
+							reward.m_rewardType = RewardType.REWARD_GEM;
 							reward.m_count = (int)rcSvc.GetNumParam1("BillboardGem", 5f);
 							SendNotification("07-02", new RewardVO[1]
 							{
