@@ -144,12 +144,12 @@ public class DropItemMediator : BaseMediator
 		if(type == 0) {
 			color = new Color(254f/255f, 193f/255f, 1f/255f);
             m_pxProfile.UpdateCoin(bdi.m_realVal);
-            SendNotification("22-01", new MissionTriggerVO((int)MissionTriggerType.COIN, (int)bdi.m_realVal));
+            SendNotification("22-01", new MissionTriggerVO(MissionTriggerType.COIN, (int)bdi.m_realVal));
 		}
 		else if(type == 1) {
 			color = new Color(0f, 234f/255f, 6f/255f);
             m_pxProfile.UpdateButter(bdi.m_realVal);
-            SendNotification("22-01", new MissionTriggerVO((int)MissionTriggerType.BUTTER, (int)bdi.m_realVal));
+            SendNotification("22-01", new MissionTriggerVO(MissionTriggerType.BUTTER, (int)bdi.m_realVal));
         }
 		Vector3 screenPos = m_pxHospital.MAP_CAMERA.WorldToScreenPoint(bdi.transform.position);
 		bdi.DestroySelf();
