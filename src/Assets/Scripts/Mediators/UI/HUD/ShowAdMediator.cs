@@ -91,7 +91,7 @@ public class ShowAdMediator : BaseMediator {
 		}
 
 		SendNotification("23-02", poleCount);
-		m_tempSick = new SickAdVO(m_sickVO.m_id, (double)((int)(poleCount / m_sickVO.m_adReducePresecond)),
+		m_tempSick = new SickAdVO(m_sickVO.m_id, (int)(poleCount / m_sickVO.m_adReducePresecond),
 			m_sickVO.m_adReducePresecond, poleCount);
 		m_pxPromotion.AddSickAd(m_tempSick);
 
@@ -111,11 +111,11 @@ public class ShowAdMediator : BaseMediator {
 				switch(m_curPunishID)
 				{
 					case 0:
-						m_pxProfile.SpendMoney(new Price(poleCount,(int)RewardType.Coin));
+						m_pxProfile.SpendMoney(new Price(poleCount,RewardType.Coin));
 						m_curPunishResult = poleCount;
 						break;
 					case 1:
-						m_pxProfile.SpendMoney(new Price(500,(int)RewardType.Coin));
+						m_pxProfile.SpendMoney(new Price(500,RewardType.Coin));
 						m_curPunishResult = 500;
 						break;
 					case 2:
