@@ -127,7 +127,6 @@ public class ShowAdMediator : BaseMediator {
 			}
 		}
 
-		SaveDataProxy m_pxSave = Facade.RetrieveProxy("proxy_save_data") as SaveDataProxy;
 		m_pxSave.Save();
 
 		#region 设置临时变量
