@@ -97,7 +97,7 @@ public class ShowAdMediator : BaseMediator {
 
 		bool punishFlag = false;
 		float punishProbability = UnityEngine.Random.value;
-		if(m_pxSickroom.GetSickroomStatusById("Sickroom10").m_status != 0)
+		if(m_pxSickroom.GetSickroomStatusById("Sickroom10").m_status != SickroomStatusVO.DONT_UNLOCK)
 		{
 			if(poleCount >= 200 && poleCount < 350 && punishProbability < 0.15f
 				|| poleCount >= 350 && poleCount < 500 && punishProbability < 0.20f
