@@ -269,10 +269,10 @@ public class SickroomCardItem : MonoBehaviour
 					break;
 				}
 
-				int minVal, secVal;
-				GameUtils.SecondToTimeFormat(theoryTime, out minVal, out secVal);
+				int hours, minutes;
+				GameUtils.SecondToTimeFormat(theoryTime, out hours, out minutes);
 
-				string timeStr = GameUtils.GetTimeString(0, secVal, minVal, 0);
+				string timeStr = GameUtils.GetTimeString(0, minutes, hours, 0);
 
 				m_workTime.text = timeStr;
 
@@ -300,8 +300,8 @@ public class SickroomCardItem : MonoBehaviour
 					m_leftTimeNode.SetActive(true);
 					m_offWorkNode.SetActive(false);
 
-					GameUtils.SecondToTimeFormat(theoryTime - ssv.m_processTime, out minVal, out secVal);
-					timeStr = GameUtils.GetTimeString(0, secVal, minVal, 0);
+					GameUtils.SecondToTimeFormat(theoryTime - ssv.m_processTime, out hours, out minutes);
+					timeStr = GameUtils.GetTimeString(0, minutes, hours, 0);
 					m_leftWorkTime.text = timeStr;
 					m_progressWorkTime.value = ssv.m_processTime / theoryTime;
 				}
