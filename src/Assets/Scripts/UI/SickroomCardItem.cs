@@ -73,7 +73,7 @@ public class SickroomCardItem : MonoBehaviour
 			m_pxDoctor = GameFacade.Instance.RetrieveProxy("proxy_doctor") as DoctorProxy;
 		}
 
-		if (ssv.m_status == 0)		// if not unlocked
+		if (ssv.m_status == SickroomStatusVO.DONT_UNLOCK)		// if not unlocked
 		{
 			if (!m_lockedNode.activeSelf) {
 				m_lockedNode.SetActive(true);
@@ -131,13 +131,13 @@ public class SickroomCardItem : MonoBehaviour
 				m_star3.SetActive (m_pxSickroom.IsMissionDone (sv.m_id, 2));
 			}
 
-			if (ssv.m_status == 5) {
+			if (ssv.m_status == SickroomStatusVO.UPGRADING) {
 				m_upgradeNode.SetActive (false);
 				m_levelMaxNode.SetActive (true);
 				m_levelMaxNode.GetComponent<UILabel> ().text = Localization.Get ("text_382");
-			} else if (ssv.m_status == 3) {
+			} else if (ssv.m_status == SickroomStatusVO.WORKING) {
 
-				if (ssv.m_level >= 4) {
+				if (ssv.m_level >= GameDefines.MAX_SICKROOM_LEVEL) {
 					m_upgradeNode.SetActive (false);
 					m_levelMaxNode.SetActive (true);
 					m_levelMaxNode.GetComponent<UILabel> ().text = Localization.Get ("text_105");
@@ -147,15 +147,15 @@ public class SickroomCardItem : MonoBehaviour
 					m_levelMaxNode.SetActive (false);
 			
 				}
-			} else if(ssv.m_status == 7){
+			} else if(ssv.m_status == SickroomStatusVO.UPGRADED){
 				m_upgradeNode.SetActive (false);
 				m_levelMaxNode.SetActive (true);
 				m_levelMaxNode.GetComponent<UILabel> ().text = Localization.Get ("brarevel_029");
-			}else if(ssv.m_status == 4 && ssv.m_level >= 4){
+			}else if(ssv.m_status == SickroomStatusVO.HARVEST && ssv.m_level >= GameDefines.MAX_SICKROOM_LEVEL){
 				m_upgradeNode.SetActive (false);
 				m_levelMaxNode.SetActive (true);
 				m_levelMaxNode.GetComponent<UILabel> ().text = Localization.Get ("text_105");
-			}else if(ssv.m_status == 4){
+			}else if(ssv.m_status == SickroomStatusVO.HARVEST){
 				m_upgradeNode.SetActive(false);
 				m_levelMaxNode.SetActive(false);
 			}else{
@@ -289,13 +289,13 @@ public class SickroomCardItem : MonoBehaviour
 					m_workTime.color = GetColor("ABEAFC");
 				}
 
-				if (ssv.m_status == 4)
+				if (ssv.m_status == SickroomStatusVO.HARVEST)
 				{
 					m_leftTimeNode.SetActive(false);
 					m_offWorkNode.SetActive(true);
 					m_offWorkNode.GetComponent<UILabel>().text = Localization.Get("text_384");
 				}
-				else if (ssv.m_status == 3)
+				else if (ssv.m_status == SickroomStatusVO.WORKING)
 				{
 					m_leftTimeNode.SetActive(true);
 					m_offWorkNode.SetActive(false);
