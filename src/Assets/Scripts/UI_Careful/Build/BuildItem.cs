@@ -23,8 +23,8 @@ public class BuildItem : MonoBehaviour
 
     public void Set(ReplaceableGarnishVO rvo, int level = 0)
     {
-        SaveDataProxy mSaveDataPxoxy = GameFacade.Instance.RetrieveProxy("proxy_save_data") as SaveDataProxy;
-        BuildVO mBuildVO = mSaveDataPxoxy.m_allSavedata.m_buildVO;
+        SaveDataProxy saveDataProxy = GameFacade.Instance.RetrieveProxy("proxy_save_data") as SaveDataProxy;
+        BuildVO buildVO = saveDataProxy.m_allSavedata.m_buildVO;
         mReplaceable = rvo;
         this.name.text = rvo.m_displayName;
 
@@ -77,7 +77,7 @@ public class BuildItem : MonoBehaviour
             designerlogo.alpha = 1;
             value.gameObject.SetActive(true);
             mlock.SetActive(false);
-            newflag.SetActive(!mBuildVO.m_oldItemId.Contains(rvo.m_id));
+            newflag.SetActive(!buildVO.m_oldItemId.Contains(rvo.m_id));
         }
         else
         {
@@ -90,29 +90,29 @@ public class BuildItem : MonoBehaviour
         }
     }
 
-    public void Set2(ItemGarnishVO i, int level, Texture2D t = null)
+    public void Set2(ItemGarnishVO item, int level, Texture2D t = null)
     {
-        SaveDataProxy mSaveDataPxoxy = GameFacade.Instance.RetrieveProxy("proxy_save_data") as SaveDataProxy;
-        BuildVO mBuildVO = mSaveDataPxoxy.m_allSavedata.m_buildVO;
+        SaveDataProxy saveDataProxy = GameFacade.Instance.RetrieveProxy("proxy_save_data") as SaveDataProxy;
+        BuildVO buildVO = saveDataProxy.m_allSavedata.m_buildVO;
         discount.gameObject.SetActive(false);
 
-        texture.mainTexture = ResourceCache.Load<Texture2D>("Images/GarnishPreview/" + i.m_previewImg, true);
+        texture.mainTexture = ResourceCache.Load<Texture2D>("Images/GarnishPreview/" + item.m_previewImg, true);
         texture.color = Color.white;
         DoctorProxy pxDoctor = GameFacade.Instance.RetrieveProxy("proxy_doctor") as DoctorProxy;
-        if (i.m_designerID == null)
+        if (item.m_designerID == null)
         {
             designerlogo.gameObject.SetActive(false);
         }
         else
         {
             designerlogo.gameObject.SetActive(true);
-            designerlogo.spriteName = pxDoctor.GetDesignerByID(i.m_designerID).m_icon;
+            designerlogo.spriteName = pxDoctor.GetDesignerByID(item.m_designerID).m_icon;
             designerlogo.MakePixelPerfect();
 
             designerlogo.GetComponent<UIEventTrigger>().onPress.Clear();
             designerlogo.GetComponent<UIEventTrigger>().onPress.Add(new EventDelegate(() =>
                 {
-                    GameFacade.Instance.SendNotification("27-01", pxDoctor.GetDesignerByID(i.m_designerID));
+                    GameFacade.Instance.SendNotification("27-01", pxDoctor.GetDesignerByID(item.m_designerID));
                 }));
 
             designerlogo.GetComponent<UIEventTrigger>().onRelease.Clear();
@@ -122,8 +122,8 @@ public class BuildItem : MonoBehaviour
                 }));
         }
 
-        mItem = i;
-        if (i.m_unlockLevel <= level)
+        mItem = item;
+        if (item.m_unlockLevel <= level)
         {
             texture.alpha = 1;
             designerlogo.alpha = 1;
@@ -133,15 +133,15 @@ public class BuildItem : MonoBehaviour
             {
                 RemoteConfigProxy pxRemoteConfig =
                     GameFacade.Instance.RetrieveProxy("proxy_remote_config") as RemoteConfigProxy;
-                int f = pxRemoteConfig.GetNumParam1ToInt("Discount" + i.m_id, -99);
-                if (f != -99)
+                int pricePercent = pxRemoteConfig.GetNumParam1ToInt("Discount" + item.m_id, -99);
+                if (pricePercent != -99)
                 {
                     discount.gameObject.SetActive(true);
-                    discountTxt.text = "-" + (100 - f) + "%";
+                    discountTxt.text = "-" + (100 - pricePercent) + "%";
                 }
             }
 
-            newflag.SetActive(!mBuildVO.m_oldItemId.Contains(i.m_id) && i.m_id != "MapItem1" && i.m_id != "MapItem2" && i.m_id != "MapItem3");
+            newflag.SetActive(!buildVO.m_oldItemId.Contains(item.m_id) && item.m_id != "MapItem1" && item.m_id != "MapItem2" && item.m_id != "MapItem3");
         }
         else
         {
@@ -149,13 +149,13 @@ public class BuildItem : MonoBehaviour
             designerlogo.alpha = 0.5f;
             mlock.SetActive(true);
 
-            name.text = System.String.Format(Localization.Get("lzl_jis"), i.m_unlockLevel + 1);
+            name.text = System.String.Format(Localization.Get("lzl_jis"), item.m_unlockLevel + 1);
             name.gameObject.SetActive(true);
 
             newflag.SetActive(false);
         }
 
-        bool isMusic = i.m_music != null;
+        bool isMusic = item.m_music != null;
         music.gameObject.SetActive(isMusic);
 
         if (texture != null)
@@ -214,13 +214,13 @@ public class BuildItem : MonoBehaviour
 
         if (rvo.m_unlockLevel <= level)
         {        
-            SaveDataProxy mSaveDataPxoxy = GameFacade.Instance.RetrieveProxy("proxy_save_data") as SaveDataProxy;
-            BuildVO mBuildVO = mSaveDataPxoxy.m_allSavedata.m_buildVO;
+            SaveDataProxy saveDataProxy = GameFacade.Instance.RetrieveProxy("proxy_save_data") as SaveDataProxy;
+            BuildVO buildVO = saveDataProxy.m_allSavedata.m_buildVO;
             texture.alpha = 1;
             designerlogo.alpha = 1;
             value.gameObject.SetActive(true);
             mlock.SetActive(false);
-            newflag.SetActive(!mBuildVO.m_oldItemId.Contains(rvo.m_id));
+            newflag.SetActive(!buildVO.m_oldItemId.Contains(rvo.m_id));
         }
         else
         {
