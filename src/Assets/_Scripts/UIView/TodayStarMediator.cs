@@ -84,7 +84,7 @@ public class TodayStarMediator : BaseMediator
 
     protected void onSetToday(GameObject go, int index)
     {
-		TodayStarItem hsi = go.GetComponent<TodayStarItem>();
-		hsi.Set1(index,m_ui);
+		TodayStarItem item = go.GetComponent<TodayStarItem>();
+		item.Set1(index,m_ui);
     }
 }
