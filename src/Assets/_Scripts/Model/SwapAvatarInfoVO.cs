@@ -13,7 +13,7 @@ public class SwapAvatarInfoVO
 
     private static bool m_hasInit = false;
 
-    private const string DOCTOR_INFO_VERSION_1 = "CA2";
+    private const string DOCTOR_INFO_VERSION_CA2 = "CA2";
 
     private static Dictionary<string, string> m_darkPatterns = new Dictionary<string, string>();
     private static Dictionary<string, string> m_whitePatterns = new Dictionary<string, string>();
@@ -85,7 +85,7 @@ public class SwapAvatarInfoVO
         DoctorProxy doctorProxy = GameFacade.Instance.RetrieveProxy("proxy_doctor") as DoctorProxy;
 
         StringBuilder stringBuilder = new StringBuilder();
-        stringBuilder.Append(DOCTOR_INFO_VERSION_1); stringBuilder.Append('\r');
+        stringBuilder.Append(DOCTOR_INFO_VERSION_CA2); stringBuilder.Append('\r');
 
         // constellation
         stringBuilder.Append(NumberConvert.FindInt(m_doctor.m_constellation)); stringBuilder.Append('\r');
@@ -413,7 +413,7 @@ public class SwapAvatarInfoVO
             string srcCode = EncryptTool.Decryptor(text);
             string[] args = FastSplit.StringSplit(srcCode, "\r");
 
-            if (args[0] != DOCTOR_INFO_VERSION_1)
+            if (args[0] != DOCTOR_INFO_VERSION_CA2)
             {
                 return null;
             }
