@@ -181,7 +181,7 @@ public class SickroomProxy : Proxy {
 			float time = restTime;
 			switch (status.m_status){
 				case SickroomStatusVO.CONSTRUCTING:
-					restTime = processResearch(sickroom, status, restTime);
+					restTime = processConstructing(sickroom, status, restTime);
 					break;
 				case SickroomStatusVO.WORKING:
 					int finishPatient;
@@ -523,7 +523,7 @@ public class SickroomProxy : Proxy {
 		var optimalWorkingTime = theoryWorkingTime - sickroom.m_minTherapyTime;
 		var finishSick = 0;
 		bool tmpIsMisDiagnose = false;
-		float inc = 0f, inc2 = 0f;
+		float coinIncome = 0f, butterIncome = 0f;
 		int misdiagnoseCount = 0;
 		if (status.m_patientNeedTime > 0) {
 			var workingTime = status.m_patientNeedTime - status.m_patientProcessTime;
@@ -550,10 +550,10 @@ public class SickroomProxy : Proxy {
 				status.m_maintenanceCost += status.m_perPatientMaintenanceCost;
 				
 				if (!tmpIsMisDiagnose) {
-					inc = GetPerPatientIncome(sickroom.m_id) * pxPromotion.GetBuffRate(sickroom.m_sickName);
-					inc2 = GetPerPatientButter(sickroom.m_id);
-					status.m_unharvestCoin += inc;
-					status.m_unharvestButter += inc2;
+					coinIncome = GetPerPatientIncome(sickroom.m_id) * pxPromotion.GetBuffRate(sickroom.m_sickName);
+					butterIncome = GetPerPatientButter(sickroom.m_id);
+					status.m_unharvestCoin += coinIncome;
+					status.m_unharvestButter += butterIncome;
 				}
 				
 				restTime -= workingTime;
@@ -586,8 +586,8 @@ public class SickroomProxy : Proxy {
 
 		doctor.m_accuWorkingTime += time - restTime;
 		doctor.m_accuFinishPatient += finishSick;
-		doctor.m_accuIncomeCoin += inc;
-		doctor.m_accuIncomeButter += inc2;
+		doctor.m_accuIncomeCoin += coinIncome;
+		doctor.m_accuIncomeButter += butterIncome;
 		doctor.m_accuMisdiagnose += misdiagnoseCount;
 		if (misdiagnoseCount > 0) {
 			var proxyTrouble = Facade.RetrieveProxy("proxy_trouble") as TroubleProxy;
@@ -601,7 +601,7 @@ public class SickroomProxy : Proxy {
 
 		return restTime;
 	}
-	protected float processResearch(SickroomVO sickroom, SickroomStatusVO status, float time) {
+	protected float processConstructing(SickroomVO sickroom, SickroomStatusVO status, float time) {
 		float restTime = 0;
 		float workingTime = sickroom.m_buildingTime - status.m_processTime;
 		if (time >= workingTime) {
@@ -635,13 +635,13 @@ public class SickroomProxy : Proxy {
 
 	public string LAST_UNLOCK_SICKROOM_ID {
 		get {
-			var unlockSickrooms = new List<string>();
+			var allSickroomIds = new List<string>();
 			for (int i = 0; i < m_sickroomList.Count; i++) {
-				unlockSickrooms.Add(m_sickroomList[i].m_id);
+				allSickroomIds.Add(m_sickroomList[i].m_id);
 			}
 			var lastUnlocId = string.Empty;
-			for (int i = unlockSickrooms.Count - 1; i >= 0; i--) {
-				var id = unlockSickrooms[i];
+			for (int i = allSickroomIds.Count - 1; i >= 0; i--) {
+				var id = allSickroomIds[i];
 				if (m_sickroomStatusDic[id].m_status != SickroomStatusVO.DONT_UNLOCK) {
 					lastUnlocId = id;
 					break;
