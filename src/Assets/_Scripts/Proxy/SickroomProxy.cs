@@ -504,9 +504,7 @@ public class SickroomProxy : Proxy {
 	protected float getPerPatientTherapyTime(SickroomVO sickroom, SickroomStatusVO status) {
 		float minTime = GetPerPatientMinTherapyTimeWithDoctor(sickroom.m_id, status.m_doctor);
 		float maxTime = getPerPatientMaxTherapyTime(sickroom, status);
-		var random = minTime + (maxTime - minTime) * Random.value;
-	
-		return random;
+		return minTime + (maxTime - minTime) * Random.value;
 	}
 	protected float getAveragePerPatientTherapyTime(string sickroomId) {
 		return (GetPerPatientMaxTherapyTime(sickroomId) + GetPerPatientMinTherapyTime(sickroomId)) * 0.5f;
