@@ -16,7 +16,7 @@ public class SettingsMediator : BaseMediator
     private System.Collections.Generic.Dictionary<PELTARO.LoginSDKEnum, LoginSDKItem> m_loginSDKitems;
 
     //变态医生
-    private int randomunm;
+    private int m_doctorTapsLeft;
 
     public new const string NAME = "SettingsUI";
     public SettingsMediator(GameObject viewComponent) : base("SettingsUI", viewComponent) { m_viewObject = viewComponent; }
@@ -260,7 +260,7 @@ public class SettingsMediator : BaseMediator
         //医生点击按钮
         m_ui.GetWidget("doctorbtn").SetTriggerCallback(() =>
         {
-            if (randomunm == 0)
+            if (m_doctorTapsLeft == 0)
             {
                 switch (UnityEngine.Random.Range(0, 3))
                 {
@@ -271,22 +271,22 @@ public class SettingsMediator : BaseMediator
                         m_ui.GetWidget<Animator>("doctorHead").Play("TwistHead4");
                         break;
                     case 2:
-                        RewardVO rewird = new RewardVO();
-                        rewird.m_rewardType = 7;
-                        rewird.m_target = Localization.Get("lzl_doctorcd");
+                        RewardVO textReward = new RewardVO();
+                        textReward.m_rewardType = 7;
+                        textReward.m_target = Localization.Get("lzl_doctorcd");
 
-                        RewardVO rewirdnum = new RewardVO();
-                        rewirdnum.m_rewardType = 1;
-                        rewirdnum.m_count = UnityEngine.Random.Range(1, 10);
+                        RewardVO coinReward = new RewardVO();
+                        coinReward.m_rewardType = 1;
+                        coinReward.m_count = UnityEngine.Random.Range(1, 10);
 
-                        SendNotification("07-02", new RewardVO[] { rewird, rewirdnum }, "Setting");
+                        SendNotification("07-02", new RewardVO[] { textReward, coinReward }, "Setting");
 
                         break;
                 }
             }
-            randomunm--;
+            m_doctorTapsLeft--;
 
-            if (randomunm <= 0)
+            if (m_doctorTapsLeft <= 0)
                 return;
 
             if (switchtag == true)
@@ -322,8 +322,8 @@ public class SettingsMediator : BaseMediator
 
         if ( GameChannelMgr.SharedInstance.AllowRating )
         {
-            string lastVersion = UnityEngine.Application.version;
-            m_ui.GetWidget("flagNewSet").SetEnable( m_pxProfile.PROFILE_VO.m_lastVersion != lastVersion );
+            string currentVersion = UnityEngine.Application.version;
+            m_ui.GetWidget("flagNewSet").SetEnable( m_pxProfile.PROFILE_VO.m_lastVersion != currentVersion );
         }
 
         refreshCreditsUI();
@@ -741,7 +741,7 @@ public class SettingsMediator : BaseMediator
     //详细信息的文本等刷新
     protected void refreshMainInfo()
     {
-        randomunm = UnityEngine.Random.Range(3, 15);
+        m_doctorTapsLeft = UnityEngine.Random.Range(3, 15);
 
         m_ui.GetWidget<Animator>("doctorHead").Play("TwistHead1");
 
@@ -751,9 +751,9 @@ public class SettingsMediator : BaseMediator
             allSickFinish += statusVO.m_sickmanFinish;
         }
 
-        int minutes, hours;
-        GameUtils.SecondToTimeFormat((float)m_pxProfile.PROFILE_VO.m_gameTime, out minutes, out hours);
-        string gametime = GameUtils.GetTimeString(0, hours, minutes, 0);
+        int hours, minutes;
+        GameUtils.SecondToTimeFormat((float)m_pxProfile.PROFILE_VO.m_gameTime, out hours, out minutes);
+        string gametime = GameUtils.GetTimeString(0, minutes, hours, 0);
 
         m_ui.GetWidget("txtSatisfaction").SetValue(ChineseNumberConvert.ToNumber(m_pxSickroom.ALL_SATISFACTION));
         m_ui.GetWidget("txtSickroomCnt").SetValue(m_pxSickroom.UNLOCKED_SICKROOMS.Count.ToString());
