@@ -272,11 +272,11 @@ public class SettingsMediator : BaseMediator
                         break;
                     case 2:
                         RewardVO textReward = new RewardVO();
-                        textReward.m_rewardType = 7;
+                        textReward.m_rewardType = RewardType.UNLOCK_DIALOG;
                         textReward.m_target = Localization.Get("lzl_doctorcd");
 
                         RewardVO coinReward = new RewardVO();
-                        coinReward.m_rewardType = 1;
+                        coinReward.m_rewardType = RewardType.REWARD_COIN;
                         coinReward.m_count = UnityEngine.Random.Range(1, 10);
 
                         SendNotification("07-02", new RewardVO[] { textReward, coinReward }, "Setting");
