@@ -182,9 +182,7 @@ public class SettingsMediator : BaseMediator
         {
             SendNotification("17-02", null, ".^_^.");
 
-            string lastVersion = Application.version;
-
-            m_pxProfile.PROFILE_VO.m_lastVersion = lastVersion;
+            m_pxProfile.PROFILE_VO.m_lastVersion = Application.version;
             m_ui.GetWidget("flagNewSet").SetEnable(false);
             SendNotification("10-14");
         });
@@ -425,8 +423,7 @@ public class SettingsMediator : BaseMediator
                 }
                 break;
             case 2:
-                string ss = m_pxSaverSync.LAST_UPLOADING_TIME;
-                m_ui.GetWidget( "txtLastUpdateTime" ).SetValue( Localization.Get( "text_723" ) + ss );
+                m_ui.GetWidget( "txtLastUpdateTime" ).SetValue( Localization.Get( "text_723" ) + m_pxSaverSync.LAST_UPLOADING_TIME );
                 break;
             case 3:
                 m_ui.GetWidget( "txtLastUpdateTime" ).SetValue( Localization.Get( "text_722" ) );
