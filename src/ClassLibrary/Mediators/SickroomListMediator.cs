@@ -159,12 +159,12 @@ public class SickroomListMediator : BaseMediator
         Price price = m_pxSickroom.GetLevelUpCost(sickroomId);
         string finishCost = Math.Round(price._value,2) + (price._unit == 0 ? GameDefines.COIN_NAME : GameDefines.GEM_NAME);
 
-        string sicknessName = string.Format(Localization.Get("leo_033"),
+        string confirmText = string.Format(Localization.Get("leo_033"),
             finishCost,
             m_pxSickroom.GetSickroomById(sickroomId).m_displayName);
 
         SendNotification("11-17", new MsgBoxInfo(Localization.Get("text_225"), //!< 通知提示
-            sicknessName,
+            confirmText,
             ()=> {
                 SendNotification("06-08", null, sickroomId); //!< 扣除道具
                 SendNotification("02-04", null, sickroomId);  //!< 强化病房
@@ -240,24 +240,24 @@ public class SickroomListMediator : BaseMediator
             float theoryWorkingTime = m_pxSickroom.GetTheoryWorkingTime(sickroom.m_id);
             
             int misdiagnosisValue = Mathf.RoundToInt(theoryWorkingTime / perPatientTherapyTimeAvg * svo.m_misdiagnosisRate);
-            int minCureCountValue = Mathf.RoundToInt(theoryWorkingTime / m_pxSickroom.GetPerPatientMinTherapyTime(sickroom.m_id)) - misdiagnosisValue;
-            int maxCureCountValue = Mathf.RoundToInt(theoryWorkingTime / m_pxSickroom.GetPerPatientMaxTherapyTime(sickroom.m_id)) - misdiagnosisValue;
+            int maxCureCountValue = Mathf.RoundToInt(theoryWorkingTime / m_pxSickroom.GetPerPatientMinTherapyTime(sickroom.m_id)) - misdiagnosisValue;
+            int minCureCountValue = Mathf.RoundToInt(theoryWorkingTime / m_pxSickroom.GetPerPatientMaxTherapyTime(sickroom.m_id)) - misdiagnosisValue;
             
-            float predictWorkTime = theoryWorkingTime / perPatientTherapyTimeAvg;
+            float predictedPatients = theoryWorkingTime / perPatientTherapyTimeAvg;
             
-            int coinIncome = Mathf.RoundToInt(m_pxSickroom.GetPerPatientIncome(sickroom.m_id) * predictWorkTime);
-            int butterIncome = Mathf.RoundToInt(m_pxSickroom.GetPerPatientButter(sickroom.m_id) * predictWorkTime);
-
-            if (minCureCountValue != 0)
-            {
-                m_cureData.m_maxMaxCureCountValue = Math.Max(m_cureData.m_maxMaxCureCountValue, minCureCountValue);
-                m_cureData.m_minMaxCureCountValue = Math.Min(m_cureData.m_minMaxCureCountValue, minCureCountValue);
-            }
+            int coinIncome = Mathf.RoundToInt(m_pxSickroom.GetPerPatientIncome(sickroom.m_id) * predictedPatients);
+            int butterIncome = Mathf.RoundToInt(m_pxSickroom.GetPerPatientButter(sickroom.m_id) * predictedPatients);
 
             if (maxCureCountValue != 0)
             {
-                m_cureData.m_maxMinCureCountValue = Math.Max(m_cureData.m_maxMinCureCountValue, maxCureCountValue);
-                m_cureData.m_minMinCureCountValue = Math.Min(m_cureData.m_minMinCureCountValue, maxCureCountValue);
+                m_cureData.m_maxMaxCureCountValue = Math.Max(m_cureData.m_maxMaxCureCountValue, maxCureCountValue);
+                m_cureData.m_minMaxCureCountValue = Math.Min(m_cureData.m_minMaxCureCountValue, maxCureCountValue);
+            }
+
+            if (minCureCountValue != 0)
+            {
+                m_cureData.m_maxMinCureCountValue = Math.Max(m_cureData.m_maxMinCureCountValue, minCureCountValue);
+                m_cureData.m_minMinCureCountValue = Math.Min(m_cureData.m_minMinCureCountValue, minCureCountValue);
             }
 
             if (misdiagnosisValue != 0)
