@@ -61,7 +61,7 @@ public class SickroomListMediator : BaseMediator
                 {
                     if (m_isShow)
                     {
-                        refreshUpgradeSickroomInfo((string)notification.Type);
+                        refreshUpgradeSickroomInfo(notification.Type);
                     }
                 }
                 break;
