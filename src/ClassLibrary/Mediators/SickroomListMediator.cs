@@ -199,7 +199,7 @@ public class SickroomListMediator : BaseMediator
     public void onClickSickroomIcon(int index)
     {
         string sickroomId = m_pxSickroom.SICKROOM_LIST[index].m_id;
-        if (m_pxSickroom.GetSickroomStatusById(sickroomId).m_status != 0)
+        if (m_pxSickroom.GetSickroomStatusById(sickroomId).m_status != SickroomStatusVO.DONT_UNLOCK)
         {
             SendNotification("02-04", null, sickroomId);
             onBack();
@@ -227,7 +227,7 @@ public class SickroomListMediator : BaseMediator
         foreach (SickroomVO sickroom in m_pxSickroom.SICKROOM_LIST)
         {                
             SickroomStatusVO svo = m_pxSickroom.GetSickroomStatusById(sickroom.m_id);
-            if (svo.m_status == 0 || string.IsNullOrEmpty(svo.m_doctor))
+            if (svo.m_status == SickroomStatusVO.DONT_UNLOCK || string.IsNullOrEmpty(svo.m_doctor))
             {
                 continue;
             }
