@@ -30,12 +30,12 @@ public class StringTable {
             Load();
         }
 
-        string[] ss;
+        string[] translations;
         int index = LanguageIndex;
-        if (m_dictionary.TryGetValue(key, out ss) && ss.Length > 0 && index < ss.Length) {
-            result = ss[index];
+        if (m_dictionary.TryGetValue(key, out translations) && translations.Length > 0 && index < translations.Length) {
+            result = translations[index];
             if (string.IsNullOrEmpty(result)) {
-                result = (ss.Length > 0 ? ss[0] : key);
+                result = (translations.Length > 0 ? translations[0] : key);
             }
             return true;
         }
