@@ -75,7 +75,7 @@ public class AllSaveData
 	public AllSaveData()
 	{
 		// 新游戏：当前存档版本，不需要 CompatibilityCheckCmd 的旧存档修正
-		m_version = 71f;
+		m_version = GameDefines.SAVE_DATA_VERSION;
 		m_createTime = DateTime.Now.Subtract(GameDefines.STANDARD_TIME).TotalSeconds;
 		m_abTestID = UnityEngine.Random.Range(1, 101);
 

@@ -105,7 +105,7 @@ public class SaveDataProxy : Proxy
 
     public byte[] SyncSavedata(bool noDeviceId = false)
     {
-		m_allSavedata.m_version = 71f;
+		m_allSavedata.m_version = GameDefines.SAVE_DATA_VERSION;
         if (noDeviceId)
         {
             m_allSavedata.m_deviceId = string.Empty;    
