@@ -114,8 +114,7 @@ public class SaveDataProxy : Proxy
         {
             m_allSavedata.m_deviceId = SystemInfo.deviceUniqueIdentifier;
         }
-        string currentGameVersion = Application.version;
-        m_allSavedata.m_gameVersion = currentGameVersion;
+        m_allSavedata.m_gameVersion = Application.version;
 		MemoryStream buffer = new MemoryStream ();
 		using (XmlWriter writer = XmlWriter.Create(buffer, m_xmlWriteSettings))
 		{
