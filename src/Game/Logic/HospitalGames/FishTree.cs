@@ -86,20 +86,20 @@ public class FishTree : StaticMapItemGroup
             m_bInit = true;
         }
 
-        double timeCampDelta = curTime - m_fTimeCreate;
-        const double aScale = 3600;
+        double treeAge = curTime - m_fTimeCreate;
+        const double hour = 3600;
         int treeState = 0;
         if (!m_bReap)
         {
-            if (timeCampDelta < aScale)
+            if (treeAge < hour)
             {
                 treeState = 0;
             }
-            else if (timeCampDelta < aScale * 3)
+            else if (treeAge < hour * 3)
             {
                 treeState = 1;
             }
-            else if (timeCampDelta < aScale * 6)
+            else if (treeAge < hour * 6)
             {
                 treeState = 2;
             }
@@ -110,7 +110,7 @@ public class FishTree : StaticMapItemGroup
         }
         else
         {
-            treeState = timeCampDelta < aScale * 10 ? 4 : 5;
+            treeState = treeAge < hour * 10 ? 4 : 5;
         }
 
         if (treeState != m_iTreeState)
