@@ -87,7 +87,7 @@ public class FishTree : StaticMapItemGroup
         }
 
         double treeAge = curTime - m_fTimeCreate;
-        const double hour = 3600;
+        const double hour = GameDefines.SECONDS_PER_HOUR;
         int treeState = 0;
         if (!m_bReap)
         {
