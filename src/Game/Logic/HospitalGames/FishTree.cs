@@ -124,21 +124,21 @@ public class FishTree : StaticMapItemGroup
         m_iTreeState = iTreeState;
         for (int i = 0; i < treeNormal.Length; i++)
         {
-            treeNormal[i].gameObject.SetActive(false);
+            treeNormal[i].SetActive(false);
         }
 
         for (int j = 0; j < treeFake.Length; j++)
         {
-            treeFake[j].gameObject.SetActive(false);
+            treeFake[j].SetActive(false);
         }
 
         if (m_bNormal)
         {
-            treeNormal[iTreeState].gameObject.SetActive(true);
+            treeNormal[iTreeState].SetActive(true);
         }
         else
         {
-            treeFake[iTreeState].gameObject.SetActive(true);
+            treeFake[iTreeState].SetActive(true);
         }
 
         gameObject.GetComponent<BoxCollider2D>().enabled = iTreeState == 3;
