@@ -215,14 +215,14 @@ public class FishTree : StaticMapItemGroup
                 if (m_bNormal)
                 {
                     rewardVOs = new RewardVO[2];
-                    rewardVOs[0] = new RewardVO(7, 1,Localization.Get("leo_364"));
-                    rewardVOs[1] = new RewardVO(3, 10);
+                    rewardVOs[0] = new RewardVO(RewardType.UNLOCK_DIALOG, 1,Localization.Get("leo_364"));
+                    rewardVOs[1] = new RewardVO(RewardType.REWARD_GEM, 10);
                 }
                 else
                 {
                     rewardVOs = new RewardVO[2];
-                    rewardVOs[0] = new RewardVO(7, 1, Localization.Get("leo_365"));
-                    rewardVOs[1] = new RewardVO(2, 1);
+                    rewardVOs[0] = new RewardVO(RewardType.UNLOCK_DIALOG, 1, Localization.Get("leo_365"));
+                    rewardVOs[1] = new RewardVO(RewardType.REWARD_BUTTER, 1);
                 }
                 GameFacade.Instance.SendNotification("07-02", rewardVOs);
             },0.2f));
