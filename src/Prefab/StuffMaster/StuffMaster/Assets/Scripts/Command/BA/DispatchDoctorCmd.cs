@@ -108,8 +108,7 @@ public class DispatchDoctorCmd : SimpleCommand {
     if (touchedDoctor.m_workingStatues == DoctorStates.Office) { //==2
       string otherRoom = pxSickroom.GetSickroomWithDoctor(m_doctorId);
       SickroomStatusVO otherStatus = pxSickroom.GetSickroomStatusById(otherRoom);
-      DoctorVO doctor = touchedDoctor;
-      doctor.m_workingStatues = DoctorStates.Idle;
+      touchedDoctor.m_workingStatues = DoctorStates.Idle;
       otherStatus.m_doctor = string.Empty;
       otherStatus.m_misdiagnosisRate = pxSick.GetSickById(pxSickroom.GetSickroomById(otherRoom).m_sickName).m_misdiagnosisRate;
       SendNotification("06-09", null, otherRoom);
