@@ -115,14 +115,12 @@ public class DispatchDoctorCmd : SimpleCommand {
     }
 
     // Set this room doctor
-    DoctorVO touched = pxDoctor.GetDoctorById(m_doctorId);
-    touched.m_workingStatues = DoctorStates.Office;
+    touchedDoctor.m_workingStatues = DoctorStates.Office;
     sickroomStatus.m_doctor = m_doctorId;
-    DoctorVO doc = pxDoctor.GetDoctorById(m_doctorId);
-    if (!doc.m_sickExp.ContainsKey(sickroom.m_sickName))
-      doc.m_sickExp.Add(sickroom.m_sickName, 0);
-    sickroomStatus.m_misdiagnosisRate = CalculateMisdiagnosisRate(doc.m_id, sick.m_id);
-    SendNotification("17-04", null, string.Format(Localization.Get("text_167"), doc.GetDisplayName(), sickroom.m_displayName));
+    if (!touchedDoctor.m_sickExp.ContainsKey(sickroom.m_sickName))
+      touchedDoctor.m_sickExp.Add(sickroom.m_sickName, 0);
+    sickroomStatus.m_misdiagnosisRate = CalculateMisdiagnosisRate(touchedDoctor.m_id, sick.m_id);
+    SendNotification("17-04", null, string.Format(Localization.Get("text_167"), touchedDoctor.GetDisplayName(), sickroom.m_displayName));
     SendNotification("06-09", null, sickroomStatus.m_id);
     SendNotification("10-06");
     MissionProxy pxMission = Facade.RetrieveProxy("proxy_mission") as MissionProxy;
