@@ -25,9 +25,6 @@ public class PuzzleMediator : BaseMediator
 	private string curAtlasName = string.Empty;
 	private string curSpriteName = string.Empty;
 
-	private static string GiftBtnState1 = "TRBtn_ye";
-	private static string GiftBtnState2 = "TRBtn_ye_1";
-
 	public PuzzleMediator (GameObject viewComponent) : base("PuzzleUI", viewComponent)
 	{
 		m_viewObject = viewComponent;
