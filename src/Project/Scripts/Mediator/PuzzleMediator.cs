@@ -257,12 +257,12 @@ public class PuzzleMediator : BaseMediator
 				hideTipsReward();
 				presentGifts();
 			});
-			btnGift.GetComponent<UIEventTrigger>().onPress.Clear();
-			btnGift.GetComponent<UIEventTrigger>().onPress.Add(new EventDelegate (delegate() {
+			btnGift.onPress.Clear();
+			btnGift.onPress.Add(new EventDelegate (delegate() {
 				showTipsReward(iGiftIndex);
 			}));
-			btnGift.GetComponent<UIEventTrigger>().onRelease.Clear();
-			btnGift.GetComponent<UIEventTrigger>().onRelease.Add(new EventDelegate (delegate() {
+			btnGift.onRelease.Clear();
+			btnGift.onRelease.Add(new EventDelegate (delegate() {
 				hideTipsReward();
 			}));
 		}
