@@ -340,7 +340,7 @@ public class PuzzleMediator : BaseMediator
 			scrollView = m_ui.GetWidget<LScrollView>("ItemScrollView");
 		} else {
 			int nScreenType = GameFacade.Instance.SCREEN_ORIENTATION;
-			if (nScreenType == 1) {		//1为横屏
+			if (nScreenType == (int)eScreenOrientation.LANDSCAPE) {		//1为横屏
 				scrollView = m_ui.GetWidget<LScrollView>("ScrollView2");
 			} else {
 				scrollView = m_ui.GetWidget<LScrollView>("ScrollView1");
