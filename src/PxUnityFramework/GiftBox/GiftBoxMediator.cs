@@ -80,17 +80,17 @@ public class GiftBoxMediator : BaseMediator
 
         GiftBoxItem[] gos = m_ui.GetWidget<Transform>("Scroll View").GetComponentsInChildren<GiftBoxItem>();
 
-        foreach (GiftBoxItem go in gos)
+        foreach (GiftBoxItem item in gos)
         {
-            go.GetComponent<GiftBoxItem>().OnClickItem();
+            item.GetComponent<GiftBoxItem>().OnClickItem();
         }
 
         float max  = 0;
         float has  = 0;
-        foreach (CollectibleGiftVO go in m_pxPatientGift.m_collectibleGiftList)
+        foreach (CollectibleGiftVO gift in m_pxPatientGift.m_collectibleGiftList)
         {
             max++;
-            has += m_pxPatientGift.isLocked(go.m_id) ? 0 : 1;
+            has += m_pxPatientGift.isLocked(gift.m_id) ? 0 : 1;
         }
         m_ui.GetWidget("txtColliect").SetValue(Localization.Get("text_72")+ Mathf.RoundToInt(has*100f/max).ToString()+"%");
 
@@ -145,9 +145,9 @@ public class GiftBoxMediator : BaseMediator
                 if (!go.GetComponent<GiftBoxItem>().canUse)
 	    	{
 		        GiftBoxItem[] gos = m_ui.GetWidget<Transform>("Scroll View").GetComponentsInChildren<GiftBoxItem>();
-		        foreach (GiftBoxItem f in gos)
+		        foreach (GiftBoxItem item in gos)
 		        {
-		            f.GetComponent<GiftBoxItem>().OnClickItem(id);
+		            item.GetComponent<GiftBoxItem>().OnClickItem(id);
 		        }
 	    	}else
 		    {
@@ -164,9 +164,9 @@ public class GiftBoxMediator : BaseMediator
     {
         GiftBoxItem[] gos = m_ui.GetWidget<Transform>("Scroll View").GetComponentsInChildren<GiftBoxItem>();
 
-        foreach (GiftBoxItem go in gos)
+        foreach (GiftBoxItem item in gos)
         {
-            go.GetComponent<GiftBoxItem>().InitNum();
+            item.GetComponent<GiftBoxItem>().InitNum();
         }
 
     }
