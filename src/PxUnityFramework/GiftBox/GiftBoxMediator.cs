@@ -82,7 +82,7 @@ public class GiftBoxMediator : BaseMediator
 
         foreach (GiftBoxItem item in gos)
         {
-            item.GetComponent<GiftBoxItem>().OnClickItem();
+            item.OnClickItem();
         }
 
         float max  = 0;
@@ -147,7 +147,7 @@ public class GiftBoxMediator : BaseMediator
 		        GiftBoxItem[] gos = m_ui.GetWidget<Transform>("Scroll View").GetComponentsInChildren<GiftBoxItem>();
 		        foreach (GiftBoxItem item in gos)
 		        {
-		            item.GetComponent<GiftBoxItem>().OnClickItem(id);
+		            item.OnClickItem(id);
 		        }
 	    	}else
 		    {
@@ -166,7 +166,7 @@ public class GiftBoxMediator : BaseMediator
 
         foreach (GiftBoxItem item in gos)
         {
-            item.GetComponent<GiftBoxItem>().InitNum();
+            item.InitNum();
         }
 
     }
