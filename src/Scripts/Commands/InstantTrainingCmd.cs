@@ -11,7 +11,7 @@ public class InstantTrainingCmd : SimpleCommand
         SaveDataProxy pxSavedata = Facade.RetrieveProxy("proxy_save_data") as SaveDataProxy;
 
         DoctorVO vo = pxDoctor.GetDoctorById(notification.Type);
-        Price price = new Price(0, 1);
+        Price price = new Price(0, Price.PriceType.GEM);
 
         float leftTrainTime = pxDoctor.GetRestTrainingCooldownTime(vo.m_id);
         price._value = pxProfile.GetTimeCost(leftTrainTime);
