@@ -11,14 +11,14 @@ public class InstantPillResearchCmd : SimpleCommand
         ProfileProxy pxProfile = Facade.RetrieveProxy("proxy_profile") as ProfileProxy;
         RemoteConfigProxy pxRemote = Facade.RetrieveProxy("proxy_remote_config") as RemoteConfigProxy;
         AdProxy adProxy = Facade.RetrieveProxy("proxy_ad") as AdProxy;
-        Price instTrainingPrice = new Price(0, Price.PriceType.GEM);
+        Price instResearchPrice = new Price(0, Price.PriceType.GEM);
 
         double timeCost = pxProfile.PROFILE_VO.m_time - pxPill.GetResearchTime();
 
         int researchCD = pxRemote.GetNumParam1ToInt("PillColldown", 2 * GameDefines.SECONDS_PER_HOUR);
 
         float timeNeed = (float)(researchCD - timeCost);
-        instTrainingPrice._value = pxProfile.GetTimeCost(timeNeed);
+        instResearchPrice._value = pxProfile.GetTimeCost(timeNeed);
 
         if (adProxy.CanWatchVideoAd(AdsID.ADS_INSTANT_PILL_RESEARCH, false, "InstantPillResearch"))
         {
@@ -37,15 +37,15 @@ public class InstantPillResearchCmd : SimpleCommand
         }
         else
         {
-            SendNotification("11-17", new MsgBoxInfo(Localization.Get("text_197"), string.Format(Localization.Get("pil_017"), instTrainingPrice.ToString()), () =>
+            SendNotification("11-17", new MsgBoxInfo(Localization.Get("text_197"), string.Format(Localization.Get("pil_017"), instResearchPrice.ToString()), () =>
             {
-                if (GameUtils.CheckIfMoneyInsufficient(pxProfile, instTrainingPrice, new MsgBoxInfo(Localization.Get("text_192"), string.Format(Localization.Get("text_200"), GameDefines.GEM_NAME, instTrainingPrice.ToString()), null, null)))
+                if (GameUtils.CheckIfMoneyInsufficient(pxProfile, instResearchPrice, new MsgBoxInfo(Localization.Get("text_192"), string.Format(Localization.Get("text_200"), GameDefines.GEM_NAME, instResearchPrice.ToString()), null, null)))
                 {
                     SendNotification("05-16");
                     return;
                 }
 
-                pxProfile.SpendMoney(instTrainingPrice);
+                pxProfile.SpendMoney(instResearchPrice);
                 pxPill.SetResearchTime(0);
 
                 SendNotification("05-16");
