@@ -19,9 +19,9 @@ public class GiftLightControl : MonoBehaviour
         {
             return;
         }
-        foreach (GameObject gameObject in boxList)
+        foreach (GameObject box in boxList)
         {
-            gameObject.gameObject.SetActive(false);
+            box.gameObject.SetActive(false);
         }
         bBoxClicked = true;
         StartCoroutine(_BoxClicked(goBox));
