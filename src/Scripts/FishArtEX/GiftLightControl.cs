@@ -21,7 +21,7 @@ public class GiftLightControl : MonoBehaviour
         }
         foreach (GameObject box in boxList)
         {
-            box.gameObject.SetActive(false);
+            box.SetActive(false);
         }
         bBoxClicked = true;
         StartCoroutine(_BoxClicked(goBox));
@@ -42,7 +42,7 @@ public class GiftLightControl : MonoBehaviour
     {
         boxOpen.transform.localPosition = new Vector3(0f, 0f);
         boxOpen.GetComponent<Animator>().enabled = false;
-        TweenScale.Begin(boxOpen.gameObject, 0.1f, new Vector3(2f, 2f));
+        TweenScale.Begin(boxOpen, 0.1f, new Vector3(2f, 2f));
         light.SetActive(true);
         light.GetComponent<Animator>().enabled = true;
         reward.SetActive(true);
@@ -56,7 +56,7 @@ public class GiftLightControl : MonoBehaviour
             boxList[i].transform.localPosition = new Vector3(0f, 0f);
             boxList[i].transform.localScale = Vector3.one;
             boxList[i].GetComponent<Animator>().enabled = false;
-            boxList[i].gameObject.SetActive(true);
+            boxList[i].SetActive(true);
         }
         boxOpen.SetActive(false);
         light.SetActive(false);
