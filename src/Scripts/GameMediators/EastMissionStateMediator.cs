@@ -489,9 +489,9 @@ public class EastMissionStateMediator : BaseMediator
         List<int> iRoomIds = new List<int>();
         foreach (string room in m_pxSickroom.UNLOCKED_SICKROOMS)
         {
-            string pxRoomId = room.Replace("Sickroom", string.Empty);
+            string roomId = room.Replace("Sickroom", string.Empty);
             int iRoomId = 0;
-            if (!int.TryParse(pxRoomId, out iRoomId))
+            if (!int.TryParse(roomId, out iRoomId))
             {
                 continue;
             }
@@ -649,13 +649,13 @@ public class EastMissionStateMediator : BaseMediator
 
     public IEnumerator _PatientCureDone(bool bSuccess)
     {
-        bool b3sDone = false;
+        bool slideDone = false;
         float fTimeElaspe = 0;
         UISlider slide = m_ui.GetPanel(TAB_PATIENT).GetWidget<UISlider>("slide2");
         AudioMgr.SharedInstance.PlaySound(ResourceCache.Load<AudioClip>("Sounds/Heal4", true), 0.5f, 1f);
 
 
-        while (!b3sDone)
+        while (!slideDone)
         {
             yield return new WaitForSeconds(0.02f);
 
@@ -664,7 +664,7 @@ public class EastMissionStateMediator : BaseMediator
             slide.value = fTimeElaspe / 2;
             if (fTimeElaspe > 2)
             {
-                b3sDone = true;
+                slideDone = true;
             }
         }
 
@@ -821,9 +821,9 @@ public class EastMissionStateMediator : BaseMediator
 
         if (bSuccess)
         {
-            string pxCityName = m_pxEastWorldMissionProxy.GetCityById(curMission.m_cityId).m_Name;
+            string cityName = m_pxEastWorldMissionProxy.GetCityById(curMission.m_cityId).m_Name;
 
-            rewards[2] = new RewardVO(RewardType.MEDAL, 1, string.Format(Localization.Get("ew_138"), pxCityName));
+            rewards[2] = new RewardVO(RewardType.MEDAL, 1, string.Format(Localization.Get("ew_138"), cityName));
             rewards[3] = new RewardVO(RewardType.MEDAL, 1, Localization.Get("ew_139"));
         }
         setResultReward(rewards);
@@ -1123,15 +1123,15 @@ public class EastMissionStateMediator : BaseMediator
         curGpID = dropGroupID;
         bReseted = false;
 
-        RewardVO pxReward = m_pxPatientGift.GetFinalRandomReward(dropGroupID);
-        if (pxReward != null)
+        RewardVO reward = m_pxPatientGift.GetFinalRandomReward(dropGroupID);
+        if (reward != null)
         {
-            curReward = pxReward;
+            curReward = reward;
         }
 
         BaseContainer bc = m_ui.GetPanel(TAB_GIFT);
         RewardIcon rewardIcon = bc.GetWidget<RewardIcon>("RewardIcon");
-        rewardIcon.SetReward(pxReward);
+        rewardIcon.SetReward(reward);
         rewardIcon.transform.localScale = new Vector3(2, 2);
         rewardIcon.transform.localRotation = Quaternion.identity;
 
@@ -1216,10 +1216,10 @@ public class EastMissionStateMediator : BaseMediator
         if (bReseted)
             return;
 
-        RewardVO pxReward = m_pxPatientGift.GetFinalRandomReward(curGpID);
-        if (pxReward != null)
+        RewardVO reward = m_pxPatientGift.GetFinalRandomReward(curGpID);
+        if (reward != null)
         {
-            curReward = pxReward;
+            curReward = reward;
         }
         resetGift();
 
@@ -1310,8 +1310,8 @@ public class EastMissionStateMediator : BaseMediator
         int rButterCount = m_pxEastWorldMissionProxy.GetRewardNum(mission, RewardType.BUTTER, bSuccess);
 
         //关卡结果数量
-        string curResult = bSuccess ? "Success" : "Fail";
-        EventsInfo info = new EventsInfo("EastMissionComplete", curResult);
+        string resultText = bSuccess ? "Success" : "Fail";
+        EventsInfo info = new EventsInfo("EastMissionComplete", resultText);
         info.m_param["cityId"] = curMission.m_cityId;
         info.m_param["CoinCount"] = rCoinCount.ToString();
         info.m_param["ButterCount"] = rButterCount.ToString();
@@ -1330,8 +1330,8 @@ public class EastMissionStateMediator : BaseMediator
         bcResult.GetWidget("btnGift1").SetEnable(false);
         bcResult.GetWidget("Gift1").SetTriggerCallback(delegate ()
         {
-            string pxCityIcon = m_pxEastWorldMissionProxy.GetCityById(mission.m_cityId).m_IconName;
-            bool bUpLevel = m_pxEastWorldMissionProxy.IsUpLevel(pxCityIcon);
+            string cityIcon = m_pxEastWorldMissionProxy.GetCityById(mission.m_cityId).m_IconName;
+            bool bUpLevel = m_pxEastWorldMissionProxy.IsUpLevel(cityIcon);
 
             curRewardList = new List<RewardVO>();
             curRewardList.Add(new RewardVO(RewardType.KULU, rCoinCount));
