@@ -5,7 +5,6 @@ using PureMVC.Interfaces;
 
 public class EastMissionStateMediator : BaseMediator
 {
-    protected float fTimeLeast;
 
     protected const string TAB_MISSIONSTATE = "missionState";
     protected const string TAB_PATIENT = "missionPatient";
