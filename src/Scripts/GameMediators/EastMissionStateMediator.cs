@@ -309,7 +309,7 @@ public class EastMissionStateMediator : BaseMediator
         }
         if (curResultPic != null)
         {
-            Object.Destroy(curResultPic.gameObject);
+            Object.Destroy(curResultPic);
         }
     }
 
@@ -1200,11 +1200,11 @@ public class EastMissionStateMediator : BaseMediator
 
         if (bc.GetWidget<Transform>("btnAgain").gameObject.activeSelf)
         {
-            bc.GetWidget<Transform>("btnOk").transform.localPosition = new Vector3(193, -415, 0);
+            bc.GetWidget<Transform>("btnOk").localPosition = new Vector3(193, -415, 0);
         }
         else
         {
-            bc.GetWidget<Transform>("btnOk").transform.localPosition = new Vector3(0, -415, 0);
+            bc.GetWidget<Transform>("btnOk").localPosition = new Vector3(0, -415, 0);
         }
     }
 
