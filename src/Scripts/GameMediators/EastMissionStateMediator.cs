@@ -999,7 +999,7 @@ public class EastMissionStateMediator : BaseMediator
             return;
         for (int i = 1; i <= 2; i++)
         {//竖屏
-            string widgetName = GameFacade.Instance.SCREEN_ORIENTATION == 0 ? "RewardIcon{0}" : "RewardIcon{0}R";
+            string widgetName = GameFacade.Instance.SCREEN_ORIENTATION == (int)eScreenOrientation.PORTRAIT ? "RewardIcon{0}" : "RewardIcon{0}R";
             RewardIcon reward = bc.GetWidget<RewardIcon>(string.Format(widgetName, i));
             reward.SetReward(rewards[i - 1]);
         }
