@@ -39,7 +39,7 @@ public class PillBoxItem : MonoBehaviour
 
 		int count = pxPill.GetPillCount(m_pill.m_id);
 		icon.color = pxPill.IsPillUnlocked(m_pill.m_id) ? Color.white : Color.black;
-		numobj.gameObject.SetActive(count > 0);
+		numobj.SetActive(count > 0);
 		num.text = count.ToString();
 
 		newFlag.SetActive(false);
