@@ -36,10 +36,10 @@ public class BaseAutoPanel : BaseContainer
 		{
 			return m_widgetDic[name];
 		}
-		int num = m_widgetNames.IndexOf(name);
-		if (num >= 0)
+		int index = m_widgetNames.IndexOf(name);
+		if (index >= 0)
 		{
-			return m_widgets[num];
+			return m_widgets[index];
 		}
 		foreach (BaseAutoWidget extraWidget in m_extraWidgets)
 		{
@@ -57,10 +57,10 @@ public class BaseAutoPanel : BaseContainer
 		{
 			return m_widgetDic[name].GetComponent<T>();
 		}
-		int num = m_widgetNames.IndexOf(name);
-		if (num >= 0)
+		int index = m_widgetNames.IndexOf(name);
+		if (index >= 0)
 		{
-			return m_widgets[num].GetComponent<T>();
+			return m_widgets[index].GetComponent<T>();
 		}
 		foreach (BaseAutoWidget extraWidget in m_extraWidgets)
 		{
