@@ -167,14 +167,12 @@ public class BaseAutoWidget : MonoBehaviour, IAutoWidget
 
 	public void SetValue(string str)
 	{
-		UILabel component = GetComponent<UILabel>();
-		component.text = str;
+		GetComponent<UILabel>().text = str;
 	}
 
 	public string GetText()
 	{
-		UILabel component = GetComponent<UILabel>();
-		return component.text;
+		return GetComponent<UILabel>().text;
 	}
 
 	public void SetValue(DoctorVO doctorVO)
@@ -193,32 +191,27 @@ public class BaseAutoWidget : MonoBehaviour, IAutoWidget
 
 	public void SetValue(bool enable)
 	{
-		UIToggle component = GetComponent<UIToggle>();
-		component.value = enable;
+		GetComponent<UIToggle>().value = enable;
 	}
 
 	public bool GetToggleValue()
 	{
-		UIToggle component = GetComponent<UIToggle>();
-		return component.value;
+		return GetComponent<UIToggle>().value;
 	}
 
 	public void SetSpriteColor(Color color)
 	{
-		UISprite component = GetComponent<UISprite>();
-		component.color = color;
+		GetComponent<UISprite>().color = color;
 	}
 
 	public void SetTextColor(Color color)
 	{
-		UILabel component = GetComponent<UILabel>();
-		component.color = color;
+		GetComponent<UILabel>().color = color;
 	}
 
 	public void SetButtonEnable(bool enable)
 	{
-		UIButton component = GetComponent<UIButton>();
-		component.isEnabled = enable;
+		GetComponent<UIButton>().isEnabled = enable;
 	}
 
 	public void SetButtonCallback(EventDelegate.Callback callback)
@@ -265,20 +258,17 @@ public class BaseAutoWidget : MonoBehaviour, IAutoWidget
 
 	public void PlayAnimation(string animation)
 	{
-		Animator component = GetComponent<Animator>();
-		component.Play(animation);
+		GetComponent<Animator>().Play(animation);
 	}
 
 	public void SetProgress(float val)
 	{
-		UIProgressBar component = GetComponent<UIProgressBar>();
-		component.value = val;
+		GetComponent<UIProgressBar>().value = val;
 	}
 
 	public void RepositionTable()
 	{
-		UITable component = GetComponent<UITable>();
-		component.repositionNow = true;
+		GetComponent<UITable>().repositionNow = true;
 	}
 
 	public void TweenText(string text, float duration)
