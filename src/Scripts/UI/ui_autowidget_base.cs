@@ -120,11 +120,11 @@ public class BaseAutoPanel : BaseContainer
 
 	protected void checkWidgets(Transform node)
 	{
-		BaseAutoWidget component = node.GetComponent<BaseAutoWidget>();
-		if (component != null)
+		BaseAutoWidget widget = node.GetComponent<BaseAutoWidget>();
+		if (widget != null)
 		{
-			m_widgetNames.Add(component.gameObject.name);
-			m_widgets.Add(component);
+			m_widgetNames.Add(widget.gameObject.name);
+			m_widgets.Add(widget);
 		}
 		for (int i = 0; i < node.childCount; i++)
 		{
@@ -177,7 +177,7 @@ public class BaseAutoWidget : MonoBehaviour, IAutoWidget
 
 	public void SetValue(DoctorVO doctorVO)
 	{
-		Doctor component = GetComponent<Doctor>();
+		Doctor doctor = GetComponent<Doctor>();
 		if (doctorVO == null)
 		{
 			gameObject.SetActive(false);
@@ -185,7 +185,7 @@ public class BaseAutoWidget : MonoBehaviour, IAutoWidget
 		else
 		{
 			gameObject.SetActive(true);
-			component.SetAvatar(doctorVO);
+			doctor.SetAvatar(doctorVO);
 		}
 	}
 
@@ -217,9 +217,9 @@ public class BaseAutoWidget : MonoBehaviour, IAutoWidget
 	public void SetButtonCallback(EventDelegate.Callback callback)
 	{
 		m_buttonCallback = callback;
-		UIButton component = GetComponent<UIButton>();
-		component.onClick.Clear();
-		component.onClick.Add(new EventDelegate(onButtonCallback));
+		UIButton button = GetComponent<UIButton>();
+		button.onClick.Clear();
+		button.onClick.Add(new EventDelegate(onButtonCallback));
 	}
 
 	protected void onButtonCallback()
@@ -238,9 +238,9 @@ public class BaseAutoWidget : MonoBehaviour, IAutoWidget
 	public void SetTriggerCallback(EventDelegate.Callback callback)
 	{
 		m_triggerCallback = callback;
-		UIEventTrigger component = GetComponent<UIEventTrigger>();
-		component.onClick.Clear();
-		component.onClick.Add(new EventDelegate(onTriggerCallback));
+		UIEventTrigger trigger = GetComponent<UIEventTrigger>();
+		trigger.onClick.Clear();
+		trigger.onClick.Add(new EventDelegate(onTriggerCallback));
 	}
 
 	protected void onTriggerCallback()
@@ -273,18 +273,18 @@ public class BaseAutoWidget : MonoBehaviour, IAutoWidget
 
 	public void TweenText(string text, float duration)
 	{
-		UILabel component = GetComponent<UILabel>();
+		UILabel label = GetComponent<UILabel>();
 		TweenTextLabel tweenTextLabel = TweenTextLabel.Begin(gameObject, duration, text);
-		tweenTextLabel.from = component.text;
+		tweenTextLabel.from = label.text;
 		tweenTextLabel.tweenGroup = 0;
 	}
 
 	public void SetAlpha(float alpha)
 	{
-		UIWidget component = GetComponent<UIWidget>();
-		if (component != null)
+		UIWidget widget = GetComponent<UIWidget>();
+		if (widget != null)
 		{
-			component.alpha = alpha;
+			widget.alpha = alpha;
 		}
 	}
 
