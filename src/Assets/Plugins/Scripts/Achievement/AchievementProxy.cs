@@ -772,7 +772,7 @@ public class AchievementProxy : Proxy
                     }
                 }
                 RewardVO rewardVo = new RewardVO();
-                rewardVo.m_rewardType = (int)RewardType.E_DIAMOND;
+                rewardVo.m_rewardType = RewardType.E_DIAMOND;
                 rewardVo.m_count = num;
                 SendNotification("07-02", new RewardVO[] { rewardVo },"Achievement");
                 SendNotification("17-01", new EventsInfo("AchievementFetchReward", type.ToString() + "_" + num.ToString()));
@@ -803,7 +803,7 @@ public class AchievementProxy : Proxy
                 m_achievementState[i].isRewarded[level] = true;
 
                 RewardVO rewardVo = new RewardVO();
-                rewardVo.m_rewardType = (int)RewardType.E_DIAMOND;
+                rewardVo.m_rewardType = RewardType.E_DIAMOND;
                 rewardVo.m_count = num;
                 SendNotification("07-02", new RewardVO[] { rewardVo },"Achievement");
                 SendNotification("17-01", new EventsInfo("AchievementFetchReward", type.ToString() + "_" + num.ToString()));
