@@ -1016,7 +1016,7 @@ public class AchievementProxy : Proxy
                 num = 0;
                 foreach (SickroomStatusVO _sickroom in sickroomProxy.SICKROOM_STATUS_LIST)
                 {
-                    if (_sickroom.m_status != 0)
+                    if (_sickroom.m_status != SickroomStatusVO.DONT_UNLOCK)
                     {
                         num++;
                     }
@@ -1031,7 +1031,7 @@ public class AchievementProxy : Proxy
                 num = 0;
                 foreach (SickroomStatusVO _sickroom in sickroomProxy.SICKROOM_STATUS_LIST)
                 {
-                    if (_sickroom.m_status != 0)
+                    if (_sickroom.m_status != SickroomStatusVO.DONT_UNLOCK)
                     {
                         if (sickroomProxy.GetSickroomStar(_sickroom.m_id) == 3)
                         {
@@ -1128,7 +1128,7 @@ public class AchievementProxy : Proxy
                 num = 0;
                 foreach (SickroomStatusVO _sickroom in sickroomProxy.SICKROOM_STATUS_LIST)
                 {
-                    if (_sickroom.m_status != 0)
+                    if (_sickroom.m_status != SickroomStatusVO.DONT_UNLOCK)
                     {
                         num++;
                     }
@@ -1142,7 +1142,7 @@ public class AchievementProxy : Proxy
                 num = 0;
                 foreach (SickroomStatusVO _sickroom in sickroomProxy.SICKROOM_STATUS_LIST)
                 {
-                    if (_sickroom.m_status != 0)
+                    if (_sickroom.m_status != SickroomStatusVO.DONT_UNLOCK)
                     {
                         if (sickroomProxy.GetSickroomStar(_sickroom.m_id) == 3)
                         {
