@@ -1182,7 +1182,6 @@ public class AchievementProxy : Proxy
 
     public string GetPlayServiceAchievementId(int achievementType, int level)
     {
-        string converIdString = string.Empty;
         for (int i = 0; i < m_achievementSettings.Count; ++i)
         {
             if (m_achievementSettings[i].m_missionType.m_value == achievementType)
@@ -1207,7 +1206,7 @@ public class AchievementProxy : Proxy
                 }
             }
         }
-        return converIdString;
+        return string.Empty;
     }
 
 }
