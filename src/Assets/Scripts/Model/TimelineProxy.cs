@@ -164,7 +164,7 @@ public class TimelineProxy : Proxy
                             }
                             break;
                         case 3:
-                            if (sickroomProxy.GetSickroomStatusById(condition.m_conditionNodeID).m_status == 0)
+                            if (sickroomProxy.GetSickroomStatusById(condition.m_conditionNodeID).m_status == SickroomStatusVO.DONT_UNLOCK)
                             {
                                 conditionPass = false;
                             }
@@ -227,7 +227,7 @@ public class TimelineProxy : Proxy
 
         RewardVO reward = new RewardVO();
         reward.m_count = GetTimeLineById(id).m_gemReward;
-        reward.m_rewardType = 3;
+        reward.m_rewardType = RewardType.REWARD_GEM;
         SendNotification("07-02", new RewardVO[] { reward }, "Timeline");
         SendNotification("10-09", null, id);
     }
