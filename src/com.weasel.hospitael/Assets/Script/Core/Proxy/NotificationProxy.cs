@@ -207,13 +207,13 @@ public class NotificationProxy : PureMVC.Patterns.Proxy
                 {
                     time = 0;
                     EastWorldBuildStatusVO vo = status;
-                    CityInfoVO cONE = ewMissionProxy.GetCityById(vo.m_cityID);
-                    for (int i = 0; i < cONE.m_Construction.Length; i++)
+                    CityInfoVO city = ewMissionProxy.GetCityById(vo.m_cityID);
+                    for (int i = 0; i < city.m_Construction.Length; i++)
                     {
-                        if (!ewMissionProxy.EASTWORLDSAVE.m_roadStatus.Contains(cONE.m_Construction[i]))
+                        if (!ewMissionProxy.EASTWORLDSAVE.m_roadStatus.Contains(city.m_Construction[i]))
                         {
                             double curTime = profileProxy.PROFILE_VO.m_time - vo.m_startTime;
-                            time = cONE.m_ConstructTime[i] - (int)curTime;
+                            time = city.m_ConstructTime[i] - (int)curTime;
                             break;
                         }
                     }
