@@ -228,7 +228,7 @@ public class NotificationProxy : PureMVC.Patterns.Proxy
             {
                 double curDoTime = profileProxy.PROFILE_VO.m_time - ewMissionProxy.GetBuildCD().m_startTime;
                 int cd = 21600;
-                time = (long)((double)cd - curDoTime);
+                time = (long)(cd - curDoTime);
                 if (time > 0L)
                 {
                     this.ScheduleNotification(time, Localization.Get("text_241"), Localization.Get("ew_38"), Localization.Get("text_246"), idx++);
@@ -237,14 +237,14 @@ public class NotificationProxy : PureMVC.Patterns.Proxy
 
             double curChange = profileProxy.PROFILE_VO.m_time - ewMissionProxy.EASTWORLDSAVE.m_refreshTime;
             int cdChange = 7200;
-            time = (long)((double)cdChange - curChange);
+            time = (long)(cdChange - curChange);
             if (time > 0L)
             {
                 this.ScheduleNotification(time, Localization.Get("text_241"), Localization.Get("ew_36"), Localization.Get("text_246"), idx++);
             }
 
             // 封城倒计时
-            time = (long)((double)ewMissionProxy.EASTWORLDSAVE.m_nextClusuTime - profileProxy.PROFILE_VO.m_time);
+            time = (long)(ewMissionProxy.EASTWORLDSAVE.m_nextClusuTime - profileProxy.PROFILE_VO.m_time);
             if (time > 0L)
             {
                 this.ScheduleNotification(time, Localization.Get("text_241"), Localization.Get("ew_117"), Localization.Get("text_246"), idx++);
