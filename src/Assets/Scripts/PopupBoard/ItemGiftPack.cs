@@ -171,17 +171,17 @@ public class ItemGiftPack : MonoBehaviour
 		foreach (var doctor in doctorList) {
 			doctorDic[doctor.m_uniqueID] = doctor;
 		}
-		int count = 0, purple = 0, orange = 0;
+		int count = 0, heroCount = 0, epicCount = 0;
 		for (int i = 0; i < giftPackVO.m_rewards.Length; ++i)
 		{
 			RewardVO reward = giftPackVO.m_rewards[i];
-			string spriteName = "UIAtlas";
+			string iconAtlas = "UIAtlas";
 			string itemIcon = string.Empty;
 			if (reward.m_rewardType == 47) {
-				reward.GetIcon (out itemIcon, out spriteName);
+				reward.GetIcon (out itemIcon, out iconAtlas);
 			}
 
-			m_icons[count].atlas = ResourceCache.Load<UIAtlas>("Atlas/" + spriteName);
+			m_icons[count].atlas = ResourceCache.Load<UIAtlas>("Atlas/" + iconAtlas);
 
 			string atalsName = null;
 			string iconName = null;
@@ -319,9 +319,9 @@ public class ItemGiftPack : MonoBehaviour
 				if (doctorDic.ContainsKey((string)reward.m_target)) {
 					DoctorVO doctor = doctorDic[(string)reward.m_target];
 					if (doctor.m_rare == 3) {
-						purple++;
+						heroCount++;
 					} else if (doctor.m_rare == 4) {
-						orange++;
+						epicCount++;
 					}
 				}
 				break;
@@ -397,20 +397,20 @@ public class ItemGiftPack : MonoBehaviour
 			if (count >= m_icons.Length)
 				break;
 		}
-		if (purple > 0 && count < m_icons.Length) {
+		if (heroCount > 0 && count < m_icons.Length) {
 			m_icons[count].transform.parent.gameObject.SetActive(true);
 			m_icons[count].spriteName = "icon_rare_doctor3";
 			m_icons[count].MakePixelPerfect();
-			m_icons[count].transform.FindChild("number").GetComponent<UILabel>().text = "+" + purple.ToString();
-			m_hintString[count] = string.Format(Localization.Get ( "leo_095" ), purple);
+			m_icons[count].transform.FindChild("number").GetComponent<UILabel>().text = "+" + heroCount.ToString();
+			m_hintString[count] = string.Format(Localization.Get ( "leo_095" ), heroCount);
 			count ++;
 		}
-		if (orange > 0 && count < m_icons.Length) {
+		if (epicCount > 0 && count < m_icons.Length) {
 			m_icons[count].transform.parent.gameObject.SetActive(true);
 			m_icons[count].spriteName = "icon_rare_doctor4";
 			m_icons[count].MakePixelPerfect();
-			m_icons[count].transform.FindChild("number").GetComponent<UILabel>().text = "+" + orange.ToString();
-			m_hintString[count] = string.Format(Localization.Get ( "leo_096" ), orange);
+			m_icons[count].transform.FindChild("number").GetComponent<UILabel>().text = "+" + epicCount.ToString();
+			m_hintString[count] = string.Format(Localization.Get ( "leo_096" ), epicCount);
 			count ++;
 		}
 		m_foodA.spriteName = giftPackVO.m_foods[0];
