@@ -318,9 +318,9 @@ public class ItemGiftPack : MonoBehaviour
 			case 19:
 				if (doctorDic.ContainsKey((string)reward.m_target)) {
 					DoctorVO doctor = doctorDic[(string)reward.m_target];
-					if (doctor.m_rare == 3) {
+					if (doctor.m_rare == DoctorRareDegree.HERO) {
 						heroCount++;
-					} else if (doctor.m_rare == 4) {
+					} else if (doctor.m_rare == DoctorRareDegree.EPIC) {
 						epicCount++;
 					}
 				}
