@@ -177,7 +177,7 @@ public class ItemGiftPack : MonoBehaviour
 			RewardVO reward = giftPackVO.m_rewards[i];
 			string iconAtlas = "UIAtlas";
 			string itemIcon = string.Empty;
-			if (reward.m_rewardType == 47) {
+			if (reward.m_rewardType == RewardType.REWARD_CLOTHING_DOCTOR_TICKET) {
 				reward.GetIcon (out itemIcon, out iconAtlas);
 			}
 
@@ -187,7 +187,7 @@ public class ItemGiftPack : MonoBehaviour
 			string iconName = null;
 			switch (reward.m_rewardType)
 			{
-			case 1:
+			case RewardType.REWARD_COIN:
 				m_icons[count].transform.parent.gameObject.SetActive(true);
 				m_icons[count].spriteName = "icon_money";
 				m_icons[count].MakePixelPerfect();
@@ -195,7 +195,7 @@ public class ItemGiftPack : MonoBehaviour
 				m_hintString[count] = string.Format(Localization.Get ( "leo_082" ),reward.m_count);
 				count ++;
 				break;
-			case 2:
+			case RewardType.REWARD_BUTTER:
 				m_icons[count].transform.parent.gameObject.SetActive(true);
 				m_icons[count].spriteName = "icon_butter";
 				m_icons[count].MakePixelPerfect();
@@ -203,7 +203,7 @@ public class ItemGiftPack : MonoBehaviour
 				m_hintString[count] = string.Format(Localization.Get ( "leo_083" ),reward.m_count);
 				count ++;
 				break;
-			case 3:
+			case RewardType.REWARD_GEM:
 				m_icons[count].transform.parent.gameObject.SetActive(true);
 				m_icons[count].spriteName = "can";
 				m_icons[count].MakePixelPerfect();
@@ -211,7 +211,7 @@ public class ItemGiftPack : MonoBehaviour
 				m_hintString[count] = string.Format(Localization.Get ( "leo_084" ),reward.m_count);
 				count ++;
 				break;
-			case 10:
+			case RewardType.RECRUIT_TICKET:
 				m_icons[count].transform.parent.gameObject.SetActive(true);
 				m_icons[count].spriteName = "ticket_zpq";
 				m_icons[count].MakePixelPerfect();
@@ -219,7 +219,7 @@ public class ItemGiftPack : MonoBehaviour
 				m_hintString[count] = Localization.Get ( "leo_085" );
 				count ++;
 				break;
-			case 11:
+			case RewardType.SHORT_SLEEP_TICKET:
 				m_icons[count].transform.parent.gameObject.SetActive(true);
 				m_icons[count].spriteName = "ticket_xsq";
 				m_icons[count].MakePixelPerfect();
@@ -227,7 +227,7 @@ public class ItemGiftPack : MonoBehaviour
 				m_hintString[count] = Localization.Get ( "leo_086" );
 				count ++;
 				break;
-			case 12:
+			case RewardType.LONG_SLEEP_TICKET:
 				m_icons[count].transform.parent.gameObject.SetActive(true);
 				m_icons[count].spriteName = "ticket_dsq";
 				m_icons[count].MakePixelPerfect();
@@ -235,7 +235,7 @@ public class ItemGiftPack : MonoBehaviour
 				m_hintString[count] = Localization.Get ( "leo_087" );
 				count ++;
 				break;
-			case 13:
+			case RewardType.SHORT_HARVEST_TICKET:
 				m_icons[count].transform.parent.gameObject.SetActive(true);
 				m_icons[count].spriteName = "ticket_shq";
 				m_icons[count].MakePixelPerfect();
@@ -243,7 +243,7 @@ public class ItemGiftPack : MonoBehaviour
 				m_hintString[count] = Localization.Get ( "leo_088" );
 				count ++;
 				break;
-			case 14:
+			case RewardType.LONG_HARVEST_TICKET:
 				m_icons[count].transform.parent.gameObject.SetActive(true);
 				m_icons[count].spriteName = "ticket_xunshiq";
 				m_icons[count].MakePixelPerfect();
@@ -251,7 +251,7 @@ public class ItemGiftPack : MonoBehaviour
 				m_hintString[count] = Localization.Get ( "leo_089" );
 				count ++;
 				break;
-			case 15:
+			case RewardType.EXPAND_DOCTOR_LIMIT_TICKET:
 				m_icons[count].transform.parent.gameObject.SetActive(true);
 				m_icons[count].spriteName = "ticket_meq";
 				m_icons[count].MakePixelPerfect();
@@ -259,7 +259,7 @@ public class ItemGiftPack : MonoBehaviour
 				m_hintString[count] = Localization.Get ( "leo_091" );
 				count ++;
 				break;
-			case 16:
+			case RewardType.BEGGAR_TICKET:
 				m_icons[count].transform.parent.gameObject.SetActive(true);
 				m_icons[count].spriteName = "ticket_qgq";
 				m_icons[count].MakePixelPerfect();
@@ -267,7 +267,7 @@ public class ItemGiftPack : MonoBehaviour
 				m_hintString[count] = Localization.Get ( "leo_090" );
 				count ++;
 				break;
-			case 27:
+			case RewardType.RESET_TICKET:
 				m_icons[count].transform.parent.gameObject.SetActive(true);
 				m_icons[count].spriteName = "ticket_csq";
 				m_icons[count].MakePixelPerfect();
@@ -275,7 +275,7 @@ public class ItemGiftPack : MonoBehaviour
 				m_hintString[count] = Localization.Get ( "leo_275" );
 				count ++;
 				break;
-			case 28:
+			case RewardType.RENAME_TICKET:
 				m_icons[count].transform.parent.gameObject.SetActive(true);
 				m_icons[count].spriteName = "ticket_gmq";
 				m_icons[count].MakePixelPerfect();
@@ -283,7 +283,7 @@ public class ItemGiftPack : MonoBehaviour
 				m_hintString[count] = Localization.Get ( "leo_276" );
 				count ++;
 				break;
-			case 47:
+			case RewardType.REWARD_CLOTHING_DOCTOR_TICKET:
 				m_icons[count].transform.parent.gameObject.SetActive(true);
 				m_icons[count].spriteName = itemIcon;
 				m_icons[count].MakePixelPerfect();
@@ -291,7 +291,7 @@ public class ItemGiftPack : MonoBehaviour
 				m_hintString[count] = Localization.Get ( "leo_323" );
 				count ++;
 				break;
-			case 17:
+			case RewardType.NO_AD:
 				m_icons[count].transform.parent.gameObject.SetActive(true);
 				m_icons[count].spriteName = "icon_removeAD";
 				m_icons[count].MakePixelPerfect();
@@ -299,7 +299,7 @@ public class ItemGiftPack : MonoBehaviour
 				m_hintString[count] = Localization.Get ( "leo_092" );
 				count ++;
 				break;
-			case 18:
+			case RewardType.REWARDTYPE_ADUP:
 				m_icons[count].transform.parent.gameObject.SetActive(true);
 				m_icons[count].spriteName = "icon_adUp";
 				m_icons[count].MakePixelPerfect();
@@ -307,7 +307,7 @@ public class ItemGiftPack : MonoBehaviour
 				m_hintString[count] = Localization.Get ( "leo_094" );
 				count ++;
 				break;
-			case 8:
+			case RewardType.SLOT_INCREASE:
 				m_icons[count].transform.parent.gameObject.SetActive(true);
 				m_icons[count].spriteName = "icon_doctor_limit";
 				m_icons[count].MakePixelPerfect();
@@ -315,7 +315,7 @@ public class ItemGiftPack : MonoBehaviour
 				m_hintString[count] = string.Format ( Localization.Get ( "leo_093" ), reward.m_count);
 				count ++;
 				break;
-			case 19:
+			case RewardType.SPECIAL_DOCTOR:
 				if (doctorDic.ContainsKey((string)reward.m_target)) {
 					DoctorVO doctor = doctorDic[(string)reward.m_target];
 					if (doctor.m_rare == DoctorRareDegree.HERO) {
@@ -325,7 +325,7 @@ public class ItemGiftPack : MonoBehaviour
 					}
 				}
 				break;
-			case 81:
+			case RewardType.POPULAR_CHRISTMAS:
 				m_icons[count].transform.parent.gameObject.SetActive(true);
 				reward.GetIcon (out iconName, out atalsName);
 				m_icons[count].atlas = ResourceCache.Load<UIAtlas> ( "Atlas/" + atalsName );
@@ -339,7 +339,7 @@ public class ItemGiftPack : MonoBehaviour
 				m_hintString[count] = Localization.Get ( "text_681" );
 				count ++;
 				break;
-			case 82:
+			case RewardType.INTELLECT_CHRISTMAS:
 				m_icons[count].transform.parent.gameObject.SetActive(true);
 				reward.GetIcon (out iconName, out atalsName);
 				m_icons[count].atlas = ResourceCache.Load<UIAtlas> ( "Atlas/" + atalsName );
@@ -353,7 +353,7 @@ public class ItemGiftPack : MonoBehaviour
 				m_hintString[count] = Localization.Get ( "text_682" );
 				count ++;
 				break;
-			case 83:
+			case RewardType.STRENGTH_CHRISTMAS:
 				m_icons[count].transform.parent.gameObject.SetActive(true);
 				reward.GetIcon (out iconName, out atalsName);
 				m_icons[count].atlas = ResourceCache.Load<UIAtlas> ( "Atlas/" + atalsName );
@@ -368,7 +368,7 @@ public class ItemGiftPack : MonoBehaviour
 				label.transform.localPosition = new Vector3(70, -57, 0);
 				count ++;
 				break;
-			case 26:
+			case RewardType.SPECIAL_DOCTOR_RANDOM:
 				m_icons[count].transform.parent.gameObject.SetActive(true);
 				switch(reward.m_count)
 				{
