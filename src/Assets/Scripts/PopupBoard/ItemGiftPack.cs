@@ -66,11 +66,11 @@ public class ItemGiftPack : MonoBehaviour
 			m_btnFetch.isEnabled = false;
 			SetButtonText ( Localization.Get ( "leo_075" ));
 			break;
-		case 2:
+		case GiftpackStatus.FETCH:
 			m_btnFetch.isEnabled = true;
 			SetButtonText ( Localization.Get ( "leo_076" ));
 			break;
-		case 1:
+		case GiftpackStatus.BUY:
 			m_btnFetch.isEnabled = true;
 			SetButtonText ( Localization.Get ( "leo_075" ));
 			break;
@@ -88,7 +88,7 @@ public class ItemGiftPack : MonoBehaviour
 		ProfileProxy profile = GameFacade.Instance.RetrieveProxy( "proxy_profile" ) as ProfileProxy;
 		if ( giftPackVO.m_type.m_value == 1 || giftPackVO.m_type.m_value == 4 )
 		{
-			if ( status == 1 )
+			if ( status == GiftpackStatus.BUY )
 			{
 				IapItemVO iapItem = iap.GetItemBySku( giftPackVO.m_idIAP );
 				SetButtonText ( iapItem.m_priceDisplay );
@@ -96,14 +96,14 @@ public class ItemGiftPack : MonoBehaviour
 		}
 		if ( giftPackVO.m_type.m_value == 7 )
 		{
-			if ( status == 2 || status == 5 )
+			if ( status == GiftpackStatus.FETCH || status == 5 )
 			{
 				SetButtonText ( "         " + giftPackVO.m_param );
 			}
 		}
 		if ( giftPackVO.m_type.m_value == 8 )
 		{
-			if ( status == 2 || status == 5 )
+			if ( status == GiftpackStatus.FETCH || status == 5 )
 			{
 				SetButtonText ( "         " + giftPackVO.m_param );
 			}
@@ -127,7 +127,7 @@ public class ItemGiftPack : MonoBehaviour
 		case 4:
 			m_txtBoxDesc.text = Localization.Get ( "leo_143" );
 			m_addDayLabel.gameObject.SetActive(true);
-			if (status == 1)
+			if (status == GiftpackStatus.BUY)
 				m_addDayLabel.text = (LocalizeMgr.SharedInstance.IsSChinese ? "/30" : "x30");
 			else
 			{
@@ -429,7 +429,7 @@ public class ItemGiftPack : MonoBehaviour
 		} else if (giftPackVO.m_id == "GiftpackVO6") {
 			discountKey = "DiscountGiftpack6";
 		}
-		if (string.IsNullOrEmpty (discountKey) || status != 1) {
+		if (string.IsNullOrEmpty (discountKey) || status != GiftpackStatus.BUY) {
 			m_iconDiscount.SetActive (false);
 		} else {
 			RemoteConfigProxy remoteConfig = GameFacade.Instance.RetrieveProxy ("proxy_remote_config") as RemoteConfigProxy;
