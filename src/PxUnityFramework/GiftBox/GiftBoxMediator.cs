@@ -141,7 +141,7 @@ public class GiftBoxMediator : BaseMediator
 
         go.GetComponent<UIEventTrigger>().onClick.Add(new EventDelegate(() =>
         {
-            if (go.GetComponent<GiftBoxItem>().disableClick())
+            if (go.GetComponent<GiftBoxItem>().canClick())
                 if (!go.GetComponent<GiftBoxItem>().canUse)
 	    	{
 		        GiftBoxItem[] gos = m_ui.GetWidget<Transform>("Scroll View").GetComponentsInChildren<GiftBoxItem>();

@@ -103,7 +103,7 @@ public class GiftBoxItem : MonoBehaviour
         }
     }
 
-    public bool disableClick()
+    public bool canClick()
     {
         if (!pxPatientGift.isLocked(m_id) && pxPatientGift.GetGiftNum(m_id) > 0)
         {
