@@ -101,10 +101,10 @@ namespace PELTARO
             }
             else if (succeed)
             {
-                mLoginCallback(this, ResultEnum.Ok, null);
                 channelId = cid;
                 m_userid = cuserid;
                 token = tk;
+                mLoginCallback(this, ResultEnum.Ok, null);
             }
             else
             {

@@ -342,7 +342,7 @@ public class EastMissionStateMediator : BaseMediator
         panel.GetWidget("btnSpecial").SetEnable(bSpecial);
         panel.GetWidget("btnSpecial").SetButtonCallback(delegate ()
         {
-            SendNotification("32-09");
+            SendNotification("32-09", mission);
         });
         List<int> doctorValues;
         m_pxEastWorldMissionProxy.GetDoctorValue(curMission, out doctorValues, out iCurSuccessRate);
